@@ -1,0 +1,35 @@
+using ComWin2016.Calcoli.Gestione;
+using ElreDex.StrutturaDizionario;
+namespace ComWin2016.Calcoli.ComputoDefinitivo
+{
+    /// <summary>
+    /// Safety-cost variant of the final estimate: uses its own class prefix, book type and table
+    /// extension.
+    /// </summary>
+    class CreaComputoDefinitivoSicurezza : CreaComputoDefinitivo
+    {
+        public CreaComputoDefinitivoSicurezza()
+        {
+
+        }
+
+        protected override void VerificaPrefissoClasse()
+        {
+            if (string.IsNullOrEmpty(PrefissoClasse))
+                PrefissoClasse = "ZSIC";
+        }
+
+        protected override bool IsMisurePresenti()
+        {
+            // Book type 4 is passed through to the base check for existing measurements.
+            const int TIPOLIBRO = 4;
+
+            return IsMisurePresenti(TIPOLIBRO);
+        }
+
+        protected override void CopiaLavoroIntegrale()
+        {
+            CopiaLavoroIntegrale(EstensioneNomeTabella.EXT_1COMPUTOSICUREZZA);
+        }
+    }
+}

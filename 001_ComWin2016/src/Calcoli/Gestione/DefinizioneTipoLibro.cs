@@ -1,0 +1,106 @@
+using System.Windows;
+
+namespace ComWin2016.Calcoli.Gestione
+{
+    /// <summary>
+    /// Definizione dei tipi di Libro
+    /// </summary>
+    internal class DefinizioneTipoLibro
+    {
+        /// <summary>
+        /// The numeric codes are public static fields and can be reassigned at run time; NomeLibro
+        /// matches literal values 0 to 9 and does not read these fields.
+        /// </summary>
+        public static int N_NESSUNLIBRO = -1;
+        public static int N_COMPUTO = 0;
+        public static int N_LIBRETTOMISURE = 1;
+        public static int N_MANOOPERA = 2;
+        public static int N_MEZZIOPERA = 3;
+        public static int N_MATERIALI = 4;
+        public static int N_LISTADEIFERRI = 5;
+        public static int N_LISTAFATTURE = 6;
+        public static int N_MATERIALIPIEOPERA = 7;
+        public static int N_RISERVEIMPRESA = 8;
+        public static int N_OPERECORPO = 9;
+
+
+        public static string D_NESSUNLIBRO = "Nessun Libro";
+        public static string D_COMPUTO = "Computo Metrico";
+        public static string D_LIBRETTOMISURE = "Libretto Misure";
+        public static string D_MANOOPERA = "Lista Mano d'Opera";
+        public static string D_MEZZIOPERA = "Lista Mezzi d'Opera";
+        public static string D_MATERIALI = "Lista Materiali";
+        public static string D_LISTADEIFERRI = "Lista Ferri";
+        public static string D_LISTAFATTURE = "Registro Fatture";
+        public static string D_MATERIALIPIEOPERA = "Lista Materiali Piè d'Opera";
+        public static string D_RISERVEIMPRESA = "Riserve Impresa";
+        public static string D_OPERECORPO = "Opere a Corpo";
+
+
+        /// <summary>
+        /// Nome del libro dell'enum ( tipo di int )
+        /// </summary>
+        /// <param name="tipo"></param>
+        /// <returns></returns>
+        public static string NomeLibro( int tipo )
+        {
+            // Any code outside 0 to 9, including N_NESSUNLIBRO (-1), gives D_NESSUNLIBRO.
+            switch ( tipo )
+            {
+                case 0:
+                    return D_COMPUTO;
+                case 1:
+                    return D_LIBRETTOMISURE;
+                case 2:
+                    return D_MANOOPERA;
+                case 3:
+                    return D_MEZZIOPERA;
+                case 4:
+                    return D_MATERIALI;
+                case 5:
+                    return D_LISTADEIFERRI;
+                case 6:
+                    return D_LISTAFATTURE;
+                case 7:
+                    return D_MATERIALIPIEOPERA;
+                case 8:
+                    return D_RISERVEIMPRESA;
+                case 9:
+                    return D_OPERECORPO;
+                default:
+                    return D_NESSUNLIBRO;
+            }
+        }
+
+
+        /// <summary>
+        /// Maps each TipoLibro value to its numeric code; a value with no branch here gives -1.
+        /// </summary>
+        public static int TipoLibroToInt( TipoLibro _tipo )
+        {
+            if ( _tipo == TipoLibro.COMPUTO )
+                return N_COMPUTO;
+            if ( _tipo == TipoLibro.LIBRETTOMISURE )
+                return N_LIBRETTOMISURE;
+            if ( _tipo == TipoLibro.MANOOPERA )
+                return N_MANOOPERA;
+            if ( _tipo == TipoLibro.MEZZIOPERA )
+                return N_MEZZIOPERA;
+            if ( _tipo == TipoLibro.MATERIALI )
+                return N_MATERIALI;
+            if ( _tipo == TipoLibro.LISTADEIFERRI )
+                return N_LISTADEIFERRI;
+            if ( _tipo == TipoLibro.LISTAFATTURE )
+                return N_LISTAFATTURE;
+            if ( _tipo == TipoLibro.MATERIALIPIEOPERA )
+                return N_MATERIALIPIEOPERA;
+            if ( _tipo == TipoLibro.RISERVEIMPRESA )
+                return N_RISERVEIMPRESA;
+            if ( _tipo == TipoLibro.OPERECORPO )
+                return N_OPERECORPO;
+
+            // This writes -1 back into N_NESSUNLIBRO on every unmatched call before returning it.
+            return N_NESSUNLIBRO = -1;
+        }
+    }
+}

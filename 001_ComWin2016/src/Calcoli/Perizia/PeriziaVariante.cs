@@ -1,0 +1,25 @@
+using ElreDex.Collection;
+using ElreDex.Date;
+using ElreDex.SQLiteNet;
+using ElreDex.MiscellaneousException;
+using ElreDex.Reader;
+using ElreDex.Windows.Interfaces;
+using ElreDex.History;
+
+using ComWin2016.Calcoli.Gestione;
+using ComWin2016.Calcoli.FilesComWin;
+namespace ComWin2016.Calcoli.Perizia
+{
+    /// <summary>
+    /// Variant order: keeps the base snapshot behaviour unchanged.
+    /// </summary>
+    class PeriziaVariante : PeriziaGenerica
+    {
+        public PeriziaVariante()
+        {
+            Init();
+        }
+
+        private void Init() { }
+    }
+}

@@ -1,0 +1,9 @@
+namespace TsPvtDevExCSharp46x86
+{
+    /// <summary>
+    /// Empty class with no members; nothing in the shown files refers to it.
+    /// </summary>
+    class Class1
+    {
+    }
+}
