@@ -59,10 +59,7 @@ namespace ElreDex.GestioneDirectory
             }
             //Remove all subfolders and files
             foreach ( DirectoryInfo di in dir.GetDirectories() ) {
-                // The recursive call already deletes the subfolder, so the Delete below runs on a
-                // folder that is gone.
                 DeleteFolder( di.FullName );
-                di.Delete();
             }
             dir.Delete();
         }
