@@ -383,7 +383,7 @@ namespace TalveRel.Connect
             VectDataAdapter.Add(new SQLiteDataAdapter(sql, this.PtrConnessioneSQLiteNet4CSharp.PtrConnessione));
         }
         /////////////////////////////////////////////////////////////////////////
-        public virtual void DisposeQuery(Int32 pos, Boolean trans = true, Boolean cmd = true, Boolean dataRd = true, Boolean deletePos = false)
+        public virtual void DisposeQuery(Int32 pos, Boolean trans = true, Boolean cmd = true, Boolean dataRd = true, Boolean deletePos = true)
         {            
             // Each kind of object is disposed at the same index pos, so the transaction, command
             // and reader lists must be kept in step; with deletePos every later index shifts down
@@ -426,7 +426,7 @@ namespace TalveRel.Connect
             }
         }
         /////////////////////////////////////////////////////////////////////////
-        public virtual void DisposeDataAdapterNOTransaction(Int32 pos, Boolean deletePos = false)
+        public virtual void DisposeDataAdapterNOTransaction(Int32 pos, Boolean deletePos = true)
         {
             VectDataAdapter[pos].Dispose();
             VectDataAdapter[pos] = null;

@@ -118,7 +118,7 @@ namespace ComWin2016.AggiornamentoPrg
                         _ts.DownloadAsync(@"http://" + _ts.DirectoryRootHTTP + file, MainWindow.GlobalSettaggi.PathTemporanea + file, false);
                         while (!_ts.EndProcesso)
                         {
-                            TsLibreriaGenericaCSharp46x86.ProgressDialog.ProcessDialog.DoEvents();
+                            System.Windows.Forms.Application.DoEvents();
                         }
 
                         _fpCaricamento.Close();

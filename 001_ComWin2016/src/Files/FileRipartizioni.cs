@@ -417,12 +417,12 @@ namespace ComWin2016.Files
                 // A second instance of this class is pointed at the source archive, leaving this
                 // instance bound to the destination for the writes.
                 FileRipartizioni ptrFileRipartizioni = new FileRipartizioni();
-                ptrFileRipartizioni.PtrConnessioneSQLiteNet4CSharp = dbSourceSQLite.GetPtrConnessioneSQLiteNetCSharp();
+                ptrFileRipartizioni.PtrConnessioneSQLiteNet4CSharp = dbSourceSQLite.GetPtrConnessioneSQLiteNetCSharp(0);
                 // QueryDefault is rerun after the connection is replaced so the default query is
                 // prepared against the source connection.
                 ptrFileRipartizioni.QueryDefault();
                 ptrFileRipartizioni.PtrConnessioneSQLiteNet4CSharp.VerifyOpen();
-                ptrFileRipartizioni.AddTransazione(dbSourceSQLite.StartTransazione());
+                ptrFileRipartizioni.AddTransazione(dbSourceSQLite.StartTransazione(0));
                 ptrFileRipartizioni.AddCommand(0, ptrFileRipartizioni.StringaQueryDefault);
                 ptrFileRipartizioni.AddSQLiteDataReader(0);
                 // Rows are copied one by one in default order (level, code); one data object is

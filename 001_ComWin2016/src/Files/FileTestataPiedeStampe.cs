@@ -96,10 +96,10 @@ namespace ComWin2016.Files
                 // A helper instance reads from the source archive while this one writes to the
                 // destination.
                 FileTestataPiedeStampe ptrFileTestataPiede = new FileTestataPiedeStampe();
-                ptrFileTestataPiede.PtrConnessioneSQLiteNet4CSharp = dbSourceSQLite.GetPtrConnessioneSQLiteNetCSharp();
+                ptrFileTestataPiede.PtrConnessioneSQLiteNet4CSharp = dbSourceSQLite.GetPtrConnessioneSQLiteNetCSharp(0);
                 ptrFileTestataPiede.QueryDefault();
                 ptrFileTestataPiede.PtrConnessioneSQLiteNet4CSharp.VerifyOpen();
-                ptrFileTestataPiede.AddTransazione(dbSourceSQLite.StartTransazione());
+                ptrFileTestataPiede.AddTransazione(dbSourceSQLite.StartTransazione(0));
                 ptrFileTestataPiede.AddCommand(0, ptrFileTestataPiede.StringaQueryDefault);
                 ptrFileTestataPiede.AddSQLiteDataReader(0);
                 while (ptrFileTestataPiede.VectSQLiteDataReader[0].Read())

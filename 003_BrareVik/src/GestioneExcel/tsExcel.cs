@@ -78,7 +78,7 @@ namespace BrareVik.GestioneExcel
             // COM reference that is still held keeps the application process alive.
             if (xlWorksheet != null)
             {
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(xlWorksheet);
+                if (System.Runtime.InteropServices.Marshal.IsComObject(xlWorksheet)) System.Runtime.InteropServices.Marshal.ReleaseComObject(xlWorksheet);
                 xlWorksheet = null;
             }
             if (xlWorkBook != null)
@@ -86,14 +86,14 @@ namespace BrareVik.GestioneExcel
                 // The workbook closes without saving, so changes are lost unless Salva or
                 // SalvaConNome ran first.
                 xlWorkBook.Close(false);
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(xlWorkBook);
+                if (System.Runtime.InteropServices.Marshal.IsComObject(xlWorkBook)) System.Runtime.InteropServices.Marshal.ReleaseComObject(xlWorkBook);
                 xlWorkBook = null;
             }
             // This local copy hides the field. Quit and the release run on it, and then the field
             // is cleared. Alloca must have run first, otherwise Quit throws on a null reference.
             Microsoft.Office.Interop.Excel.Application excelApp = (Microsoft.Office.Interop.Excel.Application)this.excelApp;
             excelApp.Quit();
-            System.Runtime.InteropServices.Marshal.ReleaseComObject(excelApp);
+            if (System.Runtime.InteropServices.Marshal.IsComObject(excelApp)) System.Runtime.InteropServices.Marshal.ReleaseComObject(excelApp);
             this.excelApp = null;
             // This forces a collection so that COM wrappers not released by hand are finalized and
             // the application process can end.
@@ -108,14 +108,14 @@ namespace BrareVik.GestioneExcel
         {
             if (xlWorksheet != null)
             {
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(xlWorksheet);
+                if (System.Runtime.InteropServices.Marshal.IsComObject(xlWorksheet)) System.Runtime.InteropServices.Marshal.ReleaseComObject(xlWorksheet);
                 xlWorksheet = null;
             }
 
             if (xlWorkBook != null)
             {
                 xlWorkBook.Close(false);
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(xlWorkBook);
+                if (System.Runtime.InteropServices.Marshal.IsComObject(xlWorkBook)) System.Runtime.InteropServices.Marshal.ReleaseComObject(xlWorkBook);
                 xlWorkBook = null;
             }
             GC.Collect();

@@ -33,9 +33,7 @@ namespace BrareVik.GestioneWord
         /// </summary>
         public void Alloca()
         {
-            Application wrdApp =
-                (Application)Activator.CreateInstance(
-                    Marshal.GetTypeFromCLSID(new Guid("000209FF-0000-0000-C000-000000000046")));
+            Application wrdApp = new Application();
 
             this._wordApp = wrdApp;
         }
@@ -134,7 +132,7 @@ namespace BrareVik.GestioneWord
             if (_wdDocument != null)
             {
                 _wdDocument.Close(ref saveChanges, ref missing, ref missing);
-                Marshal.ReleaseComObject(_wdDocument);
+                if (Marshal.IsComObject(_wdDocument)) Marshal.ReleaseComObject(_wdDocument);
                 _wdDocument = null;
             }
 
@@ -144,7 +142,7 @@ namespace BrareVik.GestioneWord
             wordApp.Quit(ref saveChanges, ref missing, ref missing);
             // Releasing the COM references and forcing a collection lets the Word process end
             // after Quit.
-            Marshal.ReleaseComObject(wordApp);
+            if (Marshal.IsComObject(wordApp)) Marshal.ReleaseComObject(wordApp);
             _wordApp = null;
             GC.Collect();
         }

@@ -8,8 +8,6 @@ using System.Windows.Controls;
 
 using DevExpress.Xpf.Core;
 
-using TsLibreriaGenerica.ControlliUtility.TestoVR;
-using TsLibreriaGenerica.ControlliUtility;
 #endregion
 
 namespace TsPvtDevExCSharp4.GestoreInput

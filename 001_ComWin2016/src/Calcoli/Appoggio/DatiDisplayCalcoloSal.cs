@@ -2,8 +2,6 @@ using ComWin2016.Calcoli.Gestione;
 using ComWin2016.Calcoli.Utility;
 using System.Collections.Generic;
 using ElreDex.Arrotondamenti;
-using ElreDex.StrutturaDizionario;
-using ElreDex.Utility;
 namespace ComWin2016.Calcoli.Appoggio
 {
     /// <summary>

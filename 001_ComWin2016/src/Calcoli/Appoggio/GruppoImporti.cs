@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ElreDex.Utility;
 namespace ComWin2016.Calcoli.Appoggio
 {
     /// <summary>

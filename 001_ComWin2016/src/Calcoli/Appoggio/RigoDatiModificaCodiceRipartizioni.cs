@@ -1,21 +1,10 @@
 using System;
-using C1.Win.C1FlexGrid;
 using DevExpress.Xpf.Grid;
 using System.Windows;
-using ElreDex.Messaggi;
 using ElreDex.Date;
-using ElreDex.Op;
-using ElreDex.Varie;
-using ElreDex.Lingua;
-using ElreDex.GenericheClassi;
 using ElreDex.Arrotondamenti;
-using ComWin2016.DefinizioniGen;
-using ComWin2016.DefinizioniGeneraliDB;
 using ComWin2016.Calcoli;
-using ComWin2016.DocumentiDiTesto;
-using DevExpress.XtraPrinting;
 using System.Diagnostics.CodeAnalysis;
-using ElreDex.LetturaSQL;
 
 namespace ComWin2016.Calcoli.Appoggio
 {

@@ -1,21 +1,10 @@
 using System;
-using C1.Win.C1FlexGrid;
 using DevExpress.Xpf.Grid;
 using System.Windows;
-using ElreDex.Messaggi;
 using ElreDex.Date;
-using ElreDex.Op;
-using ElreDex.Varie;
-using ElreDex.Lingua;
-using ElreDex.GenericheClassi;
 using ElreDex.Arrotondamenti;
-using ComWin2016.DefinizioniGen;
-using ComWin2016.DefinizioniGeneraliDB;
 using ComWin2016.Calcoli;
-using ComWin2016.DocumentiDiTesto;
-using DevExpress.XtraPrinting;
 using System.Diagnostics.CodeAnalysis;
-using ElreDex.LetturaSQL;
 
 namespace ComWin2016.Calcoli.Appoggio
 {
@@ -60,7 +49,7 @@ namespace ComWin2016.Calcoli.Appoggio
         {
             Descrizione = "";
             Percentualex100 = 0;
-            ImportoRigo.Arrotonda(0);
+            ImportoRigo.Arrotonda(0.0);
             PercentualeIvax100 = 0;
         }
         public void AssegnaDatiSomme(string descr, string perc, string impo, string iva)
@@ -95,7 +84,7 @@ namespace ComWin2016.Calcoli.Appoggio
             }
             else
             {
-                importoIva.Arrotonda(0);
+                importoIva.Arrotonda(0.0);
             }
             impoIva = importoIva.ValoreArrotondatoDouble;
             return ImportoRigo.ValoreArrotondatoDouble;

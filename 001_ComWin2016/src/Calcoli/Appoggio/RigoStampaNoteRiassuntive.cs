@@ -4,7 +4,6 @@ using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Editors;
 
 using TsLibreriaGenericaCSharp;
-using TsLibreriaGenericaCSharp.LibrerieBrevi;
 
 using ComWin2016.Calcoli;
 using ComWin2016.Calcoli.Gestione;

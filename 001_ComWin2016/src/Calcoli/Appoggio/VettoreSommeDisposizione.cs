@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using ElreDex.Arrotondamenti;
-using TsLibreriaGenericaCSharp.GestioneErrori;
 
 using ComWin2016.Calcoli;
 using ComWin2016.Calcoli.Gestione;
@@ -119,7 +118,7 @@ namespace ComWin2016.Calcoli.Appoggio
             if (percIva != 0)
             v.Arrotonda( (totLav / 100) * percIva);
             else
-                v.Arrotonda(0);
+                v.Arrotonda(0.0);
 
             return v.ValoreArrotondatoDouble;
         }

@@ -1,5 +1,4 @@
 using ComWin2016.Calcoli.Gestione;
-using ElreDex.StrutturaDizionario;
 namespace ComWin2016.Calcoli.ComputoDefinitivo
 {
     /// <summary>

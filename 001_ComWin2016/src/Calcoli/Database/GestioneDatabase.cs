@@ -1,5 +1,4 @@
 using ComWin2016.Files.ABase;
-using ComWin2016.Sistema;
 using DevExpress.Xpf.Grid.LookUp;
 using System;
 using System.Collections.Generic;

@@ -4,7 +4,6 @@ using System.Linq;
 using ComWin2016.Calcoli.Gestione;
 using ComWin2016.Calcoli.FilesElencoPrezzi;
 using ComWin2016.Calcoli.FilesAnalisiPrezzi;
-using ComWin2016.Calcoli.Allegati;
 
 namespace ComWin2016.Calcoli.ElencoPrezzi
 {

@@ -1,5 +1,3 @@
-using ElreDex.Database;
-using ElreDex.Database.SQLite;
 using ComWin2016.Calcoli.Gestione;
 using ComWin2016.Calcoli.ElencoPrezzi;
 

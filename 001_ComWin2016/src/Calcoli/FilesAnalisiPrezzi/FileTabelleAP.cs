@@ -4,8 +4,6 @@ using System.Data.Common;
 
 
 using TalveRel.Connect;
-using TalveRel.Connect.ComWin;
-using TalveRel.Struct.ComWin;
 
 using ComWin2016.Calcoli.ElencoPrezzi;
 

@@ -1,8 +1,6 @@
 using System;
 using System.Data.SQLite;
 
-using TSLibreriaGenericaCSharp46.GestioneStringhe;
-using TSLibreriaGenericaCSharp46.GestioneDB;
 
 namespace ComWin2016.Calcoli.FilesComWin
 {

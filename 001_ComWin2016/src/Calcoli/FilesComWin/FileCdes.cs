@@ -4,7 +4,6 @@ using System.Windows;
 using TalveRel.Connect;
 using System.Data;
 using System.Windows.Forms;
-using TsLibreriaGenerica;
 
 namespace ComWin2016.Calcoli.FilesComWin{
     internal class FileCdes : TsSQLSQLiteNet4CSharp {

@@ -714,8 +714,8 @@ namespace ComWin2016.Calcoli.FilesComWin
             {
                 // With a book type selected, soloVociCongelate chooses frozen or unfrozen items.
                 // Without one, only unfrozen items are listed, whatever soloVociCongelate says.
-                qry = "Select * From " + NomeTabella + " Where TipoLibro=" + opz.TipoLibroStampa.TipoLibroToInt() + " And Congelata=" + ((soloVociCongelate) ? "1 " : "0 ");
-                qryPrimiRecord = "Select * From " + NomeTabella + " Where TipoLibro=" + opz.TipoLibroStampa.TipoLibroToInt() + " And Congelata=" + ((soloVociCongelate) ? "1 " : "0 ");
+                qry = "Select * From " + NomeTabella + " Where TipoLibro=" + UtilityDialoghiVari.TipoLibroToInt(opz.TipoLibroStampa) + " And Congelata=" + ((soloVociCongelate) ? "1 " : "0 ");
+                qryPrimiRecord = "Select * From " + NomeTabella + " Where TipoLibro=" + UtilityDialoghiVari.TipoLibroToInt(opz.TipoLibroStampa) + " And Congelata=" + ((soloVociCongelate) ? "1 " : "0 ");
             }
             else
             {
@@ -1942,7 +1942,7 @@ namespace ComWin2016.Calcoli.FilesComWin
             {
                 query += ",cr.NumeroLibro,cr.DataMisura";
             }
-            query += " From " + NomeTabella + " cr,Dt5Des des Where cr.TipoLibro=" + opz.TipoLibroStampa.TipoLibroToInt() + " And cr.Congelata=0 ";
+            query += " From " + NomeTabella + " cr,Dt5Des des Where cr.TipoLibro=" + UtilityDialoghiVari.TipoLibroToInt(opz.TipoLibroStampa) + " And cr.Congelata=0 ";
             // A description with subdivision 0 also matches every subdivision of its class.
             query += " And des.CLASSELUNGA=cr.CLASSELUNGA And (des.SUDDIVISIONE1=0 Or des.SUDDIVISIONE1=cr.SUDDIVISIONE1) ";
             

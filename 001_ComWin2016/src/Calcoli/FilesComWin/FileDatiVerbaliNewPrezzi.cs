@@ -5,8 +5,6 @@ using System.Data.Common;
 
 
 using TalveRel.Connect;
-using TalveRel.Connect.ComWin;
-using TalveRel.Struct.ComWin;
 
 namespace ComWin2016.Calcoli.FilesComWin
     {

@@ -54,6 +54,17 @@ namespace ComWin2016.Calcoli.FilesElencoPrezzi
             ptr.DescrizioneRTF = GetStringa(pos, ++i);
             ptr.DescrizioneQRY = GetStringa(pos, ++i);
         }
+        //**************************************
+        public override void LeggiRecordNOTransaction(object ptrStruct, DataRow row)
+        {
+            DatiFileDt5Des ptr = (DatiFileDt5Des)ptrStruct;
+            ptr.ClasseLunga = row["ClasseLunga"].ToString();
+            ptr.Suddivisione1 = Convert.ToInt32(row["Suddivisione1"]);
+            ptr.Suddivisione2 = Convert.ToInt32(row["Suddivisione2"]);
+            ptr.NumeroProgressivo = Convert.ToInt32(row["NProgressivo"]);
+            ptr.DescrizioneRTF = row["DescrizioneRTF"].ToString();
+            ptr.DescrizioneQRY = row["DescrizioneQRY"].ToString();
+        }
         //*********************************************
         public override bool ScriviRecordAppend(object ptrStruct)
         {

@@ -347,7 +347,7 @@ namespace ComWin2016.Calcoli.FilesElencoPrezzi
             // Slot 0 of CodiceValuta is also visited; it is added only if MakeZero left it
             // non-empty. An empty code in the middle is skipped, which shifts later columns down
             // one position.
-            for (Int32 i = 0; i < nrd.CodiceValuta.Length; i++)
+            for (Int32 i = 0; i < nrd.CodiceValuta.Count; i++)
             {
                 string code = nrd.CodiceValuta[i];
                 if (!string.IsNullOrEmpty(code))

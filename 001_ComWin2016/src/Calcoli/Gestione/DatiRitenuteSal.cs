@@ -45,7 +45,7 @@ namespace ComWin2016.Calcoli.Gestione
       if (perc != 0)
         valoreArrotondato.Arrotonda(importo / 100 * perc);
       else
-        valoreArrotondato.Arrotonda(0);
+        valoreArrotondato.Arrotonda(0.0);
       return valoreArrotondato.ValoreArrotondatoDouble;
     }
     /// <summary>

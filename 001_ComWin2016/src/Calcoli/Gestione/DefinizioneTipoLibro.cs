@@ -8,20 +8,20 @@ namespace ComWin2016.Calcoli.Gestione
     internal class DefinizioneTipoLibro
     {
         /// <summary>
-        /// The numeric codes are public static fields and can be reassigned at run time; NomeLibro
-        /// matches literal values 0 to 9 and does not read these fields.
+        /// The numeric codes are constants but N_NESSUNLIBRO, a static field; NomeLibro matches
+        /// literal values 0 to 9 and does not read these fields.
         /// </summary>
         public static int N_NESSUNLIBRO = -1;
-        public static int N_COMPUTO = 0;
-        public static int N_LIBRETTOMISURE = 1;
-        public static int N_MANOOPERA = 2;
-        public static int N_MEZZIOPERA = 3;
-        public static int N_MATERIALI = 4;
-        public static int N_LISTADEIFERRI = 5;
-        public static int N_LISTAFATTURE = 6;
-        public static int N_MATERIALIPIEOPERA = 7;
-        public static int N_RISERVEIMPRESA = 8;
-        public static int N_OPERECORPO = 9;
+        public const int N_COMPUTO = 0;
+        public const int N_LIBRETTOMISURE = 1;
+        public const int N_MANOOPERA = 2;
+        public const int N_MEZZIOPERA = 3;
+        public const int N_MATERIALI = 4;
+        public const int N_LISTADEIFERRI = 5;
+        public const int N_LISTAFATTURE = 6;
+        public const int N_MATERIALIPIEOPERA = 7;
+        public const int N_RISERVEIMPRESA = 8;
+        public const int N_OPERECORPO = 9;
 
 
         public static string D_NESSUNLIBRO = "Nessun Libro";

@@ -1,14 +1,11 @@
 using System;
 using System.Collections.Generic;
 using ComWin2016.Calcoli.Database;
-using ComWin2016.Files.ListiniPrezzi;
-using ComWin2016.Calcoli.Osservatori;
 using ComWin2016.Calcoli.Libri;
 using ComWin2016.Calcoli.Appoggio;
 using ComWin2016.Calcoli.FilesComWin;
 using ComWin2016.Calcoli.ElencoPrezzi;
 using ComWin2016.Files.ABase;
-using ComWin2016.Files.Generali;
 using ComWin2016.GestoreDialoghi.Libri;
 using ElreDex.Date;
 using System.IO;

@@ -11,15 +11,11 @@ using System;
 using System.IO;
 using System.Windows;
 using System.Windows.Documents;
-using ComWin2016.Norme;
 using ElreDex.ProgressDialog;
-using TalveRel.Query.Where;
-using TalveRel.Table.Creazione;
 using ComWin2016.Calcoli.Definizioni;
 using System.Data.Common;
 using System.Windows.Controls;
 using System.Windows.Threading;
-using ElreDex.Matematica;
 using TalveRel.Connect;
 
 namespace ComWin2016.Calcoli.Gestione
@@ -532,9 +528,9 @@ namespace ComWin2016.Calcoli.Gestione
             PtrFileArrotonda02.AddCommand(PtrFileArrotonda02.VectTransaction.Count - 1, sqlCommand);
             PtrFileArrotonda02.AddSQLiteDataReader(PtrFileArrotonda02.VectTransaction.Count - 1);
 
-            PtrFileArrotonda02.LeggiRecord(vFArrPrezzi, false);
+            PtrFileArrotonda02.LeggiRecord(vFArrPrezzi, PtrFileArrotonda02.VectTransaction.Count - 1);
 
-            PtrFileArrotonda02.DisposeQuery();
+            PtrFileArrotonda02.DisposeQuery(PtrFileArrotonda02.VectTransaction.Count - 1, true, true, true, true);
 
             PtrAllocaDBSQLite.GetPtrConnessioneSQLiteNetCSharp(0).VerifyClose();
 
@@ -897,7 +893,7 @@ namespace ComWin2016.Calcoli.Gestione
                 index = PtrFileArrotonda02.VectTransaction.Count - 1;
 
                 vfArrPrezzi.Add(new DatiFileArrotonda02());
-                PtrFileArrotonda02.LeggiRecord(vfArrPrezzi[vfArrPrezzi.Count - 1], false);
+                PtrFileArrotonda02.LeggiRecord(vfArrPrezzi[vfArrPrezzi.Count - 1], index);
                 PtrFileArrotonda02.DisposeQuery(index);
             }
 
@@ -913,9 +909,7 @@ namespace ComWin2016.Calcoli.Gestione
             while (_ptrFileDt5Cla.VectSQLiteDataReader[index].Read())
             {
                 vClaOut.Add(new DatiFileDt5Cla(_tipoCalcoloMOpera));
-                // The row is decoded through PtrFileDt5Cla even when the query ran on the analysis
-                // file. Both expose the same record layout.
-                PtrFileDt5Cla.LeggiRecord(vClaOut[vClaOut.Count - 1], false);
+                _ptrFileDt5Cla.LeggiRecord(vClaOut[vClaOut.Count - 1], index);
             }
             _ptrFileDt5Cla.DisposeQuery(index);
             // si chiude la transazione

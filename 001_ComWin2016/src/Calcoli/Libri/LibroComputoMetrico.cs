@@ -2,10 +2,7 @@ using System;
 using ComWin2016.Calcoli.Gestione;
 using ComWin2016.Calcoli.Prezzi;
 using ComWin2016.Calcoli.Utility;
-using ComWin2016.Calcoli.File;
-using ComWin2016.GestoreDialoghi.Progetti;
 using ComWin2016.GestoreDialoghi.Libri;
-using ElreDex.Input.NumeriFissi;
 using ElreDex.Arrotondamenti;
 
 namespace ComWin2016.Calcoli.Libri

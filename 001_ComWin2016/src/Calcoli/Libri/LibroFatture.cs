@@ -1,12 +1,8 @@
 using System;
-using ElreDex.Input.NumeriFissi;
 using ElreDex.Arrotondamenti;
-using ElreDex.SistemaFile;
 using ComWin2016.Calcoli.Gestione;
-using ComWin2016.Calcoli.File;
 using ComWin2016.Calcoli.Prezzi;
 using ComWin2016.Calcoli.Utility;
-using ComWin2016.GestoreDialoghi.Progetti;
 using ComWin2016.GestoreDialoghi.Libri;
 
 namespace ComWin2016.Calcoli.Libri

@@ -1,8 +1,5 @@
-using ElreDex.SistemaFile;
 using ComWin2016.Calcoli.Gestione;
-using ComWin2016.Calcoli.File;
 using ComWin2016.Calcoli.Utility;
-using ComWin2016.GestoreDialoghi.Progetti;
 using ComWin2016.GestoreDialoghi.Libri;
 
 namespace ComWin2016.Calcoli.Libri

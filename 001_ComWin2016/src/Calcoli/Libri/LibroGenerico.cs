@@ -332,7 +332,7 @@ namespace ComWin2016.Calcoli.Libri
       datiRicercaLibro.StampaCompleta = copiaTutto;
       estremi.StampaCompleta = copiaTutto;
       // nLibro -1 targets the estimate; any other value targets measurement book nLibro.
-      datiRicercaLibro.TipoLibroStampa = nLibro == -1 ? TipoLibro.COMPUTO : TipoLibro.MISURE;
+      datiRicercaLibro.TipoLibroStampa = nLibro == -1 ? TipoLibro.COMPUTO : TipoLibro.LIBRETTOMISURE;
 
       pg = PtrLavoro.PtrFileDatiGeneraliLavoro.GetNumeroRegistrazioniLavoro();
       _lavoroSource.PtrFileCreg.ElencoRegistrazioniDaStampare(estremi, vectReg, null, false);

@@ -23,7 +23,7 @@ namespace ComWin2016.Calcoli.Libri
         public override void CalcolaImportoTotaleRegistrazione()
         {
             // DALL'ARRIVO DELLA VERSIONE 109 E' STATO ARROTONDATO GLI IMPORTI DECIMALI PER I CAMPI CON I VALORI TOTALE, SICUREZZA,ETC...
-            ImportoTotaleVoce.ImportoLordo.Arrotonda(0);
+            ImportoTotaleVoce.ImportoLordo.Arrotonda(0.0);
 
             // la congelatura
             if (!PtrDatiGenRegistrazione.VoceCongelata)

@@ -61,8 +61,8 @@ namespace ComWin2016.Calcoli.Libri
         public override void CalcolaImportoTotaleRegistrazioneFile()
         {
             ImportoTotaleVoce.ImportoLordo.Arrotonda(PtrDatiGenRegistrazione.QuantitaCalcolata * PtrDatiGenRegistrazione.PrezzoVoce);
-            ImportoTotaleVoce.ImportoLordoSicurezza.Arrotonda(0);
-            ImportoTotaleVoce.ImportoLordoManoOpera.Arrotonda(0);
+            ImportoTotaleVoce.ImportoLordoSicurezza.Arrotonda(0.0);
+            ImportoTotaleVoce.ImportoLordoManoOpera.Arrotonda(0.0);
         }
 
         public override double QuantitaTotale()

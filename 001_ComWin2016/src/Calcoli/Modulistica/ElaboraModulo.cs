@@ -44,7 +44,7 @@ namespace ComWin2016.Calcoli.Modulistica
         private bool _dispWord;
         private List<RigoMacro> _vElencoMacro;
         private List<RigoVettoreModulo> _vCampi;
-        private TsWord _tsW;
+        private LanvaVia _tsW;
         private TsWordProcessorNet46x86.Dialoghi.TsWordProcessor _myWord;
         private NumToString _nToString;
         private TsLetnri _letNri;
@@ -163,7 +163,7 @@ namespace ComWin2016.Calcoli.Modulistica
         /// <summary>
         /// A non-null value sends every write helper to Word automation.
         /// </summary>
-        public TsWord MsWord   // attuale versione di MS-Word
+        public LanvaVia MsWord   // attuale versione di MS-Word
         {
             get
             {
@@ -382,7 +382,7 @@ namespace ComWin2016.Calcoli.Modulistica
         {
             if (MainWindow.GlobalSettaggi.UtilizzoMsOffice)
             {
-                MsWord = new TsWord();
+                MsWord = new LanvaVia();
                 MsWord.Alloca();
                 if (DisplayWord)
                 {

@@ -2,31 +2,19 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 
-using ComWin2016.Calcoli.ElencoComponenti;
-using ComWin2016.Calcoli.CorpiLibretti;
 using ComWin2016.Calcoli.Appoggio;
 
-using ComWin2016.Calcoli.ElementiCalcolati;
-using ComWin2016.Calcoli.EsportaInActaPlus;
 
 using ComWin2016.Files;
 
-using ComWin2016.Calcoli.ElementiCalcolati.Gestione;
 
-using ComWin2016.Computi.Stampe;
 
-using ComWin2016.Gestione.ParticolarizzazioneScritture;
 
-using TsDallelia.Finestre;
-using TsDallelia.Finestre.AdattaDimensioni;
 
 using ComWin2016.Calcoli.Gestione;
-using ComWin2016.Calcoli.Elaborazioni;
 using ComWin2016.Calcoli.FilesComWin;
 using ComWin2016.Calcoli.Definizioni;
-using ComWin2016.Calcoli.Tabelle;
 
-using ComWin2016.Calcoli.Appoggio.AzioniUtenti;
 
 
 namespace ComWin2016.Calcoli.Modulistica
@@ -3055,7 +3043,7 @@ namespace ComWin2016.Calcoli.Modulistica
             impLordoArr.SetNumeroCifreDecimali(PtrLavoro.DecimaliValutaColonnaPrezziContabilita);
 
             // azzeriamo il contenuto di imp
-            impLordoArr.Arrotonda(0);
+            impLordoArr.Arrotonda(0.0);
 
             bufImporto_1 = bufImporto_2 = bufImporto_3 = bufImporto_4 = 0;
 

@@ -2,13 +2,8 @@ using System.Data;
 using System.Data.Common;
 using System.Globalization;
 
-using ElreDex.Collection;
 using ElreDex.Date;
-using ElreDex.SQLiteNet;
 using ElreDex.ProgressDialog;
-using ElreDex.MiscellaneousException;
-using ElreDex.Reader;
-using ElreDex.Windows.Interfaces;
 
 using ComWin2016.Calcoli.Gestione;
 using ComWin2016.Calcoli.FilesComWin;

@@ -2,13 +2,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Globalization;
 
-using ElreDex.Collection;
 using ElreDex.Date;
-using ElreDex.SQLiteNet;
-using ElreDex.MiscellaneousException;
-using ElreDex.Reader;
-using ElreDex.Windows.Interfaces;
-using ElreDex.History;
 
 using ComWin2016.Calcoli.Gestione;
 using ComWin2016.Calcoli.FilesComWin;

@@ -1,10 +1,4 @@
-using ElreDex.Collection;
 using ElreDex.Date;
-using ElreDex.SQLiteNet;
-using ElreDex.MiscellaneousException;
-using ElreDex.Reader;
-using ElreDex.Windows.Interfaces;
-using ElreDex.History;
 
 using ComWin2016.Calcoli.Gestione;
 using ComWin2016.Calcoli.FilesComWin;

@@ -1,8 +1,6 @@
 using System;
 
-using ElreDex.SQLiteNet;
 using ElreDex.Date;
-using ElreDex.Algoritmi;
 
 using ComWin2016.Calcoli.Gestione;
 using ComWin2016.Calcoli.FilesComWin;

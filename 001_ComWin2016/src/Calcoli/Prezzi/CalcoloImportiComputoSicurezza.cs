@@ -90,7 +90,7 @@ namespace ComWin2016.Calcoli.Prezzi
             // be disturbed by the discount rounding.
             vArrotondato.SetNumeroCifreDecimali(this._ptrLavoro.DecimaliValutaColonnaPrezziComputoMetrico);
             FileCreg pFCreg = this._ptrLavoro.PtrFileCreg;
-            FileCla pFCla = this.PtrLavoro.PtrMagazzino.PtrFileDt5Cla;
+            FilesElencoPrezzi.FileDt5Cla pFCla = this.PtrLavoro.PtrMagazzino.PtrFileDt5Cla;
             vectElencoImporti.Clear();
             // A value of 2 never builds per-section groups, so the single catch-all group below
             // receives every row.

@@ -1,9 +1,7 @@
 using ComWin2016.Calcoli.FilesComWin;
 using System;
-using ElreDex.Codici.Anagrafiche;
 using ElreDex.Date;
 using ElreDex.Stringhe;
-using ElreDex.WinAppl;
 
 namespace ComWin2016.Calcoli.SospRipreLavori
 {

@@ -3,8 +3,6 @@ using System.ComponentModel;
 
 using System.Windows;
 using System.Windows.Controls;
-using ComWin2016.Forms;
-using ComWin2016.Grafica;
 
 namespace ComWin2016.Dialoghi.ABase
 {

@@ -4,26 +4,13 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 
-using ComWin2016.Database.ADOSQLite;
 using ComWin2016.Calcoli.Gestione;
 using ComWin2016.Calcoli.Database;
 using ComWin2016.Calcoli.Utility;
-using ComWin2016.Debug;
-using ComWin2016.Debug.BaseGenerale;
-using ComWin2016.Database;
 using ComWin2016.Dialoghi.ABase;
-using ComWin2016.Dialoghi.Ricerca;
 using ComWin2016.Files.ABase;
-using ComWin2016.File.Utility;
-using ComWin2016.Calcoli.ArchiviBaseComuni;
 using ComWin2016.GestoreDialoghi;
-using ComWin2016.GestoreDialoghi.File;
-using ComWin2016.GestoreDialoghi.LImmissionedati;
-using ComWin2016.GestoreDialoghi.Stampa;
 using ComWin2016.GestoreDialoghi.Utility;
-using ComWin2016.Forms;
-using ComWin2016.Generics;
-using ComWin2016.Editor.WordProcessor;
 
 namespace ComWin2016.Dialoghi.ABase
 {

@@ -6,29 +6,15 @@ namespace ComWin2016.Dialoghi.ABase
     using System.Windows.Controls;
     //--- Add
     using DevExpress.Xpf.PdfViewer;
-    using ComWin2016.Calcoli.Report;
     using ComWin2016.Calcoli.Database;
     using ComWin2016.Files.ABase;
-    using ComWin2016.Dialoghi.DialoghiGen;
-    using ComWin2016.Dialoghi.Mgmt;
-    using ComWin2016.Dialoghi.Dati;
-    using Differenze;
-    using ComWin2016.Calcoli.Segreto;
-    using ComWin2016.Funzioni.Stringhe;
-    using ComWin2016.Funzioni.Campi;
-    using ComWin2016.Controlli.Ubicazioni;
-    using ComWin2016.Settaggi.GestionePercorsi;
     using System.Windows.Controls.Primitives;
     using System.Windows.Documents;
     using System.Windows.Markup;
     using ComWin2016.Files;
-    using ComWin2016.Files.Database;
-    using ComWin2016.Controlli;
-    using ComWin2016.Controlli.DocumentViewers;
     using DevExpress.XtraRichEdit;
     using DevExpress.Xpf.RichEdit;
     using DevExpress.XtraRichEdit.API.Native;
-    using ComWin2016.Funzioni;
 
     /// <summary>
     /// Logica di interazione per UCtrlArchivioFirmeStampe.xaml

@@ -7,10 +7,8 @@ using System.Windows.Controls;
 using DevExpress.Xpf.Core;
 
 using ComWin2016.Calcoli.Database;
-using ComWin2016.Calcoli.Varie;
 using ComWin2016.Calcoli.Gestione;
 using ComWin2016.Files.ABase;
-using ComWin2016.Files.APlus;
 
 using ComWin2016.GestoreDialoghi.Utility;
 

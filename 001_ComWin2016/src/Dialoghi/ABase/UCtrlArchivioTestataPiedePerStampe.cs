@@ -6,60 +6,24 @@ namespace ComWin2016.Dialoghi.ABase {
     /// <summary>
     /// Interaction logic for UCtrlArchivioTestataPiedePerStampe.xaml
     /// </summary>
-    public class UCtrlArchivioTestataPiedePerStampe : System.Windows.Controls.UserControl, System.Windows.Markup.IComponentConnector {
+    public partial class UCtrlArchivioTestataPiedePerStampe : System.Windows.Controls.UserControl {
         
         private ComWin2016.Calcoli.Database.GestioneDatabase _gstDB;
         
         
-        #line 14 "..\..\..\Dialoghi\ABase\UCtrlArchivioTestataPiedePerStampe.xaml"
-        internal DevExpress.Xpf.Core.DXTabControl dXTabControl1;
-        
-        #line default
-        #line hidden
         
         
-        #line 15 "..\..\..\Dialoghi\ABase\UCtrlArchivioTestataPiedePerStampe.xaml"
-        internal DevExpress.Xpf.Core.DXTabItem dXTabItemTest1aPagina;
-        
-        #line default
-        #line hidden
         
         
-        #line 17 "..\..\..\Dialoghi\ABase\UCtrlArchivioTestataPiedePerStampe.xaml"
-        internal DevExpress.Xpf.Editors.TextEdit textEditPrimaPagina;
-        
-        #line default
-        #line hidden
         
         
-        #line 29 "..\..\..\Dialoghi\ABase\UCtrlArchivioTestataPiedePerStampe.xaml"
-        internal DevExpress.Xpf.Core.DXTabItem dXTabItemPiedeUPagina;
-        
-        #line default
-        #line hidden
         
         
-        #line 31 "..\..\..\Dialoghi\ABase\UCtrlArchivioTestataPiedePerStampe.xaml"
-        internal DevExpress.Xpf.Editors.TextEdit textEditUltimaPaginaEco;
-        
-        #line default
-        #line hidden
         
         
-        #line 43 "..\..\..\Dialoghi\ABase\UCtrlArchivioTestataPiedePerStampe.xaml"
-        internal DevExpress.Xpf.Core.DXTabItem dXTabItemPiedeUPaginaGen;
-        
-        #line default
-        #line hidden
         
         
-        #line 45 "..\..\..\Dialoghi\ABase\UCtrlArchivioTestataPiedePerStampe.xaml"
-        internal DevExpress.Xpf.Editors.TextEdit textEditUltimaPaginaGen;
         
-        #line default
-        #line hidden
-        
-        private bool _contentLoaded;
 
         public UCtrlArchivioTestataPiedePerStampe(ComWin2016.Calcoli.Gestione.Lavoro ptr) {
             this.InitializeComponent();
@@ -148,56 +112,6 @@ namespace ComWin2016.Dialoghi.ABase {
         internal void DeAlloca() {
             this._gstDB.DisposeDati();
             this._gstDB = null;
-        }
-        
-        /// <summary>
-        /// InitializeComponent
-        /// </summary>
-        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
-        public void InitializeComponent() {
-            if (_contentLoaded) {
-                return;
-            }
-            _contentLoaded = true;
-            System.Uri resourceLocater = new System.Uri("/ComWin2016;component/dialoghi/abase/uctrlarchiviotestatapiedeperstampe.xaml", System.UriKind.Relative);
-            
-            #line 1 "..\..\..\Dialoghi\ABase\UCtrlArchivioTestataPiedePerStampe.xaml"
-            System.Windows.Application.LoadComponent(this, resourceLocater);
-            
-            #line default
-            #line hidden
-        }
-        
-        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
-        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Never)]
-        void System.Windows.Markup.IComponentConnector.Connect(int connectionId, object target) {
-            switch (connectionId)
-            {
-            case 1:
-            this.dXTabControl1 = ((DevExpress.Xpf.Core.DXTabControl)(target));
-            return;
-            case 2:
-            this.dXTabItemTest1aPagina = ((DevExpress.Xpf.Core.DXTabItem)(target));
-            return;
-            case 3:
-            this.textEditPrimaPagina = ((DevExpress.Xpf.Editors.TextEdit)(target));
-            return;
-            case 4:
-            this.dXTabItemPiedeUPagina = ((DevExpress.Xpf.Core.DXTabItem)(target));
-            return;
-            case 5:
-            this.textEditUltimaPaginaEco = ((DevExpress.Xpf.Editors.TextEdit)(target));
-            return;
-            case 6:
-            this.dXTabItemPiedeUPaginaGen = ((DevExpress.Xpf.Core.DXTabItem)(target));
-            return;
-            case 7:
-            this.textEditUltimaPaginaGen = ((DevExpress.Xpf.Editors.TextEdit)(target));
-            return;
-            }
-            this._contentLoaded = true;
         }
     }
 }

@@ -6,20 +6,14 @@ namespace ComWin2016.Dialoghi.ABase {
     /// <summary>
     /// Interaction logic for UCtrlArchivioUnitaMisura.xaml
     /// </summary>
-    public class UCtrlArchivioUnitaMisura : System.Windows.Controls.UserControl, System.Windows.Markup.IComponentConnector {
+    public partial class UCtrlArchivioUnitaMisura : System.Windows.Controls.UserControl {
         
         private ComWin2016.Calcoli.Database.GestioneDatabase _gstDB;
         
         private System.Collections.Generic.List<ComWin2016.Files.ABase.DatiFileUnitaMisura> _vectUm;
         
         
-        #line 14 "..\..\..\Dialoghi\ABase\UCtrlArchivioUnitaMisura.xaml"
-        internal DevExpress.Xpf.Grid.GridControl grdDati;
         
-        #line default
-        #line hidden
-        
-        private bool _contentLoaded;
 
         public UCtrlArchivioUnitaMisura(ComWin2016.Calcoli.Gestione.Lavoro ptr) {
             this.InitializeComponent();
@@ -70,38 +64,6 @@ namespace ComWin2016.Dialoghi.ABase {
             this._vectUm.Clear();
             this._gstDB = null;
             this._vectUm = null;
-        }
-        
-        /// <summary>
-        /// InitializeComponent
-        /// </summary>
-        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
-        public void InitializeComponent() {
-            if (_contentLoaded) {
-                return;
-            }
-            _contentLoaded = true;
-            System.Uri resourceLocater = new System.Uri("/ComWin2016;component/dialoghi/abase/uctrlarchiviounitamisura.xaml", System.UriKind.Relative);
-            
-            #line 1 "..\..\..\Dialoghi\ABase\UCtrlArchivioUnitaMisura.xaml"
-            System.Windows.Application.LoadComponent(this, resourceLocater);
-            
-            #line default
-            #line hidden
-        }
-        
-        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
-        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Never)]
-        void System.Windows.Markup.IComponentConnector.Connect(int connectionId, object target) {
-            switch (connectionId)
-            {
-            case 1:
-            this.grdDati = ((DevExpress.Xpf.Grid.GridControl)(target));
-            return;
-            }
-            this._contentLoaded = true;
         }
     }
 }

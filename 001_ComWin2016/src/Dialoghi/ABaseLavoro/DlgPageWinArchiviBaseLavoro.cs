@@ -7,7 +7,7 @@ namespace ComWin2016.Dialoghi.ABaseLavoro {
     /// <summary>
     /// Interaction logic for DlgPageWinArchiviBaseLavoro.xaml
     /// </summary>
-    public class DlgPageWinArchiviBaseLavoro : DevExpress.Xpf.Core.DXWindow, System.Windows.Markup.IComponentConnector {
+    public partial class DlgPageWinArchiviBaseLavoro : DevExpress.Xpf.Core.DXWindow {
         
         private int _numeroPaginaAttiva;
         
@@ -32,40 +32,14 @@ namespace ComWin2016.Dialoghi.ABaseLavoro {
         private string _caption;
         
         
-        #line 235 "..\..\..\..\..\Cs\Dialoghi\ABaseLavoro\DlgPageWinArchiviBaseLavoro.xaml"
-        internal DevExpress.Xpf.Docking.DocumentPanel docPanel;
-        
-        #line default
-        #line hidden
         
         
-        #line 243 "..\..\..\..\..\Cs\Dialoghi\ABaseLavoro\DlgPageWinArchiviBaseLavoro.xaml"
-        internal System.Windows.Controls.Border frameArchivio;
-        
-        #line default
-        #line hidden
         
         
-        #line 250 "..\..\..\..\..\Cs\Dialoghi\ABaseLavoro\DlgPageWinArchiviBaseLavoro.xaml"
-        internal System.Windows.Controls.Button btnOK;
-        
-        #line default
-        #line hidden
         
         
-        #line 255 "..\..\..\..\..\Cs\Dialoghi\ABaseLavoro\DlgPageWinArchiviBaseLavoro.xaml"
-        internal System.Windows.Controls.Button btnUscita;
-        
-        #line default
-        #line hidden
 
-        #line 260 "..\..\..\..\..\Cs\Dialoghi\ABaseLavoro\DlgPageWinArchiviBaseLavoro.xaml"
-        internal System.Windows.Controls.Button btnHelp;
         
-        #line default
-        #line hidden
-        
-        private bool _contentLoaded;
 
         public DlgPageWinArchiviBaseLavoro(ComWin2016.Calcoli.Gestione.Lavoro ptr) {
             this.InitializeComponent();
@@ -283,126 +257,6 @@ namespace ComWin2016.Dialoghi.ABaseLavoro {
         
         private void NavBarItemTabRipartizioni_Click(object sender, System.EventArgs e) {
             this.LoadPagina(11);
-        }
-
-        /// <summary>
-        /// InitializeComponent
-        /// </summary>
-        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
-        public void InitializeComponent() {
-            if (_contentLoaded) {
-                return;
-            }
-            _contentLoaded = true;
-            System.Uri resourceLocater = new System.Uri("/ComWin2016;component/dialoghi/abaselavoro/dlgpagewinarchivibaselavoro.xaml", System.UriKind.Relative);
-            
-            #line 1 "..\..\..\..\..\Cs\Dialoghi\ABaseLavoro\DlgPageWinArchiviBaseLavoro.xaml"
-            System.Windows.Application.LoadComponent(this, resourceLocater);
-            
-            #line default
-            #line hidden
-        }
-        
-        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
-        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Never)]
-        void System.Windows.Markup.IComponentConnector.Connect(int connectionId, object target) {
-            switch (connectionId)
-            {
-            case 1:
-            
-            #line 96 "..\..\..\..\..\Cs\Dialoghi\ABaseLavoro\DlgPageWinArchiviBaseLavoro.xaml"
-            ((DevExpress.Xpf.NavBar.NavBarItem)(target)).Click += new System.EventHandler(this.NavBarItemValute_Click);
-            
-            #line default
-            #line hidden
-            return;
-            case 2:
-            
-            #line 97 "..\..\..\..\..\Cs\Dialoghi\ABaseLavoro\DlgPageWinArchiviBaseLavoro.xaml"
-            ((DevExpress.Xpf.NavBar.NavBarItem)(target)).Click += new System.EventHandler(this.NavBarItemCambio_Click);
-            
-            #line default
-            #line hidden
-            return;
-            case 3:
-            
-            #line 98 "..\..\..\..\..\Cs\Dialoghi\ABaseLavoro\DlgPageWinArchiviBaseLavoro.xaml"
-            ((DevExpress.Xpf.NavBar.NavBarItem)(target)).Click += new System.EventHandler(this.NavBarItemTabArrot_Click);
-            
-            #line default
-            #line hidden
-            return;
-            case 4:
-            
-            #line 99 "..\..\..\..\..\Cs\Dialoghi\ABaseLavoro\DlgPageWinArchiviBaseLavoro.xaml"
-            ((DevExpress.Xpf.NavBar.NavBarItem)(target)).Click += new System.EventHandler(this.NavBarItemTabUMisura_Click);
-            
-            #line default
-            #line hidden
-            return;
-            case 5:
-            
-            #line 103 "..\..\..\..\..\Cs\Dialoghi\ABaseLavoro\DlgPageWinArchiviBaseLavoro.xaml"
-            ((DevExpress.Xpf.NavBar.NavBarItem)(target)).Click += new System.EventHandler(this.NavBarItemTabCategoArticoli_Click);
-            
-            #line default
-            #line hidden
-            return;
-            case 6:
-            
-            #line 108 "..\..\..\..\..\Cs\Dialoghi\ABaseLavoro\DlgPageWinArchiviBaseLavoro.xaml"
-            ((DevExpress.Xpf.NavBar.NavBarItem)(target)).Click += new System.EventHandler(this.NavBarItemTabFirmeStampe_Click);
-            
-            #line default
-            #line hidden
-            return;
-            case 7:
-            
-            #line 109 "..\..\..\..\..\Cs\Dialoghi\ABaseLavoro\DlgPageWinArchiviBaseLavoro.xaml"
-            ((DevExpress.Xpf.NavBar.NavBarItem)(target)).Click += new System.EventHandler(this.NavBarItemTabTestataPiede_Click);
-            
-            #line default
-            #line hidden
-            return;
-            case 8:
-            
-            #line 110 "..\..\..\..\..\Cs\Dialoghi\ABaseLavoro\DlgPageWinArchiviBaseLavoro.xaml"
-            ((DevExpress.Xpf.NavBar.NavBarItem)(target)).Click += new System.EventHandler(this.NavBarItemTabRipartizioni_Click);
-            
-            #line default
-            #line hidden
-            return;
-            case 9:
-            this.docPanel = ((DevExpress.Xpf.Docking.DocumentPanel)(target));
-            return;
-            case 10:
-            this.frameArchivio = ((System.Windows.Controls.Border)(target));
-            return;
-            case 11:
-            this.btnOK = ((System.Windows.Controls.Button)(target));
-            
-            #line 250 "..\..\..\..\..\Cs\Dialoghi\ABaseLavoro\DlgPageWinArchiviBaseLavoro.xaml"
-            this.btnOK.Click += new System.Windows.RoutedEventHandler(this.btnOK_Click);
-            
-            #line default
-            #line hidden
-            return;
-            case 12:
-            this.btnUscita = ((System.Windows.Controls.Button)(target));
-            
-            #line 255 "..\..\..\..\..\Cs\Dialoghi\ABaseLavoro\DlgPageWinArchiviBaseLavoro.xaml"
-            this.btnUscita.Click += new System.Windows.RoutedEventHandler(this.btnUscita_Click);
-            
-            #line default
-            #line hidden
-            return;
-            case 13:
-            this.btnHelp = ((System.Windows.Controls.Button)(target));
-            return;
-            }
-            this._contentLoaded = true;
         }
     }
 }

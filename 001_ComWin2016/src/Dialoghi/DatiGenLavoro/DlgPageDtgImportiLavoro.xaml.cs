@@ -1,6 +1,5 @@
 using System;
 using System.Windows;
-using TinySql;
 using System.Windows.Controls;
 using ComWin2016.GestoreDialoghi.DtgLavoro;
 using ComWin2016.Calcoli.Gestione;

@@ -1,17 +1,11 @@
 using System;
 using System.Windows;
-using TinySql;
 using System.Windows.Controls;
 using ComWin2016.GestoreDialoghi.DtgLavoro;
 using ComWin2016.Calcoli.Gestione;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.LayoutControl;
-using ComWin2016.Utility.Generics;
-using TimeWriter;
-using ComWin2016.MenuDocumenti;
-using ComWin2016.Documenti;
 using DevExpress.Xpf.Grid;
-using ComWin2016.ExportImport;
 
 namespace ComWin2016.Dialoghi.DatiGenLavoro
 {

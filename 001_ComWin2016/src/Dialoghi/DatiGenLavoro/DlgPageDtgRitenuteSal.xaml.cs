@@ -1,5 +1,4 @@
 using System.Windows;
-using TinySql;
 using System.Windows.Controls;
 using ComWin2016.GestoreDialoghi.DtgLavoro;
 using ComWin2016.Calcoli.Gestione;

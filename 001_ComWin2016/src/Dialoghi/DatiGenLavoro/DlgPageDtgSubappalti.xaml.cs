@@ -4,6 +4,7 @@ using System.Windows.Input;
 using ComWin2016.Calcoli.Gestione;
 using ComWin2016.GestoreDialoghi.DtgLavoro;
 using DevExpress.Xpf.Grid;
+using DevExpress.Xpf.Core;
 
 namespace ComWin2016.Dialoghi.DatiGenLavoro
 {
@@ -68,6 +69,16 @@ namespace ComWin2016.Dialoghi.DatiGenLavoro
                         element.MoveFocus(new TraversalRequest(FocusNavigationDirection.Previous));
                 }
             }
+        }
+    }
+
+    public class RowDetailContainerControl: ContentControl
+    {
+        public RowDetailContainerControl()
+        {
+            // Makes the control look up its default theme style under its own type rather than
+            // ContentControl's.
+            DefaultStyleKeyHelper.SetDefaultStyleKey(this, typeof (RowDetailContainerControl));
         }
     }
 }

@@ -2,10 +2,8 @@ using System.Windows;
 using System.Windows.Controls;
 using ComWin2016.Calcoli.Gestione;
 using ComWin2016.GestoreDialoghi.Elaborazioni;
-using ComWin2016.Utenti;
 using DevExpress.Xpf.Bars;
 using DevExpress.Xpf.Core;
-using TsLibreriaGenericaCSharp46x86;
 
 
 namespace ComWin2016.Dialoghi.Elaborazioni

@@ -1,7 +1,6 @@
 using System;
 using DevExpress;
 using DevExpress.Xpf.Core;
-using DevExpress.Xpf.Controls;
 using System.Windows;
 using System.Windows.Controls;
 using ComWin2016.Calcoli.Gestione;

@@ -1,6 +1,5 @@
 using DevExpress;
 using DevExpress.Xpf.Core;
-using DevExpress.Xpf.Controls;
 using System.Windows;
 using System.Windows.Controls;
 

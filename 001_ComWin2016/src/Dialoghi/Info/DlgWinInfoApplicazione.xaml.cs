@@ -1,7 +1,5 @@
 using DevExpress;
-using DevExpress.Mvvm.UI;
 using DevExpress.Xpf.Core;
-using DevExpress.Xpf.Controls;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;

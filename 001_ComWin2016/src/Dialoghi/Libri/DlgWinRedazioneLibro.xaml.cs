@@ -6,27 +6,19 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
-using ComWin2016.Calcoli.Comandi;
 using ComWin2016.Calcoli.Gestione;
 using ComWin2016.Dialoghi.ElencoPrezzi;
-using TenutaStoricaManuale;
 using DevExpress.Xpf.Editors;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.NavBar;
 using DevExpress.Xpf.RichEdit;
-using DevExpress.Xpf.DocumentViewer;
 using DevExpress.Xpf.PdfViewer;
 using ComWin2016.Calcoli.Appoggio;
-using ComWin2016.Dialoghi.Misure;
 using ComWin2016.Calcoli.Utility;
 using DevExpress.Xpf.Grid;
 using ComWin2016.Calcoli.FilesComWin;
 using ComWin2016.GestoreDialoghi.Libri;
 using ComWin2016.GestoreDialoghi.Registrazioni;
-using DevExpress.Mvvm.UI.Interactivity;
-using DevExpress.Mvvm;
-using DevExpress.Xpf.Printing;
-using DevExpress.Xpf.Core.DataSources;
 
 namespace ComWin2016.Dialoghi.Libri
 {

@@ -1,5 +1,4 @@
 using ComWin2016.Calcoli.Appoggio;
-using ComWin2016.Resources;
 using DevExpress.Xpf.Core;
 using System;
 using System.Windows;

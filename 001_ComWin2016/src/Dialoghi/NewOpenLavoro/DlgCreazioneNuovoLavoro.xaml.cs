@@ -1,6 +1,5 @@
 using ComWin2016.Calcoli.Appoggio;
 using ComWin2016.Calcoli.Utility;
-using ComWin2016.Resources;
 using DevExpress.Xpf.Core;
 using System;
 using System.Windows;

@@ -3,12 +3,7 @@ using System.Windows.Controls;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Grid;
 using ComWin2016.Calcoli.Gestione;
-using ComWin2016.Calcoli.Somme;
-using ComWin2016.Calcoli.Frq;
 using ComWin2016.Calcoli.Utility;
-using ComWin2016.Calcoli.Tpn;
-using ComWin2016.Calcoli.Math;
-using ComWin2016.GestoreDialoghi.GestVenditaPrezzi;
 using ComWin2016.GestoreDialoghi.Somme;
 
 

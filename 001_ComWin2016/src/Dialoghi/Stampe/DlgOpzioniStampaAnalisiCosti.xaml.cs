@@ -1,11 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 
-using TsOperazioniSuFrames;
-using GestioneDatabase.manager;
-using com.DevExpressEstesi.editorUtils;
 using System.Windows.Threading;
-using com.melredor.personalizzaXamlTs;
 
 namespace ComWin2016.Dialoghi.Stampe {
     /// <summary>

@@ -1,9 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 
-using com.DevExpressEstesi.editorUtils;
-using GestioneDatabase.manager;
-using TsOperazioniSuFrames;
 using ComWin2016.GestoreDialoghi.Stampe;
 
 namespace ComWin2016.Dialoghi.Stampe {

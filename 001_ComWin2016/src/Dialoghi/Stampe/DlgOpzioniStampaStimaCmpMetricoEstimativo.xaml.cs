@@ -6,7 +6,6 @@ using System.Windows.Ink;
 using System.Windows.Media.Animation;
 using ComWin2016.GestoreDialoghi.Stampe;
 using ComWin2016.Calcoli.ElencoPrezzi;
-using MainWindow;
 
 
 namespace ComWin2016.Dialoghi.Stampe

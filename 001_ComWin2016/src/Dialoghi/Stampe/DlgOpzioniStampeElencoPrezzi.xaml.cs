@@ -2,25 +2,19 @@ using ComWin2016.Calcoli.ElencoPrezzi;
 using ComWin2016.Calcoli.Gestione;
 using ComWin2016.Calcoli.Stampe.ElencoPrezzi;
 using ComWin2016.Calcoli.Stampe.Virtuale;
-using ComWin2016.Operations.InOut;
-using MainWindow;
+using static ComWin2016.MainWindow;
 using System;
 using System.ComponentModel;
 using System.Data;
 using System.Linq;
-using TsWordProcessorCSharp;
 using ElreDex;
-using TS_LibreriaQtGenerica;
 using System.Windows;
 using System.Windows.Forms;
 using DevExpress.Xpf.Grid.LookUp;
-using DevExpress.Office;
-using DevExpress.Xpf.Printing;
 using DevExpress.Xpf.RichEdit;
 using DevExpress.XtraRichEdit;
 using DevExpress.Xpf.Core;
 using ComWin2016.Dialoghi.Appoggio;
-using TsPvtDevExCSharp46;
 
 namespace ComWin2016.Dialoghi.Stampe
 {

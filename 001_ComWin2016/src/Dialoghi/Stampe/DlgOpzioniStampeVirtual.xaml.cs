@@ -5,7 +5,6 @@ namespace ComWin2016.Dialoghi.Stampe
     using Calcoli.Gestione;
     using Calcoli.Utility;
     using Stimulsoft.Report;
-    using Stimulsoft.Report.Blocks;
     using Stimulsoft.Report.Viewer;
     using Calcoli.Stampe.Virtuale;
     using System.Windows.Controls;

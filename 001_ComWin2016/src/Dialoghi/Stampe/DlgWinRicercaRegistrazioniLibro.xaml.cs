@@ -9,9 +9,7 @@ using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Editors;
 using ElreDex.Date;
 using ComWin2016.Calcoli.Stampe.Virtuale;
-using ComWin2016.Files.F2.Creg;
 using ComWin2016.Calcoli.Utility;
-using ComWin2016.Files.F1.Ripartizioni;
 using ComWin2016.Files.ABase;
 namespace ComWin2016.Dialoghi.Stampe
 {
@@ -77,7 +75,7 @@ namespace ComWin2016.Dialoghi.Stampe
         {
             // The columns declared in XAML are replaced here: a LA book gets the computo layout
             // without book number and date, every other type gets the contabilita layout.
-            if (_dtOpzRicerca.TipoLibroStampa == TipiLibroToStampa.LA)
+            if (_dtOpzRicerca.TipoLibroStampa == TipoLibro.COMPUTO)
             {
                 AddColonneComputo();
             }
@@ -188,7 +186,7 @@ namespace ComWin2016.Dialoghi.Stampe
                 _nLibro = 0;
                 _dt.MakeZero();
 
-                if (_dtOpzRicerca.TipoLibroStampa != TipiLibroToStampa.LA)
+                if (_dtOpzRicerca.TipoLibroStampa != TipoLibro.COMPUTO)
                 {
                     // Reads the displayed text, so a change to the column's display format can
                     // break the integer conversion or the date parse.

@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using DevExpress.Xpf.Editors.Helpers;
 
 using ComWin2016.GestoreDialoghi.Stampe;
 using ComWin2016.Calcoli.Gestione;

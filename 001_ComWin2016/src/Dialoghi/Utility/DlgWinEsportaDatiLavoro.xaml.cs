@@ -4,14 +4,8 @@ using System.Windows.Controls;
 using System.Windows.Threading;
 using System.Windows.Automation.Peers;
 
-using TsOperazioniSuFrames;
 using ComWin2016.Dialoghi.Stampe;
 using ComWin2016.GestoreDialoghi.Utility;
-using com.DevExpressEstesi.editorUtils;
-using ClassiPerLibreria;
-using com.melredor.personalizzaXamlTs;
-using impl.stampaAnalisiPrezzi;
-using GestioneDatabase.manager;
 
 namespace ComWin2016.Dialoghi.Utility {
     /// <summary>

@@ -46,11 +46,11 @@ namespace ComWin2016.Files.ABase
             {
                 // Column 1 (PROGRESSIVO) is not read. Band order comes only from the query's ORDER
                 // BY, and writes rebuild the numbering from list position.
-                ptr.Codice = GetStringa(0, 0);
-                ptr.ValoreIniziale.Add(GetDouble(0, 2));
-                ptr.ValoreFinale.Add(GetDouble(0, 3));
-                ptr.Arrotondamento.Add(GetDouble(0, 4));
-                ptr.TipoArrotondamento.Add(GetStringa(0, 5));
+                ptr.Codice = GetStringa(pos, 0);
+                ptr.ValoreIniziale.Add(GetDouble(pos, 2));
+                ptr.ValoreFinale.Add(GetDouble(pos, 3));
+                ptr.Arrotondamento.Add(GetDouble(pos, 4));
+                ptr.TipoArrotondamento.Add(GetStringa(pos, 5));
             }
         }
 
@@ -174,7 +174,7 @@ namespace ComWin2016.Files.ABase
             AddSQLiteDataReader(VectTransaction.Count - 1);
             postrasaz = VectTransaction.Count - 1;
             // LeggiRecord runs its own Read loop, so there is no loop here.
-            LeggiRecord(vect, 0);
+            LeggiRecord(vect, postrasaz);
             PtrConnessioneSQLiteNet4CSharp.VerifyClose();
             DisposeQuery(postrasaz);
         }

@@ -37,6 +37,7 @@ namespace ComWin2016.Files.ABase
             ptr.CodiceNazione1 = GetStringa(0, 0);
             ptr.CodiceNazione2 = GetStringa(0, 1);
             ptr.Cambio = GetDouble(0, 2);
+            ptr.DataAggiornamento.MakeZero();
             if (!VectSQLiteDataReader[pos].IsDBNull(3))
             {
                 ptr.DataAggiornamento.Set(GetDateTimeString(0, 3));

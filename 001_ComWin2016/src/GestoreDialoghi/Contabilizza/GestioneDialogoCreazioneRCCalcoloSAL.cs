@@ -1,4 +1,3 @@
-using ComWin;
 using ComWin2016.Calcoli.Appoggio;
 using ComWin2016.Calcoli.Gestione;
 using ComWin2016.Calcoli.Stampe.Virtuale;
@@ -104,7 +103,7 @@ namespace ComWin2016.GestoreDialoghi.Contabilizza
             int nTipoLibro;
             TsCsDate _date = new TsCsDate();
             bool bValido = false;
-            _ptrLavoro.PtrFileCreg.ElencoRegistrazioniDaStampare(pOpzioniStampa, dt);
+            _ptrLavoro.PtrFileCreg.ElencoRegistrazioniDaStampare(pOpzioniStampa, dt, null);
             //Istanzio il vettore x accogliere i Record dei libri prestabiliti
             _date = new TsCsDate();
             //Ciclo la struttura x memorizzare date presettate x ripartizioni libri
@@ -187,7 +186,7 @@ namespace ComWin2016.GestoreDialoghi.Contabilizza
                 StampaCompleta = true
             };
             pOpzioniStampa.RipartizioneAttiva1 = pOpzioniStampa.RipartizioneAttiva2 = pOpzioniStampa.RipartizioneAttiva3 = true;
-            _ptrLavoro.PtrFileCreg.ElencoRegistrazioniDaStampare(pOpzioniStampa, dt);
+            _ptrLavoro.PtrFileCreg.ElencoRegistrazioniDaStampare(pOpzioniStampa, dt, null);
             //Calcolo l'ultima data libro contabilità
             foreach (DataRow dr in dt.Rows)
             {

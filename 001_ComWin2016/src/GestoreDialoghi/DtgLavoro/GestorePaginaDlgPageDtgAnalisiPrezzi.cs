@@ -1,13 +1,10 @@
-using ComWin2016.Calcoli.Appalto;
 using ComWin2016.Calcoli.Appoggio;
 using ComWin2016.Calcoli.Definizioni;
-using ComWin2016.Calcoli.Files.AFile;
 using ComWin2016.Calcoli.FilesComWin;
 using ComWin2016.Calcoli.Gestione;
 using ComWin2016.Calcoli.Utility;
 using ComWin2016.Dialoghi.DatiGenLavoro;
 using ComWin2016.Files.ABase;
-using ComWin2016.Files.FilesAziende;
 using ComWin2016.GestoriInput;
 using ComWin2016.GestoriInput.DtgLavoro;
 using DevExpress.Xpf.Ribbon;
@@ -21,19 +18,8 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using ElreDex.Date;
-using ElreDex.FilesUtilityGen;
-using ElreDex.ListeDouble;
-using ElreDex.ListeInt;
 using ElreDex.ProgressDialog;
-using ElreDex.ReflectionX;
-using ElreDex.StringheGen;
-using ElreDex.StructDati;
-using ElreDex.UtilityGen;
 using TsPvtDevExCSharp4.GestoreInput;
-using TsPvtDevExCSharp4.Utility;
-using TsSQLiteNet4CSharp.Finder;
-using TsSQLiteNet4CSharp.ManDB;
-using TsSQLiteNet4CSharp.Utility;
 
 
 namespace ComWin2016.GestoreDialoghi.DtgLavoro

@@ -6,16 +6,11 @@ using System.Collections.Generic;
 using System.Data;
 using System.Windows;
 using Microsoft.Win32;
-using DevExpress.Mvvm.UI;
-using DevExpress.Mvvm;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Docking;
-using DevExpress.Xpf.Grid.Printing;
 using DevExpress.Xpf.PdfViewer;
 
 using TsPvtDevExCSharp4 ;
-using ComWin.Lettura;
-using ComWin.Calcoli.Gestione;
 using ComWin2016.Calcoli.Gestione;
 using ComWin2016.Dialoghi.Elaborazioni;
 using ComWin2016.Calcoli.Appoggio;

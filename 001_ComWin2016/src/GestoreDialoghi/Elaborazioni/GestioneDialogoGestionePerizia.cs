@@ -8,15 +8,11 @@ using TsPvtDevExCSharp4 ;
 using ElreDex.ProgressDialog;
 
 using ComWin2016.Calcoli.Gestione;
-using ComWin2016.Calcoli.Definizioni.Gestione.Path;
 using ComWin2016.Calcoli.Perizia ;
 using ComWin2016.Calcoli.FilesComWin;
-using ComWin2016.Controlli;
 using ComWin2016.Dialoghi.Elaborazioni;
-using ComWin2016.GestoriInput.Gestione;
 using ComWin2016.GestoriInput.Perizia;
 using DevExpress.Xpf.Core;
-using DevExpress.Xpf.Layout.Core;
 
 
 

@@ -5,20 +5,13 @@ using System.Windows.Controls;
 using ComWin2016.Dialoghi.EpElaborazioni;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Grid.TreeList;
-using DevExpress.Xpf.Editors.Validation;
 using ComWin2016.Calcoli.Definizioni;
 using ComWin2016.Calcoli.ElencoPrezzi;
 using ComWin2016.Calcoli.FilesElencoPrezzi;
 using ComWin2016.Calcoli.Gestione;
 using ComWin2016.Dialoghi.Registrazioni;
-using DevExpress.Mvvm;
 using DevExpress.Xpf.Editors;
-using TsLibreriaGenericaCSharp46x86.TsDatiUtenti;
-using TsLibreriaGenericaCSharp46x86.TsModuliGrafici.DataBaseFiles;
-using TsLibreriaGenericaCSharp46x86.TsUtilityDatiUtenti;
-using ComWin2016.Calcoli.Registrazioni;
 using ComWin2016.Calcoli.Utility;
-using TsLibreriaGenericaCSharp46x86.TsModuliGrafici.DataBaseFiles.ClassiBinarie;
 using ComWin2016.Dialoghi.Libri;
 
 namespace ComWin2016.GestoreDialoghi.EpElaborazioni

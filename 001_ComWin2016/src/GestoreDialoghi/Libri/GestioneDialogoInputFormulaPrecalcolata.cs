@@ -2,20 +2,15 @@ using System;
 using System.Collections.Generic;
 
 using TsPvtDevExCSharp46x86;
-using TsWordProcessorCSharp46x86;
 using ElreDex;
 using ElreDex.Date;
-using TsPvtDialoghiComuniCSharp46x86;
 using BrareVik;
-using TsTabellaExcelCSharp;
-using TsCalcoloEspressionePvcCSharp46x86;
 using System.Data.SqlClient;
 using System.Windows;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Editors;
 using DevExpress.Xpf.Bars;
-using TsSQLiteCSharp46x86;
 using TsWordProcessorNet46x86;
 
 using ComWin2016.Calcoli.Database;
@@ -23,7 +18,6 @@ using ComWin2016.Calcoli.Utility;
 using ComWin2016.Files;
 using ComWin2016.Files.ABase;
 using ComWin2016.Dialoghi.Libri;
-using ComWin2016.PelleFrancese;
 
 
 namespace ComWin2016.GestoreDialoghi.Libri

@@ -10,9 +10,7 @@ using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Grid.LookUp;
 using ComWin2016.Dialoghi.Libri;
 using ComWin2016.Calcoli.Utility;
-using ElreDex.Misc;
 using ElreDex.Date;
-using ElreDex.MaschereLib;
 
 namespace ComWin2016.GestoreDialoghi.Libri
 {

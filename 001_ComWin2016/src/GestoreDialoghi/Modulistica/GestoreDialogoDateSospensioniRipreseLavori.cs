@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Windows.Controls;
 
 using ElreDex.Date;
-using ElreDex.Varie;
 
 using ComWin2016.Dialoghi.Modulistica;
 using ComWin2016.Calcoli.Gestione;

@@ -8,7 +8,6 @@ using ComWin2016.GestoriInput.Modulistica;
 using ComWin2016.Calcoli.FilesComWin;
 
 using ElreDex.Date;
-using ElreDex.Varie;
 
 namespace ComWin2016.GestoreDialoghi.Modulistica
 {

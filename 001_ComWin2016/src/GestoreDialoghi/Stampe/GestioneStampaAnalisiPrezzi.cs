@@ -11,10 +11,6 @@ using DevExpress.Xpf.Editors.Settings;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Grid.LookUp;
 
-using ElreDex.Array;
-using ElreDex.Misc;
-using TsDialoghiComuniCSharp.CustomControls.CheckListBoxControl.View;
-using TsDialoghiComuniCSharp.CustomControls.CheckListBoxControl.Model;
 
 using ComWin2016.Calcoli.Gestione;
 using ComWin2016.Calcoli.ElencoPrezzi;

@@ -9,19 +9,13 @@ using DevExpress.Xpf.Editors;
 using DevExpress.Xpf.Editors.Settings;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Grid.LookUp;
-using DevExpress.Xpf.DocumentViewer;
 
-using ElreDex.Array;
-using ElreDex.Misc;
 using ComWin2016.Calcoli.Stampe.RC;
 using ComWin2016.Dialoghi.Stampe;
 using ComWin2016.Calcoli.Gestione;
 using ComWin2016.Calcoli.Stampe.Virtuale;
-using TsDialoghiComuniCSharp.CustomControls.CheckListBoxControl.Model;
 using Stimulsoft.Report;
-using Stimulsoft.Report.Print;
 using System.Windows.Forms;
-using Stimulsoft.Report.Export;
 
 namespace ComWin2016.GestoreDialoghi.Stampe
 {

@@ -1,16 +1,10 @@
 using System;
 using System.Windows.Controls;
-using ComWin2016.Stampe.Comuni;
-using ComWin2016.Calcoli.Comuni;
-using ComWin2016.Dialoghi.Comuni;
-using ComWin2016.Calcoli.Elenchi;
 using ComWin2016.Calcoli.Gestione;
 using ComWin2016.Dialoghi.Stampe;
-using ComWin2016.Comuni;
 using ComWin2016.Calcoli.Stampe.Virtuale;
 using DevExpress.Xpf.Core;
 using Stimulsoft.Report;
-using DevExpress.Xpf.Printing;
 using System.Windows;
 using ComWin2016.Calcoli.Stampe.Libri;
 using ElreDex.ProgressDialog;

@@ -2,7 +2,6 @@ using System;
 
 using System.Windows;
 
-using ComWin2016.Calcoli.Rtf;
 
 using ComWin2016.Calcoli.Gestione;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Controls;
 
-using ElreDex.Eccezione;
 
 using TsPvtDevExCSharp4.GestoreInput;
 using TsPvtDevExCSharp4.Dati;

@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
 using TsLibreriaGenericaCSharp.ConversioneValori;
-using TsLibreriaGenericaCSharp.FilesDiTesto;
 using ComWin2016.Calcoli.FilesComWin;
 using ComWin2016.Calcoli.FilesElencoPrezzi;
-using TsLibreriaGenericaCSharp.Strutture;
 using ComWin2016.Calcoli.Definizioni;
 
 namespace ComWin2016.Calcoli.Conversioni.Primus

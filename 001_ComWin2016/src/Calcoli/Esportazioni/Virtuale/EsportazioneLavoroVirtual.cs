@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.ComponentModel;
 using ElreDex.ProgressDialog;
-using ElreDex.FileManagement;
 using ComWin2016.Calcoli.Gestione;
 using ComWin2016.Calcoli.Stampe.Virtuale;
 

@@ -28,7 +28,7 @@ namespace ComWin2016.Calcoli.Stampe.AP
 		{
 			int Pu;
 			int k;
-			ElencoPrezzi.ClasseArticolo classe = new ElencoPrezzi.ClasseArticolo();
+			Calcoli.ElencoPrezzi.ClasseArticolo classe = new Calcoli.ElencoPrezzi.ClasseArticolo();
 			ValoreArrotondato prezzo = new ValoreArrotondato();
 			prezzo.SetNumeroCifreDecimali(VettoreSigleValute[OpzioniStampa.ColonnaPrezziStampa].Decimali);
 			List<FilesElencoPrezzi.DatiFileDt5Cla> vettoreArticoli = new List<FilesElencoPrezzi.DatiFileDt5Cla>();
@@ -167,7 +167,7 @@ namespace ComWin2016.Calcoli.Stampe.AP
 			string oldClasse = "";
 			int oldSuddivisione = - 1;
 			bool PrimoRigo = false;
-			ElencoPrezzi.ClasseArticolo classe = new ElencoPrezzi.ClasseArticolo();
+			Calcoli.ElencoPrezzi.ClasseArticolo classe = new Calcoli.ElencoPrezzi.ClasseArticolo();
             VectRecordsStampa.Clear();
 			foreach (DataRow row in recordDaStampare.Rows)
 			{

@@ -29,7 +29,7 @@ namespace ComWin2016.Calcoli.Stampe.AP
             bool elabora;
             // Resetting the class makes the first item always open a header line.
             OldClasse = "";
-            ElencoPrezzi.ClasseArticolo classe = new ElencoPrezzi.ClasseArticolo();
+            Calcoli.ElencoPrezzi.ClasseArticolo classe = new Calcoli.ElencoPrezzi.ClasseArticolo();
             List<FilesElencoPrezzi.DatiFileDt5Cla> vettoreArticoli = new List<FilesElencoPrezzi.DatiFileDt5Cla>();
             foreach (ElementoVoceElementare row in _vectElem)
             {
@@ -78,7 +78,7 @@ namespace ComWin2016.Calcoli.Stampe.AP
         protected override void StampaRecordElaborati(DataTable recordDaStampare, bool azzeraVettoreStampa = true)
         {
             bool trovata = false;
-            ElencoPrezzi.ClasseArticolo classe = new ElencoPrezzi.ClasseArticolo();
+            Calcoli.ElencoPrezzi.ClasseArticolo classe = new Calcoli.ElencoPrezzi.ClasseArticolo();
             VectRecordsStampa.Clear();
             foreach (DataRow row in recordDaStampare.Rows)
             {

@@ -100,7 +100,7 @@ namespace ComWin2016.Calcoli.Stampe.ElencoPrezzi {
           MessaggioElaborazione("Stampa dell'articolo con classe : " + classeSelezionata);
 
           if (Convert.ToInt32(row["Suddivisione1"]) != 0) {
-            VectRecordsStampa[(Int32)idx].SuddivisioneArticolo = StringaSuddivisione(Convert.ToInt32(row["Suddivisione1"]));
+            VectRecordsStampa[(Int32)idx].SuddivisioneArticolo = Utility.UtilityDialoghiVari.StringaSuddivisione(Convert.ToInt32(row["Suddivisione1"]), PtrLavoro.SuddivisioniNumeriche);
             VectRecordsStampa[(Int32)idx].SuddivisioneArticolo += " - ";
           }
 

@@ -4,8 +4,6 @@ using System.Xml;
 using System.Collections.Generic;
 using System.Globalization;
 using Stimulsoft.Report;
-using TsPvtDevExCSharp;
-using ElreDex.CalcoloImporti;
 using DevExpress.Xpf.Grid;
 using ElreDex;
 using ElreDex.Date;

@@ -1,22 +1,7 @@
 using ComWin2016;
-using ComWin2016.Calcoli.Cartelle;
-using ComWin2016.Calcoli.Computi;
-using ComWin2016.Calcoli.DecodificaImportoVoce;
 using ComWin2016.Calcoli.FilesComWin;
-using ComWin2016.Calcoli.FilesCPRG;
 using ComWin2016.Calcoli.FilesElencoPrezzi;
 using ComWin2016.Calcoli.Gestione;
-using ComWin2016.Calcoli.Logiche;
-using ComWin2016.Calcoli.Moduli.RegistrazioneMisure;
-using ComWin2016.Calcoli.Moduli.VisualizzazionePiani;
-using ComWin2016.Calcoli.Scambio;
-using ComWin2016.Calcoli.Stampe.Calcoli;
-using ComWin2016.Calcoli.Stampe.Controllo;
-using ComWin2016.Calcoli.Stampe.INullo;
-using ComWin2016.Calcoli.Stampe.Piani3011;
-using ComWin2016.Calcoli.Stampe.Piani609;
-using ComWin2016.Calcoli.Stampe.Registrazioni;
-using ComWin2016.Calcoli.Stampe.Riepologhi;
 using ComWin2016.Calcoli.Stampe.Virtuale;
 using ComWin2016.Calcoli.Utility;
 using ComWin2016.Files.ABase;
@@ -508,7 +493,7 @@ namespace ComWin2016.Calcoli.Stampe.Libri
                     // the measurement text.
                     case TipoStampaAllegatiMisure.INTEGRALE:
                         foreach (DatiAllegatoRegistrazione d2 in d1.ElencoAllegati)
-                            if (d2.TipoAllegato == TipoAllegatoRegistrazione.IMMAGINE)
+                            if (d2.TipoAllegato == (int)TipoAllegato.IMMAGINE)
                             {
                                 VectRecordsStampa[pos].VettoreMisure[i].ElencoAllegati.
                                     Add(new DatiAllegatoRegistrazione(d2));
@@ -538,7 +523,7 @@ namespace ComWin2016.Calcoli.Stampe.Libri
                             VectRecordsStampa[pos].VettoreMisure[i].CdeRTF += "\r\n";
                             VectRecordsStampa[pos].VettoreMisure[i].CdeRTF +=
                                 "( Allegato n. " + d2.NumeroProgressivoAllegato.ToString() + " - " + d2.Descrizione + " )";
-                            if (d2.TipoAllegato == TipoAllegatoRegistrazione.IMMAGINE)
+                            if (d2.TipoAllegato == (int)TipoAllegato.IMMAGINE)
                                 VectElencoAllegati.Add(new RigoStampaAllegato
                                 {
                                     NumeroAllegato = d2.NumeroProgressivoAllegato,
@@ -600,10 +585,10 @@ namespace ComWin2016.Calcoli.Stampe.Libri
             double qta = VectRecordsStampa[pos].RigoTotale.QtaTotale = Convert.ToDouble(row["QtaCalcolata"]);
             prezzoMOpera = prezzoNetto = prezzoSicurezza = prezzoUnitario = PercMOpera = 0.0M;
 
-            // For completed works, the price is recomputed from the price list, the allocation
+            // For the estimate (computo), the price is recomputed from the price list, the allocation
             // codes, the price rounding table and the percentage price change. For other book
             // types, the price and its parts stored on the registration are used.
-            if (OpzioniStampa.TipoLibroStampa == ComWin2016.Calcoli.Gestione.TipoLibro.OPERECOMPIUTE)
+            if (OpzioniStampa.TipoLibroStampa == ComWin2016.Calcoli.Gestione.TipoLibro.COMPUTO)
             {
                 PtrCalcolaPrezzo.PtrTabellaArrotondamento = OpzioniStampa.PtrTabellaArrotondamentoPrezzi;
 

@@ -2,24 +2,14 @@ namespace ComWin2016.Calcoli.Stampe.Libri
 {
     using ComWin2016;
     using ComWin2016.Calcoli;
-    using ComWin2016.Calcoli.Ripartizioni;
     using ComWin2016.Calcoli.Stampe.Virtuale;
-    using ComWin2016.DbOleDbSQLDt;
     using ComWin2016.Files;
     using ComWin2016.Files.ABase;
-    using ComWin2016.FilesElencoPrezzi;
-    using ComWin2016.GestoreDialoghi.Dialoghi;
     using ComWin2016.GestoreDialoghi.Libri;
     using System;
     using System.Data;
-    using TotaleArticoloStimulSoft;
     using ElreDex;
     using ElreDex.Arrotondamenti;
-    using ElreDex.Espressioni;
-    using ElreDex.Reports.VirtualWord;
-    using ElreDex.SQLiteNet;
-    using ElreDex.WordProcessor;
-    using ElreDex.WordProcessor.Tabelle;
 
     /// <summary>
     /// Provisional book printer: adds the three book signatures and the book number to each printed

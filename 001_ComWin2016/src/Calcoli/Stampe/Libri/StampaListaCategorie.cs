@@ -4,28 +4,17 @@ namespace ComWin2016.Calcoli.Stampe.Libri
     using ComWin2016.Calcoli;
     using ComWin2016.Calcoli.ElencoPrezzi;
     using ComWin2016.Calcoli.FilesElencoPrezzi;
-    using ComWin2016.Calcoli.Ripartizioni;
     using ComWin2016.Calcoli.Stampe.Virtuale;
-    using ComWin2016.DbOleDbSQLDt;
     using ComWin2016.Files;
     using ComWin2016.Files.ABase;
-    using ComWin2016.Files.FileManagerSQLite;
-    using ComWin2016.FilesElencoPrezzi;
     using ComWin2016.GestoreDialoghi;
-    using ComWin2016.GestoreDialoghi.Dialoghi;
     using ComWin2016.GestoreDialoghi.Libri;
     using System;
     using System.Collections.Generic;
     using System.Data;
-    using TotaleArticoloStimulSoft;
     using ElreDex;
     using ElreDex.Arrotondamenti;
-    using ElreDex.Espressioni;
     using ElreDex.NumeriLettere;
-    using ElreDex.Reports.VirtualWord;
-    using ElreDex.SQLiteNet;
-    using ElreDex.WordProcessor;
-    using ElreDex.WordProcessor.Tabelle;
 
     /// <summary>
     /// Category list print: one row per price-list class with quantity, price in words and net,
@@ -282,17 +271,17 @@ namespace ComWin2016.Calcoli.Stampe.Libri
                     this.Gruppo++;
                     if (base.PtrLavoro.UtilizzoRipartizioni)
                     {
-                        if (base.OpzioniStampa.SaltoPaginaCambioRipartizione != PosizioneSaltoPaginaRipartizioni.None)
+                        if (base.OpzioniStampa.SaltoPaginaCambioRipartizione != TipoSaltoPagina.NESSUNO)
                         {
                             // Page break modes: Prima breaks when level 1 changes, Seconda on
                             // level 1 or 2, Terza on any of the three. Clearing the stored codes
                             // forces the headers to be printed again on the new page.
-                            if (base.OpzioniStampa.RipartizioneAttiva1 && ((base.OpzioniStampa.SaltoPaginaCambioRipartizione == PosizioneSaltoPaginaRipartizioni.Prima) && (string.Compare(this.OldCodiceRipartizione1, row["Ripartizione1"].ToString()) != 0)))
+                            if (base.OpzioniStampa.RipartizioneAttiva1 && ((base.OpzioniStampa.SaltoPaginaCambioRipartizione == TipoSaltoPagina.PRIMO_LIVELLO) && (string.Compare(this.OldCodiceRipartizione1, row["Ripartizione1"].ToString()) != 0)))
                             {
                                 this.OldCodiceRipartizione3 = this.OldCodiceRipartizione2 = this.OldCodiceRipartizione1 = string.Empty;
                                 base.ForzaSaltoPagina = true;
                             }
-                            else if (base.OpzioniStampa.SaltoPaginaCambioRipartizione == PosizioneSaltoPaginaRipartizioni.Seconda)
+                            else if (base.OpzioniStampa.SaltoPaginaCambioRipartizione == TipoSaltoPagina.SECONDO_LIVELLO)
                             {
                                 cambioRipartizione1 = cambioRipartizione2 = false;
                                 if (base.OpzioniStampa.RipartizioneAttiva1 && (string.Compare(this.OldCodiceRipartizione1, row["Ripartizione1"].ToString()) != 0))
@@ -309,7 +298,7 @@ namespace ComWin2016.Calcoli.Stampe.Libri
                                     base.ForzaSaltoPagina = true;
                                 }
                             }
-                            else if (base.OpzioniStampa.SaltoPaginaCambioRipartizione == PosizioneSaltoPaginaRipartizioni.Terza)
+                            else if (base.OpzioniStampa.SaltoPaginaCambioRipartizione == TipoSaltoPagina.TERZO_LIVELLO)
                             {
                                 cambioRipartizione3 = cambioRipartizione2 = cambioRipartizione1 = false;
                                 if (base.OpzioniStampa.RipartizioneAttiva1 && (string.Compare(this.OldCodiceRipartizione1, row["Ripartizione1"].ToString()) != 0))

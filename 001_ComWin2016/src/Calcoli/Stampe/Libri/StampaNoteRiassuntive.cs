@@ -4,9 +4,6 @@ using System.Windows.Controls;
 using System.Data;
 using System.Data.SqlClient;
 using System.Collections.Generic;
-using ComWin2016.Calcoli.Err;
-using ComWin2016.Calcoli.Files;
-using ElreDex.SemaforesDataBase;
 using ElreDex.Arrotondamenti;
 
 namespace ComWin2016.Calcoli.Stampe.Libri
@@ -183,7 +180,7 @@ namespace ComWin2016.Calcoli.Stampe.Libri
             GestoreDialoghi.Libri.DatiRicercaRegistrazione datiRicRegis = new GestoreDialoghi.Libri.DatiRicercaRegistrazione();
             Calcoli.Libri.LibroGenerico libroComputo = new Calcoli.Libri.LibroComputoMetrico(PtrLavoro);
 
-            datiRicRegis.TipoLibro = (int)Costanti.TipiLibri.CompMetrici;
+            datiRicRegis.TipoLibro = (int)Gestione.TipoLibro.COMPUTO;
             // The percentage base is the gross total of the whole metric estimate book,
             // recalculated here. It replaces the amount gathered in ImportoTotale while the rows
             // were printed.
@@ -218,7 +215,7 @@ namespace ComWin2016.Calcoli.Stampe.Libri
             //prezzi con sicurezza
             switch (OpzioniStampa.TipoLibroStampa)
             {
-                case Costanti.TipiLibri.CompMetrici:
+                case Gestione.TipoLibro.COMPUTO:
                     PtrCalcolaPrezzo.PtrTabellaArrotondamento = OpzioniStampa.PtrTabellaArrotondamentoPrezzi; ;
                     // For metric estimates the prices are recalculated from the price list with
                     // the print's rounding table and price change. Other books read the prices

@@ -187,7 +187,7 @@ namespace ComWin2016.Calcoli.Stampe.Libri
                             numeroLigaturaCorrente++;
 
                             primaVoce = true;
-                            if (OpzioniStampa.TipoLibroStampa != ComWin2016.Calcoli.Utility.UtilityCostanti.LIBRO_LD)  //Non lo voglio sui LD
+                            if (OpzioniStampa.TipoLibroStampa != ComWin2016.Calcoli.Gestione.TipoLibro.COMPUTO)  //Non lo voglio sui LD
                             {
                                 VectRecordsStampa[posizione].DescrizioneRipartizione1RTF = "N.L. ";
                                 VectRecordsStampa[posizione].DescrizioneRipartizione1RTF += Convert.ToInt32(rowVoce["NumeroLibro"]);
@@ -201,7 +201,7 @@ namespace ComWin2016.Calcoli.Stampe.Libri
                             VectRecordsStampa[posizione].DescrizioneRipartizione1RTF += rowVoce["Ripartizione2"].ToString();
                             VectRecordsStampa[posizione].DescrizioneRipartizione1RTF += "/";
                             VectRecordsStampa[posizione].DescrizioneRipartizione1RTF += rowVoce["Ripartizione3"].ToString();
-                            if (OpzioniStampa.TipoLibroStampa != ComWin2016.Calcoli.Utility.UtilityCostanti.LIBRO_LD)  //Non lo voglio sui LD
+                            if (OpzioniStampa.TipoLibroStampa != ComWin2016.Calcoli.Gestione.TipoLibro.COMPUTO)  //Non lo voglio sui LD
                             {
                                 if (!string.IsNullOrEmpty(rowVoce["Schema"].ToString()))
                                 {

@@ -249,7 +249,7 @@ namespace ComWin2016.Calcoli.Stampe.Libri {
       string titolo = "";
       string commento = "";
 
-      IInputOutputRigheSommeDisposizioneComputo nomiFile = PtrLavoro.PtrFileSommeDisposizioneComputo;
+      FileSommeDisposizione02 nomiFile = PtrLavoro.PtrFileSommeDisposizioneComputo;
       GestioneDialogoSommeDisposizioneComputo gestore = new GestioneDialogoSommeDisposizioneComputo(null, PtrLavoro);
       gestore.FileToForm();
       // Totals are recomputed from the stored rows before reading, so the printed figures match

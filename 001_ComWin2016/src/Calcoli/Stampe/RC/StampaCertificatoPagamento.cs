@@ -2,15 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using DevExpress.Xpf.Core;
-using DevExpress.Xpf.Core.ConditionalFormatting;
 using DevExpress.Xpf.Grid;
-using TsCalcoloEspressionePvc;
 using ElreDex.Arrotondamenti;
-using ElreDex.GestioneRisorse;
 using ElreDex.ProgressDialog;
 using ElreDex.Stringhe;
-using ElreDex.TipiDataLibreria;
-using ElreDex.TsDialoghi;
 using ComWin2016.Calcoli.Stampe.Virtuale;
 using ElreDex.NumeriLettere;
 using ComWin2016.Calcoli.Utility;
@@ -36,7 +31,7 @@ namespace ComWin2016.Calcoli.Stampe.RC
 
 		private Gestione.VettoreDatiSal _vectDatiSal;
 
-		private Perizia.VectImportiGeneraliPerizia _vectPerizie;
+		private Calcoli.Perizia.VectImportiGeneraliPerizia _vectPerizie;
 
 		private Gestione.VettoreDatiRitenute _vectRitenute;
 
@@ -126,7 +121,7 @@ namespace ComWin2016.Calcoli.Stampe.RC
 			_vSglValute = new List<Files.ABase.DatiFileValute>();
 
 
-			_vectPerizie = new Perizia.VectImportiGeneraliPerizia();
+			_vectPerizie = new Calcoli.Perizia.VectImportiGeneraliPerizia();
 			_vectRitenute = new Gestione.VettoreDatiRitenute();
 			_ptrFFirme = new Files.ABase.DatiFileFirmeStampe();
 		}

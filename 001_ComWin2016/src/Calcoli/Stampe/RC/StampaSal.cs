@@ -903,7 +903,7 @@ namespace ComWin2016.Calcoli.Stampe.RC
             string dataContrattoFinale = "";
 
             FileDatiGeneraliLavoro ptr = PtrLavoro.PtrFileDatiGeneraliLavoro;
-            FileSommeDisposizioneRcl ptrSommeDispo = PtrLavoro.PtrFileSommeDisposizioneRcl;
+            Files.ABase.FileSommeDisposizione02 ptrSommeDispo = PtrLavoro.PtrFileSommeDisposizioneRcl;
 
             DatiSal datiSalCorrente = new DatiSal();
 

@@ -1,9 +1,8 @@
-using ComWin2016.Calcoli.Files.RegCalcoli;
+using ComWin2016.Calcoli.FilesComWin;
 using ComWin2016.Calcoli.Gestione;
 using ComWin2016.Calcoli.Stampe.Virtuale;
 using ComWin2016.Files.ABase;
 using System.Data;
-using TsLibreriaGenericaCSharp46x86.Type.GestioneMessaggi;
 
 namespace ComWin2016.Calcoli.Stampe.RC
 {
@@ -119,7 +118,7 @@ namespace ComWin2016.Calcoli.Stampe.RC
             {
                 DatiFileRipartizioni Ripa = new DatiFileRipartizioni();
                 PtrLavoro.PtrFileRipartizioni.DatiRipartizione(livello, codice, Ripa);
-                descr = DescrizioneRTF(Ripa.DescrizioneRTF, FontDescrArticolo.NomeFont, FontDescrArticolo.Dimensione, false, true);
+                descr = DescrizioneRTF(Ripa.DescrizioneRTF, FontDescrizioneArticolo.NomeFont, FontDescrizioneArticolo.Dimensione, false, true);
             }
             return descr;
         }
@@ -130,17 +129,17 @@ namespace ComWin2016.Calcoli.Stampe.RC
 
         public override bool Stampa()
         {
-            PtrLavoro.PtrMagazzino.SigleDisplayValute(VectSglValute);
+            PtrLavoro.PtrMagazzino.SigleDisplayValute(VettoreSigleValute);
 
             int numeroSalProvvisori = PtrLavoro.PtrFileDatiGeneraliLavoro.GetNumeroSalProvvisori();
-            int decimaliPrezzi = VectSglValute[OpzioniStampa.ColonnaPrezziStampa].Decimali;
+            int decimaliPrezzi = VettoreSigleValute[OpzioniStampa.ColonnaPrezziStampa].Decimali;
             int numeroSal = OpzioniStampa.NumeroSal;
 
-            RagSocDitta = PtrLavoro.PtrFileDatiGeneraliLavoro.GetRagSocStudio1();
-            DescrLavoro = PtrLavoro.PtrFileDatiGeneraliLavoro.GetNomeOpera1();
-            DescrLavoro += PtrLavoro.PtrFileDatiGeneraliLavoro.GetNomeOpera2();
-            DescrLavoro += PtrLavoro.PtrFileDatiGeneraliLavoro.GetNomeOpera3();
-            DescrLavoro += PtrLavoro.PtrFileDatiGeneraliLavoro.GetNomeOpera4();
+            RagioneSocialeDitta = PtrLavoro.PtrFileDatiGeneraliLavoro.GetRagSocStudio1();
+            DescrizioneLavoro = PtrLavoro.PtrFileDatiGeneraliLavoro.GetNomeOpera1();
+            DescrizioneLavoro += PtrLavoro.PtrFileDatiGeneraliLavoro.GetNomeOpera2();
+            DescrizioneLavoro += PtrLavoro.PtrFileDatiGeneraliLavoro.GetNomeOpera3();
+            DescrizioneLavoro += PtrLavoro.PtrFileDatiGeneraliLavoro.GetNomeOpera4();
             AuRibAstaManoOpera = PtrLavoro.PtrFileDatiGeneraliLavoro.GetAuRibSuManoOpera();
             ClassNumSudd = PtrLavoro.PtrMagazzino.ClassificazioneNumericaSuddivioni();
 

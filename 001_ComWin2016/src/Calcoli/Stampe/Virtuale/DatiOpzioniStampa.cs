@@ -11,8 +11,8 @@ namespace ComWin2016.Calcoli.Stampe.Virtuale
         bool _stFull;                   //IN: stampa di tutto il computo metrico estimativo
         string _tStampa;                //IN: Titolo Stampa
         string _intesta;                //IN: Intestazione
-        ElencoPrezzi.ClasseArticolo _cArtIniz;       //IN: codice articolo iniziale
-        ElencoPrezzi.ClasseArticolo _cArtFin;        //IN: codice articolo finale
+        Calcoli.ElencoPrezzi.ClasseArticolo _cArtIniz;       //IN: codice articolo iniziale
+        Calcoli.ElencoPrezzi.ClasseArticolo _cArtFin;        //IN: codice articolo finale
         bool _stSoloDescrBreve;         //IN: Stampa solo la descrizione breve incolonnata
         bool _stDescrBreveCompleta;     //IN: Stampa la descrizione completa in formato breve incolonnata
         int _nRigheDescriz;             //IN: Numero di righe da Stampare
@@ -100,8 +100,8 @@ namespace ComWin2016.Calcoli.Stampe.Virtuale
         public bool StampaCompleta { get => _stFull; set => _stFull = value; }
         public string TitoloStampa { get => _tStampa; set => _tStampa = value; }
         public string Intestazione { get => _intesta; set => _intesta = value; }
-        public ElencoPrezzi.ClasseArticolo ClasseArticoloIniziale { get => _cArtIniz; set => _cArtIniz = value; }
-        public ElencoPrezzi.ClasseArticolo ClasseArticoloFinale { get => _cArtFin; set => _cArtFin = value; }
+        public Calcoli.ElencoPrezzi.ClasseArticolo ClasseArticoloIniziale { get => _cArtIniz; set => _cArtIniz = value; }
+        public Calcoli.ElencoPrezzi.ClasseArticolo ClasseArticoloFinale { get => _cArtFin; set => _cArtFin = value; }
         public bool StampaSoloDescrizioneBreve { get => _stSoloDescrBreve; set => _stSoloDescrBreve = value; }
         public bool StampaDescrizioneBreveCompleta { get => _stDescrBreveCompleta; set => _stDescrBreveCompleta = value; }
         public int NumeroRigheDescrizione { get => _nRigheDescriz; set => _nRigheDescriz = value; }
@@ -263,8 +263,8 @@ namespace ComWin2016.Calcoli.Stampe.Virtuale
         /// </summary>
         void Alloca ()
             {
-            ClasseArticoloIniziale = new ElencoPrezzi.ClasseArticolo ();
-            ClasseArticoloFinale = new ElencoPrezzi.ClasseArticolo ();
+            ClasseArticoloIniziale = new Calcoli.ElencoPrezzi.ClasseArticolo ();
+            ClasseArticoloFinale = new Calcoli.ElencoPrezzi.ClasseArticolo ();
             _chkPrezzo = new List<bool> ();
             // The bound is inclusive, so the list gets NUMEROPREZZI + 1 flags; for example, a
             // value of 5 gives six entries, indexes 0 to 5.

@@ -1,5 +1,4 @@
 using System.Drawing;
-using ComWin2016.Calcoli.Stampe.New;
 
 
 namespace ComWin2016.Calcoli.Stampe.Virtuale

@@ -1,0 +1,36 @@
+using System.Globalization;
+
+namespace TsLibreriaGenericaCSharp.ConversioneValori
+{
+    /// <summary>
+    /// Conversioni tra numeri e testi con la virgola decimale
+    /// </summary>
+    public class ConvertiStringheAndNumeri
+    {
+        #region Metodi
+
+        /// <summary>
+        /// Testo in numero: con una virgola, questa è il decimale e i punti sono separatori delle
+        /// migliaia ("1.234,5"); senza virgola il punto è il decimale ("1234.5"). Testo vuoto o non
+        /// numerico vale 0.
+        /// </summary>
+        public static double StringaToDouble(string testo)
+        {
+            double valore;
+            testo = (testo ?? "").Trim();
+            if (testo.IndexOf(',') != -1)
+                testo = testo.Replace(".", "").Replace(',', '.');
+            return double.TryParse(testo, NumberStyles.Float, CultureInfo.InvariantCulture, out valore) ? valore : 0.0;
+        }
+
+        /// <summary>
+        /// Numero in testo con la virgola decimale e senza separatori delle migliaia ("1234,5")
+        /// </summary>
+        public static string DoubleToStringa(double valore)
+        {
+            return valore.ToString(CultureInfo.InvariantCulture).Replace('.', ',');
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,188 @@
+// Stand-in for DevExpress WPF 17.2 (DevExpress.Xpf.Docking), written from this project's callers.
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Collections.Specialized;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Markup;
+using DevExpress.Xpf.Docking.Base;
+
+namespace DevExpress.Xpf.Docking
+{
+    public enum ClosingBehavior { Default, HideToClosedPanelsCollection, ImmediatelyRemove }
+    public enum MDIStyle { Default, Tabbed, MDI }
+
+    /// <summary>An item of the docking layout: a panel or a group, with its caption.</summary>
+    public class BaseLayoutItem : ContentControl
+    {
+        public static readonly DependencyProperty CaptionProperty = DependencyProperty.Register("Caption", typeof(object), typeof(BaseLayoutItem));
+        public static readonly DependencyProperty AllowCloseProperty = DependencyProperty.Register("AllowClose", typeof(bool), typeof(BaseLayoutItem), new PropertyMetadata(true));
+        public static readonly DependencyProperty ShowCloseButtonProperty = DependencyProperty.Register("ShowCloseButton", typeof(bool), typeof(BaseLayoutItem), new PropertyMetadata(true));
+        public static readonly DependencyProperty ItemWidthProperty = DependencyProperty.Register("ItemWidth", typeof(GridLength), typeof(BaseLayoutItem), new PropertyMetadata(new GridLength(1, GridUnitType.Star)));
+        public object Caption { get { return GetValue(CaptionProperty); } set { SetValue(CaptionProperty, value); } }
+        public bool AllowClose { get { return (bool)GetValue(AllowCloseProperty); } set { SetValue(AllowCloseProperty, value); } }
+        public bool ShowCloseButton { get { return (bool)GetValue(ShowCloseButtonProperty); } set { SetValue(ShowCloseButtonProperty, value); } }
+        public GridLength ItemWidth { get { return (GridLength)GetValue(ItemWidthProperty); } set { SetValue(ItemWidthProperty, value); } }
+        public string ActualCaption { get { return Caption == null ? null : Caption.ToString(); } }
+        public bool AllowContextMenu { get; set; } = true;
+        public ClosingBehavior ClosingBehavior { get; set; }
+        public bool ShowBorder { get; set; } = true;
+        public bool ShowMaximizeButton { get; set; } = true;
+        public bool ShowMinimizeButton { get; set; } = true;
+        /// <summary>The group that holds the item.</summary>
+        public LayoutGroup Group { get; internal set; }
+    }
+
+    public class LayoutPanel : BaseLayoutItem { }
+    public class DocumentPanel : LayoutPanel { }
+
+    /// <summary>A group lays its items side by side, or one under the other.</summary>
+    [ContentProperty("Items")]
+    public class LayoutGroup : BaseLayoutItem
+    {
+        public static readonly DependencyProperty OrientationProperty = DependencyProperty.Register("Orientation", typeof(Orientation), typeof(LayoutGroup),
+            new PropertyMetadata(Orientation.Horizontal, (d, e) => ((LayoutGroup)d).panel.Orientation = (Orientation)e.NewValue));
+        public Orientation Orientation { get { return (Orientation)GetValue(OrientationProperty); } set { SetValue(OrientationProperty, value); } }
+
+        readonly StackPanel panel = new StackPanel { Orientation = Orientation.Horizontal };
+        public ObservableCollection<BaseLayoutItem> Items { get; } = new ObservableCollection<BaseLayoutItem>();
+
+        public LayoutGroup()
+        {
+            Content = panel;
+            Items.CollectionChanged += (s, e) =>
+            {
+                if (e.OldItems != null) foreach (BaseLayoutItem i in e.OldItems) { panel.Children.Remove(i); i.Group = null; }
+                if (e.NewItems != null) foreach (BaseLayoutItem i in e.NewItems) { panel.Children.Add(i); i.Group = this; }
+                if (e.Action == NotifyCollectionChangedAction.Reset) panel.Children.Clear();
+            };
+        }
+    }
+
+    /// <summary>The documents' group: one of them is the selected one.</summary>
+    public class DocumentGroup : LayoutGroup
+    {
+        public static readonly DependencyProperty MDIStyleProperty = DependencyProperty.Register("MDIStyle", typeof(MDIStyle), typeof(DocumentGroup));
+        public MDIStyle MDIStyle { get { return (MDIStyle)GetValue(MDIStyleProperty); } set { SetValue(MDIStyleProperty, value); } }
+
+        BaseLayoutItem selected;
+        public BaseLayoutItem SelectedItem
+        {
+            get { return selected; }
+            set
+            {
+                if (value == selected) return;
+                var old = selected;
+                selected = value;
+                SelectedItemChanged?.Invoke(this, new SelectedItemChangedEventArgs(value, old));
+            }
+        }
+        public int SelectedTabIndex { get { return Items.IndexOf(selected); } set { SelectedItem = value >= 0 && value < Items.Count ? Items[value] : null; } }
+
+        public event SelectedItemChangedEventHandler SelectedItemChanged;
+
+        public DocumentGroup()
+        {
+            Items.CollectionChanged += (s, e) =>
+            {
+                if (selected != null && !Items.Contains(selected)) SelectedItem = Items.Count > 0 ? Items[Items.Count - 1] : null;
+                else if (selected == null && Items.Count > 0) SelectedItem = Items[0];
+            };
+        }
+    }
+
+    public interface IActiveItemOwner
+    {
+        void Activate(BaseLayoutItem item);
+    }
+
+    /// <summary>Adds, activates and closes the manager's panels.</summary>
+    public class DockController : IActiveItemOwner
+    {
+        internal DockController(DockLayoutManager container) { Container = container; }
+        public DockLayoutManager Container { get; }
+
+        /// <summary>A new document panel in the group, with the content loaded from the XAML at the uri.</summary>
+        public DocumentPanel AddDocumentPanel(DocumentGroup group, Uri uri)
+        {
+            var panel = new DocumentPanel { Content = Application.LoadComponent(uri) };
+            group.Items.Add(panel);
+            Activate(panel);
+            return panel;
+        }
+
+        public void Activate(BaseLayoutItem item)
+        {
+            var group = item.Group as DocumentGroup;
+            if (group != null) group.SelectedItem = item;
+            Container.RaiseMDIItemActivated(item);
+        }
+
+        public bool Close(BaseLayoutItem item)
+        {
+            if (item == null || item.Group == null) return false;
+            item.Group.Items.Remove(item);
+            Container.RaiseDockItemClosed(item);
+            return true;
+        }
+    }
+
+    /// <summary>The docking manager: its content is the root group.</summary>
+    public class DockLayoutManager : ContentControl
+    {
+        public DockLayoutManager() { DockController = new DockController(this); }
+        public DockController DockController { get; }
+        public LayoutGroup LayoutRoot { get { return Content as LayoutGroup; } }
+
+        public event DockItemClosedEventHandler DockItemClosed;
+        public event MDIItemActivatedEventHandler MDIItemActivated;
+        internal void RaiseDockItemClosed(BaseLayoutItem item) { DockItemClosed?.Invoke(this, new DockItemClosedEventArgs(item)); }
+        internal void RaiseMDIItemActivated(BaseLayoutItem item) { MDIItemActivated?.Invoke(this, new MDIItemActivatedEventArgs(item)); }
+    }
+
+    public static class DockLayoutManagerExtension
+    {
+        /// <summary>Every item of the manager's layout, groups included.</summary>
+        public static BaseLayoutItem[] GetItems(DockLayoutManager manager)
+        {
+            var all = new List<BaseLayoutItem>();
+            Collect(manager.LayoutRoot, all);
+            return all.ToArray();
+        }
+
+        static void Collect(BaseLayoutItem item, List<BaseLayoutItem> all)
+        {
+            if (item == null) return;
+            all.Add(item);
+            var g = item as LayoutGroup;
+            if (g != null) foreach (var i in g.Items) Collect(i, all);
+        }
+    }
+}
+
+namespace DevExpress.Xpf.Docking.Base
+{
+    public delegate void DockItemClosedEventHandler(object sender, DockItemClosedEventArgs e);
+    public delegate void MDIItemActivatedEventHandler(object sender, MDIItemActivatedEventArgs e);
+    public delegate void SelectedItemChangedEventHandler(object sender, SelectedItemChangedEventArgs e);
+
+    public class DockItemClosedEventArgs : EventArgs
+    {
+        public DockItemClosedEventArgs(BaseLayoutItem item) { Item = item; }
+        public BaseLayoutItem Item { get; }
+    }
+
+    public class MDIItemActivatedEventArgs : EventArgs
+    {
+        public MDIItemActivatedEventArgs(BaseLayoutItem item) { Item = item; }
+        public BaseLayoutItem Item { get; }
+    }
+
+    public class SelectedItemChangedEventArgs : EventArgs
+    {
+        public SelectedItemChangedEventArgs(BaseLayoutItem item, BaseLayoutItem oldItem) { Item = item; OldItem = oldItem; }
+        public BaseLayoutItem Item { get; }
+        public BaseLayoutItem OldItem { get; }
+    }
+}
