@@ -178,7 +178,7 @@ namespace DevExpress.Xpf.Editors
     public class LookUpEditBase : PopupBaseEdit
     {
         public static readonly DependencyProperty ItemsSourceProperty = DependencyProperty.Register("ItemsSource", typeof(object), typeof(LookUpEditBase),
-            new PropertyMetadata(null, (d, e) => ((LookUpEditBase)d).SelectedIndex = -1));
+            new PropertyMetadata(null, (d, e) => ((LookUpEditBase)d).RefreshData()));
         public static readonly DependencyProperty SelectedIndexProperty = DependencyProperty.Register("SelectedIndex", typeof(int), typeof(LookUpEditBase),
             new FrameworkPropertyMetadata(-1, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, (d, e) => ((LookUpEditBase)d).IndexChanged()));
         public static readonly DependencyProperty DisplayMemberProperty = DependencyProperty.Register("DisplayMember", typeof(string), typeof(LookUpEditBase));
@@ -227,7 +227,7 @@ namespace DevExpress.Xpf.Editors
         public string GetDisplayText(object item) { return Convert.ToString(Member(item, DisplayMember), CultureInfo.CurrentCulture); }
 
         /// <summary>Reads the items again and shows the EditValue's item.</summary>
-        public void RefreshData() { object v = EditValue; EditValue = null; EditValue = v; }
+        public void RefreshData() { Text = ShowValue(EditValue); }
 
         bool sync;
         void IndexChanged()

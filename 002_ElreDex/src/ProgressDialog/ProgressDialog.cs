@@ -36,9 +36,9 @@ namespace ElreDex.ProgressDialog
         #region Costruttori & Distruttori
 
         /// <summary>
-        /// Finestra di attesa con il testo indicato e la barra indeterminata
+        /// Finestra di attesa con il testo indicato e la barra, che il chiamante può far avanzare
         /// </summary>
-        public ProgressDialog(string testo) : this(new ProgressDialogSettings(true, true, false, false))
+        public ProgressDialog(string testo) : this(new ProgressDialogSettings(true, false, false, false))
         {
             this._etichetta.Text = testo;
         }

@@ -150,7 +150,7 @@ namespace ComWin2016.Calcoli.FilesComWin
             if (nRecord != 0)
             {
                 NumToString tmp = new NumToString();
-                tmp.NumeroToStringa(ref nRec, 20, nRecord, "F####");
+                nRec = tmp.NumeroToStringa(20, nRecord, "F####");
                 String tt = nRec;
                 indiceWhere = "NumeroOrdine=" + "'";
                 indiceWhere += tt;

@@ -2,7 +2,6 @@ using ComWin2016.Calcoli.Appoggio;
 using ComWin2016.Calcoli.ElencoPrezzi;
 using ComWin2016.Calcoli.FilesElencoPrezzi;
 using ComWin2016.Calcoli.Gestione;
-using ComWin2016.Dialoghi.ElencoPrezzi.ProprietaArticolo;
 using ComWin2016.Dialoghi.NewOpenLavoro;
 using ComWin2016.GestoreDialoghi.ElencoPrezzi;
 using ComWin2016.GestoreDialoghi.Libri;

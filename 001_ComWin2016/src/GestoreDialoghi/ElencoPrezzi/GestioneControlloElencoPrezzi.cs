@@ -5,7 +5,6 @@ using ComWin2016.Calcoli.ElencoPrezzi;
 using ComWin2016.Calcoli.AnalisiPrezzi;
 using ComWin2016.Calcoli.Utility;
 using ComWin2016.Dialoghi.Appoggio;
-using ComWin2016.Dialoghi.Elaborazioni.AnalisiPrezzi;
 using ComWin2016.Dialoghi.ElencoPrezzi;
 using ComWin2016.Dialoghi.Generici;
 using ComWin2016.Dialoghi.Registrazioni;

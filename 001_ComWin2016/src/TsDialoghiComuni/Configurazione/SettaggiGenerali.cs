@@ -112,15 +112,15 @@ namespace TsDialoghiComuni.Configurazione
         #region Metodi
 
         /// <summary>
-        /// Legge la configurazione, scrivendo quella predefinita se il file non c'è; vero se è
-        /// stata letta e le cartelle dei lavori e degli archivi di base esistono.
+        /// Legge la configurazione, scrivendo quella predefinita se il file non c'è; falso se il
+        /// file non si legge.
         /// </summary>
         public bool LeggiConfigurazione()
         {
             if (!File.Exists(PathProgramma + NomeFileConfigurazione))
                 this.ScriviConfigurazione();
 
-            return this.LeggiParametri() && Directory.Exists(this.PathLavori) && Directory.Exists(this.PathArchiviBase);
+            return this.LeggiParametri();
         }
 
         /// <summary>

@@ -182,7 +182,8 @@ namespace ComWin2016.Calcoli.Stampe.RC
                 _vVociSom.Remove(v);
             }
             r.NumeroCertificato = d.NumeroSal;
-            r.DataMisura = d.DataMisura.ToDateTimeNew;
+            if (!string.IsNullOrEmpty(d.DataMisura.ToStringa))
+                r.DataMisura = d.DataMisura.ToDateTimeNew;
             r.DescrizioneCertificato = d.DataRegistro.ToStringa;
             r.RigoTotale.Prezzo = d.PrezzoVoce;
             r.RigoTotale.QtaParziale = d.QuantitaCalcolata;
