@@ -106,8 +106,9 @@ namespace ComWin2016.Tests
             NumToString conv = new NumToString();
             Assert.Equal("    1.234,50", conv.Numtrip(1234.5, 12, 2, true));
             Assert.Equal("-12,500000", conv.Numtrip(-12.5, 10, 6, false));
-            Assert.Equal("  12,5", conv.NumeroToStringa(6, 12.5, "####.##"));
-            Assert.Equal("1.234,5", conv.NumeroToStringa(7, 1234.5, "#############.##", true));
+            Assert.Equal("  12,50", conv.NumeroToStringa(20, 12.5, "####.##"));
+            Assert.Equal("0071", conv.NumeroToStringa(20, 71, "F####"));
+            Assert.Equal("        1.234,50", conv.NumeroToStringa(20, 1234.5, "#############.##", true));
         }
 
         [Fact]

@@ -21,7 +21,9 @@ namespace ElreDex.Stringhe
         }
 
         /// <summary>
-        /// Valore nel formato dato ("####.##"), allineato a destra su nCaratteri.
+        /// Valore nel formato dato, come nel buffer di nCaratteri della versione C: ogni # è una
+        /// cifra, quelli dopo il punto i decimali, e una F iniziale riempie di zeri invece che di
+        /// spazi: "####.##" dà "  12,50", "F####" dà "0071".
         /// </summary>
         public string NumeroToStringa(int nCaratteri, double valore, string formato)
         {
@@ -29,12 +31,14 @@ namespace ElreDex.Stringhe
         }
 
         /// <summary>
-        /// Come sopra; con migliaia le cifre intere sono raggruppate col punto:
-        /// NumeroToStringa(20, 1234.5, "#############.##", true) dà "1.234,5" su 20 caratteri.
+        /// Come sopra; con migliaia le cifre intere sono raggruppate col punto.
         /// </summary>
         public string NumeroToStringa(int nCaratteri, double valore, string formato, bool migliaia)
         {
-            return valore.ToString(migliaia ? "#," + formato : formato, _culturaItaliana).PadLeft(nCaratteri);
+            bool zeri = formato.StartsWith("F");
+            int punto = formato.IndexOf('.');
+            int decimali = punto < 0 ? 0 : formato.Length - punto - 1;
+            return valore.ToString((migliaia ? "N" : "F") + decimali, _culturaItaliana).PadLeft(formato.Length - (zeri ? 1 : 0), zeri ? '0' : ' ');
         }
     }
 }

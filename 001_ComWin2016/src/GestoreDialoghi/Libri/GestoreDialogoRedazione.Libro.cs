@@ -276,7 +276,7 @@ namespace ComWin2016.GestoreDialoghi.Libri
             d.Set(_ptrDlgWinRedazioneLibro.dtEdDataMisura.DateTime);
             PtrLavoro.CaricaNumeroTotaliAllegatiRegistrazioni();
             // query di giustapposizione misure del record selezionato
-            _datiQryRegistr.TipoLibro = (DefinizioneTipoLibro)_ptrDlgWinRedazioneLibro.cmbBoxTipoLibro.SelectedIndex;
+            _datiQryRegistr.TipoLibro = _ptrDlgWinRedazioneLibro.cmbBoxTipoLibro.SelectedIndex;
             _datiQryRegistr.NumeroLibro = nl;
             // The date is cleared first so that the first book type always looks up an entry
             // without a date.
@@ -505,7 +505,7 @@ namespace ComWin2016.GestoreDialoghi.Libri
         /// </summary>
         /// <param name="rdBtnTipoArticoliEPrezzi">puntatore a radio btn</param>
         /// <param name="grdCtrlElencoArticoliIMisure">puntatore a datagrid query</param>
-        public void RiempiTabellaQueryArticoli(System.Windows.Controls.RadioButton rdBtnTipoArticoliEPrezzi, TextEdit txtEdQryClsDescr, RadioButton rdBtnTipoRicercaQryClasse, System.Windows.Controls.ComboBox cmbBoxTipoLibro, GridControl grdCtrlElencoArticoliIMisure, TreeListView treeListViewEArticoli, SpinEdit txtEdNumeroLibro, DateEdit dtEdDataMisura)
+        public void RiempiTabellaQueryArticoli(System.Windows.Controls.RadioButton rdBtnTipoArticoliEPrezzi, TextEditBase txtEdQryClsDescr, RadioButton rdBtnTipoRicercaQryClasse, System.Windows.Controls.ComboBox cmbBoxTipoLibro, GridControl grdCtrlElencoArticoliIMisure, TreeListView treeListViewEArticoli, TextEdit txtEdNumeroLibro, DateEdit dtEdDataMisura)
         {
             if (PtrSezioneDtgRegistrazione != null)
             {
@@ -823,7 +823,7 @@ namespace ComWin2016.GestoreDialoghi.Libri
                 datiRegisVect[datiRegisVect.Count - 1].CodiceRipartiz1 = CodiceRipartizioneComboBox(1);
                 datiRegisVect[datiRegisVect.Count - 1].CodiceRipartiz2 = CodiceRipartizioneComboBox(2);
                 datiRegisVect[datiRegisVect.Count - 1].CodiceRipartiz3 = CodiceRipartizioneComboBox(3);
-                datiRegisVect[datiRegisVect.Count - 1].TipoLibro = (DefinizioneTipoLibro)_ptrDlgWinRedazioneLibro.cmbBoxTipoLibro.SelectedIndex;
+                datiRegisVect[datiRegisVect.Count - 1].TipoLibro = _ptrDlgWinRedazioneLibro.cmbBoxTipoLibro.SelectedIndex;
                 datiRegisVect[datiRegisVect.Count - 1].NumeroLibro = (int)_ptrDlgWinRedazioneLibro.txtEdNumeroLibro.Value;
                 datiRegisVect[datiRegisVect.Count - 1].Data.Set(_ptrDlgWinRedazioneLibro.dtEdDataMisura.DateTime);
                 datiRegisVect[datiRegisVect.Count - 1].Classe.Assign(_ptrDlgWinRedazioneLibro.txtBlockClasseArticolo.Text);

@@ -349,7 +349,7 @@ namespace ComWin2016.GestoreDialoghi.Libri
         /// Opens the database for the whole query and closes it at the end; an exception between
         /// the two leaves it open. The previous table is disposed before being replaced.
         /// </summary>
-        public void RiempiTabellaQueryArticoli(RadioButton rdBtnTipoArticoliEPrezzi, TextEdit txtEdQryClsDescr, RadioButton rdBtnTipoRicercaQryClasse, ComboBox cmbBoxTipoLibro, GridControl grdCtrlElencoArticoliIMisure, TreeListView treeListViewEArticoli, SpinEdit txtEdNumeroLibro, DateEdit dtEdDataMisura)
+        public void RiempiTabellaQueryArticoli(RadioButton rdBtnTipoArticoliEPrezzi, TextEditBase txtEdQryClsDescr, RadioButton rdBtnTipoRicercaQryClasse, ComboBox cmbBoxTipoLibro, GridControl grdCtrlElencoArticoliIMisure, TreeListView treeListViewEArticoli, TextEdit txtEdNumeroLibro, DateEdit dtEdDataMisura)
         {
             this.PtrLavoro.OpenDataBase();
             FileDt5Cla ptrFileDt5Cla = this.PtrLavoro.PtrMagazzino.PtrFileDt5Cla;
