@@ -28,6 +28,12 @@ namespace DevExpress.Xpf.Core
         public static MessageBoxResult Show(string text, string caption, MessageBoxButton button, MessageBoxImage icon, MessageBoxResult defaultResult) { return MessageBox.Show(text, caption, button, icon, defaultResult); }
     }
 
+    /// <summary>Sets the key under which a control looks up its default style.</summary>
+    public class DefaultStyleKeyHelper : FrameworkElement
+    {
+        public static void SetDefaultStyleKey(FrameworkElement elemento, object chiave) { elemento.SetValue(DefaultStyleKeyProperty, chiave); }
+    }
+
     /// <summary>Splash screen: the program only closes it; none is shown here.</summary>
     public static class DXSplashScreen
     {

@@ -9,21 +9,6 @@ namespace ComWin2016.Dialoghi.ABase {
     public partial class UCtrlArchivioTestataPiedePerStampe : System.Windows.Controls.UserControl {
         
         private ComWin2016.Calcoli.Database.GestioneDatabase _gstDB;
-        
-        
-        
-        
-        
-        
-        
-        
-        
-        
-        
-        
-        
-        
-        
 
         public UCtrlArchivioTestataPiedePerStampe(ComWin2016.Calcoli.Gestione.Lavoro ptr) {
             this.InitializeComponent();

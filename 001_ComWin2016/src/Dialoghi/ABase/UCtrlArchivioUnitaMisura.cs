@@ -11,9 +11,6 @@ namespace ComWin2016.Dialoghi.ABase {
         private ComWin2016.Calcoli.Database.GestioneDatabase _gstDB;
         
         private System.Collections.Generic.List<ComWin2016.Files.ABase.DatiFileUnitaMisura> _vectUm;
-        
-        
-        
 
         public UCtrlArchivioUnitaMisura(ComWin2016.Calcoli.Gestione.Lavoro ptr) {
             this.InitializeComponent();

@@ -30,16 +30,6 @@ namespace ComWin2016.Dialoghi.ABaseLavoro {
         private ComWin2016.Calcoli.Gestione.Lavoro _ptrLavoroAttuale;
         
         private string _caption;
-        
-        
-        
-        
-        
-        
-        
-        
-
-        
 
         public DlgPageWinArchiviBaseLavoro(ComWin2016.Calcoli.Gestione.Lavoro ptr) {
             this.InitializeComponent();
