@@ -11,3 +11,4 @@ using System.Windows;
 [assembly: AssemblyFileVersion("1.0.0.0")]
 
 [assembly: ThemeInfo(ResourceDictionaryLocation.None, ResourceDictionaryLocation.SourceAssembly)]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("ComWin2016.Tests")]

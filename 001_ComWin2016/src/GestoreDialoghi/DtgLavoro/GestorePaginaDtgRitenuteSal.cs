@@ -1,6 +1,7 @@
 using ComWin2016.Calcoli.Definizioni;
 using ComWin2016.Calcoli.Gestione;
 using ComWin2016.Dialoghi.DatiGenLavoro;
+using ElreDex.ProgressDialog;
 
 namespace ComWin2016.GestoreDialoghi.DtgLavoro
 {
@@ -37,11 +38,14 @@ namespace ComWin2016.GestoreDialoghi.DtgLavoro
 		}
 
 		/// <summary>
-		/// scaricamento delle ritenute modificate nella griglia nel file
+		/// scaricamento delle ritenute modificate nella griglia nel file (un record per S.a.l.)
 		/// </summary>
 		public void FormToFile()
 		{
-			_vectRitenute.MemorizzaRitenute(true);
+			ProgressDialog.Execute(null, "Attendere: Memorizzazione ritenute S.a.l.", (bw) =>
+				{
+					_vectRitenute.MemorizzaRitenute(true);
+				}, ProgressDialogSettings.WithSubLabel);
 		}
 
 		public void DisposeDati()
