@@ -1,5 +1,4 @@
 using System.Reflection;
-using System.Windows;
 
 // Letti dalla finestra di informazioni (DlgWinInfoApplicazione)
 [assembly: AssemblyTitle("ComWin2016")]
@@ -10,5 +9,4 @@ using System.Windows;
 [assembly: AssemblyVersion("1.0.0.0")]
 [assembly: AssemblyFileVersion("1.0.0.0")]
 
-[assembly: ThemeInfo(ResourceDictionaryLocation.None, ResourceDictionaryLocation.SourceAssembly)]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("ComWin2016.Tests")]

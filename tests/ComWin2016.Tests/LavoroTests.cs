@@ -1,0 +1,35 @@
+using System;
+using System.IO;
+using ComWin2016.Calcoli.Appoggio;
+using ComWin2016.Calcoli.Gestione;
+using Xunit;
+
+namespace ComWin2016.Tests
+{
+    public class LavoroTests
+    {
+        /// <summary>
+        /// A new job as the new-job handler makes it, in an upper-case folder relative to the current one:
+        /// AddDataBase upper-cases the database path.
+        /// </summary>
+        internal static Lavoro NuovoLavoro()
+        {
+            string radice = "LAVORI" + Guid.NewGuid().ToString("N").ToUpper() + "/";
+            Directory.CreateDirectory(radice);
+            Lavoro lav = new Lavoro();
+            lav.DatiPathLavoro = new DatiCreazioneNuovoLavoro { PathLavoro = radice, NomeLavoro = "SCUOLA", CopiaRipartizioniDa = "", CopiaCategorieDa = "" };
+            Assert.True(lav.CreaNuovoLavoro(false));
+            lav.InizializzaDatiGenElencoPrezzi();
+            lav.InizializzaDatiGeneraliLavoro();
+            return lav;
+        }
+
+        [Fact]
+        public void NuovoLavoro_CreaCartellaEDatabase()
+        {
+            Lavoro lav = NuovoLavoro();
+            Assert.True(lav.IsExistsTabelle());
+            Assert.False(lav.CreaNuovoLavoro(false));
+        }
+    }
+}
