@@ -62,8 +62,9 @@ namespace ComWin2016.Tests
             scritti.UtilizzoMsOffice = true;
             scritti.ScriviConfigurazione();
 
+            // la configurazione è letta, poi la versione di prova finita è segnalata al chiamante
             SettaggiGenerali letti = new SettaggiGenerali();
-            Assert.True(letti.LeggiConfigurazione());
+            Assert.Equal(letti.Trial, Assert.Throws<InvalidOperationException>(() => letti.LeggiConfigurazione()).Message);
             Assert.Equal(scritti.PathLavori, letti.PathLavori);
             Assert.EndsWith(Path.DirectorySeparatorChar.ToString(), letti.PathLavori);
             Assert.True(letti.UtilizzoMsOffice);

@@ -113,14 +113,19 @@ namespace TsDialoghiComuni.Configurazione
 
         /// <summary>
         /// Legge la configurazione, scrivendo quella predefinita se il file non c'è; falso se il
-        /// file non si legge.
+        /// file non si legge. Letta la configurazione, a prova finita solleva l'avviso della
+        /// versione di prova: il chiamante decide allora con Utilizzabile.
         /// </summary>
         public bool LeggiConfigurazione()
         {
             if (!File.Exists(PathProgramma + NomeFileConfigurazione))
                 this.ScriviConfigurazione();
 
-            return this.LeggiParametri();
+            if (!this.LeggiParametri())
+                return false;
+            if (this.Utilizzabile <= 0)
+                throw new InvalidOperationException(this.Trial);
+            return true;
         }
 
         /// <summary>
