@@ -108,7 +108,7 @@ namespace ComWin2016.Tests
             Assert.Equal("-12,500000", conv.Numtrip(-12.5, 10, 6, false));
             Assert.Equal("  12,50", conv.NumeroToStringa(20, 12.5, "####.##"));
             Assert.Equal("0071", conv.NumeroToStringa(20, 71, "F####"));
-            Assert.Equal("        1.234,50", conv.NumeroToStringa(20, 1234.5, "#############.##", true));
+            Assert.Equal("    1234567.500", conv.NumeroToStringa(15, 1234567.5, "P###########.###", true));
         }
 
         [Fact]

@@ -4,8 +4,8 @@ using System.Globalization;
 namespace ElreDex.Stringhe
 {
     /// <summary>
-    /// Conversione dei numeri in testo per stampe e moduli: virgola decimale e punto delle
-    /// migliaia, allineato a destra su una larghezza fissa.
+    /// Conversione dei numeri in testo per stampe, moduli e record dei file, allineato a destra
+    /// su una larghezza fissa.
     /// </summary>
     public class NumToString
     {
@@ -22,8 +22,8 @@ namespace ElreDex.Stringhe
 
         /// <summary>
         /// Valore nel formato dato, come nel buffer di nCaratteri della versione C: ogni # è una
-        /// cifra, quelli dopo il punto i decimali, e una F iniziale riempie di zeri invece che di
-        /// spazi: "####.##" dà "  12,50", "F####" dà "0071".
+        /// cifra, quelli dopo il punto i decimali; una F iniziale riempie di zeri invece che di
+        /// spazi, una P non occupa posto. "####.##" dà "  12,50", "F####" dà "0071".
         /// </summary>
         public string NumeroToStringa(int nCaratteri, double valore, string formato)
         {
@@ -31,14 +31,16 @@ namespace ElreDex.Stringhe
         }
 
         /// <summary>
-        /// Come sopra; con migliaia le cifre intere sono raggruppate col punto.
+        /// Come sopra; con puntoDecimale il testo va nei record dei file, che lo rileggono
+        /// sostituendo il punto con la virgola: "P###########.###" dà "    1234567.500".
         /// </summary>
-        public string NumeroToStringa(int nCaratteri, double valore, string formato, bool migliaia)
+        public string NumeroToStringa(int nCaratteri, double valore, string formato, bool puntoDecimale)
         {
-            bool zeri = formato.StartsWith("F");
+            bool zeri = formato.StartsWith("F"), prefisso = zeri || formato.StartsWith("P");
             int punto = formato.IndexOf('.');
             int decimali = punto < 0 ? 0 : formato.Length - punto - 1;
-            return valore.ToString((migliaia ? "N" : "F") + decimali, _culturaItaliana).PadLeft(formato.Length - (zeri ? 1 : 0), zeri ? '0' : ' ');
+            return valore.ToString("F" + decimali, puntoDecimale ? CultureInfo.InvariantCulture : _culturaItaliana)
+                         .PadLeft(formato.Length - (prefisso ? 1 : 0), zeri ? '0' : ' ');
         }
     }
 }

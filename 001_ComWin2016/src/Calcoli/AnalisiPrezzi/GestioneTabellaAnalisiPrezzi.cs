@@ -717,10 +717,10 @@ internal class GestioneTabellaAnalisiPrezzi
         if (posArt == -1)
         {
             ElencoPrezzi.ArticoloElencoPrezzi artDataset = new Calcoli.ElencoPrezzi.ArticoloElencoPrezzi(ptrLavSource.PtrMagazzino, dtPass.VociElementari);
-            // The item is read either with no subdivision or with subdivision 1, and the values
-            // below take index 0 or 1 to match.
+            // The item is read with the main row only or with the chosen subdivision too, which
+            // then sits at index 1; the values below take index 0 or 1 to match.
             int suddivisioneLettura = (suddScelta == 0) ? 0 : 1;
-            artDataset.Leggi(clCorta, false, false, suddivisioneLettura);
+            artDataset.Leggi(clCorta, false, false, suddScelta);
             //
             string clsGruppoLettura = ptrLavSource.PtrMagazzino.GetCodiceGruppoSuddivisioneTabellaAP(artDataset.DatiSuddivisione[0].ChiaveAccesso);
             int posGruppoLettura = -1;

@@ -253,9 +253,8 @@ namespace ComWin2016.Calcoli.Appoggio
                 }
              }
             _vectDisplayCalcoloSal[14].Importo2=t;
-            // Row 15 is overwritten here, so anything added to it earlier is lost;
-            // AddImportoNettoLavori and labour added as net must come after this call.
-            _vectDisplayCalcoloSal[15].Importo2 = _vectDisplayCalcoloSal[13].Importo2 + t;
+            // Row 15 keeps the labour AddImportoLibro has already added as net.
+            _vectDisplayCalcoloSal[15].Importo2 += _vectDisplayCalcoloSal[13].Importo2 + t;
         }
         //-------------------------------------------------------------------
         public void AddImportoNettoLavori(double v)

@@ -347,7 +347,8 @@ namespace ComWin2016.Calcoli.ElencoPrezzi
 
         /// <summary>
         /// Rewrites the analysis tables by deleting all rows of the article first and appending the
-        /// current ones; lines with no elementary class are not saved.
+        /// current ones under the article's class, as FormToFile does; lines with no elementary
+        /// class are not saved.
         /// </summary>
         void FormToFileTabelleAP()
         {
@@ -368,6 +369,7 @@ namespace ComWin2016.Calcoli.ElencoPrezzi
                 {
                     for (j = 0; j < vect[i].TabellaAP.Count; j++)
                     {
+                        vect[i].TabellaAP[j].ClasseArticolo = cls.ClasseLunga;
                         if (!String.IsNullOrEmpty(vect[i].TabellaAP[j].ClasseVoceElementare))
                             ptr.ScriviRecordAppend(vect[i].TabellaAP[j]);
                     }

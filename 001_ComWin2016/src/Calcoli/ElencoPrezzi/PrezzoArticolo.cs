@@ -253,8 +253,7 @@ namespace ComWin2016.Calcoli.ElencoPrezzi
         }
 
         /// <summary>
-        /// Sums the amounts only; percentages are then derived from the summed amounts, and only
-        /// where this item had none.
+        /// Sums the amounts only; percentages are then derived again from the summed amounts.
         /// </summary>
         public void OperatorPiu(PrezzoArticolo p)
         {
@@ -262,6 +261,7 @@ namespace ComWin2016.Calcoli.ElencoPrezzi
             PrezzoManoOpera += p.PrezzoManoOpera;
             PrezzoNetto += p.PrezzoNetto;
             PrezzoTotale += p.PrezzoTotale;
+            PercentualeManoOpera = PercentualeSicurezza = 0;
 
             ElaboraPercentualeManoOpera();
             ElaboraPercentualeSicurezza();
@@ -299,10 +299,12 @@ namespace ComWin2016.Calcoli.ElencoPrezzi
             valArrotondato.Arrotonda(PrezzoTotale);
             PrezzoTotale = valArrotondato.ValoreArrotondatoDouble;
 
-            // Zeroing the amounts lets the stored percentages recompute them against the new
-            // total, since both methods compute only over a zero amount.
+            // Zeroing the amounts, with the net back to the new total, lets the stored percentages
+            // recompute them against the new total, since both methods compute only over a zero
+            // amount.
             PrezzoSicurezza = 0;
             PrezzoManoOpera = 0;
+            PrezzoNetto = PrezzoTotale;
             ElaboraPrezzoSicurezza();
             ElaboraPrezzoManoOpera();
 

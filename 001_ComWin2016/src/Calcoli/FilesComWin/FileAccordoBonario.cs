@@ -39,7 +39,7 @@ namespace ComWin2016.Calcoli.FilesComWin
             ts.NumeroOrdine = GetInt32(pos, ++i);
             ts.Importo = GetDouble(pos, ++i);
             ts.NumeroVerbale = GetInt32(pos, ++i);
-            ts.DataVerbale.Set(GetDateTime(pos, ++i));
+            if (!VectSQLiteDataReader[pos].IsDBNull(++i)) ts.DataVerbale.Set(GetDateTime(pos, i));
         }
         //-------------------------------------------------------
         public override bool ScriviRecordAppend(Object ptrStruct)

@@ -46,7 +46,7 @@ namespace ComWin2016.Calcoli.FilesComWin
             int campo = -1;
             dati.NumeroOrdine = this.GetInt32(pos, ++campo);
             dati.DataDenuncia.Set(this.GetDateTime(pos, ++campo));
-            dati.DataVerbale.Set(this.GetDateTime(pos, ++campo));
+            if (!VectSQLiteDataReader[pos].IsDBNull(++campo)) dati.DataVerbale.Set(this.GetDateTime(pos, campo));
 
         }
 

@@ -1139,7 +1139,8 @@ namespace ComWin2016.Calcoli.FilesElencoPrezzi
 			EseguiSQL(s);
 		}
 		/// <summary>
-		/// Returns the selected price column for every article and sub-item, as a tree for editing.
+		/// Returns the selected price column for every article and sub-item of this archive (price
+		/// list or elementary items), as a tree for editing.
 		/// </summary>
 		internal void ElencoArticoliModificaPrezzi(DataTable table, bool suddNum, int colPrz)
 		{
@@ -1153,7 +1154,8 @@ namespace ComWin2016.Calcoli.FilesElencoPrezzi
   			qry = qry + ",cla.PrezzoManoOpera" + colPrz.ToString();
   			qry = qry + ",cla.DecimaliPrezzo" + colPrz.ToString();
 			qry = qry + ",NVerbNewPrezzo ";
-			qry = qry +	"From Dt5Cla cla, Dt5Des des Where des.ClasseLunga=cla.ClasseLunga And des.Suddivisione1=cla.Suddivisione1 ";
+			string cx = NomeTabella.IndexOf("AP") == -1 ? "" : "AP";
+			qry = qry +	"From Dt5Cla" + cx + " cla, Dt5Des" + cx + " des Where des.ClasseLunga=cla.ClasseLunga And des.Suddivisione1=cla.Suddivisione1 ";
  			qry = qry + " Order By cla.ClasseLunga,cla.Suddivisione1";
 			RebuildElencoArticoliLibro(qry,table, suddNum,true);
 		}

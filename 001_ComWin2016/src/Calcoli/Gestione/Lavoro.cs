@@ -1169,8 +1169,9 @@ namespace ComWin2016.Calcoli.Gestione
         /// <param name="nTab"></param>
         internal string DescrizioneTabella(string nTab)
         {
-            // Matching is exact and case-sensitive. Any name not listed, including other perizia
-            // numbers, returns an empty string.
+            // The tables are created as "Creg", "DatiGene"..., so the name is matched in upper case.
+            // Any name not listed, including other perizia numbers, returns an empty string.
+            nTab = nTab.ToUpper();
             if (string.Compare(nTab, "ACCORDOBONARIO") == 0)
                 return "Elenco accordi bonari per la modulistica";
             else if (string.Compare(nTab, "ARCHIVIOVALUTE") == 0)

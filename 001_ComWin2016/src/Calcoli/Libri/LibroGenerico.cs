@@ -336,6 +336,7 @@ namespace ComWin2016.Calcoli.Libri
 
       pg = PtrLavoro.PtrFileDatiGeneraliLavoro.GetNumeroRegistrazioniLavoro();
       _lavoroSource.PtrFileCreg.ElencoRegistrazioniDaStampare(estremi, vectReg, null, false);
+      PtrLavoro.PtrFileCreg.ElencoRegistrazioniDaStampare(datiRicercaLibro, vectRegLibro, null, false);
       PtrLavoro.PtrFileCreg.ElencoRegistrazioniDaStampare(datiRicercaLibro, vectRegLibro, null, true);
       i = retValue = 0;
       foreach (DataRow computoRow in vectReg.Rows)
@@ -373,6 +374,7 @@ namespace ComWin2016.Calcoli.Libri
             foreach (DatiFileCdes it in _vect_Cdes)
             {
               i++;
+              it.NumeroRegistrazione = Convert.ToInt32(rigaResip[0]["NRegistrazione"]);
               it.Progressivo = i;
               qtaCalcolata += it.Qta;
               it.TipoLibro = nLibro != -1 ? DefinizioneTipoLibro.N_LIBRETTOMISURE : DefinizioneTipoLibro.N_COMPUTO;

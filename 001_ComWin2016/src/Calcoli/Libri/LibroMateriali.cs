@@ -5,8 +5,7 @@ using System.Data;
 namespace ComWin2016.Calcoli.Libri
 {
     /// <summary>
-    /// Loads entries through RegistrazioneMezziOpera, the same type LibroMezziOpera uses. Only the
-    /// book type differs.
+    /// Loads entries through RegistrazioneMateriali, so they are saved under the materials book type.
     /// </summary>
     class LibroMateriali : LibroLibrettoMisure
     {
@@ -23,14 +22,14 @@ namespace ComWin2016.Calcoli.Libri
         public override bool CaricaRegistrazione(DatiRicercaRegistrazione dtQryReg)
         {
             DeAllocaRegistrazione();
-            PtrRegistrazione = new RegistrazioneMezziOpera(PtrLavoro);
+            PtrRegistrazione = new RegistrazioneMateriali(PtrLavoro);
             return PtrRegistrazione.CaricaRegistrazione(dtQryReg); 
         }
 
         public override void CaricaRegistrazioneSoloDTG(DataRow row)
         {
             DeAllocaRegistrazione();
-            PtrRegistrazione = new RegistrazioneMezziOpera(PtrLavoro);
+            PtrRegistrazione = new RegistrazioneMateriali(PtrLavoro);
             PtrRegistrazione.CaricaRegistrazioneSoloDTG(row);
         }
     }

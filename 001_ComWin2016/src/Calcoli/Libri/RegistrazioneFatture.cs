@@ -4,7 +4,7 @@ using ComWin2016.GestoreDialoghi.Libri;
 
 namespace ComWin2016.Calcoli.Libri
 {
-    class RegistrazioneFatture : RegistrazioneGenerica
+    class RegistrazioneFatture : RegistrazioneLibrettoMisure
     {        
         public RegistrazioneFatture(Lavoro ptr) : base(ptr)
         {

@@ -696,9 +696,7 @@ namespace ComWin2016.Calcoli.Modulistica
                 {
                     PtrLavoro.PtrFileDatiGeneraliLavoro.GetDateSospensioneRipresaLavori(NumeroProgressivoModulo, ref bufTesto);
                     datiSospRipre.AssegnaDati(bufTesto);
-                    // A resumption form also uses the suspension date of its pair as the cutoff,
-                    // not the resumption date.
-                    dataUltMov.Set(datiSospRipre.DataSospensioneLavori);
+                    dataUltMov.Set(datiSospRipre.DataRipresaLavori);
                     }
                 else
                     if (NomeFileSource.ToUpper().IndexOf("ATTOSOTTOMISSIONE") != -1)

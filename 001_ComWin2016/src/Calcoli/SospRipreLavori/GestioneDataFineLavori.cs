@@ -295,12 +295,18 @@ namespace ComWin2016.Calcoli.SospRipreLavori
 
         /// <summary>
         /// Writes the layout that AssegnaDati reads: both dates, days in 4 chars, '|', then the
-        /// factor in 7 chars with 2 decimals.
+        /// factor in 7 chars with 2 decimals; without resumption date, the date and the days.
         /// </summary>
         public void CreaStringaPerFile(ref string s1)
         {
             NumToString nts = new NumToString();
             s1 = DataSospensioneLavori.ToStringa;
+            // A row without resumption date (an extension, an empty row) takes the short form, empty when undated.
+            if (DataRipresaLavori.IsEmpty())
+            {
+                if (!DataSospensioneLavori.IsEmpty()) s1 += nts.NumeroToStringa(4, NumeroGiorniSospesi, "####");
+                return;
+            }
             s1 += DataRipresaLavori.ToStringa;
             s1 = s1 + nts.NumeroToStringa(4, NumeroGiorniSospesi, "####");
             s1 = s1 + '|' + nts.NumeroToStringa(7, CoefficienteRiduttivo, "####.##", true);

@@ -22,8 +22,8 @@ namespace ComWin2016.Calcoli.Utility
         Files.ABase.DatiFileFormulePrecalcolate02 _ptrDatiArchFormula2;
         int _nCifreDecimali;
         /// <summary>
-        /// Entry i of this list holds the value for the variable named at NomeVariabile[i + 1]; the
-        /// whole class relies on that offset of one.
+        /// Entry i of this list holds the value for the variable named at NomeVariabile[i], as the
+        /// archive page stores them: nine plain variables, then the three formula ones.
         /// </summary>
         List<GestoreDialoghi.Libri.RigoFormulaPrecalcolata> _ptrVectValori;
         string _descrFormula;				        // descrizione della formula precalcolata
@@ -54,7 +54,7 @@ namespace ComWin2016.Calcoli.Utility
 
         /// <summary>
         /// The three sub-formulas are evaluated first, because the main formula refers to their
-        /// results through the variable names from slot 10 onward.
+        /// results through the variable names from slot 9 onward.
         /// </summary>
         void ComponiFormula() {
             Double val1 = 0.0, val2 = 0.0, val3 = 0.0;
@@ -84,9 +84,9 @@ namespace ComWin2016.Calcoli.Utility
                 // is still present when it is looked up.
                 t = _ptrDatiArchFormula1.Formula;
                 ElaboraStringaSpeciale(ref t);
-                // Slot 10 pairs with val1, slot 11 with val2 and slot 12 with val3. An empty or
+                // Slot 9 pairs with val1, slot 10 with val2 and slot 11 with val3. An empty or
                 // absent name still uses up its slot, so the later names keep their pairing.
-                i = 10;
+                i = 9;
                 nPtr = 1; // cerca valore della variabile sensibile nel vett.valori
                 while (i < _ptrDatiArchFormula2.NomeVariabile.Count)
                 {
@@ -144,7 +144,7 @@ namespace ComWin2016.Calcoli.Utility
             i = 0;
             while (i < _ptrVectValori.Count)
             {
-                t2 = _ptrDatiArchFormula2.NomeVariabile[i + 1].Trim();
+                t2 = _ptrDatiArchFormula2.NomeVariabile[i].Trim();
                 if (!string.IsNullOrEmpty(t2))
                 {
                     // "DE" carries a description rather than a number, so it is captured here and
@@ -194,9 +194,8 @@ namespace ComWin2016.Calcoli.Utility
             }
             if (expr.IndexOf("PF") != -1)
             {
-                // Searches for the slot named "PF". The diameter is read at index i - 1 because of
-                // the offset of one between names and values.
-                i = 1;
+                // Searches for the slot named "PF"; its value is the diameter.
+                i = 0;
                 while (i < _ptrDatiArchFormula2.NomeVariabile.Count)
                 {
                     if (_ptrDatiArchFormula2.NomeVariabile[i].Trim() == "PF")
@@ -206,7 +205,7 @@ namespace ComWin2016.Calcoli.Utility
                 }
                 nPtr = i;
                 // Convert.ToInt32 throws if the stored value is not an integer string.
-                n = Convert.ToInt32(_ptrVectValori[nPtr - 1].Valore);
+                n = Convert.ToInt32(_ptrVectValori[nPtr].Valore);
                 valore = PesoFerro(n);
                 t = valore.ToString().Replace(",", ".");
                 expr = expr.Replace("PF", t);

@@ -111,9 +111,8 @@ namespace ComWin2016.GestoreDialoghi.Libri
             {
                 _ptrDlgWinInputFPrecalc.textEditDescrizione.Text = ptr1.Descrizione;
                 flagNOFormula = false;
-                // Index 0 of DescrizioneVariabile is skipped; only entries from 1 onward become
-                // grid rows.
-                for (int i = 1; i < ptr2.DescrizioneVariabile.Count; i++)
+                // One grid row a described variable, in the order the archive page stores them.
+                for (int i = 0; i < ptr2.DescrizioneVariabile.Count; i++)
                 {
                     // Empty descriptions are dropped, so the grid holds only the variables the
                     // formula actually names.

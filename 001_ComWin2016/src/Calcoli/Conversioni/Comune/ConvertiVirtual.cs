@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
-using ElreDex.ProgressDialog;
 using ComWin2016.Calcoli.Appoggio;
 using ComWin2016.Calcoli.Definizioni;
 using ComWin2016.Calcoli.ElencoPrezzi;
@@ -36,7 +35,7 @@ namespace ComWin2016.Calcoli.Conversioni.Comune
             // dialog.
             if (PTRWorker != null)
             {
-                ProgressDialog.Report(PTRWorker, s);
+                PTRWorker.ReportProgress(0, s);
             }
         }
         public ConvertiVirtual()

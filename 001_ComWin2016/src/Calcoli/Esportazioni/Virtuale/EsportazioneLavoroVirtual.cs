@@ -34,7 +34,7 @@ namespace ComWin2016.Calcoli.Esportazioni.Virtuale
             // dialog.
             if (PTRWorker != null)
             {
-                ElreDex.ProgressDialog.ProgressDialog.Report(PTRWorker, s);
+                PTRWorker.ReportProgress(0, s);
             }
         }
         public EsportazioneLavoroVirtual()

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;
 using System.Text;
-using ElreDex.ProgressDialog;
 using ComWin2016.Calcoli.Gestione;
 using ComWin2016.Calcoli.Prezzi;
 using ComWin2016.Files.ABase;
@@ -115,12 +114,12 @@ namespace ComWin2016.Calcoli.Stampe.Virtuale
 
         #region Metodi
         /// <summary>
-        /// Il messaggio va al dialogo di avanzamento solo se c'e' il worker.
+        /// Il messaggio va al dialogo di avanzamento solo se c'e' il worker (come ProgressDialog.Report).
         /// </summary>
         protected void MessaggioElaborazione(string s)
         {
             if (PTRWorker != null)
-                ProgressDialog.Report(PTRWorker, s);
+                PTRWorker.ReportProgress(0, s);
         }
 
         /// <summary>
