@@ -331,6 +331,13 @@ namespace TalveRel.Connect
         /////////////////////////////////////////////////////////////////////////
         public virtual void RiassegnaNomeTabella(string ext)
         {
+            // The table keeps its base name and takes the new extension in place of the old one;
+            // the creation and default query strings follow the new name.
+            string nome = this.NomeTabella.Substring(0, this.NomeTabella.Length - this.EstensioneNomeTabella.Length) + ext;
+            this.StringaCreazioneTabella = this.StringaCreazioneTabella.Replace(this.NomeTabella, nome);
+            this.StringaQueryDefault = this.StringaQueryDefault.Replace(this.NomeTabella, nome);
+            this.NomeTabella = nome;
+            this.EstensioneNomeTabella = ext;
         }
         /////////////////////////////////////////////////////////////////////////
         public virtual Boolean Eof(Int32 pos)

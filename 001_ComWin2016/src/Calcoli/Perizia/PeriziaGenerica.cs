@@ -3,7 +3,6 @@ using System.Data.Common;
 using System.Globalization;
 
 using ElreDex.Date;
-using ElreDex.ProgressDialog;
 
 using ComWin2016.Calcoli.Gestione;
 using ComWin2016.Calcoli.FilesComWin;
@@ -56,7 +55,7 @@ namespace ComWin2016.Calcoli.Perizia
         protected void MessaggioElaborazione(string s)
         {
             if (PTRWorker != null)
-                ProgressDialog.Report(PTRWorker, s);
+                PTRWorker.ReportProgress(0, s);
         }
 
         /// <summary>

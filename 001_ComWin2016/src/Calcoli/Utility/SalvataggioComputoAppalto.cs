@@ -36,7 +36,7 @@ namespace ComWin2016.Calcoli.Utility
         void MessaggioElaborazione(string s)
         {
             if (PTRWorker != null)
-            { ElreDex.ProgressDialog.ProgressDialog.Report(PTRWorker, s); }
+            { PTRWorker.ReportProgress(0, s); }
         }
 
         /// <summary>

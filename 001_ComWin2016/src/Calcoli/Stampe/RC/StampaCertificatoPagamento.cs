@@ -4,7 +4,6 @@ using System.ComponentModel;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Grid;
 using ElreDex.Arrotondamenti;
-using ElreDex.ProgressDialog;
 using ElreDex.Stringhe;
 using ComWin2016.Calcoli.Stampe.Virtuale;
 using ElreDex.NumeriLettere;
@@ -132,7 +131,7 @@ namespace ComWin2016.Calcoli.Stampe.RC
 		private void MessaggioElaborazione(string s)
 		{
 			if( PTRWorker != null )
-				ProgressDialog.Report(PTRWorker, s);
+				PTRWorker.ReportProgress(0, s);
 		}
 
 		
