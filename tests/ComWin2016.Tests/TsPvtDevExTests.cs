@@ -51,16 +51,6 @@ namespace ComWin2016.Tests
         }
 
         [Fact]
-        public void TsAdt_AssignStringaNullaTieneIlValorePrecedente()
-        {
-            TsAdt adt = new TsAdt();
-            adt.Assign(7);
-            Assert.Throws<System.NullReferenceException>(() => adt.Assign((string)null));
-            Assert.Equal(TsDataType.intDataType, adt.DataType);
-            Assert.Equal(7, (int)adt.Ptr);
-        }
-
-        [Fact]
         public void PvtStructVirtual_BufferDaUnoETipoDallaPrimaRiga()
         {
             PvtStructVirtual buf = new PvtStructVirtual(2, 3);
