@@ -4,6 +4,10 @@ using ComWin2016.Calcoli.Appoggio;
 using ComWin2016.Calcoli.Gestione;
 using Xunit;
 
+// Under Mono the first SQLite connections of a run were seen to fail now and then when several test
+// classes opened them at once, so the classes run one after the other.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace ComWin2016.Tests
 {
     public class LavoroTests
