@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Reflection;
-using System.Threading;
 using ComWin2016.Calcoli.Appoggio;
 using ComWin2016.Calcoli.Database;
 using ComWin2016.Calcoli.Gestione;
@@ -71,14 +69,6 @@ namespace ComWin2016.Tests
             f.DisposeDati();
         }
 
-        private static void ConCulturaItaliana(Action azione)
-        {
-            CultureInfo prima = Thread.CurrentThread.CurrentCulture;
-            Thread.CurrentThread.CurrentCulture = new CultureInfo("it-IT");
-            try { azione(); }
-            finally { Thread.CurrentThread.CurrentCulture = prima; }
-        }
-
         private static object Privato(object ogg, string metodo, params object[] arg)
         {
             return ogg.GetType().GetMethod(metodo, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(ogg, arg);
@@ -121,7 +111,7 @@ namespace ComWin2016.Tests
         [Fact]
         public void ValuteCambiUnitaMisura_SalvaERilegge()
         {
-            ConCulturaItaliana(() =>
+            DatiDiProva.InItaliano(() =>
             {
                 GestioneDatabase gdb = ArchivioBaseGenerale();
 
@@ -232,7 +222,7 @@ namespace ComWin2016.Tests
         [Fact]
         public void TabelleArrotondamento_ScaglioniRiscrittiERegole()
         {
-            ConCulturaItaliana(() =>
+            DatiDiProva.InItaliano(() =>
             {
                 GestioneDatabase gdb = ArchivioBaseGenerale();
                 var conn = gdb.PtrAllocaDB.GetPtrConnessioneSQLiteNetCSharp(0);
@@ -278,7 +268,7 @@ namespace ComWin2016.Tests
         [Fact]
         public void Ripartizioni_PerLivelloECodice()
         {
-            ConCulturaItaliana(() =>
+            DatiDiProva.InItaliano(() =>
             {
                 GestioneDatabase gdb = ArchivioBaseGenerale();
                 FileRipartizioni f = new FileRipartizioni { PtrConnessioneSQLiteNet4CSharp = gdb.PtrAllocaDB.GetPtrConnessioneSQLiteNetCSharp(0) };
@@ -318,7 +308,7 @@ namespace ComWin2016.Tests
         [Fact]
         public void SommeDisposizione_RighiNumeratiERiscritti()
         {
-            ConCulturaItaliana(() =>
+            DatiDiProva.InItaliano(() =>
             {
                 GestioneDatabase gdb = ArchivioBaseGenerale();
                 var conn = gdb.PtrAllocaDB.GetPtrConnessioneSQLiteNetCSharp(0);
@@ -412,7 +402,7 @@ namespace ComWin2016.Tests
         [Fact]
         public void FormulePrecalcolate_SalvateECalcolate()
         {
-            ConCulturaItaliana(() =>
+            DatiDiProva.InItaliano(() =>
             {
                 GestioneDatabase gdb = ArchivioBaseGenerale();
                 SalvaFormula(gdb, new DatiFileFormulePrecalcolate01 { Codice = "MURO", Descrizione = "Muratura", FormulaPrecalcolata1 = "L*H", Formula = "A*S" },
@@ -451,7 +441,7 @@ namespace ComWin2016.Tests
         [Fact]
         public void NuovoLavoro_CopiaArchiviDiBaseEDatiDelLavoro()
         {
-            ConCulturaItaliana(() =>
+            DatiDiProva.InItaliano(() =>
             {
                 GestioneDatabase generale = ArchivioBaseCompilato();
                 Lavoro lav = LavoroTests.NuovoLavoro();
@@ -526,7 +516,7 @@ namespace ComWin2016.Tests
         [Fact]
         public void ApriLavoro_RileggeIDatiGeneraliSalvati()
         {
-            ConCulturaItaliana(() =>
+            DatiDiProva.InItaliano(() =>
             {
                 // il nuovo lavoro apre i dati generali, che alla chiusura ricaricano i valori predefiniti
                 Lavoro nuovo = LavoroTests.NuovoLavoro();

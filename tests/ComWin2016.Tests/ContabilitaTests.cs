@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Globalization;
-using System.Threading;
 using ComWin2016.Calcoli.Appoggio;
 using ComWin2016.Calcoli.Definizioni;
 using ComWin2016.Calcoli.ElencoPrezzi;
@@ -79,14 +78,6 @@ namespace ComWin2016.Tests
             return dt;
         }
 
-        private static void InItaliano(Action a)
-        {
-            CultureInfo old = Thread.CurrentThread.CurrentCulture;
-            Thread.CurrentThread.CurrentCulture = new CultureInfo("it-IT");
-            try { a(); }
-            finally { Thread.CurrentThread.CurrentCulture = old; }
-        }
-
         /// <summary>
         /// A job at -10% auction discount with a 0.5% withholding on every SAL (SAL 2 also a flat advance of 100) and the libretto registrations
         /// of 10/03 (5 units) and 20/03 (4 units) at price 100.
@@ -104,31 +95,12 @@ namespace ComWin2016.Tests
             return lav;
         }
 
-        /// <summary>Calculates SAL nSal at the given date and stores it as the calculation page's confirm button does.</summary>
-        private static double CalcolaEMemorizzaSal(Lavoro lav, int nSal, string data)
-        {
-            DatiDisplayCalcoloSal display = new DatiDisplayCalcoloSal(lav);
-            double certificato = lav.CalcolaSal(nSal, false, new TsCsDate(data), display);
-            DatiSal sal = new DatiSal { NumeroSal = nSal, ImportoCertificato = certificato };
-            sal.ImportoLordoSal = display.VettoreDisplayCalcoloSal[13].Importo2;
-            sal.ImportoNettoSal = display.VettoreDisplayCalcoloSal[15].Importo2;
-            sal.DataSal.Set(data);
-            sal.DataEmissioneSal.Set(data);
-            string s1 = "", s2 = "", s3 = "";
-            sal.CreaStringhePerFile(ref s1, ref s2, ref s3);
-            lav.PtrFileDatiGeneraliLavoro.RegistraDatiSal(nSal, s1, s2, s3);
-            lav.PtrFileDatiGeneraliLavoro.AggiornaNumeroTotaleSal(nSal);
-            return certificato;
-        }
-
         /// <summary>The job of LavoroConLibretto with the registrations carried on 15/03 and 31/03 and a SAL stored at each date.</summary>
         private static Lavoro LavoroConDueSal()
         {
             Lavoro lav = LavoroConLibretto();
-            lav.ContabilizzazioniVoci(new TsCsDate("15/03/2020"), new TsCsDate());
-            CalcolaEMemorizzaSal(lav, 1, "15/03/2020");
-            lav.ContabilizzazioniVoci(new TsCsDate("31/03/2020"), new TsCsDate());
-            CalcolaEMemorizzaSal(lav, 2, "31/03/2020");
+            DatiDiProva.ContabilizzaSal(lav, 1, "15/03/2020");
+            DatiDiProva.ContabilizzaSal(lav, 2, "31/03/2020");
             return lav;
         }
 
@@ -142,7 +114,7 @@ namespace ComWin2016.Tests
         [Fact]
         public void ContabilizzazioniVoci_RiportaNelRegistroLeVociFinoAllaData()
         {
-            InItaliano(() =>
+            DatiDiProva.InItaliano(() =>
             {
                 Lavoro lav = LavoroConLibretto();
                 lav.ContabilizzazioniVoci(new TsCsDate("15/03/2020"), new TsCsDate());
@@ -165,7 +137,7 @@ namespace ComWin2016.Tests
         [Fact]
         public void CalcolaSal_ImportiRibassoRitenuteECertificatiPrecedenti()
         {
-            InItaliano(() =>
+            DatiDiProva.InItaliano(() =>
             {
                 Lavoro lav = LavoroConLibretto();
                 lav.ContabilizzazioniVoci(new TsCsDate("15/03/2020"), new TsCsDate());
@@ -178,7 +150,7 @@ namespace ComWin2016.Tests
                 Assert.Equal(-50, r[14].Importo2);
                 Assert.Equal(450, r[15].Importo2);
                 Assert.Equal(2.25, r[20].Importo2, 2);
-                Assert.Equal(447.75, CalcolaEMemorizzaSal(lav, 1, "15/03/2020"), 2);
+                Assert.Equal(447.75, DatiDiProva.CalcolaEMemorizzaSal(lav, 1, "15/03/2020"), 2);
                 DataTable dt = Registrazioni(lav);
                 Assert.Equal(1, Convert.ToInt32(dt.Rows[0]["NumeroSal"]));
                 Assert.Equal(0, Convert.ToInt32(dt.Rows[1]["NumeroSal"]));
@@ -191,7 +163,7 @@ namespace ComWin2016.Tests
                 Assert.Equal(447.75, display.VettoreDisplayCalcoloSal[19].Importo2, 2);
                 Assert.Equal(4.05, display.VettoreDisplayCalcoloSal[20].Importo2, 2);
                 Assert.Equal(100, display.VettoreDisplayCalcoloSal[21].Importo2);
-                CalcolaEMemorizzaSal(lav, 2, "31/03/2020");
+                DatiDiProva.CalcolaEMemorizzaSal(lav, 2, "31/03/2020");
                 Assert.Equal(2, lav.PtrFileDatiGeneraliLavoro.GetNumeroTotaleSal());
                 Assert.Equal("31/03/2020", lav.PtrFileDatiGeneraliLavoro.GetDataUltimoSal().ToStringa);
                 dt = Registrazioni(lav);
@@ -202,7 +174,7 @@ namespace ComWin2016.Tests
         [Fact]
         public void CalcolaSal_ManoOperaInEconomiaEntraNelNettoSenzaRibasso()
         {
-            InItaliano(() =>
+            DatiDiProva.InItaliano(() =>
             {
                 // Labour not kept as a libretto: its amount is added to the net, free of the auction discount.
                 Lavoro lav = LavoroConLibretto();
@@ -220,7 +192,7 @@ namespace ComWin2016.Tests
         [Fact]
         public void RicalcoloSal_RileggeDataECertificatiDaFile()
         {
-            InItaliano(() =>
+            DatiDiProva.InItaliano(() =>
             {
                 Lavoro lav = LavoroConDueSal();
                 // The recalculation page takes each SAL's date from the stored SALs, as RicalcolaSal does.
@@ -243,7 +215,7 @@ namespace ComWin2016.Tests
         [Fact]
         public void DeContabilizzazioniVoci_TogleLeVociECancellaISal()
         {
-            InItaliano(() =>
+            DatiDiProva.InItaliano(() =>
             {
                 Lavoro lav = LavoroConDueSal();
                 // From 16/03: the registration of 20/03 leaves the register and SAL 2 is deleted.
@@ -260,8 +232,7 @@ namespace ComWin2016.Tests
                 Assert.Equal("", s1);
 
                 // A registration carried again after un-accounting is open (999) and goes to the next SAL.
-                lav.ContabilizzazioniVoci(new TsCsDate("31/03/2020"), new TsCsDate());
-                Assert.Equal(258.2, CalcolaEMemorizzaSal(lav, 2, "31/03/2020"), 2);
+                Assert.Equal(258.2, DatiDiProva.ContabilizzaSal(lav, 2, "31/03/2020"), 2);
                 Assert.Equal(2, Convert.ToInt32(Registrazioni(lav).Rows[1]["NumeroSal"]));
             });
         }
@@ -269,7 +240,7 @@ namespace ComWin2016.Tests
         [Fact]
         public void SalProvvisori_EsclusiDalCalcoloEAzzeratiDallaDecontabilizzazione()
         {
-            InItaliano(() =>
+            DatiDiProva.InItaliano(() =>
             {
                 Lavoro lav = LavoroConDueSal();
                 // The provisional SAL page: SAL 1 marked provisional, as btnApplicaModifiche_Click stores it.
@@ -327,7 +298,7 @@ namespace ComWin2016.Tests
         [Fact]
         public void SospensioniRiprese_SpostanoLaFineLavoriDeiGiorniSospesi()
         {
-            InItaliano(() =>
+            DatiDiProva.InItaliano(() =>
             {
                 Lavoro lav = LavoroConSospensione();
                 GestioneDataFineLavori gdfl = new GestioneDataFineLavori { PtrFileDatiGeneraliLavoro = lav.PtrFileDatiGeneraliLavoro };
@@ -354,7 +325,7 @@ namespace ComWin2016.Tests
         [Fact]
         public void CalcoloPenale_GiorniDiRitardoOltreLaFineProrogata()
         {
-            InItaliano(() =>
+            DatiDiProva.InItaliano(() =>
             {
                 Lavoro lav = LavoroConSospensione();
                 CalcoloPenale pen = new CalcoloPenale { NumeroCifreDecimaliValuta = 2, PtrFileDatiGeneraliLavoro = lav.PtrFileDatiGeneraliLavoro };

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using System.Globalization;
 using System.IO;
 using System.Threading;
 using ElreDex.Arrotondamenti;
@@ -86,18 +85,12 @@ namespace ComWin2016.Tests
         [Fact]
         public void TsLetnri_ImportiInLettere()
         {
-            CultureInfo prima = Thread.CurrentThread.CurrentCulture;
-            Thread.CurrentThread.CurrentCulture = new CultureInfo("it-IT");
-            try
+            DatiDiProva.InItaliano(() =>
             {
                 Assert.Equal("ventiuno", new TsLetnri().Converti(21, false));
                 Assert.Equal("MILLEDUECENTOTRENTAQUATTRO", new TsLetnri().Converti(1234, true));
                 Assert.Equal("centoventitre/45", new TsLetnriEuro().Converti(123.45, false));
-            }
-            finally
-            {
-                Thread.CurrentThread.CurrentCulture = prima;
-            }
+            });
         }
 
         [Fact]

@@ -4,7 +4,6 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Threading;
 using ComWin2016.Calcoli.Appoggio;
 using ComWin2016.Calcoli.Conversioni.CollegioCostrBS;
 using ComWin2016.Calcoli.Conversioni.EP;
@@ -30,16 +29,7 @@ namespace ComWin2016.Tests
 
         static void Articolo(Lavoro lav, string cls, string descr, string um, double prezzo)
         {
-            ArticoloElencoPrezzi art = new ArticoloElencoPrezzi(lav.PtrMagazzino, false);
-            art.Leggi(cls);
-            art.DescrizioneBreve = art.DescrizionePrincipaleRTF = art.DatiSuddivisione[0].DescrizioneQRY = descr;
-            art.UnitaMisuraPrincipale = um;
-            for (int c = 1; c < art.PrezzoArticoloPrincipale.Count; c++)
-            {
-                art.PrezzoArticoloPrincipale[c].PrezzoTotale = art.PrezzoArticoloPrincipale[c].PrezzoNetto = prezzo;
-                art.PrezzoArticoloPrincipale[c].DecimaliValuta = 2;
-            }
-            art.Salva();
+            DatiDiProva.Articolo(lav, cls, descr, um, prezzo);
             lav.PtrMagazzino.PtrFileUnitaMisura.ScriviRecordAppend(new DatiFileUnitaMisura { Codice = um, Arrotondamento = 2 });
         }
 
@@ -133,9 +123,7 @@ namespace ComWin2016.Tests
         [Fact]
         public void EsportaPrimusPwe_ScriveDatiGeneraliVociEMisure()
         {
-            CultureInfo old = Thread.CurrentThread.CurrentCulture;
-            Thread.CurrentThread.CurrentCulture = new CultureInfo("it-IT");
-            try
+            DatiDiProva.InItaliano(() =>
             {
                 StampaLibriVirtuale st = StampaPerEsportazione(out Lavoro lav);
                 EsportaLavoroToPrimusPwe e = new EsportaLavoroToPrimusPwe { PtrLavoro = lav, VectRecordsStampa = st.VectRecordsStampa, OpzioniStampa = st.OpzioniStampa, NomeFilePwe = NomeFile(".Pwe") };
@@ -160,11 +148,7 @@ namespace ComWin2016.Tests
                 Assert.Equal(new[] { "@MScavo fondazioni|2*3||||00000|6", "@M|Rinterro||||00000|1.5" }, r.Skip(m + 8).Take(2));
                 Assert.Contains("@M|Muro||||00000|4", r);
                 Assert.Equal("@;Fine del file PWE", r.Last());
-            }
-            finally
-            {
-                Thread.CurrentThread.CurrentCulture = old;
-            }
+            });
         }
 
         [Fact]

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Globalization;
-using System.Threading;
 using ComWin2016.Calcoli.Appoggio;
 using ComWin2016.Calcoli.ComputoDefinitivo;
 using ComWin2016.Calcoli.Utility;
@@ -25,10 +24,7 @@ namespace ComWin2016.Tests
         /// <summary>A new job whose price columns are in euro with 2 decimals (the base archives aren't copied here).</summary>
         private static Lavoro NuovoLavoro()
         {
-            Lavoro lav = LavoroTests.NuovoLavoro();
-            lav.PtrMagazzino.PtrFileValute.ScriviRecordAppend(new DatiFileValute { Codice = "EURO", Nazione = "Europa", SiglaDisplay = "EUR", Decimali = 2 });
-            lav.CaricaDatiGeneraliLavoro();
-            return lav;
+            return DatiDiProva.LavoroConValuta(new DatiFileValute { Codice = "EURO", Nazione = "Europa", SiglaDisplay = "EUR", Decimali = 2 });
         }
 
         /// <summary>An article of the job's price list, saved as the price-list page saves it.</summary>
@@ -117,19 +113,10 @@ namespace ComWin2016.Tests
             return lav;
         }
 
-        /// <summary>The program runs on an Italian Windows: amounts are kept in the general data as its culture writes them.</summary>
-        private static void InItaliano(Action f)
-        {
-            CultureInfo prima = Thread.CurrentThread.CurrentCulture;
-            Thread.CurrentThread.CurrentCulture = new CultureInfo("it-IT");
-            try { f(); }
-            finally { Thread.CurrentThread.CurrentCulture = prima; }
-        }
-
         [Fact]
         public void Computo_RegistrazioneConMisure_SalvataERicaricata_ETotaleLibro()
         {
-            InItaliano(() =>
+            DatiDiProva.InItaliano(() =>
             {
                 Lavoro lav = NuovoLavoro();
                 Articolo(lav, "A.1", 12.5);
@@ -176,7 +163,7 @@ namespace ComWin2016.Tests
         [Fact]
         public void LibrettoMisure_ImportoNettoConRibassoESicurezza_EliminazioneRegistrazione()
         {
-            InItaliano(() =>
+            DatiDiProva.InItaliano(() =>
             {
                 Lavoro lav = NuovoLavoro();
                 lav.PtrFileDatiGeneraliLavoro.SetPercAuRibAsta(-10);
@@ -223,7 +210,7 @@ namespace ComWin2016.Tests
         [Fact]
         public void AltriLibri_MaterialiNelLoroLibro_FattureAPrezzoUnitarioUno()
         {
-            InItaliano(() =>
+            DatiDiProva.InItaliano(() =>
             {
                 Lavoro lav = NuovoLavoro();
                 Articolo(lav, "M.1", 7);
@@ -250,7 +237,7 @@ namespace ComWin2016.Tests
         [Fact]
         public void CopiaComputoInLibretto_NuoveRegistrazioni_PoiAccodaMisure()
         {
-            InItaliano(() =>
+            DatiDiProva.InItaliano(() =>
             {
                 Lavoro lav = NuovoLavoro();
                 Articolo(lav, "A.1", 10);
@@ -285,7 +272,7 @@ namespace ComWin2016.Tests
         [Fact]
         public void RicalcoloPrezziRibassoESicurezza_SoloVociNonInSalChiuso()
         {
-            InItaliano(() =>
+            DatiDiProva.InItaliano(() =>
             {
                 Lavoro lav = NuovoLavoro();
                 lav.PtrFileDatiGeneraliLavoro.SetPercAuRibAsta(-10);
@@ -328,7 +315,7 @@ namespace ComWin2016.Tests
         [Fact]
         public void CambioLibroEData_SpostaRegistrazione_OUnisceAQuellaEsistente()
         {
-            InItaliano(() =>
+            DatiDiProva.InItaliano(() =>
             {
                 Lavoro lav = NuovoLavoro();
                 Articolo(lav, "D.1", 10);
@@ -356,7 +343,7 @@ namespace ComWin2016.Tests
         [Fact]
         public void AllegatiDelleMisure_SalvatiRilettiEliminati()
         {
-            InItaliano(() =>
+            DatiDiProva.InItaliano(() =>
             {
                 Lavoro lav = NuovoLavoro();
                 Articolo(lav, "E.1", 10);
@@ -395,7 +382,7 @@ namespace ComWin2016.Tests
         [Fact]
         public void FormulaPrecalcolata_VariabiliSottoformuleDescrizioneEPesoFerro()
         {
-            InItaliano(() =>
+            DatiDiProva.InItaliano(() =>
             {
                 DatiFileFormulePrecalcolate01 f1 = new DatiFileFormulePrecalcolate01 { Codice = "MURO", FormulaPrecalcolata1 = "L*H", Formula = "N*V1" };
                 DatiFileFormulePrecalcolate02 f2 = new DatiFileFormulePrecalcolate02();
@@ -431,7 +418,7 @@ namespace ComWin2016.Tests
         [Fact]
         public void SommeADisposizione_ContabilitaEComputo_SalvateRilette_UltimoRigoIva()
         {
-            InItaliano(() =>
+            DatiDiProva.InItaliano(() =>
             {
                 Lavoro lav = NuovoLavoro();
                 Articolo(lav, "A.1", 100);
@@ -467,7 +454,7 @@ namespace ComWin2016.Tests
         [Fact]
         public void SommeADisposizioneComputo_ImportiLavoriSicurezzaManoOperaERibasso()
         {
-            InItaliano(() =>
+            DatiDiProva.InItaliano(() =>
             {
                 Lavoro lav = NuovoLavoro();
                 Articolo(lav, "A.1", 100, 8, 30);
@@ -499,7 +486,7 @@ namespace ComWin2016.Tests
         [Fact]
         public void ModificaCodiciRipartizione_UnisceLeRegistrazioniConLoStessoCodice()
         {
-            InItaliano(() =>
+            DatiDiProva.InItaliano(() =>
             {
                 Lavoro lav = LavoroConRipartizioni("R1:0", "R2:0");
                 Articolo(lav, "A.1", 10);
@@ -534,7 +521,7 @@ namespace ComWin2016.Tests
         [Fact]
         public void ComputoDefinitivo_VociDiSicurezzaInUnaVoceACorpo_ConCopiaDelComputo()
         {
-            InItaliano(() =>
+            DatiDiProva.InItaliano(() =>
             {
                 Lavoro lav = LavoroConRipartizioni("R1:0", "S1:4");
                 Articolo(lav, "A.1", 10);
@@ -567,7 +554,7 @@ namespace ComWin2016.Tests
         [Fact]
         public void ElencoRegistrazioniDelLibro_NuovoNumeroEData_Eliminazione()
         {
-            InItaliano(() =>
+            DatiDiProva.InItaliano(() =>
             {
                 Lavoro lav = NuovoLavoro();
                 Articolo(lav, "B.1", 10);

@@ -4,9 +4,7 @@ using System.Data;
 using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
-using System.Threading;
 using ComWin2016.Calcoli.Appoggio;
-using ComWin2016.Calcoli.ElencoPrezzi;
 using ComWin2016.Calcoli.FilesElencoPrezzi;
 using ComWin2016.Calcoli.FilesComWin;
 using ComWin2016.Calcoli.Gestione;
@@ -17,7 +15,6 @@ using ComWin2016.Calcoli.Stampe.Virtuale;
 using ComWin2016.Calcoli.Utility;
 using ComWin2016.Files.ABase;
 using ComWin2016.GestoreDialoghi.Libri;
-using ElreDex.Date;
 using Xunit;
 
 namespace ComWin2016.Tests
@@ -33,22 +30,9 @@ namespace ComWin2016.Tests
         /// <summary>A new job in euro with 2 decimals and the articles A.01 at 10 and A.02 at 25,5.</summary>
         static Lavoro NuovoLavoro()
         {
-            Lavoro lav = LavoroTests.NuovoLavoro();
-            lav.PtrMagazzino.PtrFileValute.ScriviRecordAppend(new DatiFileValute { Codice = "EURO", SiglaDisplay = "€", Decimali = 2 });
-            lav.CaricaDatiGeneraliLavoro();
-            foreach (var a in new[] { Tuple.Create("A.01", 10.0), Tuple.Create("A.02", 25.5) })
-            {
-                ArticoloElencoPrezzi art = new ArticoloElencoPrezzi(lav.PtrMagazzino, false);
-                art.Leggi(a.Item1);
-                art.DescrizioneBreve = art.DatiSuddivisione[0].DescrizioneQRY = art.DatiSuddivisione[0].DescrizioneRTF = "Voce " + a.Item1;
-                art.UnitaMisuraPrincipale = "mc";
-                foreach (PrezzoArticolo p in art.PrezzoArticoloPrincipale.Skip(1))
-                {
-                    p.PrezzoTotale = p.PrezzoNetto = a.Item2;
-                    p.DecimaliValuta = 2;
-                }
-                art.Salva();
-            }
+            Lavoro lav = DatiDiProva.LavoroConValuta(new DatiFileValute { Codice = "EURO", SiglaDisplay = "€", Decimali = 2 });
+            DatiDiProva.Articolo(lav, "A.01", "Voce A.01", "mc", 10.0);
+            DatiDiProva.Articolo(lav, "A.02", "Voce A.02", "mc", 25.5);
             return lav;
         }
 
@@ -119,37 +103,13 @@ namespace ComWin2016.Tests
                 p.GeneraNuovaPerizia(nSal);
         }
 
-        /// <summary>Books the libretto up to the date and stores that SAL with its certificate date, as the SAL pages do.</summary>
-        static double Sal(Lavoro lav, int nSal, string data)
-        {
-            lav.ContabilizzazioniVoci(new TsCsDate(data), new TsCsDate());
-            DatiDisplayCalcoloSal disp = new DatiDisplayCalcoloSal(lav);
-            double cert = lav.CalcolaSal(nSal, false, new TsCsDate(data), disp);
-            DatiSal sal = new DatiSal { NumeroSal = nSal, ImportoCertificato = cert, ImportoLordoSal = disp.VettoreDisplayCalcoloSal[13].Importo2, ImportoNettoSal = disp.VettoreDisplayCalcoloSal[15].Importo2 };
-            sal.DataSal.Set(data);
-            sal.DataEmissioneSal.Set(data);
-            sal.DataCertificato.Set(data);
-            string s1 = "", s2 = "", s3 = "";
-            sal.CreaStringhePerFile(ref s1, ref s2, ref s3);
-            lav.PtrFileDatiGeneraliLavoro.RegistraDatiSal(nSal, s1, s2, s3);
-            lav.PtrFileDatiGeneraliLavoro.AggiornaNumeroTotaleSal(nSal);
-            return cert;
-        }
-
-        static void InItaliano(Action a)
-        {
-            CultureInfo c = Thread.CurrentThread.CurrentCulture;
-            Thread.CurrentThread.CurrentCulture = new CultureInfo("it-IT");
-            try { a(); }
-            finally { Thread.CurrentThread.CurrentCulture = c; }
-        }
         #endregion
 
         #region Perizie
         [Fact]
         public void PeriziaVariante_FotografaIlComputo_EliminazioneLoRipristina()
         {
-            InItaliano(() =>
+            DatiDiProva.InItaliano(() =>
             {
                 Lavoro lav = NuovoLavoro();
                 Registra(lav, 0, null, "A.01", 2, 3);
@@ -201,14 +161,14 @@ namespace ComWin2016.Tests
         [Fact]
         public void PeriziaSuppletiva_ComputoDaiSalConMisureRiunite()
         {
-            InItaliano(() =>
+            DatiDiProva.InItaliano(() =>
             {
                 Lavoro lav = NuovoLavoro();
                 Registra(lav, 0, null, "A.02", 1);
                 Registra(lav, 1, "10/03/2020", "A.01", 5);
                 Registra(lav, 1, "20/03/2020", "A.01", 4);
                 Registra(lav, 1, "20/03/2020", "A.02", 2);
-                Sal(lav, 1, "31/03/2020");
+                DatiDiProva.ContabilizzaSal(lav, 1, "31/03/2020", true);
                 Registra(lav, 1, "05/04/2020", "A.01", 7);
                 Esegui(new PeriziaSuppletiva(), lav, 1, 1);
 
@@ -246,7 +206,7 @@ namespace ComWin2016.Tests
         [Fact]
         public void CertificatoPagamento_ImportiCertificatiPrecedentiEAttiDiSottomissione()
         {
-            InItaliano(() =>
+            DatiDiProva.InItaliano(() =>
             {
                 Lavoro lav = NuovoLavoro();
                 FileDatiGeneraliLavoro dg = lav.PtrFileDatiGeneraliLavoro;
@@ -264,8 +224,8 @@ namespace ComWin2016.Tests
                 per.MemorizzaDati();
                 Registra(lav, 1, "10/03/2020", "A.01", 50);
                 Registra(lav, 1, "20/03/2020", "A.01", 40);
-                Assert.Equal(447.75, Sal(lav, 1, "15/03/2020"), 2);
-                Assert.Equal(258.2, Sal(lav, 2, "31/03/2020"), 2);
+                Assert.Equal(447.75, DatiDiProva.ContabilizzaSal(lav, 1, "15/03/2020", true), 2);
+                Assert.Equal(258.2, DatiDiProva.ContabilizzaSal(lav, 2, "31/03/2020", true), 2);
 
                 StampaCertificatoPagamento st = Certificato(lav, 2, false, true);
                 Assert.Equal(31, st.VectElencoCertificatiEmessi.Count);
@@ -289,12 +249,12 @@ namespace ComWin2016.Tests
         [Fact]
         public void CertificatoPagamento_ASaldoConIva()
         {
-            InItaliano(() =>
+            DatiDiProva.InItaliano(() =>
             {
                 Lavoro lav = NuovoLavoro();
                 lav.PtrFileDatiGeneraliLavoro.SetPercIvaSal(10);
                 Registra(lav, 1, "10/03/2020", "A.01", 50.05);
-                Sal(lav, 1, "15/03/2020");
+                DatiDiProva.ContabilizzaSal(lav, 1, "15/03/2020", true);
                 RigoCorpoCertificatoPagamentoStimulsoft corpo = Certificato(lav, 1, true, false).VectRecordsDatiStampa[0];
                 Assert.Equal("CERTIFICATO N.O 1 DI PAGAMENTO A SALDO\rDI € 550,55", Regex.Replace(corpo.Certificato, " +", " "));
                 Assert.Equal("che, a termine dell'art. del Capitolato speciale di Appalto, all'Impresa può essere pagato il saldo di € 550,55\r( diconsi cinquecentocinquanta/55 )\r\r",
@@ -310,7 +270,7 @@ namespace ComWin2016.Tests
         [Fact]
         public void SalvataggioComputoAppalto_CopiaSostituitaAdOgniSalvataggio()
         {
-            InItaliano(() =>
+            DatiDiProva.InItaliano(() =>
             {
                 Lavoro lav = NuovoLavoro();
                 Registra(lav, 0, null, "A.01", 2, 3);

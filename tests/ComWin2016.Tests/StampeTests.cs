@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
-using System.Threading;
 using ComWin2016.Calcoli.Appoggio;
 using ComWin2016.Calcoli.ElencoPrezzi;
 using ComWin2016.Calcoli.FilesAnalisiPrezzi;
@@ -15,7 +13,6 @@ using ComWin2016.Calcoli.Stampe.Libri;
 using ComWin2016.Calcoli.Stampe.RC;
 using ComWin2016.Calcoli.Stampe.Virtuale;
 using ComWin2016.Files.ABase;
-using ElreDex.Date;
 using Xunit;
 
 namespace ComWin2016.Tests
@@ -117,23 +114,6 @@ namespace ComWin2016.Tests
             return lav;
         }
 
-        /// <summary>Books the libretto up to 31/03/2026 and stores SAL 1, as the accounting and SAL pages do.</summary>
-        static void ContabilizzaSal(Lavoro lav)
-        {
-            TsCsDate dt = new TsCsDate();
-            dt.Set(new DateTime(2026, 3, 31));
-            lav.ContabilizzazioniVoci(dt, new TsCsDate());
-            DatiDisplayCalcoloSal disp = new DatiDisplayCalcoloSal(lav);
-            double cert = lav.CalcolaSal(1, false, dt, disp);
-            DatiSal sal = new DatiSal { NumeroSal = 1, ImportoCertificato = cert, ImportoLordoSal = disp.VettoreDisplayCalcoloSal[13].Importo2, ImportoNettoSal = disp.VettoreDisplayCalcoloSal[15].Importo2 };
-            sal.DataSal.Set(dt);
-            sal.DataEmissioneSal.Set(dt);
-            string s1 = "", s2 = "", s3 = "";
-            sal.CreaStringhePerFile(ref s1, ref s2, ref s3);
-            lav.PtrFileDatiGeneraliLavoro.RegistraDatiSal(1, s1, s2, s3);
-            lav.PtrFileDatiGeneraliLavoro.AggiornaNumeroTotaleSal(1);
-        }
-
         /// <summary>The options AssegnaDatiComuni reads from a dialog left as DatiDefault sets it, with "Stampa completa" checked.</summary>
         static DatiOpzioniStampa Opzioni(Lavoro lav, TipoLibro t = TipoLibro.COMPUTO)
         {
@@ -166,15 +146,6 @@ namespace ComWin2016.Tests
             Assert.True(st.Stampa());
             st.DisposeDati();
             return st;
-        }
-
-        /// <summary>The program runs on an Italian Windows: dates and amounts in its records follow that culture.</summary>
-        static void InItaliano(Action a)
-        {
-            CultureInfo c = Thread.CurrentThread.CurrentCulture;
-            Thread.CurrentThread.CurrentCulture = new CultureInfo("it-IT");
-            try { a(); }
-            finally { Thread.CurrentThread.CurrentCulture = c; }
         }
         #endregion
 
@@ -211,7 +182,7 @@ namespace ComWin2016.Tests
         [Fact]
         public void ListaCategorie_PrezziInLettereEUltimaPagina()
         {
-            InItaliano(() =>
+            DatiDiProva.InItaliano(() =>
             {
                 Lavoro lav = LavoroConDati();
                 DatiOpzioniStampa opz = Opzioni(lav);
@@ -272,7 +243,7 @@ namespace ComWin2016.Tests
         [Fact]
         public void LibrettoMisure_ProvvisorioEDefinitivo()
         {
-            InItaliano(() =>
+            DatiDiProva.InItaliano(() =>
             {
                 Lavoro lav = LavoroConDati();
                 StampaLibroProvvisorio pr = Stampa<StampaLibroProvvisorio>(lav, Opzioni(lav, TipoLibro.LIBRETTOMISURE));
@@ -287,10 +258,10 @@ namespace ComWin2016.Tests
         [Fact]
         public void RegistroContabilitaESommario_DopoIlSal()
         {
-            InItaliano(() =>
+            DatiDiProva.InItaliano(() =>
             {
                 Lavoro lav = LavoroConDati();
-                ContabilizzaSal(lav);
+                DatiDiProva.ContabilizzaSal(lav, 1, "31/03/2026");
                 StampaRegistroContabilita rc = Stampa<StampaRegistroContabilita>(lav, Opzioni(lav, TipoLibro.LIBRETTOMISURE));
                 Assert.Equal("LIBRETTO MISURE N.O 1", rc.VectRecordsStampa[0].TitoloLibro);
                 RigaStampaStimulSoft voce = rc.VectRecordsStampa.Single(r => r.ClasseArticolo == "A.01");
@@ -321,7 +292,7 @@ namespace ComWin2016.Tests
         [Fact]
         public void DatiSal_RecordRilettoDopoIlCalcolo()
         {
-            InItaliano(() =>
+            DatiDiProva.InItaliano(() =>
             {
                 DatiSal sal = new DatiSal { NumeroSal = 1, ImportoNettoSal = 1234.5, ImportoCertificato = 1200.25, ImportoLordoSal = 1300 };
                 sal.DataSal.Set(new DateTime(2026, 3, 31));
