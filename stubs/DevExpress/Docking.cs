@@ -103,10 +103,11 @@ namespace DevExpress.Xpf.Docking
         internal DockController(DockLayoutManager container) { Container = container; }
         public DockLayoutManager Container { get; }
 
-        /// <summary>A new document panel in the group, with the content loaded from the XAML at the uri.</summary>
+        /// <summary>A new document panel in the group, with the content loaded from the XAML at the uri (the callers write
+        /// it as a Windows path, with backslashes).</summary>
         public DocumentPanel AddDocumentPanel(DocumentGroup group, Uri uri)
         {
-            var panel = new DocumentPanel { Content = Application.LoadComponent(uri) };
+            var panel = new DocumentPanel { Content = Application.LoadComponent(new Uri(uri.OriginalString.Replace('\\', '/'), UriKind.Relative)) };
             group.Items.Add(panel);
             Activate(panel);
             return panel;
