@@ -15,7 +15,7 @@ using DevExpress.Utils.Controls;
 
 namespace DevExpress.Office
 {
-    public enum DocumentUnit { Document, Point, Centimeter }
+    public enum DocumentUnit { Point, Centimeter }
 }
 
 namespace DevExpress.Utils.Controls
@@ -32,9 +32,9 @@ namespace DevExpress.Utils.Controls
 namespace DevExpress.Spreadsheet
 {
     public enum DocumentFormat { Xls, Xlsx }
-    public enum SpreadsheetHorizontalAlignment { General, Left, Center, Right, Justify }
+    public enum SpreadsheetHorizontalAlignment { Left, Center, Right, Justify }
     public enum SpreadsheetVerticalAlignment { Bottom, Center, Top }
-    public enum BorderLineStyle { None, Thin, Medium, Dashed, Double }
+    public enum BorderLineStyle { Thin, Medium, Dashed, Double }
 
     public interface IWorkbook
     {
@@ -68,13 +68,9 @@ namespace DevExpress.Spreadsheet
     {
         public DocumentOptions Options { get; } = new DocumentOptions();
         public WorksheetCollection Worksheets { get; }
-        public DocumentUnit Unit { get; set; } = DocumentUnit.Document;
+        public DocumentUnit Unit { get; set; }
 
-        public Workbook()
-        {
-            Worksheets = new WorksheetCollection(this);
-            Worksheets.Add("Sheet1");
-        }
+        public Workbook() { Worksheets = new WorksheetCollection(this); }
 
         internal void Salva(string file)
         {
@@ -176,24 +172,16 @@ namespace DevExpress.Spreadsheet
     {
         readonly Worksheet _ws; readonly int _col;
         internal Column(Worksheet ws, int col) { _ws = ws; _col = col; }
-        public double WidthInCharacters
-        {
-            get { return _ws.Larghezze.TryGetValue(_col, out double w) ? w : 8.43; }
-            set { _ws.Larghezze[_col] = value; }
-        }
+        public double WidthInCharacters { set { _ws.Larghezze[_col] = value; } }
     }
 
     public class Row
     {
         readonly Worksheet _ws; readonly int _row;
         internal Row(Worksheet ws, int row) { _ws = ws; _row = row; }
-        double PuntiPerUnita => _ws.Workbook.Unit == DocumentUnit.Point ? 1 : _ws.Workbook.Unit == DocumentUnit.Centimeter ? 72 / 2.54 : 72 / 300.0;
+        double PuntiPerUnita => _ws.Workbook.Unit == DocumentUnit.Centimeter ? 72 / 2.54 : 1;
         /// <summary>The height in the workbook's unit.</summary>
-        public double RowHeight
-        {
-            get { return (_ws.AltezzePunti.TryGetValue(_row, out double h) ? h : 15) / PuntiPerUnita; }
-            set { _ws.AltezzePunti[_row] = value * PuntiPerUnita; }
-        }
+        public double RowHeight { set { _ws.AltezzePunti[_row] = value * PuntiPerUnita; } }
     }
 
     public class Range
@@ -225,9 +213,8 @@ namespace DevExpress.Spreadsheet
             return s + (row + 1);
         }
 
-        internal object Leggi(string chiave, int row, int col) =>
-            Foglio.Celle.TryGetValue((row, col), out var f) && f.TryGetValue(chiave, out object v) ? v : null;
-        internal object Leggi(string chiave) => Leggi(chiave, Top, Left);
+        internal object Leggi(string chiave) =>
+            Foglio.Celle.TryGetValue((Top, Left), out var f) && f.TryGetValue(chiave, out object v) ? v : null;
 
         /// <summary>Writes the value under the key in every cell of the range that the filter lets through.</summary>
         internal void Scrivi(string chiave, object valore, Func<int, int, bool> filtro = null)
@@ -246,11 +233,7 @@ namespace DevExpress.Spreadsheet
             get { return (CellValue)Leggi("Value") ?? CellValue.Empty; }
             set { Scrivi("Value", value); }
         }
-        public string NumberFormat
-        {
-            get { return (string)Leggi("NumberFormat") ?? "General"; }
-            set { Scrivi("NumberFormat", value); }
-        }
+        public string NumberFormat { set { Scrivi("NumberFormat", value); } }
         public SpreadsheetFont Font => new SpreadsheetFont(this);
         public Alignment Alignment => new Alignment(this);
         public Borders Borders => new Borders(this);
@@ -273,7 +256,7 @@ namespace DevExpress.Spreadsheet
         internal readonly object Valore;
         CellValue(object v) { Valore = v; }
 
-        public static readonly CellValue Empty = new CellValue(null);
+        internal static readonly CellValue Empty = new CellValue(null);
         public bool IsText => Valore is string;
         public bool IsNumeric => Valore is double;
         public bool IsDateTime => Valore is DateTime;
@@ -288,26 +271,18 @@ namespace DevExpress.Spreadsheet
     {
         readonly Range _r;
         internal SpreadsheetFont(Range r) { _r = r; }
-        public bool Bold { get { return (bool?)_r.Leggi("Bold") ?? false; } set { _r.Scrivi("Bold", value); } }
-        public double Size { get { return (double?)_r.Leggi("Size") ?? 11; } set { _r.Scrivi("Size", value); } }
-        public Color Color { get { return (Color?)_r.Leggi("Color") ?? Color.Black; } set { _r.Scrivi("Color", value); } }
+        public bool Bold { set { _r.Scrivi("Bold", value); } }
+        public double Size { set { _r.Scrivi("Size", value); } }
+        public Color Color { set { _r.Scrivi("Color", value); } }
     }
 
     public class Alignment
     {
         readonly Range _r;
         internal Alignment(Range r) { _r = r; }
-        public SpreadsheetHorizontalAlignment Horizontal
-        {
-            get { return (SpreadsheetHorizontalAlignment?)_r.Leggi("Horizontal") ?? SpreadsheetHorizontalAlignment.General; }
-            set { _r.Scrivi("Horizontal", value); }
-        }
-        public SpreadsheetVerticalAlignment Vertical
-        {
-            get { return (SpreadsheetVerticalAlignment?)_r.Leggi("Vertical") ?? SpreadsheetVerticalAlignment.Bottom; }
-            set { _r.Scrivi("Vertical", value); }
-        }
-        public bool WrapText { get { return (bool?)_r.Leggi("WrapText") ?? false; } set { _r.Scrivi("WrapText", value); } }
+        public SpreadsheetHorizontalAlignment Horizontal { set { _r.Scrivi("Horizontal", value); } }
+        public SpreadsheetVerticalAlignment Vertical { set { _r.Scrivi("Vertical", value); } }
+        public bool WrapText { set { _r.Scrivi("WrapText", value); } }
     }
 
     public class Borders
@@ -337,10 +312,6 @@ namespace DevExpress.Spreadsheet
         internal Border(Range r, string lato) { _r = r; _lato = lato; }
         bool SulLato(int r, int c) => _lato == "Top" ? r == _r.Top : _lato == "Bottom" ? r == _r.Bottom : _lato == "Left" ? c == _r.Left : c == _r.Right;
 
-        public BorderLineStyle LineStyle
-        {
-            get { return (BorderLineStyle?)_r.Leggi(_lato + "Style", _lato == "Bottom" ? _r.Bottom : _r.Top, _lato == "Right" ? _r.Right : _r.Left) ?? BorderLineStyle.None; }
-            set { _r.Scrivi(_lato + "Style", value, SulLato); }
-        }
+        public BorderLineStyle LineStyle { set { _r.Scrivi(_lato + "Style", value, SulLato); } }
     }
 }
