@@ -13,8 +13,8 @@ namespace Microsoft.Office.Interop.Excel
     public enum XlVAlign { xlVAlignTop, xlVAlignCenter, xlVAlignBottom }
     public enum XlBorderWeight { xlThin, xlMedium, xlThick }
     public enum XlBordersIndex { xlEdgeLeft, xlEdgeTop, xlEdgeBottom, xlEdgeRight }
-    public enum XlLineStyle { xlContinuous, xlDouble }
-    public enum XlFileFormat { xlWorkbookNormal = -4143 }
+    public enum XlLineStyle { xlDouble }
+    public enum XlFileFormat { xlWorkbookNormal }
     public enum XlSaveAsAccessMode { xlNoChange, xlShared }
     public enum XlSaveConflictResolution { xlLocalSessionChanges }
 
@@ -23,7 +23,7 @@ namespace Microsoft.Office.Interop.Excel
         public Application() { Workbooks = new Workbooks(this); }
         public bool Visible { get; set; }
         public Workbooks Workbooks { get; }
-        public Workbook ActiveWorkbook { get; internal set; }
+        internal Workbook ActiveWorkbook { get; set; }
         /// <summary>The sheets of the active workbook.</summary>
         public Sheets Worksheets => ActiveWorkbook.Worksheets;
         public void Quit() { while (Workbooks.Elenco.Count > 0) Workbooks.Elenco[0].Close(false); }
@@ -35,12 +35,12 @@ namespace Microsoft.Office.Interop.Excel
         internal readonly List<Workbook> Elenco = new List<Workbook>();
         internal Workbooks(Application app) { _app = app; }
 
-        public Workbook Add(object template) => Attiva(new Workbook(_app, null, "Foglio1"));
+        public Workbook Add(object template) => Attiva(new Workbook(_app, null));
 
         /// <summary>Reads a file written by SaveAs: one row a line, cells split by tabs, numbers as double.</summary>
         public Workbook Open(string fileName, params object[] opzioni)
         {
-            Workbook wb = new Workbook(_app, fileName, Path.GetFileNameWithoutExtension(fileName));
+            Workbook wb = new Workbook(_app, fileName);
             string[] righe = File.ReadAllLines(fileName);
             for (int r = 0; r < righe.Length; r++)
             {
@@ -64,12 +64,12 @@ namespace Microsoft.Office.Interop.Excel
     {
         internal readonly Application App;
         private string _nomeFile;
-        internal Workbook(Application app, string nomeFile, string nomeFoglio)
+        internal Workbook(Application app, string nomeFile)
         {
             App = app;
             _nomeFile = nomeFile;
             Worksheets = new Sheets();
-            Worksheets.Elenco.Add(new Worksheet(this, nomeFoglio));
+            Worksheets.Elenco.Add(new Worksheet(this));
         }
         public Sheets Worksheets { get; }
         public Sheets Sheets => Worksheets;
@@ -107,8 +107,8 @@ namespace Microsoft.Office.Interop.Excel
         private readonly SortedDictionary<int, SortedDictionary<int, Cella>> _righe = new SortedDictionary<int, SortedDictionary<int, Cella>>();
         internal readonly Dictionary<int, object> LarghezzeColonne = new Dictionary<int, object>();
         internal readonly Dictionary<int, object> AltezzeRighe = new Dictionary<int, object>();
-        internal Worksheet(Workbook parent, string nome) { Parent = parent; Name = nome; Range = new Ranges(this); }
-        public Workbook Parent { get; }
+        internal Worksheet(Workbook parent) { Parent = parent; Range = new Ranges(this); }
+        internal Workbook Parent { get; }
         public string Name { get; set; }
         /// <summary>Range["A1"], Range["A1:H3"], Range["B:B"], Range["4:4"], Range["A1", "H3"].</summary>
         public Ranges Range { get; }
@@ -261,7 +261,7 @@ namespace Microsoft.Office.Interop.Excel
         private readonly Range _rng;
         private readonly string _nome;
         internal Border(Range rng, string nome) { _rng = rng; _nome = nome; }
-        public object Color { get => _rng.Legge(_nome + ".Color"); set => _rng.Imposta(_nome + ".Color", value); }
+        internal object Color { set => _rng.Imposta(_nome + ".Color", value); }
         public object Weight { get => _rng.Legge(_nome + ".Weight"); set => _rng.Imposta(_nome + ".Weight", value); }
         public object LineStyle { get => _rng.Legge(_nome + ".LineStyle"); set => _rng.Imposta(_nome + ".LineStyle", value); }
     }
