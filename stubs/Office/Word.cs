@@ -15,9 +15,9 @@ namespace Microsoft.Office.Interop.Word
         public Documents Documents { get; }
         public Selection Selection { get; }
 
-        public void Quit(ref object saveChanges, ref object originalFormat, ref object routeDocument)
+        public void Quit(ref object saveChanges, ref object a2, ref object a3)
         {
-            while (Documents.Elenco.Count > 0) Documents.Elenco[0].Close(ref saveChanges, ref originalFormat, ref routeDocument);
+            while (Documents.Elenco.Count > 0) Documents.Elenco[0].Close(ref saveChanges, ref a2, ref a3);
         }
     }
 
@@ -56,7 +56,7 @@ namespace Microsoft.Office.Interop.Word
             File.WriteAllText(_nomeFile, Testo);
         }
 
-        public void Close(ref object saveChanges, ref object originalFormat, ref object routeDocument)
+        public void Close(ref object saveChanges, ref object a2, ref object a3)
         {
             if (Equals(saveChanges, true)) File.WriteAllText(_nomeFile, Testo);
             App.Documents.Elenco.Remove(this);
@@ -80,25 +80,16 @@ namespace Microsoft.Office.Interop.Word
 
         public void ClearFormatting() { }
 
-        /// <summary>
-        /// Looks for findText (case-sensitive) inside the range; when found the range moves onto it, and a
-        /// string replaceWith takes its place.
-        /// </summary>
-        public bool Execute(ref object findText, ref object matchCase, ref object matchWholeWord, ref object matchWildcards,
-            ref object matchSoundsLike, ref object matchAllWordForms, ref object forward, ref object wrap, ref object format,
-            ref object replaceWith, ref object replace, ref object matchKashida, ref object matchDiacritics,
-            ref object matchAlefHamza, ref object matchControl)
+        /// <summary>Looks for findText (case-sensitive) inside the range; when found the range moves onto it.</summary>
+        public bool Execute(ref object findText, ref object a2, ref object a3, ref object a4, ref object a5, ref object a6,
+            ref object a7, ref object a8, ref object a9, ref object a10, ref object a11, ref object a12, ref object a13,
+            ref object a14, ref object a15)
         {
             string cerca = (string)findText;
             int pos = string.IsNullOrEmpty(cerca) ? -1 : _rng.Doc.Testo.IndexOf(cerca, _rng.Start, _rng.End - _rng.Start, System.StringComparison.Ordinal);
             if (pos < 0) return false;
             _rng.Start = pos;
             _rng.End = pos + cerca.Length;
-            if (replaceWith is string nuovo)
-            {
-                _rng.Doc.Testo = _rng.Doc.Testo.Remove(pos, cerca.Length).Insert(pos, nuovo);
-                _rng.End = pos + nuovo.Length;
-            }
             return true;
         }
     }
