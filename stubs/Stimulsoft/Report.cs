@@ -22,8 +22,8 @@ namespace Stimulsoft.Report.Viewer
 {
     public class StiViewerConfigService
     {
-        public bool OpenEnabled { get; set; } = true;
-        public bool SendEMailEnabled { get; set; } = true;
+        public bool OpenEnabled { get; set; }
+        public bool SendEMailEnabled { get; set; }
     }
 }
 
