@@ -197,7 +197,9 @@ namespace ComWin2016.Dialoghi.ABase
             // user stays in the field, with the other fields blank.
             dati.Codice = cod;
             //-------------------------
-            if (dati2.NomeVariabile.Count != 0)
+            // With no code nothing is read: twelve blank entries give nine and three blank rows.
+            if (dati2.NomeVariabile.Count == 0)
+                dati2.AssegnaDatiNullivettore();
             {
                 // Indexes 0..8 of the stored lists fill the normal-variables grid, numbered 1..9.
                 // The stored lists must hold at least twelve entries, since indexes up to 11 are
@@ -314,8 +316,7 @@ namespace ComWin2016.Dialoghi.ABase
                     f.ScriviRecordAppend(dati);
                 }
                     
-                // Needs nine rows in _vect1 and three in _vect2. FileToForm builds them only when
-                // stored variable names exist, so a code with none has empty grids here.
+                // The nine rows of _vect1 and the three of _vect2, which FileToForm builds.
                 for (jj = 0; jj <= 8; ++jj)
                 {
                     dati2.Codice = dati.Codice;
