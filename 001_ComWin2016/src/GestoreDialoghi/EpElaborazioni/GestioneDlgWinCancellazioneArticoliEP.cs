@@ -72,38 +72,37 @@ namespace ComWin2016.GestoreDialoghi.EpElaborazioni
             // they showed may no longer exist.
             foreach (var myfrm in MainWindow.VectGestioneLavori[MainWindow.IDLavoroSelezionato].VettoreFormAperte)
             {
-                if (string.Compare(myfrm.NomeForm, "DlgWinElencoPrezzi") == 0)
+                if (string.Compare(myfrm.NomeForm, "UCtrlMainRegistrazioni") == 0)
                 {
                     // The refresh happens only when the open list and the deleted range are the
                     // same kind, main or elementary.
-                    if ((myfrm.PtrUserControl as UCtrlElencoPrezzi).PtrGstDlgElencoPrezzi.FlagVociElementari && _ptrDlgWinCancellazioneArticoliEP.chkBoxVociElementari.IsChecked.Value)
-                        (myfrm.PtrUserControl as UCtrlElencoPrezzi).PtrGstDlgElencoPrezzi.EditDatiArticolo( PtrLavoro.PtrMagazzino.PrimoArticoloElencoPrezzi(_ptrDlgWinCancellazioneArticoliEP.chkBoxVociElementari.IsChecked.Value), true);
-                    else if (!(myfrm.PtrUserControl as UCtrlElencoPrezzi).PtrGstDlgElencoPrezzi.FlagVociElementari && !_ptrDlgWinCancellazioneArticoliEP.chkBoxVociElementari.IsChecked.Value)
-                        (myfrm.PtrUserControl as UCtrlElencoPrezzi).PtrGstDlgElencoPrezzi.EditDatiArticolo(PtrLavoro.PtrMagazzino.PrimoArticoloElencoPrezzi(_ptrDlgWinCancellazioneArticoliEP.chkBoxVociElementari.IsChecked.Value), false);
+                    if ((myfrm.PtrUserControl as UCtrlMainRegistrazioni).PTRGestioneDlgInputEpAndMisure.PTRUCtrlElencoPrezzi.PtrGstDlgElencoPrezzi.FlagVociElementari && _ptrDlgWinCancellazioneArticoliEP.chkBoxVociElementari.IsChecked.Value)
+                        (myfrm.PtrUserControl as UCtrlMainRegistrazioni).PTRGestioneDlgInputEpAndMisure.PTRUCtrlElencoPrezzi.PtrGstDlgElencoPrezzi.EditDatiArticolo( PtrLavoro.PtrMagazzino.PrimoArticoloElencoPrezzi(_ptrDlgWinCancellazioneArticoliEP.chkBoxVociElementari.IsChecked.Value), true);
+                    else if (!(myfrm.PtrUserControl as UCtrlMainRegistrazioni).PTRGestioneDlgInputEpAndMisure.PTRUCtrlElencoPrezzi.PtrGstDlgElencoPrezzi.FlagVociElementari && !_ptrDlgWinCancellazioneArticoliEP.chkBoxVociElementari.IsChecked.Value)
+                        (myfrm.PtrUserControl as UCtrlMainRegistrazioni).PTRGestioneDlgInputEpAndMisure.PTRUCtrlElencoPrezzi.PtrGstDlgElencoPrezzi.EditDatiArticolo(PtrLavoro.PtrMagazzino.PrimoArticoloElencoPrezzi(_ptrDlgWinCancellazioneArticoliEP.chkBoxVociElementari.IsChecked.Value), false);
 
-                    // The same open window is also cast as a book-drafting dialog; if it is not
-                    // one, the cast gives null and reading its fields throws.
-                    string _articolo = (myfrm.PtrUserControl as DlgWinRedazioneLibro).txtBlockClasseArticolo.Text.Trim();
+                    // The same panel's book registrations control shows its item again.
+                    string _articolo = (myfrm.PtrUserControl as UCtrlMainRegistrazioni).PTRGestioneDlgInputEpAndMisure.PTRUcRegistrazioniLibro.txtBlockClasseArticolo.Text.Trim();
                     if (!string.IsNullOrEmpty(_articolo))
                     {
-                        string _sudd = (myfrm.PtrUserControl as DlgWinRedazioneLibro).txtBlockDescrSuddArticolo.Text.Trim();
+                        string _sudd = (myfrm.PtrUserControl as UCtrlMainRegistrazioni).PTRGestioneDlgInputEpAndMisure.PTRUcRegistrazioniLibro.txtBlockDescrSuddArticolo.Text.Trim();
                         // Keeps the part before " - "; if the text holds no " - ", Substring
                         // throws.
                         if (!string.IsNullOrEmpty(_sudd)) _sudd = _sudd.Substring(0, _sudd.IndexOf(" - ")).Trim();
                         int _an1 = UtilityDialoghiVari.NumeroSuddivisione(_sudd);
-                        int _an2 = string.IsNullOrEmpty((myfrm.PtrUserControl as DlgWinRedazioneLibro).txtEdNumeroLibro.Text) ? 0 :
-                                                        Convert.ToInt32((myfrm.PtrUserControl as DlgWinRedazioneLibro).txtEdNumeroLibro.Text);
+                        int _an2 = string.IsNullOrEmpty((myfrm.PtrUserControl as UCtrlMainRegistrazioni).PTRGestioneDlgInputEpAndMisure.PTRUcRegistrazioniLibro.txtEdNumeroLibro.Text) ? 0 :
+                                                        Convert.ToInt32((myfrm.PtrUserControl as UCtrlMainRegistrazioni).PTRGestioneDlgInputEpAndMisure.PTRUcRegistrazioniLibro.txtEdNumeroLibro.Text);
 
-                        (myfrm.PtrUserControl as DlgWinRedazioneLibro).PtrGestioneDialogoRedazLibro.RiempiTabellaQueryArticoli( (myfrm.PtrUserControl as DlgWinRedazioneLibro).rdBtnTipoArticoliEPrezzi,
-                                                                                                                            (myfrm.PtrUserControl as DlgWinRedazioneLibro).txtEdQryClsDescr,
-                                                                                                                            (myfrm.PtrUserControl as DlgWinRedazioneLibro).rdBtnTipoRicercaQryClasse,
-                                                                                                                            (myfrm.PtrUserControl as DlgWinRedazioneLibro).cmbBoxTipoLibro,
-                                                                                                                            (myfrm.PtrUserControl as DlgWinRedazioneLibro).grdCtrlElencoArticoliIMisure,
-                                                                                                                            (myfrm.PtrUserControl as DlgWinRedazioneLibro).treeListViewEArticoli,
-                                                                                                                            (myfrm.PtrUserControl as DlgWinRedazioneLibro).txtEdNumeroLibro,
-                                                                                                                            (myfrm.PtrUserControl as DlgWinRedazioneLibro).dtEdDataMisura);
+                        (myfrm.PtrUserControl as UCtrlMainRegistrazioni).PTRGestioneDlgInputEpAndMisure.PTRUcRegistrazioniLibro.PtrGestioneDialogoRedazLibro.RiempiTabellaQueryArticoli( (myfrm.PtrUserControl as UCtrlMainRegistrazioni).PTRGestioneDlgInputEpAndMisure.PTRUcRegistrazioniLibro.rdBtnTipoArticoliEPrezzi,
+                                                                                                                            (myfrm.PtrUserControl as UCtrlMainRegistrazioni).PTRGestioneDlgInputEpAndMisure.PTRUcRegistrazioniLibro.txtEdQryClsDescr,
+                                                                                                                            (myfrm.PtrUserControl as UCtrlMainRegistrazioni).PTRGestioneDlgInputEpAndMisure.PTRUcRegistrazioniLibro.rdBtnTipoRicercaQryClasse,
+                                                                                                                            (myfrm.PtrUserControl as UCtrlMainRegistrazioni).PTRGestioneDlgInputEpAndMisure.PTRUcRegistrazioniLibro.cmbBoxTipoLibro,
+                                                                                                                            (myfrm.PtrUserControl as UCtrlMainRegistrazioni).PTRGestioneDlgInputEpAndMisure.PTRUcRegistrazioniLibro.grdCtrlElencoArticoliIMisure,
+                                                                                                                            (myfrm.PtrUserControl as UCtrlMainRegistrazioni).PTRGestioneDlgInputEpAndMisure.PTRUcRegistrazioniLibro.treeListViewEArticoli,
+                                                                                                                            (myfrm.PtrUserControl as UCtrlMainRegistrazioni).PTRGestioneDlgInputEpAndMisure.PTRUcRegistrazioniLibro.txtEdNumeroLibro,
+                                                                                                                            (myfrm.PtrUserControl as UCtrlMainRegistrazioni).PTRGestioneDlgInputEpAndMisure.PTRUcRegistrazioniLibro.dtEdDataMisura);
 
-                        (myfrm.PtrUserControl as DlgWinRedazioneLibro).PtrGestioneDialogoRedazLibro.DisplayDatiRegistrazione(_articolo, _an1, _sudd, _an2, true);
+                        (myfrm.PtrUserControl as UCtrlMainRegistrazioni).PTRGestioneDlgInputEpAndMisure.PTRUcRegistrazioniLibro.PtrGestioneDialogoRedazLibro.DisplayDatiRegistrazione(_articolo, _an1, _sudd, _an2, true);
                     }
                 }
             }

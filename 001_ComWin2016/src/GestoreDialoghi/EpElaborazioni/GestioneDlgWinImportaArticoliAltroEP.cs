@@ -320,14 +320,14 @@ namespace ComWin2016.GestoreDialoghi.EpElaborazioni
 			// copied items.
 			foreach(Calcoli.Gestione.DatiFormAperta curDatiFormAperta in MainWindow.VectGestioneLavori[MainWindow.IDLavoroSelezionato].VettoreFormAperte)
 			{
-				if (string.Compare(curDatiFormAperta.NomeForm, "DlgWinElencoPrezzi")==0)
+				if (string.Compare(curDatiFormAperta.NomeForm, "UCtrlMainRegistrazioni")==0)
 				{
-					((UCtrlElencoPrezzi)curDatiFormAperta.PtrUserControl).AggiornaElencoArticoloDaScegliere("", ((UCtrlElencoPrezzi)curDatiFormAperta.PtrUserControl).PtrGstDlgElencoPrezzi.FlagVociElementari);
+					((UCtrlMainRegistrazioni)curDatiFormAperta.PtrUserControl).PTRGestioneDlgInputEpAndMisure.PTRUCtrlElencoPrezzi.AggiornaElencoArticoloDaScegliere("", ((UCtrlMainRegistrazioni)curDatiFormAperta.PtrUserControl).PTRGestioneDlgInputEpAndMisure.PTRUCtrlElencoPrezzi.PtrGstDlgElencoPrezzi.FlagVociElementari);
 
-					string classeArticolo=((DlgWinRedazioneLibro)curDatiFormAperta.PtrUserControl).txtBlockClasseArticolo.Text.Trim();
+					string classeArticolo=((UCtrlMainRegistrazioni)curDatiFormAperta.PtrUserControl).PTRGestioneDlgInputEpAndMisure.PTRUcRegistrazioniLibro.txtBlockClasseArticolo.Text.Trim();
 					if (!string.IsNullOrEmpty(classeArticolo))
 					{
-						string descrSuddivisione=((DlgWinRedazioneLibro)curDatiFormAperta.PtrUserControl).txtBlockDescrSuddArticolo.Text.Trim();
+						string descrSuddivisione=((UCtrlMainRegistrazioni)curDatiFormAperta.PtrUserControl).PTRGestioneDlgInputEpAndMisure.PTRUcRegistrazioniLibro.txtBlockDescrSuddArticolo.Text.Trim();
 						if (!string.IsNullOrEmpty(descrSuddivisione))
 						{
 							// The subdivision text is cut at the first " - " separator. If the
@@ -340,11 +340,11 @@ namespace ComWin2016.GestoreDialoghi.EpElaborazioni
 						
 						// An empty book number is treated as 0. Non-numeric text makes
 						// Convert.ToInt32 throw.
-						int numPartita= (string.IsNullOrEmpty(((DlgWinRedazioneLibro)curDatiFormAperta.PtrUserControl).txtEdNumeroLibro.Text)?0:Convert.ToInt32(((DlgWinRedazioneLibro)curDatiFormAperta.PtrUserControl).txtEdNumeroLibro.Text));
+						int numPartita= (string.IsNullOrEmpty(((UCtrlMainRegistrazioni)curDatiFormAperta.PtrUserControl).PTRGestioneDlgInputEpAndMisure.PTRUcRegistrazioniLibro.txtEdNumeroLibro.Text)?0:Convert.ToInt32(((UCtrlMainRegistrazioni)curDatiFormAperta.PtrUserControl).PTRGestioneDlgInputEpAndMisure.PTRUcRegistrazioniLibro.txtEdNumeroLibro.Text));
 
-						((DlgWinRedazioneLibro)curDatiFormAperta.PtrUserControl).PtrGestioneDialogoRedazLibro.RiempiTabellaQueryArticoli(((DlgWinRedazioneLibro)curDatiFormAperta.PtrUserControl).rdBtnTipoArticoliEPrezzi, ((DlgWinRedazioneLibro)curDatiFormAperta.PtrUserControl).txtEdQryClsDescr, ((DlgWinRedazioneLibro)curDatiFormAperta.PtrUserControl).rdBtnTipoRicercaQryClasse, ((DlgWinRedazioneLibro)curDatiFormAperta.PtrUserControl).cmbBoxTipoLibro, ((DlgWinRedazioneLibro)curDatiFormAperta.PtrUserControl).grdCtrlElencoArticoliIMisure, ((DlgWinRedazioneLibro)curDatiFormAperta.PtrUserControl).treeListViewEArticoli, ((DlgWinRedazioneLibro)curDatiFormAperta.PtrUserControl).txtEdNumeroLibro, ((DlgWinRedazioneLibro)curDatiFormAperta.PtrUserControl).dtEdDataMisura);
+						((UCtrlMainRegistrazioni)curDatiFormAperta.PtrUserControl).PTRGestioneDlgInputEpAndMisure.PTRUcRegistrazioniLibro.PtrGestioneDialogoRedazLibro.RiempiTabellaQueryArticoli(((UCtrlMainRegistrazioni)curDatiFormAperta.PtrUserControl).PTRGestioneDlgInputEpAndMisure.PTRUcRegistrazioniLibro.rdBtnTipoArticoliEPrezzi, ((UCtrlMainRegistrazioni)curDatiFormAperta.PtrUserControl).PTRGestioneDlgInputEpAndMisure.PTRUcRegistrazioniLibro.txtEdQryClsDescr, ((UCtrlMainRegistrazioni)curDatiFormAperta.PtrUserControl).PTRGestioneDlgInputEpAndMisure.PTRUcRegistrazioniLibro.rdBtnTipoRicercaQryClasse, ((UCtrlMainRegistrazioni)curDatiFormAperta.PtrUserControl).PTRGestioneDlgInputEpAndMisure.PTRUcRegistrazioniLibro.cmbBoxTipoLibro, ((UCtrlMainRegistrazioni)curDatiFormAperta.PtrUserControl).PTRGestioneDlgInputEpAndMisure.PTRUcRegistrazioniLibro.grdCtrlElencoArticoliIMisure, ((UCtrlMainRegistrazioni)curDatiFormAperta.PtrUserControl).PTRGestioneDlgInputEpAndMisure.PTRUcRegistrazioniLibro.treeListViewEArticoli, ((UCtrlMainRegistrazioni)curDatiFormAperta.PtrUserControl).PTRGestioneDlgInputEpAndMisure.PTRUcRegistrazioniLibro.txtEdNumeroLibro, ((UCtrlMainRegistrazioni)curDatiFormAperta.PtrUserControl).PTRGestioneDlgInputEpAndMisure.PTRUcRegistrazioniLibro.dtEdDataMisura);
 
-						((DlgWinRedazioneLibro)curDatiFormAperta.PtrUserControl).PtrGestioneDialogoRedazLibro.DisplayDatiRegistrazione(classeArticolo, numSuddivisione, descrSuddivisione, numPartita, true);
+						((UCtrlMainRegistrazioni)curDatiFormAperta.PtrUserControl).PTRGestioneDlgInputEpAndMisure.PTRUcRegistrazioniLibro.PtrGestioneDialogoRedazLibro.DisplayDatiRegistrazione(classeArticolo, numSuddivisione, descrSuddivisione, numPartita, true);
 					}
 				}
 			}

@@ -456,36 +456,35 @@ namespace ComWin2016.GestoreDialoghi.EpElaborazioni
 
                 // Every open price-list window is refreshed on the item its class field currently
                 // shows; an empty field is skipped.
-                if (string.Compare(datiForm.NomeForm, "DlgWinElencoPrezzi") == 0)
+                if (string.Compare(datiForm.NomeForm, "UCtrlMainRegistrazioni") == 0)
                 {
 
                     
-                    string displayText = ((UCtrlElencoPrezzi)(datiForm.PtrUserControl)).txtEDClasse.Text.Trim();
+                    string displayText = ((UCtrlMainRegistrazioni)datiForm.PtrUserControl).PTRGestioneDlgInputEpAndMisure.PTRUCtrlElencoPrezzi.txtEDClasse.Text.Trim();
                     
                     if (!string.IsNullOrEmpty(displayText))
                     {
-                        if (((UCtrlElencoPrezzi)(datiForm.PtrUserControl)).PtrGstDlgElencoPrezzi.FlagVociElementari && isDirect)
+                        if (((UCtrlMainRegistrazioni)datiForm.PtrUserControl).PTRGestioneDlgInputEpAndMisure.PTRUCtrlElencoPrezzi.PtrGstDlgElencoPrezzi.FlagVociElementari && isDirect)
                         {
-                            ((UCtrlElencoPrezzi)(datiForm.PtrUserControl)).PtrGstDlgElencoPrezzi.EditDatiArticolo(displayText, true);
+                            ((UCtrlMainRegistrazioni)datiForm.PtrUserControl).PTRGestioneDlgInputEpAndMisure.PTRUCtrlElencoPrezzi.PtrGstDlgElencoPrezzi.EditDatiArticolo(displayText, true);
                         }
                         else
                         {
-                            if (!((UCtrlElencoPrezzi)(datiForm.PtrUserControl)).PtrGstDlgElencoPrezzi.FlagVociElementari && !isDirect)
+                            if (!((UCtrlMainRegistrazioni)datiForm.PtrUserControl).PTRGestioneDlgInputEpAndMisure.PTRUCtrlElencoPrezzi.PtrGstDlgElencoPrezzi.FlagVociElementari && !isDirect)
                             {
-                                ((UCtrlElencoPrezzi)(datiForm.PtrUserControl)).PtrGstDlgElencoPrezzi.EditDatiArticolo(displayText, false);
+                                ((UCtrlMainRegistrazioni)datiForm.PtrUserControl).PTRGestioneDlgInputEpAndMisure.PTRUCtrlElencoPrezzi.PtrGstDlgElencoPrezzi.EditDatiArticolo(displayText, false);
                             }
                         }
                     }
                    
 
-                    // The same form entry is also cast to DlgWinRedazioneLibro and its item
-                    // display is refreshed.
-                    displayText = ((DlgWinRedazioneLibro)(datiForm.PtrUserControl)).txtBlockClasseArticolo.Text.Trim();
+                    // The same panel's book registrations control refreshes its item display.
+                    displayText = ((UCtrlMainRegistrazioni)datiForm.PtrUserControl).PTRGestioneDlgInputEpAndMisure.PTRUcRegistrazioniLibro.txtBlockClasseArticolo.Text.Trim();
 
                     if (!string.IsNullOrEmpty(displayText))
                     {
 
-                        string displaySudd = ((DlgWinRedazioneLibro)(datiForm.PtrUserControl)).txtBlockDescrSuddArticolo.Text.Trim();
+                        string displaySudd = ((UCtrlMainRegistrazioni)datiForm.PtrUserControl).PTRGestioneDlgInputEpAndMisure.PTRUcRegistrazioniLibro.txtBlockDescrSuddArticolo.Text.Trim();
 
                         if (!string.IsNullOrEmpty(displaySudd))
                         {
@@ -496,9 +495,9 @@ namespace ComWin2016.GestoreDialoghi.EpElaborazioni
 
                         int nSudd = UtilityDialoghiVari.NumeroSuddivisione(displaySudd);
                         // An empty book number field is treated as book 0.
-                        int nLib = string.IsNullOrEmpty(((DlgWinRedazioneLibro)(datiForm.PtrUserControl)).txtEdNumeroLibro.Text) ? 0 : Convert.ToInt32(((DlgWinRedazioneLibro)(datiForm.PtrUserControl)).txtEdNumeroLibro.Text);
+                        int nLib = string.IsNullOrEmpty(((UCtrlMainRegistrazioni)datiForm.PtrUserControl).PTRGestioneDlgInputEpAndMisure.PTRUcRegistrazioniLibro.txtEdNumeroLibro.Text) ? 0 : Convert.ToInt32(((UCtrlMainRegistrazioni)datiForm.PtrUserControl).PTRGestioneDlgInputEpAndMisure.PTRUcRegistrazioniLibro.txtEdNumeroLibro.Text);
 
-                        ((DlgWinRedazioneLibro)(datiForm.PtrUserControl)).PtrGestioneDialogoRedazLibro.DisplayDatiRegistrazione(displayText, nSudd, displaySudd, nLib, true);
+                        ((UCtrlMainRegistrazioni)datiForm.PtrUserControl).PTRGestioneDlgInputEpAndMisure.PTRUcRegistrazioniLibro.PtrGestioneDialogoRedazLibro.DisplayDatiRegistrazione(displayText, nSudd, displaySudd, nLib, true);
 
 
                     }
