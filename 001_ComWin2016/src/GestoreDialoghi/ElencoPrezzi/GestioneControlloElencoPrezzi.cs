@@ -518,8 +518,8 @@ namespace ComWin2016.GestoreDialoghi.ElencoPrezzi
         }
 
         /// <summary>
-        /// The price-list refresh always runs, even in the analysis branch. Only the price-list
-        /// branch updates the open registrations dialogs.
+        /// Each branch refreshes its own selection list. Only the price-list branch updates the
+        /// open registrations dialogs.
         /// </summary>
         internal void AggiornaElencoArticoloDaScegliere(string clsCorta, bool flagAP)
         {
@@ -536,7 +536,7 @@ namespace ComWin2016.GestoreDialoghi.ElencoPrezzi
             }
             else
             {
-                _ptrPgSceltaArticoloEP.RefreschElencoArticoli();
+                _ptrPgSceltaArticoloAP.RefreschElencoArticoli();
                 if (string.IsNullOrEmpty(clsCorta))
                     DisplayPrimoArticolo();
                 else
