@@ -61,9 +61,10 @@ namespace ComWin2016.Dialoghi.Stampe
         {
             _eAllegati = new List<RigoAllegato>();
 
-            // Attachments are read from the Allegati folder inside the job folder;
-            // Directory.GetFiles throws if that folder does not exist.
+            // Attachments are read from the Allegati folder inside the job folder, created here
+            // before the first attachment, so a job with none lists nothing.
             String path = _ptrLavoro.NomeLavoroCompleto + "\\Allegati\\" ;
+            Directory.CreateDirectory(path);
 
             String[] delimitatori = { path };
 
