@@ -22,8 +22,7 @@ namespace ComWin2016.GestoreDialoghi.Modulistica
     public class GestoreDialogoMenuModulistica
     {
         /// <summary>
-        /// The window and the job are passed in by the constructor; Esci disposes the job's data
-        /// and drops the reference.
+        /// The window and the job are passed in by the constructor; Esci drops the job's reference.
         /// </summary>
         private Dialoghi.Modulistica.DlgWinMenuModuli _ptrDlgWinMenuModuli = null;
         private Calcoli.Gestione.Lavoro _ptrLavoro = null;
@@ -688,7 +687,7 @@ namespace ComWin2016.GestoreDialoghi.Modulistica
                 GeneraModuloNuovaModulistica(nomeFile);
         }
         /// <summary>
-        /// Disposes the job's data and closes this MDI window by its title.
+        /// Closes this MDI window by the name it was registered with; the job stays open.
         /// </summary>
         public void Esci()
         {
@@ -696,9 +695,8 @@ namespace ComWin2016.GestoreDialoghi.Modulistica
             {
                 _myWord = null;
             }
-            _ptrLavoro.DisposeDati();
             _ptrLavoro = null;
-            MainWindow.GlobalSettaggi.PtrMainWindow.CloseWindowMDI("Gestione della modulistica", false);
+            MainWindow.VectGestioneLavori[MainWindow.IDLavoroSelezionato].CloseWindowMDI(_ptrDlgWinMenuModuli, "DlgWinMenuModuli");
         }
     }
 }
