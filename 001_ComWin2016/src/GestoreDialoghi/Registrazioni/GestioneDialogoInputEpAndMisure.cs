@@ -220,6 +220,7 @@ namespace ComWin2016.GestoreDialoghi.Registrazioni
 
         internal void AggiornaDialogoCambioDtg()
         {
+            _ucRegistrazioniLibro.AggiornaDialogoCambioDtg();
         }
 
         internal void AggiornaElencoArticoliEPRegistrazioni()
