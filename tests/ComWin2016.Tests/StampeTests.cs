@@ -195,6 +195,17 @@ namespace ComWin2016.Tests
                 Assert.Equal("La sottoscritta Impresa", st.VectRecordsStampa[0].DescrizioneTestata1aPagina);
             });
         }
+
+        [Fact]
+        public void ListaCategorie_TestataEPiediDallArchivioDelLavoro()
+        {
+            // the job's print header and footer archive without a first-page header (01): the dialog keeps its built-in text
+            Lavoro lav = LavoroTests.NuovoLavoro();
+            FileTestataPiedeStampe f = lav.PtrMagazzino.PtrFileTestataPiedeStampe;
+            f.ScriviRecordAppend(new DatiFileTestataPiedeStampe { Codice = "03", Descrizione = "Il direttore dei lavori" });
+            f.ScriviRecordAppend(new DatiFileTestataPiedeStampe { Codice = "02", Descrizione = "Opere in economia" });
+            Assert.Equal(new[] { "", "Opere in economia", "Il direttore dei lavori" }, f.LeggiDescrizioni());
+        }
         #endregion
 
         #region Note riassuntive, confronti, sommario

@@ -119,6 +119,30 @@ namespace ComWin2016.Files
                 ptrFileTestataPiede = null;
                 ptrTestataPiede = null;
             }
+            /// <summary>
+            /// LeggiDescrizioni - the texts of records 01 (first page header), 02 (last page footer,
+            /// works in economy) and 03 (last page footer, generic); "" for a record not stored.
+            /// </summary>
+            /// <returns></returns>
+            public string[] LeggiDescrizioni()
+            {
+                string[] descrizioni = { "", "", "" };
+                DatiFileTestataPiedeStampe dati = new DatiFileTestataPiedeStampe();
+                PtrConnessioneSQLiteNet4CSharp.VerifyOpen();
+                AddTransazione(PtrConnessioneSQLiteNet4CSharp.StartTransazione());
+                AddCommand(0, StringaQueryDefault);
+                AddSQLiteDataReader(0);
+                while (VectSQLiteDataReader[0].Read())
+                {
+                    LeggiRecord(dati);
+                    int n = System.Array.IndexOf(new[] { "01", "02", "03" }, dati.Codice);
+                    if (n >= 0)
+                        descrizioni[n] = dati.Descrizione;
+                }
+                PtrConnessioneSQLiteNet4CSharp.VerifyClose();
+                DisposeQuery(0);
+                return descrizioni;
+            }
             #endregion
         }
     }   //      End namespace

@@ -356,17 +356,18 @@ namespace ComWin2016.GestoreDialoghi.Stampe
         /// </summary>
         public void InitMemoEditDescrizioniListaCategorie()
         {
-            // This is the default first-page header text for the category-list dialog. The other
-            // two headers are cleared. It needs the category dialog to be set.
+            // The three texts come from the job's print header and footer archive; this built-in
+            // text stays for an empty first-page header. It needs the category dialog to be set.
             string txt;
             txt = "La sottoscritta Impresa ......................................................................................................................... con sede in ................................................................................................................................ Codice Fiscale ................................... e Partita Iva .................................... preso atto della nota/determina N. ............ in data ................ del Comune di ..............................................................................................................  con la quale è stata inviata alla licitazione privata per l'appalto dei lavori di ..........................................................................................................................";
             txt += "\r\n\r\n SI OBBLIGA \r\n\r\n";
             txt += "ad assumere l'esecuzione dei succitati lavori che verranno contabilizzati a  misura, contemplati dai documenti di appalto, praticando i prezzi unitari indicati per ogni singola voce compresa nel presente allegato 'A' e quindi offrendo un prezzo complessivo pari a €. .................................................. (diconsi euro ..............................................................................................................................................................................";
             txt += "\r\n\r\n";
             txt += "Al totale delle opere d'asta offerto, dovranno essere sommati gli oneri relativi alla messa in sicurezza del cantiere,  come riportato nell'art. 31, 2° comma della Legge 415/98 - Oneri non soggetti al ribasso d'asta - il cui importo, per comodità di calcolo, è già riportato in calce al presente documento.";
-            _ptrDlgOpzioniStampaCategoriaLavoro.memoEdTestata1aPagina.Text = txt;
-            _ptrDlgOpzioniStampaCategoriaLavoro.memoEdTestataUPaginaOpEconomia.Text = "";
-            _ptrDlgOpzioniStampaCategoriaLavoro.memoEdTestataUPaginaGenerica.Text = "";
+            string[] testi = PtrLavoro.PtrMagazzino.PtrFileTestataPiedeStampe.LeggiDescrizioni();
+            _ptrDlgOpzioniStampaCategoriaLavoro.memoEdTestata1aPagina.Text = string.IsNullOrEmpty(testi[0]) ? txt : testi[0];
+            _ptrDlgOpzioniStampaCategoriaLavoro.memoEdTestataUPaginaOpEconomia.Text = testi[1];
+            _ptrDlgOpzioniStampaCategoriaLavoro.memoEdTestataUPaginaGenerica.Text = testi[2];
         }
         /// <summary>
         /// Metodo pubblico EnabledOpzioniEstremiRegistrazioni - Abilita/disabilita componenti dell'interfaccia.
