@@ -78,5 +78,25 @@ namespace ComWin2016.Tests
             Assert.NotEqual("", letti.Trial);
             File.Delete(nomeFile);
         }
+
+        [Fact]
+        public void Configurazione_CreaLeCartelleCheNomina()
+        {
+            string radice = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N")) + "/";
+            SettaggiGenerali scritti = new SettaggiGenerali { PathLavori = radice + "Lavori", PathArchiviBase = radice + "ArchiviBase", PathReport = radice + "Report",
+                                                              PathModulistica = radice + "Modulistica", PathTemporanea = radice + "Temp" };
+            string[] cartelle = { scritti.PathLavori, scritti.PathArchiviBase, scritti.PathReport, scritti.PathModulistica, scritti.PathTemporanea };
+
+            // la configurazione scritta crea le sue cartelle
+            scritti.ScriviConfigurazione();
+            Assert.All(cartelle, c => Assert.True(Directory.Exists(c), c));
+
+            // all'avvio la configurazione letta crea quelle che mancano, prima dell'avviso della prova
+            Directory.Delete(radice, true);
+            Assert.Throws<InvalidOperationException>(() => new SettaggiGenerali().LeggiConfigurazione());
+            Assert.All(cartelle, c => Assert.True(Directory.Exists(c), c));
+            Directory.Delete(radice, true);
+            File.Delete(scritti.PathProgramma + "Configurazione.Xml");
+        }
     }
 }

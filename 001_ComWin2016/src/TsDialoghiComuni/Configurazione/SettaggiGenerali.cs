@@ -129,7 +129,8 @@ namespace TsDialoghiComuni.Configurazione
         }
 
         /// <summary>
-        /// Rilegge i parametri dal file di configurazione; falso se il file manca o non si legge
+        /// Rilegge i parametri dal file di configurazione e crea le cartelle che nomina; falso se il
+        /// file manca o non si legge
         /// </summary>
         public bool LeggiParametri()
         {
@@ -142,6 +143,7 @@ namespace TsDialoghiComuni.Configurazione
                 this.PathModulistica = (string)radice.Element("PathModulistica");
                 this.PathTemporanea = (string)radice.Element("PathTemporanea");
                 this.UtilizzoMsOffice = (bool)radice.Element("UtilizzoMsOffice");
+                this.CreaCartelle();
                 return true;
             }
             catch (Exception)
@@ -151,10 +153,11 @@ namespace TsDialoghiComuni.Configurazione
         }
 
         /// <summary>
-        /// Scrive la configurazione corrente nel file di configurazione
+        /// Scrive la configurazione corrente nel file di configurazione e crea le cartelle che nomina
         /// </summary>
         public void ScriviConfigurazione()
         {
+            this.CreaCartelle();
             new XDocument(new XElement("Configurazione",
                               new XElement("PathLavori", this.PathLavori),
                               new XElement("PathArchiviBase", this.PathArchiviBase),
@@ -162,6 +165,16 @@ namespace TsDialoghiComuni.Configurazione
                               new XElement("PathModulistica", this.PathModulistica),
                               new XElement("PathTemporanea", this.PathTemporanea),
                               new XElement("UtilizzoMsOffice", this.UtilizzoMsOffice))).Save(PathProgramma + NomeFileConfigurazione);
+        }
+
+        /// <summary>
+        /// Crea le cartelle della configurazione che mancano; la cartella temporanea solo se indicata
+        /// </summary>
+        private void CreaCartelle()
+        {
+            foreach (string path in new[] { PathLavori, PathArchiviBase, PathReport, PathModulistica, PathTemporanea })
+                if (!string.IsNullOrEmpty(path))
+                    Directory.CreateDirectory(path);
         }
 
         /// <summary>
