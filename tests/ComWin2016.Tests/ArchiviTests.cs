@@ -10,6 +10,7 @@ using ComWin2016.Files.ABase;
 using ComWin2016.GestoreDialoghi.Libri;
 using ComWin2016.GestoreDialoghi.Utility;
 using TalveRel.Connect;
+using TsDialoghiComuni.Configurazione;
 using Xunit;
 
 namespace ComWin2016.Tests
@@ -21,12 +22,15 @@ namespace ComWin2016.Tests
     public class ArchiviTests
     {
         /// <summary>
-        /// ArchivioBase.Db in its own upper-case folder, bound as AllocaDataBaseArchiviDiBaseGenerali binds it.
+        /// ArchivioBase.Db in its own upper-case folder, bound as AllocaDataBaseArchiviDiBaseGenerali binds it;
+        /// a copy of the given file, if one is given.
         /// </summary>
-        private static GestioneDatabase ArchivioBaseGenerale()
+        private static GestioneDatabase ArchivioBaseGenerale(string copiaDi = null)
         {
             string dir = "ABASE" + Guid.NewGuid().ToString("N").ToUpper() + "/";
             Directory.CreateDirectory(dir);
+            if (copiaDi != null)
+                File.Copy(copiaDi, dir + "ARCHIVIOBASE.DB");
             AllocaDataBaseSQLiteNet4CSharp db = new AllocaDataBaseSQLiteNet4CSharp();
             db.AddDataBase(dir + "ARCHIVIOBASE.DB");
             return new GestioneDatabase { PtrAllocaDB = db };
@@ -484,6 +488,33 @@ namespace ComWin2016.Tests
                 Assert.Equal("EUR", lav.SiglaValutaColonnaPrezziComputoMetrico);
                 Assert.Equal(3, lav.DecimaliValutaColonnaPrezziComputoMetrico);
             });
+        }
+
+        [Fact]
+        public void NuovoLavoro_CopiaArchiviDiBaseDallArchivioCheAccompagnaIlProgramma()
+        {
+            // l'archivio che accompagna il programma, dove lo cercano i settaggi predefiniti
+            GestioneDatabase generale = ArchivioBaseGenerale(new SettaggiGenerali().PathArchiviBase + "ArchivioBase.Db");
+            Lavoro lav = LavoroTests.NuovoLavoro();
+
+            // i passi di Lavoro.CopiaArchiviDiBase (AllocaDataBaseArchiviDiBaseGenerali legge MainWindow, qui assente):
+            // ogni copia legge la sua tabella dall'archivio generale, che nessuna crea
+            Magazzino mgz = lav.PtrMagazzino;
+            mgz.PtrAllocaDBSQLite.GetPtrConnessioneSQLiteNetCSharp(0).VerifyOpen();
+            foreach (string passo in new[] { "CopiaArchivioUnitaMisura", "CopiaArchivioValute", "CopiaTabelleArrotondamento", "CopiaCambio", "CopiaTestataPiedeStampe" })
+                Privato(mgz, passo, generale.PtrAllocaDB);
+            mgz.PtrAllocaDBSQLite.GetPtrConnessioneSQLiteNetCSharp(0).VerifyClose();
+            // ripartizioni e categorie da "ARCHIVI DI BASE GENERALI", poi le firme
+            lav.VerifyOpen(0);
+            lav.PtrFileRipartizioni.CopiaArchivio(generale.PtrAllocaDB);
+            mgz.PtrFileCategorieArticoli.CopiaArchivio(generale.PtrAllocaDB);
+            lav.PtrFileFirmeStampe.CopiaArchivio(generale.PtrAllocaDB);
+            lav.VerifyClose(0);
+
+            // l'archivio è vuoto: l'utente lo compila negli archivi generali
+            List<DatiFileUnitaMisura> um = new List<DatiFileUnitaMisura>();
+            new GestioneDatabase { PtrLavoroAttuale = lav }.GetElencoUnitaMisura(um);
+            Assert.Empty(um);
         }
 
         [Fact]
