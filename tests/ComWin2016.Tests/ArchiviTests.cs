@@ -468,6 +468,8 @@ namespace ComWin2016.Tests
                 Assert.Single(Leggi<DatiFileCambioValute>(new FileCambioValute(), pagina));
                 Assert.Equal("Comune di Brescia", Leggi<DatiFileTestataPiedeStampe>(new FileTestataPiedeStampe(), pagina)[0].Descrizione);
                 Assert.Equal("Il direttore dei lavori", Leggi<DatiFileFirmeStampe>(new FileFirmeStampe(), pagina)[0].Firma1Libretti);
+                // la pagina che si chiude (il suo DeAlloca) lascia aperto il database del lavoro
+                pagina.DisposeDati();
 
                 // la colonna prezzi del lavoro prende sigla e decimali della sua valuta e la sua tabella di arrotondamento
                 lav.CaricaDatiGeneraliLavoro();

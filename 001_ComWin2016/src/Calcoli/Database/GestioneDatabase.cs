@@ -12,6 +12,8 @@ namespace ComWin2016.Calcoli.Database
     {
         private AllocaDataBaseSQLiteNet4CSharp _allocaDB = null;
 
+        private bool _apertoDaQuesto = false;
+
         private int _idLavoro = -1;
 
         private ComWin2016.Calcoli.Gestione.Lavoro _ptrLav = null;
@@ -89,6 +91,7 @@ namespace ComWin2016.Calcoli.Database
             if (_allocaDB == null)
             {
                 PtrAllocaDB = new AllocaDataBaseSQLiteNet4CSharp();
+                _apertoDaQuesto = true;
 
                 PtrAllocaDB.AddDataBase(nLavoro);
             }
@@ -285,12 +288,12 @@ namespace ComWin2016.Calcoli.Database
         }
 
         /// <summary>
-        /// This goes through the property, so with no own allocation it disposes the current job's
-        /// database object; only the local field is cleared afterwards.
+        /// Releases only a database this instance opened itself; the job's database, reused by the
+        /// pages built on an open job, stays open until the job closes.
         /// </summary>
         internal virtual void DisposeDati()
         {
-            if (PtrAllocaDB != null)
+            if (_apertoDaQuesto)
             {
                 PtrAllocaDB.DisposeDati();
                 PtrAllocaDB = null;
