@@ -497,9 +497,9 @@ namespace ComWin2016.Tests
                                                               new DatiFileRipartizioni { LivelloRipartizione = 2, Codice = "P1", DescrizioneQUERY = "Primo piano" } }, r => true);
             Salva(new FileCategorieArticoli(), pagOrigine, new[] { new DatiFileCategorieArticoli { Codice = "E01", Descrizione = "Scavi", CodiceElementoAP = "MO" } }, r => true);
 
-            Lavoro lav = LavoroTests.NuovoLavoro();
-            lav.DatiPathLavoro.CopiaRipartizioniDa = origine.DatiPathLavoro.PathLavoro + origine.DatiPathLavoro.NomeLavoro;
-            lav.DatiPathLavoro.CopiaCategorieDa = lav.DatiPathLavoro.CopiaRipartizioniDa;
+            // nella stessa cartella dei lavori, e il dialogo dà il solo nome del lavoro da cui copiare
+            Lavoro lav = LavoroTests.NuovoLavoro(origine.DatiPathLavoro.PathLavoro, "PALESTRA");
+            lav.DatiPathLavoro.CopiaRipartizioniDa = lav.DatiPathLavoro.CopiaCategorieDa = origine.DatiPathLavoro.NomeLavoro;
             lav.VerifyOpen(0);
             Privato(lav, "CopiaArchivioRipartizioni");
             Privato(lav, "CopiaArchivioCategorie");

@@ -13,15 +13,15 @@ namespace ComWin2016.Tests
     public class LavoroTests
     {
         /// <summary>
-        /// A new job as the new-job handler makes it, in an upper-case folder relative to the current one:
-        /// AddDataBase upper-cases the database path.
+        /// A new job as the new-job handler makes it, in an upper-case folder relative to the current one
+        /// (a new one unless given): AddDataBase upper-cases the database path.
         /// </summary>
-        internal static Lavoro NuovoLavoro()
+        internal static Lavoro NuovoLavoro(string radice = null, string nome = "SCUOLA")
         {
-            string radice = "LAVORI" + Guid.NewGuid().ToString("N").ToUpper() + "/";
+            radice = radice ?? "LAVORI" + Guid.NewGuid().ToString("N").ToUpper() + "/";
             Directory.CreateDirectory(radice);
             Lavoro lav = new Lavoro();
-            lav.DatiPathLavoro = new DatiCreazioneNuovoLavoro { PathLavoro = radice, NomeLavoro = "SCUOLA", CopiaRipartizioniDa = "", CopiaCategorieDa = "" };
+            lav.DatiPathLavoro = new DatiCreazioneNuovoLavoro { PathLavoro = radice, NomeLavoro = nome, CopiaRipartizioniDa = "", CopiaCategorieDa = "" };
             Assert.True(lav.CreaNuovoLavoro(false));
             lav.InizializzaDatiGenElencoPrezzi();
             lav.InizializzaDatiGeneraliLavoro();

@@ -1378,15 +1378,15 @@ namespace ComWin2016.Calcoli.Gestione
             PtrFileRipartizioni.GeneraTabella();
 
             // An empty or blank source leaves the table generated but empty. "GENERALI" means the
-            // general base archives, and any other value is taken as the path of another job's
-            // database.
+            // general base archives, and any other value is the folder name of another job in the
+            // jobs' folder.
             if (!string.IsNullOrEmpty(DatiPathLavoro.CopiaRipartizioniDa.Trim()))
             {
                 GestioneDatabase gdb = new GestioneDatabase();
                 if(string.Compare(DatiPathLavoro.CopiaRipartizioniDa,"GENERALI")==0)
                     gdb.AllocaDataBaseArchiviDiBaseGenerali();
                 else
-                    gdb.AllocaDataBaseLavoro(DatiPathLavoro.CopiaRipartizioniDa);
+                    gdb.AllocaDataBaseLavoro(DatiPathLavoro.PathLavoro + DatiPathLavoro.CopiaRipartizioniDa);
                 PtrFileRipartizioni.CopiaArchivio(gdb.PtrAllocaDB);
                 // The source database object is disposed once the copy is done. Only the target
                 // stays bound.
@@ -1404,14 +1404,14 @@ namespace ComWin2016.Calcoli.Gestione
             PtrMagazzino.PtrFileCategorieArticoli.GeneraTabella();
 
             // The same rules as for the ripartizioni: blank skips the copy, "GENERALI" reads the
-            // general base archives, and anything else is a job path.
+            // general base archives, and anything else is a job's folder name.
             if (!string.IsNullOrEmpty(DatiPathLavoro.CopiaCategorieDa.Trim()))
             {
                 GestioneDatabase gdb = new GestioneDatabase();
                 if (string.Compare(DatiPathLavoro.CopiaCategorieDa, "GENERALI") == 0)
                     gdb.AllocaDataBaseArchiviDiBaseGenerali();
                 else
-                    gdb.AllocaDataBaseLavoro(DatiPathLavoro.CopiaCategorieDa);
+                    gdb.AllocaDataBaseLavoro(DatiPathLavoro.PathLavoro + DatiPathLavoro.CopiaCategorieDa);
                 PtrMagazzino.PtrFileCategorieArticoli.CopiaArchivio(gdb.PtrAllocaDB);
                 gdb.DisposeDati();
                 gdb = null;
