@@ -274,7 +274,7 @@ namespace ComWin2016.Tests
         }
 
         /// <summary>
-        /// A job due on 01/03/2020 with a suspension from 04/01 to 14/01 (10 days) and an extension of 5 days granted
+        /// A job due on 01/03/2020 with a suspension from 04/01 to 14/01 (10 days, reducing coefficient 0.5) and an extension of 5 days granted
         /// on 01/02, stored as the suspension dialog's FormToFile stores them (padded with empty rows); contract of 100000 with a penalty of
         /// 0.1% a day.
         /// </summary>
@@ -285,7 +285,7 @@ namespace ComWin2016.Tests
             lav.PtrFileDatiGeneraliLavoro.SetImportoContratto(100000);
             lav.PtrFileDatiGeneraliLavoro.SetPercentualePenale(0.1);
             VettoreDataSospensioneRipresaLavori sosp = new VettoreDataSospensioneRipresaLavori { PtrFileDatiGeneraliLavoro = lav.PtrFileDatiGeneraliLavoro };
-            sosp.DatiSospRipre.Add(new RigoDataSospensioneRipresaLavori { DataSospensioneLavori = new TsCsDate("04/01/2020"), DataRipresaLavori = new TsCsDate("14/01/2020"), NumeroGiorniSospesi = 10 });
+            sosp.DatiSospRipre.Add(new RigoDataSospensioneRipresaLavori { DataSospensioneLavori = new TsCsDate("04/01/2020"), DataRipresaLavori = new TsCsDate("14/01/2020"), NumeroGiorniSospesi = 10, CoefficienteRiduttivo = 0.5 });
             while (sosp.DatiSospRipre.Count <= DefinizioniGenerali.NUMERO_MAX_SOSPENSIONI_RIPRESE) sosp.DatiSospRipre.Add(new RigoDataSospensioneRipresaLavori());
             sosp.MemorizzaDateSospensioneRipresaLavori();
             VettoreProroghe pro = new VettoreProroghe { PtrFileDatiGeneraliLavoro = lav.PtrFileDatiGeneraliLavoro };
@@ -307,6 +307,7 @@ namespace ComWin2016.Tests
                 Assert.Equal(2, gdfl.VectDataSospRipre.DatiSospRipre.Count);
                 Assert.Equal("14/01/2020", gdfl.VectDataSospRipre.DatiSospRipre[1].DataRipresaLavori.ToStringa);
                 Assert.Equal(10, gdfl.VectDataSospRipre.DatiSospRipre[1].NumeroGiorniSospesi);
+                Assert.Equal(0.5, gdfl.VectDataSospRipre.DatiSospRipre[1].CoefficienteRiduttivo);
                 Assert.Equal(2, gdfl.VectProroghe.DatiSospRipre.Count);
                 Assert.Equal("01/02/2020", gdfl.VectProroghe.DatiSospRipre[1].DataSospensioneLavori.ToStringa);
                 Assert.True(gdfl.VectProroghe.DatiSospRipre[1].DataRipresaLavori.IsEmpty());

@@ -252,7 +252,7 @@ namespace ComWin2016.Calcoli.SospRipreLavori
                         // The length nPos - 1 - 19 equals nPos - 20, so the days are the text
                         // between char 20 and '|'. With '|' at 24, chars 20-23 are read.
                         NumeroGiorniSospesi = Convert.ToInt32(vLineaDaConvertire.Substring(20, nPos - 1 - 19));
-                        CoefficienteRiduttivo = Convert.ToDouble(vLineaDaConvertire.Substring(nPos + 1));
+                        CoefficienteRiduttivo = Convert.ToDouble(vLineaDaConvertire.Substring(nPos + 1).Replace('.', ','));
                     }
                     else
                     {
