@@ -91,7 +91,7 @@ namespace ComWin2016.Calcoli.ComputoDefinitivo
       descrQry = qry;
       if (sudd>0) {
         string rtf2, qry2;
-        ptrDesc.DescrizioneArticolo(clsLunga, 0, out rtf2, out qry2);
+        ptrDesc.DescrizioneArticolo(clsLunga, sudd, out rtf2, out qry2);
         this.tMyDescrARTRTF = rtf;
         this.tMyDescrRTF = rtf2;
         // Eleborazione in un sub thread (sulla descrizione dell'articolo effettua le modifiche di ognuna delle sue suddivisioni)
