@@ -472,6 +472,8 @@ namespace ComWin2016.Tests
                 Assert.Single(Leggi<DatiFileCambioValute>(new FileCambioValute(), pagina));
                 Assert.Equal("Comune di Brescia", Leggi<DatiFileTestataPiedeStampe>(new FileTestataPiedeStampe(), pagina)[0].Descrizione);
                 Assert.Equal("Il direttore dei lavori", Leggi<DatiFileFirmeStampe>(new FileFirmeStampe(), pagina)[0].Firma1Libretti);
+                // la pagina che si chiude (il suo DeAlloca) lascia aperto il database del lavoro
+                pagina.DisposeDati();
 
                 // la colonna prezzi del lavoro prende sigla e decimali della sua valuta e la sua tabella di arrotondamento
                 lav.CaricaDatiGeneraliLavoro();
@@ -526,9 +528,9 @@ namespace ComWin2016.Tests
                                                               new DatiFileRipartizioni { LivelloRipartizione = 2, Codice = "P1", DescrizioneQUERY = "Primo piano" } }, r => true);
             Salva(new FileCategorieArticoli(), pagOrigine, new[] { new DatiFileCategorieArticoli { Codice = "E01", Descrizione = "Scavi", CodiceElementoAP = "MO" } }, r => true);
 
-            Lavoro lav = LavoroTests.NuovoLavoro();
-            lav.DatiPathLavoro.CopiaRipartizioniDa = origine.DatiPathLavoro.PathLavoro + origine.DatiPathLavoro.NomeLavoro;
-            lav.DatiPathLavoro.CopiaCategorieDa = lav.DatiPathLavoro.CopiaRipartizioniDa;
+            // nella stessa cartella dei lavori, e il dialogo dà il solo nome del lavoro da cui copiare
+            Lavoro lav = LavoroTests.NuovoLavoro(origine.DatiPathLavoro.PathLavoro, "PALESTRA");
+            lav.DatiPathLavoro.CopiaRipartizioniDa = lav.DatiPathLavoro.CopiaCategorieDa = origine.DatiPathLavoro.NomeLavoro;
             lav.VerifyOpen(0);
             Privato(lav, "CopiaArchivioRipartizioni");
             Privato(lav, "CopiaArchivioCategorie");
