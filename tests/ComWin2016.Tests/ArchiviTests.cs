@@ -512,11 +512,19 @@ namespace ComWin2016.Tests
             mgz.PtrFileCategorieArticoli.CopiaArchivio(generale.PtrAllocaDB);
             lav.PtrFileFirmeStampe.CopiaArchivio(generale.PtrAllocaDB);
             lav.VerifyClose(0);
+            // le somme a disposizione che la pagina delle impostazioni del lavoro elenca (Lavoro.ElencoArchivioSommeDisposizione)
+            FileSommeDisposizione01 fsm = new FileSommeDisposizione01 { PtrConnessioneSQLiteNet4CSharp = generale.PtrAllocaDB.GetPtrConnessioneSQLiteNetCSharp(0) };
+            fsm.QueryDefault();
+            generale.PtrAllocaDB.Open(0);
+            List<string> somme = new List<string>();
+            fsm.ElencoArchivioSommeDisposizione(ref somme);
+            generale.PtrAllocaDB.Close(0);
 
             // l'archivio è vuoto: l'utente lo compila negli archivi generali
             List<DatiFileUnitaMisura> um = new List<DatiFileUnitaMisura>();
             new GestioneDatabase { PtrLavoroAttuale = lav }.GetElencoUnitaMisura(um);
             Assert.Empty(um);
+            Assert.Empty(somme);
         }
 
         [Fact]
