@@ -6,6 +6,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Media;
+using System.Windows.Threading;
 using System.Xml.Linq;
 
 namespace TsWordProcessorNet46x86.Dialoghi
@@ -13,14 +14,18 @@ namespace TsWordProcessorNet46x86.Dialoghi
     /// <summary>
     /// The built-in word processor, used in place of MS-Word when MS-Office is not in use: a
     /// window with a rich text editor that loads and saves .docx, .rtf and plain text, finds text
-    /// and writes at the selection with the bold, font and alignment set before.
+    /// and writes at the selection with the bold, font and alignment set before. The window lives
+    /// on the program's UI thread, so that the old forms can use it from the worker of
+    /// ProgressDialog.Execute: each member that touches it runs there.
     /// </summary>
-    public class TsWordProcessor : Window
+    public class TsWordProcessor
     {
         #region Attributi & Proprieta'
 
         static readonly XNamespace W = "http://schemas.openxmlformats.org/wordprocessingml/2006/main";
 
+        Dispatcher _dispatcher;
+        Window _finestra;
         RichTextBox _rtb;
         string _nomeFile;
         // null leaves the formatting of the text around the selection.
@@ -35,17 +40,19 @@ namespace TsWordProcessorNet46x86.Dialoghi
 
         public TsWordProcessor()
         {
-            Title = "Word Processor";
-            Width = 900;
-            Height = 700;
-            _rtb = new RichTextBox { VerticalScrollBarVisibility = ScrollBarVisibility.Auto, AcceptsTab = true };
-            Button btnSalva = new Button { Content = "Salva", HorizontalAlignment = HorizontalAlignment.Left, Padding = new Thickness(8, 2, 8, 2) };
-            btnSalva.Click += (s, e) => SalvaConNome(_nomeFile);
-            DockPanel pnl = new DockPanel();
-            DockPanel.SetDock(btnSalva, Dock.Top);
-            pnl.Children.Add(btnSalva);
-            pnl.Children.Add(_rtb);
-            Content = pnl;
+            _dispatcher = Application.Current.Dispatcher;
+            _dispatcher.Invoke(() =>
+            {
+                _finestra = new Window { Title = "Word Processor", Width = 900, Height = 700 };
+                _rtb = new RichTextBox { VerticalScrollBarVisibility = ScrollBarVisibility.Auto, AcceptsTab = true };
+                Button btnSalva = new Button { Content = "Salva", HorizontalAlignment = HorizontalAlignment.Left, Padding = new Thickness(8, 2, 8, 2) };
+                btnSalva.Click += (s, e) => SalvaConNome(_nomeFile);
+                DockPanel pnl = new DockPanel();
+                DockPanel.SetDock(btnSalva, Dock.Top);
+                pnl.Children.Add(btnSalva);
+                pnl.Children.Add(_rtb);
+                _finestra.Content = pnl;
+            });
             _nomeFile = "";
         }
 
@@ -53,12 +60,23 @@ namespace TsWordProcessorNet46x86.Dialoghi
 
         #region Gestione Documento
 
+        public void Show()
+        {
+            _dispatcher.Invoke(() => _finestra.Show());
+        }
+
+        public void Close()
+        {
+            _dispatcher.Invoke(() => _finestra.Close());
+        }
+
         /// <summary>
         /// Loads the document by its extension (.docx, .rtf, else plain text); false when the file
         /// does not exist.
         /// </summary>
         public bool LoadDocumento(string nFile)
         {
+            if (!_dispatcher.CheckAccess()) return _dispatcher.Invoke(() => LoadDocumento(nFile));
             if (!File.Exists(nFile)) return false;
             _nomeFile = nFile;
             _rtb.Document = new FlowDocument();
@@ -78,6 +96,7 @@ namespace TsWordProcessorNet46x86.Dialoghi
 
         public void SalvaConNome(string nFile)
         {
+            if (!_dispatcher.CheckAccess()) { _dispatcher.Invoke(() => SalvaConNome(nFile)); return; }
             string ext = Path.GetExtension(nFile).ToLower();
             if (ext == ".docx")
             {
@@ -97,6 +116,7 @@ namespace TsWordProcessorNet46x86.Dialoghi
         /// </summary>
         public bool CercaTesto(string testo)
         {
+            if (!_dispatcher.CheckAccess()) return _dispatcher.Invoke(() => CercaTesto(testo));
             for (TextPointer p = _rtb.Document.ContentStart; p != null; p = p.GetNextContextPosition(LogicalDirection.Forward))
             {
                 if (p.GetPointerContext(LogicalDirection.Forward) != TextPointerContext.Text) continue;
@@ -114,6 +134,7 @@ namespace TsWordProcessorNet46x86.Dialoghi
         /// </summary>
         public void ScriviTesto(string txt)
         {
+            if (!_dispatcher.CheckAccess()) { _dispatcher.Invoke(() => ScriviTesto(txt)); return; }
             TextSelection sel = _rtb.Selection;
             sel.Text = txt;
             if (_grassetto.HasValue)
@@ -130,6 +151,7 @@ namespace TsWordProcessorNet46x86.Dialoghi
 
         public void NuovaRiga()
         {
+            if (!_dispatcher.CheckAccess()) { _dispatcher.Invoke(() => NuovaRiga()); return; }
             TextPointer p = _rtb.Selection.End.InsertParagraphBreak();
             _rtb.Selection.Select(p, p);
         }
