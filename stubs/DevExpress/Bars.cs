@@ -1,6 +1,8 @@
 // Stand-in for DevExpress WPF 17.2 (DevExpress.Xpf.Bars, .Ribbon, .Office.UI), written from this project's callers.
 using System;
+using System.Collections;
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Markup;
@@ -13,48 +15,26 @@ namespace DevExpress.Xpf.Bars
 
     public class ItemClickEventArgs : RoutedEventArgs
     {
-        public ItemClickEventArgs(BarItem item, BarItemLink link) { Item = item; Link = link; }
-        public BarItem Item { get; }
-        public BarItemLink Link { get; }
+        internal ItemClickEventArgs() { }
     }
 
     /// <summary>A command of a bar, a menu or a ribbon: its content and the click that runs it.</summary>
     [ContentProperty("Content")]
     public class BarItem : FrameworkContentElement
     {
-        public static readonly DependencyProperty ContentProperty = DependencyProperty.Register("Content", typeof(object), typeof(BarItem));
-        public static readonly DependencyProperty IsEnabledProperty = DependencyProperty.Register("IsEnabled", typeof(bool), typeof(BarItem), new PropertyMetadata(true));
+        static readonly DependencyProperty ContentProperty = DependencyProperty.Register("Content", typeof(object), typeof(BarItem));
         public object Content { get { return GetValue(ContentProperty); } set { SetValue(ContentProperty, value); } }
-        public new bool IsEnabled { get { return (bool)GetValue(IsEnabledProperty); } set { SetValue(IsEnabledProperty, value); } }
 
         public event ItemClickEventHandler ItemClick;
 
         /// <summary>Runs the command, as a click on it does.</summary>
-        public virtual void PerformClick(BarItemLink link = null)
-        {
-            if (IsEnabled) ItemClick?.Invoke(this, new ItemClickEventArgs(this, link));
-        }
+        internal void PerformClick() { ItemClick?.Invoke(this, new ItemClickEventArgs()); }
     }
 
     public class BarButtonItem : BarItem { }
     public class BarStaticItem : BarItem { }
-
-    public class BarCheckItem : BarItem
-    {
-        public static readonly DependencyProperty IsCheckedProperty = DependencyProperty.Register("IsChecked", typeof(bool?), typeof(BarCheckItem), new PropertyMetadata(false));
-        public bool? IsChecked { get { return (bool?)GetValue(IsCheckedProperty); } set { SetValue(IsCheckedProperty, value); } }
-        public override void PerformClick(BarItemLink link = null)
-        {
-            if (IsEnabled) IsChecked = IsChecked != true;
-            base.PerformClick(link);
-        }
-    }
-
-    public class BarEditItem : BarItem
-    {
-        public static readonly DependencyProperty EditValueProperty = DependencyProperty.Register("EditValue", typeof(object), typeof(BarEditItem));
-        public object EditValue { get { return GetValue(EditValueProperty); } set { SetValue(EditValueProperty, value); } }
-    }
+    public class BarCheckItem : BarItem { }
+    public class BarEditItem : BarItem { }
 
     /// <summary>Items that hold other items or links (sub menus, groups).</summary>
     [ContentProperty("Items")]
@@ -70,21 +50,15 @@ namespace DevExpress.Xpf.Bars
 
     public class BarSplitButtonItem : BarButtonItem
     {
-        public static readonly DependencyProperty PopupControlProperty = DependencyProperty.Register("PopupControl", typeof(object), typeof(BarSplitButtonItem));
+        static readonly DependencyProperty PopupControlProperty = DependencyProperty.Register("PopupControl", typeof(object), typeof(BarSplitButtonItem));
         public object PopupControl { get { return GetValue(PopupControlProperty); } set { SetValue(PopupControlProperty, value); } }
     }
 
     /// <summary>A link shows, elsewhere, the item of the bar manager with the name BarItemName.</summary>
-    public class BarItemLinkBase : FrameworkContentElement
+    public class BarItemLink : FrameworkContentElement
     {
-        public static readonly DependencyProperty BarItemNameProperty = DependencyProperty.Register("BarItemName", typeof(string), typeof(BarItemLinkBase));
+        static readonly DependencyProperty BarItemNameProperty = DependencyProperty.Register("BarItemName", typeof(string), typeof(BarItemLink));
         public string BarItemName { get { return (string)GetValue(BarItemNameProperty); } set { SetValue(BarItemNameProperty, value); } }
-    }
-
-    public class BarItemLink : BarItemLinkBase
-    {
-        /// <summary>The linked item, found by name in the bar manager's items.</summary>
-        public BarItem Item { get { return BarManager.Find(BarItemName); } }
     }
 
     public class BarButtonItemLink : BarItemLink { }
@@ -99,36 +73,80 @@ namespace DevExpress.Xpf.Bars
     /// <summary>Holds the items of a window; its content is the window's layout.</summary>
     public class BarManager : ContentControl
     {
-        static readonly System.Collections.Generic.List<WeakReference> managers = new System.Collections.Generic.List<WeakReference>();
-        public BarManager() { managers.Add(new WeakReference(this)); }
-
         public ObservableCollection<BarItem> Items { get; } = new ObservableCollection<BarItem>();
+    }
 
-        internal static BarItem Find(string name)
+    /// <summary>
+    /// How items and links show: an item as a button whose click runs it, an item that holds others as a menu of
+    /// them; a link as the item of the bar manager that it names.
+    /// </summary>
+    internal static class BarItemView
+    {
+        /// <summary>The bar manager that holds the element, if any.</summary>
+        internal static BarManager Manager(DependencyObject element)
         {
-            foreach (var w in managers)
+            while (element != null && !(element is BarManager)) element = LogicalTreeHelper.GetParent(element);
+            return (BarManager)element;
+        }
+
+        static BarItem Item(object itemOrLink, BarManager manager)
+        {
+            var link = itemOrLink as BarItemLink;
+            return link == null ? (BarItem)itemOrLink : manager.Items.First(i => i.Name == link.BarItemName);
+        }
+
+        /// <summary>The items side by side.</summary>
+        internal static Panel Panel(IEnumerable items, BarManager manager)
+        {
+            var panel = new WrapPanel();
+            foreach (object o in items)
             {
-                var m = w.Target as BarManager;
-                if (m == null) continue;
-                foreach (var i in m.Items) if (i.Name == name) return i;
+                var item = Item(o, manager);
+                if (item is BarLinkContainerItem) panel.Children.Add(new Menu { Items = { MenuItemOf(item, manager) } });
+                else
+                {
+                    var button = new Button { Content = item.Content };
+                    button.Click += (s, e) => item.PerformClick();
+                    panel.Children.Add(button);
+                }
             }
-            return null;
+            return panel;
+        }
+
+        /// <summary>The items as a context menu.</summary>
+        internal static ContextMenu ContextMenuOf(IEnumerable items)
+        {
+            var menu = new ContextMenu();
+            foreach (object o in items) menu.Items.Add(MenuItemOf(Item(o, null), null));
+            return menu;
+        }
+
+        static MenuItem MenuItemOf(BarItem item, BarManager manager)
+        {
+            var menuItem = new MenuItem { Header = item.Content };
+            var container = item as BarLinkContainerItem;
+            if (container == null) menuItem.Click += (s, e) => item.PerformClick();
+            else foreach (object o in container.Items) menuItem.Items.Add(MenuItemOf(Item(o, manager), manager));
+            return menuItem;
         }
     }
 
+    /// <summary>A bar: its items side by side.</summary>
     [ContentProperty("Items")]
-    public class ToolBarControl : Control
+    public class ToolBarControl : ContentControl
     {
         public ObservableCollection<object> Items { get; } = new ObservableCollection<object>();
+
+        protected override void OnInitialized(EventArgs e)
+        {
+            base.OnInitialized(e);
+            Content = BarItemView.Panel(Items, BarItemView.Manager(this));
+        }
     }
 
     public class PopupControlContainer : ContentControl { }
 
-    public class GalleryItem : FrameworkContentElement
-    {
-        public static readonly DependencyProperty CaptionProperty = DependencyProperty.Register("Caption", typeof(object), typeof(GalleryItem));
-        public object Caption { get { return GetValue(CaptionProperty); } set { SetValue(CaptionProperty, value); } }
-    }
+    public class GalleryItem : FrameworkContentElement { }
 
     public class GalleryItemGroup : FrameworkContentElement
     {
@@ -140,9 +158,10 @@ namespace DevExpress.Xpf.Bars
         public ObservableCollection<GalleryItemGroup> Groups { get; } = new ObservableCollection<GalleryItemGroup>();
     }
 
+    /// <summary>A gallery of a split button's popup; its items have no caption and no command, so nothing is shown.</summary>
     public class GalleryControl : Control
     {
-        public static readonly DependencyProperty GalleryProperty = DependencyProperty.Register("Gallery", typeof(Gallery), typeof(GalleryControl));
+        static readonly DependencyProperty GalleryProperty = DependencyProperty.Register("Gallery", typeof(Gallery), typeof(GalleryControl));
         public Gallery Gallery { get { return (Gallery)GetValue(GalleryProperty); } set { SetValue(GalleryProperty, value); } }
     }
 }
@@ -157,16 +176,39 @@ namespace DevExpress.Xpf.Ribbon
 {
     public class DXRibbonWindow : DXWindow { }
 
-    public enum RibbonStyle { Office2007, Office2010, TabletOffice, OfficeSlim, Office2019 }
+    public enum RibbonStyle { Office2010 }
 
+    /// <summary>
+    /// The ribbon: a tab "File" with the application menu, then a tab for each page, holding a captioned box for each of
+    /// its groups with the group's items.
+    /// </summary>
     [ContentProperty("Categories")]
-    public class RibbonControl : Control
+    public class RibbonControl : TabControl
     {
-        public static readonly DependencyProperty RibbonStyleProperty = DependencyProperty.Register("RibbonStyle", typeof(RibbonStyle), typeof(RibbonControl));
-        public static readonly DependencyProperty ApplicationMenuProperty = DependencyProperty.Register("ApplicationMenu", typeof(object), typeof(RibbonControl));
+        static readonly DependencyProperty RibbonStyleProperty = DependencyProperty.Register("RibbonStyle", typeof(RibbonStyle), typeof(RibbonControl));
+        static readonly DependencyProperty ApplicationMenuProperty = DependencyProperty.Register("ApplicationMenu", typeof(object), typeof(RibbonControl));
         public RibbonStyle RibbonStyle { get { return (RibbonStyle)GetValue(RibbonStyleProperty); } set { SetValue(RibbonStyleProperty, value); } }
         public object ApplicationMenu { get { return GetValue(ApplicationMenuProperty); } set { SetValue(ApplicationMenuProperty, value); } }
         public ObservableCollection<RibbonPageCategoryBase> Categories { get; } = new ObservableCollection<RibbonPageCategoryBase>();
+
+        /// <summary>The tabs are made once the ribbon is in its window, where the links find their bar manager.</summary>
+        public RibbonControl() { Loaded += (s, e) => { if (Items.Count == 0) ShowPages(); }; }
+
+        void ShowPages()
+        {
+            var manager = BarItemView.Manager(this);
+            if (ApplicationMenu != null) Items.Add(new TabItem { Header = "File", Content = ApplicationMenu });
+            foreach (var page in Categories.SelectMany(c => c.Pages))
+            {
+                var groups = new StackPanel { Orientation = Orientation.Horizontal };
+                foreach (var group in page.Groups) groups.Children.Add(new GroupBox { Header = group.Caption, Content = BarItemView.Panel(group.Items, manager) });
+                Items.Add(new TabItem { Header = page.Caption, Content = groups });
+            }
+            ShowFirstPage();
+        }
+
+        /// <summary>Shows the first page, the tab after the application menu's.</summary>
+        internal void ShowFirstPage() { SelectedIndex = ApplicationMenu != null && Items.Count > 1 ? 1 : 0; }
     }
 
     [ContentProperty("Pages")]
@@ -181,7 +223,7 @@ namespace DevExpress.Xpf.Ribbon
     [ContentProperty("Groups")]
     public class RibbonPage : FrameworkContentElement
     {
-        public static readonly DependencyProperty CaptionProperty = DependencyProperty.Register("Caption", typeof(object), typeof(RibbonPage));
+        static readonly DependencyProperty CaptionProperty = DependencyProperty.Register("Caption", typeof(object), typeof(RibbonPage));
         public object Caption { get { return GetValue(CaptionProperty); } set { SetValue(CaptionProperty, value); } }
         public ObservableCollection<RibbonPageGroup> Groups { get; } = new ObservableCollection<RibbonPageGroup>();
     }
@@ -189,41 +231,58 @@ namespace DevExpress.Xpf.Ribbon
     [ContentProperty("Items")]
     public class RibbonPageGroup : FrameworkContentElement
     {
-        public static readonly DependencyProperty CaptionProperty = DependencyProperty.Register("Caption", typeof(string), typeof(RibbonPageGroup));
+        static readonly DependencyProperty CaptionProperty = DependencyProperty.Register("Caption", typeof(string), typeof(RibbonPageGroup));
         public string Caption { get { return (string)GetValue(CaptionProperty); } set { SetValue(CaptionProperty, value); } }
         public ObservableCollection<object> Items { get; } = new ObservableCollection<object>();
     }
 
     public class BarButtonGroup : BarLinkContainerItem { }
     public class BarButtonGroupLink : BarItemLink { }
-    public class RibbonGalleryBarItem : BarItem
-    {
-        public static readonly DependencyProperty GalleryProperty = DependencyProperty.Register("Gallery", typeof(Gallery), typeof(RibbonGalleryBarItem));
-        public Gallery Gallery { get { return (Gallery)GetValue(GalleryProperty); } set { SetValue(GalleryProperty, value); } }
-    }
+    public class RibbonGalleryBarItem : BarItem { }
     public class RibbonGalleryBarItemLink : BarItemLink { }
 
-    /// <summary>The application menu's page: its buttons and tabs.</summary>
+    /// <summary>The application menu's page: a button for each of its items down the left, the chosen tab's pane beside them.</summary>
     [ContentProperty("Items")]
-    public class BackstageViewControl : Control
+    public class BackstageViewControl : DockPanel
     {
-        public static readonly DependencyProperty IsOpenProperty = DependencyProperty.Register("IsOpen", typeof(bool), typeof(BackstageViewControl));
-        public bool IsOpen { get { return (bool)GetValue(IsOpenProperty); } set { SetValue(IsOpenProperty, value); } }
-        public void Close() { IsOpen = false; }
         public ObservableCollection<BackstageItemBase> Items { get; } = new ObservableCollection<BackstageItemBase>();
+
+        protected override void OnInitialized(EventArgs e)
+        {
+            base.OnInitialized(e);
+            var buttons = new StackPanel();
+            var pane = new ContentControl();
+            SetDock(buttons, Dock.Left);
+            Children.Add(buttons);
+            Children.Add(pane);
+            foreach (var item in Items)
+            {
+                var button = new Button { Content = item.Content };
+                button.Click += (s, a) =>
+                {
+                    var tab = item as BackstageTabItem;
+                    if (tab != null) pane.Content = tab.ControlPane;
+                    item.PerformClick();
+                };
+                buttons.Children.Add(button);
+            }
+        }
+
+        /// <summary>Closes the menu: the ribbon shows its first page again.</summary>
+        public void Close() { ((RibbonControl)((FrameworkElement)Parent).Parent).ShowFirstPage(); }
     }
 
     public class BackstageItemBase : ContentControl
     {
         public event EventHandler Click;
-        public virtual void PerformClick() { Click?.Invoke(this, EventArgs.Empty); }
+        internal void PerformClick() { Click?.Invoke(this, EventArgs.Empty); }
     }
 
     public class BackstageButtonItem : BackstageItemBase { }
 
     public class BackstageTabItem : BackstageItemBase
     {
-        public static readonly DependencyProperty ControlPaneProperty = DependencyProperty.Register("ControlPane", typeof(object), typeof(BackstageTabItem));
+        static readonly DependencyProperty ControlPaneProperty = DependencyProperty.Register("ControlPane", typeof(object), typeof(BackstageTabItem));
         public object ControlPane { get { return GetValue(ControlPaneProperty); } set { SetValue(ControlPaneProperty, value); } }
     }
 }

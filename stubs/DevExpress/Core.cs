@@ -1,6 +1,5 @@
 // Stand-in for DevExpress WPF 17.2 (DevExpress.Xpf.Core), written from this project's callers.
 using System;
-using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Controls;
@@ -11,21 +10,17 @@ namespace DevExpress.Xpf.Core
     /// <summary>Window of the program's dialogs.</summary>
     public class DXWindow : Window
     {
-        public static readonly DependencyProperty TitleAlignmentProperty =
+        static readonly DependencyProperty TitleAlignmentProperty =
             DependencyProperty.Register("TitleAlignment", typeof(WindowTitleAlignment), typeof(DXWindow));
         public WindowTitleAlignment TitleAlignment { get { return (WindowTitleAlignment)GetValue(TitleAlignmentProperty); } set { SetValue(TitleAlignmentProperty, value); } }
     }
 
-    public enum WindowTitleAlignment { Left, Center }
+    public enum WindowTitleAlignment { Center }
 
     /// <summary>Message box: forwards to the WPF one.</summary>
     public static class DXMessageBox
     {
-        public static MessageBoxResult Show(string text) { return MessageBox.Show(text); }
-        public static MessageBoxResult Show(string text, string caption) { return MessageBox.Show(text, caption); }
-        public static MessageBoxResult Show(string text, string caption, MessageBoxButton button) { return MessageBox.Show(text, caption, button); }
         public static MessageBoxResult Show(string text, string caption, MessageBoxButton button, MessageBoxImage icon) { return MessageBox.Show(text, caption, button, icon); }
-        public static MessageBoxResult Show(string text, string caption, MessageBoxButton button, MessageBoxImage icon, MessageBoxResult defaultResult) { return MessageBox.Show(text, caption, button, icon, defaultResult); }
     }
 
     /// <summary>Sets the key under which a control looks up its default style.</summary>
@@ -37,20 +32,15 @@ namespace DevExpress.Xpf.Core
     /// <summary>Splash screen: the program only closes it; none is shown here.</summary>
     public static class DXSplashScreen
     {
-        public static bool IsActive { get; private set; }
-        public static void Close() { IsActive = false; }
+        public static void Close() { }
     }
 
     /// <summary>Observable collection.</summary>
-    public class ObservableCollectionCore<T> : ObservableCollection<T>
-    {
-        public ObservableCollectionCore() { }
-        public ObservableCollectionCore(IEnumerable<T> items) : base(items) { }
-    }
+    public class ObservableCollectionCore<T> : ObservableCollection<T> { }
 
     public class DXTabControl : TabControl
     {
-        public static readonly DependencyProperty TabHeaderPositionProperty =
+        static readonly DependencyProperty TabHeaderPositionProperty =
             DependencyProperty.Register("TabHeaderPosition", typeof(Dock), typeof(DXTabControl),
                 new PropertyMetadata(Dock.Top, (d, e) => ((TabControl)d).TabStripPlacement = (Dock)e.NewValue));
         public Dock TabHeaderPosition { get { return (Dock)GetValue(TabHeaderPositionProperty); } set { SetValue(TabHeaderPositionProperty, value); } }
@@ -74,7 +64,7 @@ namespace DevExpress.Xpf.Core
 
     public class TabControlSelectionChangedEventArgs : EventArgs
     {
-        public TabControlSelectionChangedEventArgs(int oldIndex, int newIndex) { OldSelectedIndex = oldIndex; NewSelectedIndex = newIndex; }
+        internal TabControlSelectionChangedEventArgs(int oldIndex, int newIndex) { OldSelectedIndex = oldIndex; NewSelectedIndex = newIndex; }
         public int OldSelectedIndex { get; }
         public int NewSelectedIndex { get; }
     }
@@ -93,9 +83,8 @@ namespace DevExpress.Xpf.Core
 
     public static class ThemeManager
     {
-        public static readonly DependencyProperty ThemeNameProperty =
+        static readonly DependencyProperty ThemeNameProperty =
             DependencyProperty.RegisterAttached("ThemeName", typeof(string), typeof(ThemeManager));
         public static void SetThemeName(DependencyObject d, string value) { d.SetValue(ThemeNameProperty, value); }
-        public static string GetThemeName(DependencyObject d) { return (string)d.GetValue(ThemeNameProperty); }
     }
 }

@@ -10,16 +10,16 @@ using DevExpress.Xpf.Docking.Base;
 
 namespace DevExpress.Xpf.Docking
 {
-    public enum ClosingBehavior { Default, HideToClosedPanelsCollection, ImmediatelyRemove }
-    public enum MDIStyle { Default, Tabbed, MDI }
+    public enum ClosingBehavior { ImmediatelyRemove }
+    public enum MDIStyle { MDI }
 
     /// <summary>An item of the docking layout: a panel or a group, with its caption.</summary>
     public class BaseLayoutItem : ContentControl
     {
-        public static readonly DependencyProperty CaptionProperty = DependencyProperty.Register("Caption", typeof(object), typeof(BaseLayoutItem));
-        public static readonly DependencyProperty AllowCloseProperty = DependencyProperty.Register("AllowClose", typeof(bool), typeof(BaseLayoutItem), new PropertyMetadata(true));
-        public static readonly DependencyProperty ShowCloseButtonProperty = DependencyProperty.Register("ShowCloseButton", typeof(bool), typeof(BaseLayoutItem), new PropertyMetadata(true));
-        public static readonly DependencyProperty ItemWidthProperty = DependencyProperty.Register("ItemWidth", typeof(GridLength), typeof(BaseLayoutItem), new PropertyMetadata(new GridLength(1, GridUnitType.Star)));
+        static readonly DependencyProperty CaptionProperty = DependencyProperty.Register("Caption", typeof(object), typeof(BaseLayoutItem));
+        static readonly DependencyProperty AllowCloseProperty = DependencyProperty.Register("AllowClose", typeof(bool), typeof(BaseLayoutItem), new PropertyMetadata(true));
+        static readonly DependencyProperty ShowCloseButtonProperty = DependencyProperty.Register("ShowCloseButton", typeof(bool), typeof(BaseLayoutItem), new PropertyMetadata(true));
+        static readonly DependencyProperty ItemWidthProperty = DependencyProperty.Register("ItemWidth", typeof(GridLength), typeof(BaseLayoutItem), new PropertyMetadata(new GridLength(1, GridUnitType.Star)));
         public object Caption { get { return GetValue(CaptionProperty); } set { SetValue(CaptionProperty, value); } }
         public bool AllowClose { get { return (bool)GetValue(AllowCloseProperty); } set { SetValue(AllowCloseProperty, value); } }
         public bool ShowCloseButton { get { return (bool)GetValue(ShowCloseButtonProperty); } set { SetValue(ShowCloseButtonProperty, value); } }
@@ -31,7 +31,7 @@ namespace DevExpress.Xpf.Docking
         public bool ShowMaximizeButton { get; set; } = true;
         public bool ShowMinimizeButton { get; set; } = true;
         /// <summary>The group that holds the item.</summary>
-        public LayoutGroup Group { get; internal set; }
+        internal LayoutGroup Group { get; set; }
     }
 
     public class LayoutPanel : BaseLayoutItem { }
@@ -41,7 +41,7 @@ namespace DevExpress.Xpf.Docking
     [ContentProperty("Items")]
     public class LayoutGroup : BaseLayoutItem
     {
-        public static readonly DependencyProperty OrientationProperty = DependencyProperty.Register("Orientation", typeof(Orientation), typeof(LayoutGroup),
+        static readonly DependencyProperty OrientationProperty = DependencyProperty.Register("Orientation", typeof(Orientation), typeof(LayoutGroup),
             new PropertyMetadata(Orientation.Horizontal, (d, e) => ((LayoutGroup)d).panel.Orientation = (Orientation)e.NewValue));
         public Orientation Orientation { get { return (Orientation)GetValue(OrientationProperty); } set { SetValue(OrientationProperty, value); } }
 
@@ -63,11 +63,11 @@ namespace DevExpress.Xpf.Docking
     /// <summary>The documents' group: one of them is the selected one.</summary>
     public class DocumentGroup : LayoutGroup
     {
-        public static readonly DependencyProperty MDIStyleProperty = DependencyProperty.Register("MDIStyle", typeof(MDIStyle), typeof(DocumentGroup));
+        static readonly DependencyProperty MDIStyleProperty = DependencyProperty.Register("MDIStyle", typeof(MDIStyle), typeof(DocumentGroup));
         public MDIStyle MDIStyle { get { return (MDIStyle)GetValue(MDIStyleProperty); } set { SetValue(MDIStyleProperty, value); } }
 
         BaseLayoutItem selected;
-        public BaseLayoutItem SelectedItem
+        internal BaseLayoutItem SelectedItem
         {
             get { return selected; }
             set
@@ -104,12 +104,15 @@ namespace DevExpress.Xpf.Docking
         public DockLayoutManager Container { get; }
 
         /// <summary>A new document panel in the group, with the content loaded from the XAML at the uri (the callers write
-        /// it as a Windows path, with backslashes).</summary>
+        /// it as a Windows path, with backslashes); a loaded window gives the panel its content. The panel is not
+        /// activated: the callers activate it once they have set its caption.</summary>
         public DocumentPanel AddDocumentPanel(DocumentGroup group, Uri uri)
         {
-            var panel = new DocumentPanel { Content = Application.LoadComponent(new Uri(uri.OriginalString.Replace('\\', '/'), UriKind.Relative)) };
+            object content = Application.LoadComponent(new Uri(uri.OriginalString.Replace('\\', '/'), UriKind.Relative));
+            var window = content as Window;
+            if (window != null) { content = window.Content; window.Content = null; }
+            var panel = new DocumentPanel { Content = content };
             group.Items.Add(panel);
-            Activate(panel);
             return panel;
         }
 
@@ -134,7 +137,7 @@ namespace DevExpress.Xpf.Docking
     {
         public DockLayoutManager() { DockController = new DockController(this); }
         public DockController DockController { get; }
-        public LayoutGroup LayoutRoot { get { return Content as LayoutGroup; } }
+        internal LayoutGroup LayoutRoot { get { return Content as LayoutGroup; } }
 
         public event DockItemClosedEventHandler DockItemClosed;
         public event MDIItemActivatedEventHandler MDIItemActivated;
@@ -170,19 +173,19 @@ namespace DevExpress.Xpf.Docking.Base
 
     public class DockItemClosedEventArgs : EventArgs
     {
-        public DockItemClosedEventArgs(BaseLayoutItem item) { Item = item; }
+        internal DockItemClosedEventArgs(BaseLayoutItem item) { Item = item; }
         public BaseLayoutItem Item { get; }
     }
 
     public class MDIItemActivatedEventArgs : EventArgs
     {
-        public MDIItemActivatedEventArgs(BaseLayoutItem item) { Item = item; }
+        internal MDIItemActivatedEventArgs(BaseLayoutItem item) { Item = item; }
         public BaseLayoutItem Item { get; }
     }
 
     public class SelectedItemChangedEventArgs : EventArgs
     {
-        public SelectedItemChangedEventArgs(BaseLayoutItem item, BaseLayoutItem oldItem) { Item = item; OldItem = oldItem; }
+        internal SelectedItemChangedEventArgs(BaseLayoutItem item, BaseLayoutItem oldItem) { Item = item; OldItem = oldItem; }
         public BaseLayoutItem Item { get; }
         public BaseLayoutItem OldItem { get; }
     }

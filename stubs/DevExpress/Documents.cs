@@ -11,7 +11,7 @@ namespace DevExpress.Xpf.PdfViewer
     /// <summary>Shows a pdf file; keeps the file it was given.</summary>
     public class PdfViewerControl : Control
     {
-        public static readonly DependencyProperty DocumentSourceProperty = DependencyProperty.Register("DocumentSource", typeof(object), typeof(PdfViewerControl));
+        static readonly DependencyProperty DocumentSourceProperty = DependencyProperty.Register("DocumentSource", typeof(object), typeof(PdfViewerControl));
         public object DocumentSource { get { return GetValue(DocumentSourceProperty); } set { SetValue(DocumentSourceProperty, value); } }
         public void OpenDocument(string filePath) { DocumentSource = filePath; }
     }
@@ -66,7 +66,7 @@ namespace DevExpress.XtraRichEdit.API.Native
         readonly RichTextBox box;
         internal Document(RichTextBox box) { this.box = box; }
 
-        public DocumentRange Range { get { return new DocumentRange(new TextRange(box.Document.ContentStart, box.Document.ContentEnd)); } }
+        internal DocumentRange Range { get { return new DocumentRange(new TextRange(box.Document.ContentStart, box.Document.ContentEnd)); } }
         public DocumentRange Selection { get { return new DocumentRange(new TextRange(box.Selection.Start, box.Selection.End)); } }
         public void SelectAll() { box.SelectAll(); }
 

@@ -10,14 +10,14 @@ using System.Windows.Markup;
 
 namespace DevExpress.Xpf.Editors
 {
-    public enum MaskType { None, Simple, Regular, RegEx, Numeric, DateTime, DateTimeAdvancingCaret }
+    public enum MaskType { None, RegEx, Numeric }
 
     public delegate void SpinEventHandler(object sender, SpinEventArgs e);
 
     /// <summary>Spin request (arrow keys or mouse wheel) on an editor.</summary>
     public class SpinEventArgs : RoutedEventArgs
     {
-        public SpinEventArgs(object source, bool isSpinUp) : base(null, source) { IsSpinUp = isSpinUp; }
+        internal SpinEventArgs(object source, bool isSpinUp) : base(null, source) { IsSpinUp = isSpinUp; }
         public bool IsSpinUp { get; }
     }
 
@@ -43,10 +43,10 @@ namespace DevExpress.Xpf.Editors
             sync = true; EditValue = ParseText(); sync = false;
         }
 
-        public static readonly DependencyProperty MaskTypeProperty = DependencyProperty.Register("MaskType", typeof(MaskType), typeof(TextEditBase));
-        public static readonly DependencyProperty MaskProperty = DependencyProperty.Register("Mask", typeof(string), typeof(TextEditBase));
-        public static readonly DependencyProperty MaskUseAsDisplayFormatProperty = DependencyProperty.Register("MaskUseAsDisplayFormat", typeof(bool), typeof(TextEditBase));
-        public static readonly DependencyProperty NullTextProperty = DependencyProperty.Register("NullText", typeof(string), typeof(TextEditBase));
+        static readonly DependencyProperty MaskTypeProperty = DependencyProperty.Register("MaskType", typeof(MaskType), typeof(TextEditBase));
+        static readonly DependencyProperty MaskProperty = DependencyProperty.Register("Mask", typeof(string), typeof(TextEditBase));
+        static readonly DependencyProperty MaskUseAsDisplayFormatProperty = DependencyProperty.Register("MaskUseAsDisplayFormat", typeof(bool), typeof(TextEditBase));
+        static readonly DependencyProperty NullTextProperty = DependencyProperty.Register("NullText", typeof(string), typeof(TextEditBase));
         public MaskType MaskType { get { return (MaskType)GetValue(MaskTypeProperty); } set { SetValue(MaskTypeProperty, value); } }
         public string Mask { get { return (string)GetValue(MaskProperty); } set { SetValue(MaskProperty, value); } }
         public bool MaskUseAsDisplayFormat { get { return (bool)GetValue(MaskUseAsDisplayFormatProperty); } set { SetValue(MaskUseAsDisplayFormatProperty, value); } }
@@ -85,35 +85,59 @@ namespace DevExpress.Xpf.Editors
 
     public class PasswordBoxEdit : TextEdit { }
 
-    public class ButtonInfoBase : DependencyObject { }
-
-    public enum GlyphKind { None, User, Apply, Cancel, Down, DropDown, Edit, Left, OK, Plus, Minus, Redo, Refresh, Right, Search, Undo, Up, Regular }
+    public enum GlyphKind { Apply }
 
     /// <summary>A button of a ButtonEdit.</summary>
-    public class ButtonInfo : ButtonInfoBase
+    public class ButtonInfo : DependencyObject
     {
-        public static readonly DependencyProperty GlyphKindProperty = DependencyProperty.Register("GlyphKind", typeof(GlyphKind), typeof(ButtonInfo));
+        static readonly DependencyProperty GlyphKindProperty = DependencyProperty.Register("GlyphKind", typeof(GlyphKind), typeof(ButtonInfo));
         public GlyphKind GlyphKind { get { return (GlyphKind)GetValue(GlyphKindProperty); } set { SetValue(GlyphKindProperty, value); } }
         public event RoutedEventHandler Click;
-        public void RaiseClick(object owner) { Click?.Invoke(owner, new RoutedEventArgs()); }
+        internal void RaiseClick(object owner) { Click?.Invoke(owner, new RoutedEventArgs()); }
     }
 
-    public class ButtonInfoCollection : ObservableCollection<ButtonInfoBase> { }
+    public class ButtonInfoCollection : ObservableCollection<ButtonInfo> { }
 
     public class ButtonEdit : TextEdit
     {
-        public static readonly DependencyProperty AllowDefaultButtonProperty = DependencyProperty.Register("AllowDefaultButton", typeof(bool), typeof(ButtonEdit), new PropertyMetadata(true));
+        static readonly DependencyProperty AllowDefaultButtonProperty = DependencyProperty.Register("AllowDefaultButton", typeof(bool), typeof(ButtonEdit), new PropertyMetadata(true));
         public bool AllowDefaultButton { get { return (bool)GetValue(AllowDefaultButtonProperty); } set { SetValue(AllowDefaultButtonProperty, value); } }
         public ButtonInfoCollection Buttons { get; } = new ButtonInfoCollection();
+
+        /// <summary>The text, with a small button ("...") for each of the Buttons beside it on the right.</summary>
+        static readonly ControlTemplate withButtons = (ControlTemplate)XamlReader.Parse(
+            "<ControlTemplate xmlns='http://schemas.microsoft.com/winfx/2006/xaml/presentation' TargetType='TextBox'>" +
+            "<Border BorderBrush='{TemplateBinding BorderBrush}' BorderThickness='{TemplateBinding BorderThickness}' Background='{TemplateBinding Background}'>" +
+            "<DockPanel><StackPanel Name='PART_Buttons' DockPanel.Dock='Right' Orientation='Horizontal'/><ScrollViewer Name='PART_ContentHost'/></DockPanel>" +
+            "</Border></ControlTemplate>");
+
+        protected override void OnInitialized(EventArgs e)
+        {
+            base.OnInitialized(e);
+            if (Buttons.Count > 0) Template = withButtons;
+        }
+
+        public override void OnApplyTemplate()
+        {
+            base.OnApplyTemplate();
+            var panel = GetTemplateChild("PART_Buttons") as Panel;
+            if (panel == null) return;
+            foreach (var info in Buttons)
+            {
+                var button = new Button { Content = "..." };
+                button.Click += (s, a) => info.RaiseClick(this);
+                panel.Children.Add(button);
+            }
+        }
     }
 
     /// <summary>Numeric editor: Value (the EditValue) spins by Increment within MinValue..MaxValue.</summary>
     public class SpinEdit : ButtonEdit
     {
-        public static readonly DependencyProperty IncrementProperty = DependencyProperty.Register("Increment", typeof(decimal), typeof(SpinEdit), new PropertyMetadata(1m));
-        public static readonly DependencyProperty MinValueProperty = DependencyProperty.Register("MinValue", typeof(decimal?), typeof(SpinEdit));
-        public static readonly DependencyProperty MaxValueProperty = DependencyProperty.Register("MaxValue", typeof(decimal?), typeof(SpinEdit));
-        public static readonly DependencyProperty IsFloatValueProperty = DependencyProperty.Register("IsFloatValue", typeof(bool), typeof(SpinEdit), new PropertyMetadata(true));
+        static readonly DependencyProperty IncrementProperty = DependencyProperty.Register("Increment", typeof(decimal), typeof(SpinEdit), new PropertyMetadata(1m));
+        static readonly DependencyProperty MinValueProperty = DependencyProperty.Register("MinValue", typeof(decimal?), typeof(SpinEdit));
+        static readonly DependencyProperty MaxValueProperty = DependencyProperty.Register("MaxValue", typeof(decimal?), typeof(SpinEdit));
+        static readonly DependencyProperty IsFloatValueProperty = DependencyProperty.Register("IsFloatValue", typeof(bool), typeof(SpinEdit), new PropertyMetadata(true));
         public decimal Increment { get { return (decimal)GetValue(IncrementProperty); } set { SetValue(IncrementProperty, value); } }
         public decimal? MinValue { get { return (decimal?)GetValue(MinValueProperty); } set { SetValue(MinValueProperty, value); } }
         public decimal? MaxValue { get { return (decimal?)GetValue(MaxValueProperty); } set { SetValue(MaxValueProperty, value); } }
@@ -150,10 +174,8 @@ namespace DevExpress.Xpf.Editors
         }
     }
 
-    public class PopupBaseEdit : ButtonEdit { }
-
     /// <summary>Date editor: DateTime is the EditValue, shown as a short date.</summary>
-    public class DateEdit : PopupBaseEdit
+    public class DateEdit : ButtonEdit
     {
         public DateTime DateTime
         {
@@ -175,18 +197,18 @@ namespace DevExpress.Xpf.Editors
     /// Editors with a list: the items (ItemsSource or Items) and the selected one; Text shows the DisplayMember of the
     /// selected item, and a typed text selects the item that shows it.
     /// </summary>
-    public class LookUpEditBase : PopupBaseEdit
+    public class LookUpEditBase : ButtonEdit
     {
-        public static readonly DependencyProperty ItemsSourceProperty = DependencyProperty.Register("ItemsSource", typeof(object), typeof(LookUpEditBase),
+        static readonly DependencyProperty ItemsSourceProperty = DependencyProperty.Register("ItemsSource", typeof(object), typeof(LookUpEditBase),
             new PropertyMetadata(null, (d, e) => ((LookUpEditBase)d).RefreshData()));
-        public static readonly DependencyProperty SelectedIndexProperty = DependencyProperty.Register("SelectedIndex", typeof(int), typeof(LookUpEditBase),
+        static readonly DependencyProperty SelectedIndexProperty = DependencyProperty.Register("SelectedIndex", typeof(int), typeof(LookUpEditBase),
             new FrameworkPropertyMetadata(-1, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, (d, e) => ((LookUpEditBase)d).IndexChanged()));
-        public static readonly DependencyProperty DisplayMemberProperty = DependencyProperty.Register("DisplayMember", typeof(string), typeof(LookUpEditBase));
-        public static readonly DependencyProperty ValueMemberProperty = DependencyProperty.Register("ValueMember", typeof(string), typeof(LookUpEditBase));
-        public static readonly DependencyProperty IsTextEditableProperty = DependencyProperty.Register("IsTextEditable", typeof(bool), typeof(LookUpEditBase),
+        static readonly DependencyProperty DisplayMemberProperty = DependencyProperty.Register("DisplayMember", typeof(string), typeof(LookUpEditBase));
+        static readonly DependencyProperty ValueMemberProperty = DependencyProperty.Register("ValueMember", typeof(string), typeof(LookUpEditBase));
+        static readonly DependencyProperty IsTextEditableProperty = DependencyProperty.Register("IsTextEditable", typeof(bool), typeof(LookUpEditBase),
             new PropertyMetadata(true, (d, e) => ((TextBox)d).IsReadOnly = !(bool)e.NewValue));
-        public static readonly DependencyProperty AutoCompleteProperty = DependencyProperty.Register("AutoComplete", typeof(bool), typeof(LookUpEditBase));
-        public static readonly DependencyProperty IsPopupAutoWidthProperty = DependencyProperty.Register("IsPopupAutoWidth", typeof(bool), typeof(LookUpEditBase), new PropertyMetadata(true));
+        static readonly DependencyProperty AutoCompleteProperty = DependencyProperty.Register("AutoComplete", typeof(bool), typeof(LookUpEditBase));
+        static readonly DependencyProperty IsPopupAutoWidthProperty = DependencyProperty.Register("IsPopupAutoWidth", typeof(bool), typeof(LookUpEditBase), new PropertyMetadata(true));
         public object ItemsSource { get { return GetValue(ItemsSourceProperty); } set { SetValue(ItemsSourceProperty, value); } }
         public int SelectedIndex { get { return (int)GetValue(SelectedIndexProperty); } set { SetValue(SelectedIndexProperty, value); } }
         public string DisplayMember { get { return (string)GetValue(DisplayMemberProperty); } set { SetValue(DisplayMemberProperty, value); } }
@@ -209,7 +231,7 @@ namespace DevExpress.Xpf.Editors
             return l;
         }
 
-        public object SelectedItem
+        internal object SelectedItem
         {
             get { var l = List(); return SelectedIndex >= 0 && SelectedIndex < l.Count ? l[SelectedIndex] : null; }
             set { SelectedIndex = List().IndexOf(value); }
@@ -224,7 +246,7 @@ namespace DevExpress.Xpf.Editors
             return p != null ? p.GetValue(item, null) : item;
         }
 
-        public string GetDisplayText(object item) { return Convert.ToString(Member(item, DisplayMember), CultureInfo.CurrentCulture); }
+        string GetDisplayText(object item) { return Convert.ToString(Member(item, DisplayMember), CultureInfo.CurrentCulture); }
 
         /// <summary>Reads the items again and shows the EditValue's item.</summary>
         public void RefreshData() { Text = ShowValue(EditValue); }
@@ -274,7 +296,7 @@ namespace DevExpress.Xpf.Editors
 
     public class ImageEdit : Image
     {
-        public static readonly DependencyProperty IsReadOnlyProperty = DependencyProperty.Register("IsReadOnly", typeof(bool), typeof(ImageEdit));
+        static readonly DependencyProperty IsReadOnlyProperty = DependencyProperty.Register("IsReadOnly", typeof(bool), typeof(ImageEdit));
         public bool IsReadOnly { get { return (bool)GetValue(IsReadOnlyProperty); } set { SetValue(IsReadOnlyProperty, value); } }
     }
 }
@@ -282,31 +304,29 @@ namespace DevExpress.Xpf.Editors
 namespace DevExpress.Xpf.Editors.Settings
 {
     /// <summary>Editor settings of a grid column: the kind of editor its cells use.</summary>
-    public class BaseEditSettings : DependencyObject { }
-
-    public class TextEditSettings : BaseEditSettings
+    public class TextEditSettings : DependencyObject
     {
-        public static readonly DependencyProperty MaskTypeProperty = DependencyProperty.Register("MaskType", typeof(MaskType), typeof(TextEditSettings));
+        static readonly DependencyProperty MaskTypeProperty = DependencyProperty.Register("MaskType", typeof(MaskType), typeof(TextEditSettings));
         public MaskType MaskType { get { return (MaskType)GetValue(MaskTypeProperty); } set { SetValue(MaskTypeProperty, value); } }
     }
 
     public class SpinEditSettings : TextEditSettings
     {
-        public static readonly DependencyProperty IsFloatValueProperty = DependencyProperty.Register("IsFloatValue", typeof(bool), typeof(SpinEditSettings), new PropertyMetadata(true));
-        public static readonly DependencyProperty MinValueProperty = DependencyProperty.Register("MinValue", typeof(decimal?), typeof(SpinEditSettings));
+        static readonly DependencyProperty IsFloatValueProperty = DependencyProperty.Register("IsFloatValue", typeof(bool), typeof(SpinEditSettings), new PropertyMetadata(true));
+        static readonly DependencyProperty MinValueProperty = DependencyProperty.Register("MinValue", typeof(decimal?), typeof(SpinEditSettings));
         public bool IsFloatValue { get { return (bool)GetValue(IsFloatValueProperty); } set { SetValue(IsFloatValueProperty, value); } }
         public decimal? MinValue { get { return (decimal?)GetValue(MinValueProperty); } set { SetValue(MinValueProperty, value); } }
     }
 
     public class LookUpEditSettingsBase : TextEditSettings
     {
-        public static readonly DependencyProperty DisplayMemberProperty = DependencyProperty.Register("DisplayMember", typeof(string), typeof(LookUpEditSettingsBase));
-        public static readonly DependencyProperty ValueMemberProperty = DependencyProperty.Register("ValueMember", typeof(string), typeof(LookUpEditSettingsBase));
+        static readonly DependencyProperty DisplayMemberProperty = DependencyProperty.Register("DisplayMember", typeof(string), typeof(LookUpEditSettingsBase));
+        static readonly DependencyProperty ValueMemberProperty = DependencyProperty.Register("ValueMember", typeof(string), typeof(LookUpEditSettingsBase));
         public string DisplayMember { get { return (string)GetValue(DisplayMemberProperty); } set { SetValue(DisplayMemberProperty, value); } }
         public string ValueMember { get { return (string)GetValue(ValueMemberProperty); } set { SetValue(ValueMemberProperty, value); } }
         /// <summary>The items given one by one (used when ItemsSource is null).</summary>
         public ObservableCollection<object> Items { get; } = new ObservableCollection<object>();
-        public static readonly DependencyProperty ItemsSourceProperty = DependencyProperty.Register("ItemsSource", typeof(object), typeof(LookUpEditSettingsBase));
+        static readonly DependencyProperty ItemsSourceProperty = DependencyProperty.Register("ItemsSource", typeof(object), typeof(LookUpEditSettingsBase));
         public object ItemsSource { get { return GetValue(ItemsSourceProperty); } set { SetValue(ItemsSourceProperty, value); } }
     }
 

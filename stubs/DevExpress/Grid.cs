@@ -10,36 +10,37 @@ using System.Windows.Input;
 using System.Windows.Markup;
 using System.Windows.Media;
 using DevExpress.Data;
+using DevExpress.Xpf.Bars;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Editors;
 using DevExpress.Xpf.Editors.Settings;
 
 namespace DevExpress.Data
 {
-    public enum SummaryItemType { Sum, Min, Max, Count, Average, Custom, None }
+    public enum SummaryItemType { Sum }
 }
 
 namespace DevExpress.Xpf.Grid
 {
-    public enum MultiSelectMode { None, Row, MultipleRow, Cell }
-    public enum GridViewNavigationStyle { Row, Cell, None }
-    public enum FixedStyle { None, Left, Right }
+    public enum MultiSelectMode { None, Row }
+    public enum GridViewNavigationStyle { Row }
+    public enum FixedStyle { None, Left }
 
     /// <summary>A column: the field of the rows it shows.</summary>
     public class ColumnBase : FrameworkContentElement
     {
-        public static readonly DependencyProperty FieldNameProperty = DependencyProperty.Register("FieldName", typeof(string), typeof(ColumnBase));
-        public static readonly DependencyProperty HeaderProperty = DependencyProperty.Register("Header", typeof(object), typeof(ColumnBase));
-        public static readonly DependencyProperty ReadOnlyProperty = DependencyProperty.Register("ReadOnly", typeof(bool), typeof(ColumnBase));
-        public static readonly DependencyProperty VisibleProperty = DependencyProperty.Register("Visible", typeof(bool), typeof(ColumnBase), new PropertyMetadata(true));
-        public static readonly DependencyProperty WidthProperty = DependencyProperty.Register("Width", typeof(double), typeof(ColumnBase), new PropertyMetadata(double.NaN));
-        public static readonly DependencyProperty EditSettingsProperty = DependencyProperty.Register("EditSettings", typeof(BaseEditSettings), typeof(ColumnBase));
+        static readonly DependencyProperty FieldNameProperty = DependencyProperty.Register("FieldName", typeof(string), typeof(ColumnBase));
+        static readonly DependencyProperty HeaderProperty = DependencyProperty.Register("Header", typeof(object), typeof(ColumnBase));
+        static readonly DependencyProperty ReadOnlyProperty = DependencyProperty.Register("ReadOnly", typeof(bool), typeof(ColumnBase));
+        static readonly DependencyProperty VisibleProperty = DependencyProperty.Register("Visible", typeof(bool), typeof(ColumnBase), new PropertyMetadata(true));
+        static readonly DependencyProperty WidthProperty = DependencyProperty.Register("Width", typeof(double), typeof(ColumnBase), new PropertyMetadata(double.NaN));
+        static readonly DependencyProperty EditSettingsProperty = DependencyProperty.Register("EditSettings", typeof(TextEditSettings), typeof(ColumnBase));
         public string FieldName { get { return (string)GetValue(FieldNameProperty); } set { SetValue(FieldNameProperty, value); } }
         public object Header { get { return GetValue(HeaderProperty); } set { SetValue(HeaderProperty, value); } }
         public bool ReadOnly { get { return (bool)GetValue(ReadOnlyProperty); } set { SetValue(ReadOnlyProperty, value); } }
         public bool Visible { get { return (bool)GetValue(VisibleProperty); } set { SetValue(VisibleProperty, value); } }
         public double Width { get { return (double)GetValue(WidthProperty); } set { SetValue(WidthProperty, value); } }
-        public BaseEditSettings EditSettings { get { return (BaseEditSettings)GetValue(EditSettingsProperty); } set { SetValue(EditSettingsProperty, value); } }
+        public TextEditSettings EditSettings { get { return (TextEditSettings)GetValue(EditSettingsProperty); } set { SetValue(EditSettingsProperty, value); } }
         public bool FixedWidth { get; set; }
         public FixedStyle Fixed { get; set; }
     }
@@ -58,8 +59,6 @@ namespace DevExpress.Xpf.Grid
     /// <summary>A total shown under a column.</summary>
     public class GridSummaryItem
     {
-        public SummaryItemType SummaryType { get; set; }
-        public string FieldName { get; set; }
         public string DisplayFormat { get; set; }
     }
 
@@ -67,7 +66,7 @@ namespace DevExpress.Xpf.Grid
     {
         public GridSummaryItem Add(SummaryItemType type, string fieldName)
         {
-            var item = new GridSummaryItem { SummaryType = type, FieldName = fieldName };
+            var item = new GridSummaryItem();
             Add(item);
             return item;
         }
@@ -82,14 +81,14 @@ namespace DevExpress.Xpf.Grid
     {
         public const int InvalidRowHandle = int.MinValue;
         public const int NewItemRowHandle = -2147483647;
-        public const int AutoFilterRowHandle = -2147483646;
+        public const int AutoFilterRowHandle = -999997;
 
-        public static readonly DependencyProperty AutoGenerateColumnsProperty = DependencyProperty.Register("AutoGenerateColumns", typeof(object), typeof(DataControlBase));
-        public static readonly DependencyProperty ShowLoadingPanelProperty = DependencyProperty.Register("ShowLoadingPanel", typeof(bool), typeof(DataControlBase));
-        public static new readonly DependencyProperty SelectionModeProperty = DependencyProperty.Register("SelectionMode", typeof(MultiSelectMode), typeof(DataControlBase),
+        static readonly DependencyProperty AutoGenerateColumnsProperty = DependencyProperty.Register("AutoGenerateColumns", typeof(object), typeof(DataControlBase));
+        static readonly DependencyProperty ShowLoadingPanelProperty = DependencyProperty.Register("ShowLoadingPanel", typeof(bool), typeof(DataControlBase));
+        static new readonly DependencyProperty SelectionModeProperty = DependencyProperty.Register("SelectionMode", typeof(MultiSelectMode), typeof(DataControlBase),
             new PropertyMetadata(MultiSelectMode.None, (d, e) => ((ListBox)d).SetValue(ListBox.SelectionModeProperty,
                 (MultiSelectMode)e.NewValue == MultiSelectMode.None ? System.Windows.Controls.SelectionMode.Single : System.Windows.Controls.SelectionMode.Extended)));
-        public static new readonly DependencyProperty ItemsSourceProperty = DependencyProperty.Register("ItemsSource", typeof(object), typeof(DataControlBase),
+        static new readonly DependencyProperty ItemsSourceProperty = DependencyProperty.Register("ItemsSource", typeof(object), typeof(DataControlBase),
             new PropertyMetadata(null, (d, e) => ((ItemsControl)d).SetValue(ItemsControl.ItemsSourceProperty, ItemsSourceHelper.Rows(e.NewValue))));
         /// <summary>The rows: a list or a DataTable.</summary>
         public new object ItemsSource { get { return GetValue(ItemsSourceProperty); } set { SetValue(ItemsSourceProperty, value); } }
@@ -110,6 +109,22 @@ namespace DevExpress.Xpf.Grid
             base.OnSelectionChanged(e);
             foreach (object o in e.RemovedItems) selected.Remove(o);
             foreach (object o in e.AddedItems) selected.Add(o);
+        }
+
+        /// <summary>A row selects itself on a click and lets the click go on to the control's MouseLeftButtonDown.</summary>
+        class RowContainer : ListBoxItem
+        {
+            protected override void OnMouseLeftButtonDown(MouseButtonEventArgs e) { bool handled = e.Handled; base.OnMouseLeftButtonDown(e); e.Handled = handled; }
+        }
+
+        protected override DependencyObject GetContainerForItemOverride() { return new RowContainer(); }
+
+        /// <summary>A table view's cell menu actions are the control's context menu.</summary>
+        protected override void OnInitialized(EventArgs e)
+        {
+            base.OnInitialized(e);
+            var table = view as TableView;
+            if (table != null && table.RowCellMenuCustomizations.Count > 0) ContextMenu = BarItemView.ContextMenuOf(table.RowCellMenuCustomizations);
         }
 
         /// <summary>The column of the focused cell.</summary>
@@ -136,9 +151,6 @@ namespace DevExpress.Xpf.Grid
             if (drv != null) drv[fieldName] = value ?? DBNull.Value;
             else if (row != null) TypeDescriptor.GetProperties(row)[fieldName]?.SetValue(row, value);
             RefreshRow(rowHandle);
-            var tree = view as TreeListView;
-            if (tree != null && row != null)
-                tree.RaiseCellValueChanged(new TreeList.TreeListCellValueChangedEventArgs(rowHandle, new CellValue(row, fieldName, value)));
         }
 
         public string GetCellDisplayText(int rowHandle, string fieldName)
@@ -149,12 +161,10 @@ namespace DevExpress.Xpf.Grid
         public void RefreshData() { Items.Refresh(); }
         public void RefreshRow(int rowHandle) { Items.Refresh(); }
 
-        /// <summary>Sorting by the grouped field stands for the grouping.</summary>
-        public void GroupBy(string fieldName, bool ascending = true)
-        {
-            Items.SortDescriptions.Add(new SortDescription(fieldName, ascending ? ListSortDirection.Ascending : ListSortDirection.Descending));
-        }
-        public void ClearGrouping() { Items.SortDescriptions.Clear(); }
+        /// <summary>No groups are drawn: the rows keep the order of the source, which the callers' queries sort by the
+        /// grouped field; the flag that the callers pass changes nothing.</summary>
+        public void GroupBy(string fieldName, bool flag) { }
+        public void ClearGrouping() { }
 
         public void SelectItem(int rowHandle) { object row = GetRow(rowHandle); if (row != null) base.SelectedItems.Add(row); }
         public new void UnselectAll() { base.UnselectAll(); }
@@ -162,25 +172,24 @@ namespace DevExpress.Xpf.Grid
 
     public class GridControl : DataControlBase
     {
-        public static readonly DependencyProperty ViewProperty = DependencyProperty.Register("View", typeof(DataViewBase), typeof(GridControl),
+        static readonly DependencyProperty ViewProperty = DependencyProperty.Register("View", typeof(DataViewBase), typeof(GridControl),
             new PropertyMetadata(null, (d, e) => { if (e.NewValue != null) ((DataViewBase)e.NewValue).DataControl = (DataControlBase)d; ((DataControlBase)d).view = (DataViewBase)e.NewValue; }));
         public DataViewBase View { get { return (DataViewBase)GetValue(ViewProperty); } set { SetValue(ViewProperty, value); } }
     }
 
     public class TreeListControl : DataControlBase
     {
-        public static readonly DependencyProperty ViewProperty = DependencyProperty.Register("View", typeof(TreeListView), typeof(TreeListControl),
+        static readonly DependencyProperty ViewProperty = DependencyProperty.Register("View", typeof(TreeListView), typeof(TreeListControl),
             new PropertyMetadata(null, (d, e) => { if (e.NewValue != null) ((TreeListView)e.NewValue).DataControl = (DataControlBase)d; ((DataControlBase)d).view = (DataViewBase)e.NewValue; }));
         public TreeListView View { get { return (TreeListView)GetValue(ViewProperty); } set { SetValue(ViewProperty, value); } }
     }
 
-    /// <summary>A cell: its row, the field (Property) and the value.</summary>
+    /// <summary>A cell: its row and the field (Property).</summary>
     public class CellValue
     {
-        public CellValue(object row, string property, object value) { Row = row; Property = property; Value = value; }
+        internal CellValue(object row, string property) { Row = row; Property = property; }
         public object Row { get; }
         public string Property { get; }
-        public object Value { get; }
     }
 
     /// <summary>Where a point of the grid falls: its row.</summary>
@@ -189,8 +198,7 @@ namespace DevExpress.Xpf.Grid
         internal GridViewHitInfoBase(int rowHandle, ColumnBase column) { RowHandle = rowHandle; Column = column; }
         public int RowHandle { get; }
         public ColumnBase Column { get; }
-        public bool InRow { get { return RowHandle != DataControlBase.InvalidRowHandle; } }
-        public void Accept(GridViewHitTestVisitorBase visitor) { if (InRow) visitor.VisitRow(RowHandle); }
+        public void Accept(GridViewHitTestVisitorBase visitor) { if (RowHandle != DataControlBase.InvalidRowHandle) visitor.VisitRow(RowHandle); }
     }
 
     public abstract class GridViewHitTestVisitorBase
@@ -201,16 +209,16 @@ namespace DevExpress.Xpf.Grid
     /// <summary>A view: how the grid shows its rows.</summary>
     public class DataViewBase : Control
     {
-        public static readonly DependencyProperty AllowEditingProperty = DependencyProperty.Register("AllowEditing", typeof(bool), typeof(DataViewBase), new PropertyMetadata(true));
-        public static readonly DependencyProperty AutoWidthProperty = DependencyProperty.Register("AutoWidth", typeof(bool), typeof(DataViewBase));
-        public static readonly DependencyProperty NavigationStyleProperty = DependencyProperty.Register("NavigationStyle", typeof(GridViewNavigationStyle), typeof(DataViewBase));
-        public static readonly DependencyProperty ShowTotalSummaryProperty = DependencyProperty.Register("ShowTotalSummary", typeof(bool), typeof(DataViewBase));
+        static readonly DependencyProperty AllowEditingProperty = DependencyProperty.Register("AllowEditing", typeof(bool), typeof(DataViewBase), new PropertyMetadata(true));
+        static readonly DependencyProperty AutoWidthProperty = DependencyProperty.Register("AutoWidth", typeof(bool), typeof(DataViewBase));
+        static readonly DependencyProperty NavigationStyleProperty = DependencyProperty.Register("NavigationStyle", typeof(GridViewNavigationStyle), typeof(DataViewBase));
+        static readonly DependencyProperty ShowTotalSummaryProperty = DependencyProperty.Register("ShowTotalSummary", typeof(bool), typeof(DataViewBase));
         public bool AllowEditing { get { return (bool)GetValue(AllowEditingProperty); } set { SetValue(AllowEditingProperty, value); } }
         public bool AutoWidth { get { return (bool)GetValue(AutoWidthProperty); } set { SetValue(AutoWidthProperty, value); } }
         public GridViewNavigationStyle NavigationStyle { get { return (GridViewNavigationStyle)GetValue(NavigationStyleProperty); } set { SetValue(NavigationStyleProperty, value); } }
         public bool ShowTotalSummary { get { return (bool)GetValue(ShowTotalSummaryProperty); } set { SetValue(ShowTotalSummaryProperty, value); } }
 
-        public DataControlBase DataControl { get; internal set; }
+        internal DataControlBase DataControl { get; set; }
 
         /// <summary>The row under an element of the grid.</summary>
         public GridViewHitInfoBase CalcHitInfo(DependencyObject d)
@@ -241,7 +249,7 @@ namespace DevExpress.Xpf.Grid
 
     public class GridViewBase : DataViewBase
     {
-        public static readonly DependencyProperty ShowGroupPanelProperty = DependencyProperty.Register("ShowGroupPanel", typeof(bool), typeof(GridViewBase), new PropertyMetadata(true));
+        static readonly DependencyProperty ShowGroupPanelProperty = DependencyProperty.Register("ShowGroupPanel", typeof(bool), typeof(GridViewBase), new PropertyMetadata(true));
         public bool ShowGroupPanel { get { return (bool)GetValue(ShowGroupPanelProperty); } set { SetValue(ShowGroupPanelProperty, value); } }
     }
 
@@ -256,28 +264,55 @@ namespace DevExpress.Xpf.Grid
     /// <summary>A node of a tree list: its content and its children.</summary>
     public class TreeListNode
     {
-        public TreeListNode() { }
-        public TreeListNode(object content) { Content = content; }
+        public TreeListNode(object content)
+        {
+            Content = content;
+            Nodes.CollectionChanged += (s, e) =>
+            {
+                foreach (TreeListNode n in e.NewItems) n.NodesChanged += () => NodesChanged?.Invoke();
+                NodesChanged?.Invoke();
+            };
+        }
         public object Content { get; set; }
-        public bool IsExpanded { get; set; }
         public ObservableCollection<TreeListNode> Nodes { get; } = new ObservableCollection<TreeListNode>();
+
+        /// <summary>Raised when nodes are added under this node, at any depth.</summary>
+        internal event Action NodesChanged;
+
+        /// <summary>The contents of the nodes under this one, depth first.</summary>
+        internal void AddContents(IList rows) { foreach (var n in Nodes) { rows.Add(n.Content); n.AddContents(rows); } }
     }
 
     public class TreeListView : DataViewBase
     {
-        public static readonly DependencyProperty ShowHorizontalLinesProperty = DependencyProperty.Register("ShowHorizontalLines", typeof(bool), typeof(TreeListView), new PropertyMetadata(true));
-        public static readonly DependencyProperty ShowVerticalLinesProperty = DependencyProperty.Register("ShowVerticalLines", typeof(bool), typeof(TreeListView), new PropertyMetadata(true));
+        static readonly DependencyProperty ShowHorizontalLinesProperty = DependencyProperty.Register("ShowHorizontalLines", typeof(bool), typeof(TreeListView), new PropertyMetadata(true));
+        static readonly DependencyProperty ShowVerticalLinesProperty = DependencyProperty.Register("ShowVerticalLines", typeof(bool), typeof(TreeListView), new PropertyMetadata(true));
         public bool ShowHorizontalLines { get { return (bool)GetValue(ShowHorizontalLinesProperty); } set { SetValue(ShowHorizontalLinesProperty, value); } }
         public bool ShowVerticalLines { get { return (bool)GetValue(ShowVerticalLinesProperty); } set { SetValue(ShowVerticalLinesProperty, value); } }
 
-        /// <summary>The root nodes, when the tree is built by hand (no ItemsSource).</summary>
-        public ObservableCollection<TreeListNode> Nodes { get; } = new ObservableCollection<TreeListNode>();
+        readonly TreeListNode root = new TreeListNode(null);
 
-        public void ExpandAllNodes() { Expand(Nodes); }
-        static void Expand(Collection<TreeListNode> nodes) { foreach (var n in nodes) { n.IsExpanded = true; Expand(n.Nodes); } }
+        /// <summary>
+        /// The root nodes, when the tree is built by hand (no ItemsSource): the control's rows are the nodes' contents,
+        /// depth first, so that a row handle is the node's position in that order.
+        /// </summary>
+        public ObservableCollection<TreeListNode> Nodes { get { return root.Nodes; } }
 
-        public event TreeList.TreeListCellValueChangedEventHandler CellValueChanged;
-        public void RaiseCellValueChanged(TreeList.TreeListCellValueChangedEventArgs e) { CellValueChanged?.Invoke(this, e); }
+        public TreeListView()
+        {
+            root.NodesChanged += () =>
+            {
+                var rows = new ArrayList();
+                root.AddContents(rows);
+                DataControl.ItemsSource = rows;
+            };
+        }
+
+        /// <summary>Every node is shown, so there is nothing to expand.</summary>
+        public void ExpandAllNodes() { }
+
+        /// <summary>The stand-in's rows are not edited, so nothing raises it.</summary>
+        public event TreeList.TreeListCellValueChangedEventHandler CellValueChanged { add { } remove { } }
     }
 }
 
@@ -287,11 +322,9 @@ namespace DevExpress.Xpf.Grid.TreeList
 
     public class TreeListCellValueChangedEventArgs : RoutedEventArgs
     {
-        public TreeListCellValueChangedEventArgs(int rowHandle, CellValue cell) { RowHandle = rowHandle; Cell = cell; }
-        public int RowHandle { get; }
+        internal TreeListCellValueChangedEventArgs(CellValue cell) { Cell = cell; }
         public CellValue Cell { get; }
         public object Row { get { return Cell.Row; } }
-        public object Value { get { return Cell.Value; } }
     }
 }
 
@@ -299,7 +332,7 @@ namespace DevExpress.Xpf.Grid.LookUp
 {
     public class LookUpEdit : LookUpEditBase
     {
-        public static readonly DependencyProperty AutoPopulateColumnsProperty = DependencyProperty.Register("AutoPopulateColumns", typeof(bool), typeof(LookUpEdit), new PropertyMetadata(true));
+        static readonly DependencyProperty AutoPopulateColumnsProperty = DependencyProperty.Register("AutoPopulateColumns", typeof(bool), typeof(LookUpEdit), new PropertyMetadata(true));
         public bool AutoPopulateColumns { get { return (bool)GetValue(AutoPopulateColumnsProperty); } set { SetValue(AutoPopulateColumnsProperty, value); } }
     }
 

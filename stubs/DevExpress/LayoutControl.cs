@@ -12,17 +12,17 @@ namespace DevExpress.Xpf.LayoutControl
     /// <summary>A group lays its children side by side (the default) or one under the other.</summary>
     public class LayoutGroup : StackPanel
     {
-        public static readonly DependencyProperty HeaderProperty = DependencyProperty.Register("Header", typeof(object), typeof(LayoutGroup));
-        public static readonly DependencyProperty ViewProperty = DependencyProperty.Register("View", typeof(LayoutGroupView), typeof(LayoutGroup),
+        static readonly DependencyProperty HeaderProperty = DependencyProperty.Register("Header", typeof(object), typeof(LayoutGroup));
+        static readonly DependencyProperty ViewProperty = DependencyProperty.Register("View", typeof(LayoutGroupView), typeof(LayoutGroup),
             new PropertyMetadata(LayoutGroupView.Group, (d, e) => ((LayoutGroup)d).ShowTab()));
-        public static readonly DependencyProperty IsCollapsibleProperty = DependencyProperty.Register("IsCollapsible", typeof(bool), typeof(LayoutGroup));
-        public static readonly DependencyProperty ScrollBarsProperty = DependencyProperty.Register("ScrollBars", typeof(ScrollBarVisibility), typeof(LayoutGroup));
+        static readonly DependencyProperty IsCollapsibleProperty = DependencyProperty.Register("IsCollapsible", typeof(bool), typeof(LayoutGroup));
+        static readonly DependencyProperty ScrollBarsProperty = DependencyProperty.Register("ScrollBars", typeof(ScrollBarVisibility), typeof(LayoutGroup));
         public object Header { get { return GetValue(HeaderProperty); } set { SetValue(HeaderProperty, value); } }
         public LayoutGroupView View { get { return (LayoutGroupView)GetValue(ViewProperty); } set { SetValue(ViewProperty, value); } }
         public bool IsCollapsible { get { return (bool)GetValue(IsCollapsibleProperty); } set { SetValue(IsCollapsibleProperty, value); } }
         public ScrollBarVisibility ScrollBars { get { return (ScrollBarVisibility)GetValue(ScrollBarsProperty); } set { SetValue(ScrollBarsProperty, value); } }
 
-        public static readonly DependencyProperty SelectedTabIndexProperty = DependencyProperty.Register("SelectedTabIndex", typeof(int), typeof(LayoutGroup),
+        static readonly DependencyProperty SelectedTabIndexProperty = DependencyProperty.Register("SelectedTabIndex", typeof(int), typeof(LayoutGroup),
             new PropertyMetadata(0, (d, e) => ((LayoutGroup)d).ShowTab()));
         /// <summary>With the Tabs view, the child shown.</summary>
         public int SelectedTabIndex { get { return (int)GetValue(SelectedTabIndexProperty); } set { SetValue(SelectedTabIndexProperty, value); } }
@@ -47,7 +47,7 @@ namespace DevExpress.Xpf.LayoutControl
     /// <summary>A control with its label.</summary>
     public class LayoutItem : HeaderedContentControl
     {
-        public static readonly DependencyProperty LabelPositionProperty = DependencyProperty.Register("LabelPosition", typeof(LayoutItemLabelPosition), typeof(LayoutItem));
+        static readonly DependencyProperty LabelPositionProperty = DependencyProperty.Register("LabelPosition", typeof(LayoutItemLabelPosition), typeof(LayoutItem));
         public object Label { get { return Header; } set { Header = value; } }
         public LayoutItemLabelPosition LabelPosition { get { return (LayoutItemLabelPosition)GetValue(LabelPositionProperty); } set { SetValue(LabelPositionProperty, value); } }
     }

@@ -7,22 +7,39 @@ using System.Windows.Markup;
 
 namespace DevExpress.Xpf.NavBar
 {
-    public class NavBarViewBase : FrameworkContentElement { }
-    public class ExplorerBarView : NavBarViewBase { }
+    public class ExplorerBarView : FrameworkContentElement { }
 
-    /// <summary>The side bar: groups of items that run a command when clicked.</summary>
+    /// <summary>The side bar: a captioned box for each group, with a button for each of its items that raises the item's Click.</summary>
     [ContentProperty("Groups")]
-    public class NavBarControl : Control
+    public class NavBarControl : ContentControl
     {
-        public static readonly DependencyProperty ViewProperty = DependencyProperty.Register("View", typeof(NavBarViewBase), typeof(NavBarControl));
-        public NavBarViewBase View { get { return (NavBarViewBase)GetValue(ViewProperty); } set { SetValue(ViewProperty, value); } }
+        static readonly DependencyProperty ViewProperty = DependencyProperty.Register("View", typeof(ExplorerBarView), typeof(NavBarControl));
+        public ExplorerBarView View { get { return (ExplorerBarView)GetValue(ViewProperty); } set { SetValue(ViewProperty, value); } }
         public ObservableCollection<NavBarGroup> Groups { get; } = new ObservableCollection<NavBarGroup>();
+
+        protected override void OnInitialized(EventArgs e)
+        {
+            base.OnInitialized(e);
+            var groups = new StackPanel();
+            foreach (var group in Groups)
+            {
+                var items = new StackPanel();
+                foreach (var item in group.Items)
+                {
+                    var button = new Button { Content = item.Content };
+                    button.Click += (s, a) => item.PerformClick();
+                    items.Children.Add(button);
+                }
+                groups.Children.Add(new GroupBox { Header = group.Header, Content = items });
+            }
+            Content = groups;
+        }
     }
 
     [ContentProperty("Items")]
     public class NavBarGroup : FrameworkContentElement
     {
-        public static readonly DependencyProperty HeaderProperty = DependencyProperty.Register("Header", typeof(object), typeof(NavBarGroup));
+        static readonly DependencyProperty HeaderProperty = DependencyProperty.Register("Header", typeof(object), typeof(NavBarGroup));
         public object Header { get { return GetValue(HeaderProperty); } set { SetValue(HeaderProperty, value); } }
         public ObservableCollection<NavBarItem> Items { get; } = new ObservableCollection<NavBarItem>();
     }
@@ -30,9 +47,9 @@ namespace DevExpress.Xpf.NavBar
     [ContentProperty("Content")]
     public class NavBarItem : FrameworkContentElement
     {
-        public static readonly DependencyProperty ContentProperty = DependencyProperty.Register("Content", typeof(object), typeof(NavBarItem));
+        static readonly DependencyProperty ContentProperty = DependencyProperty.Register("Content", typeof(object), typeof(NavBarItem));
         public object Content { get { return GetValue(ContentProperty); } set { SetValue(ContentProperty, value); } }
         public event EventHandler Click;
-        public void PerformClick() { Click?.Invoke(this, EventArgs.Empty); }
+        internal void PerformClick() { Click?.Invoke(this, EventArgs.Empty); }
     }
 }
