@@ -44,5 +44,5 @@ namespace DevExpress.Xpf.Spreadsheet.UI
     public class InsertInformationFunctionsBarSubItem : BarSubItem { }
     public class InsertCompatibilityFunctionsBarSubItem : BarSubItem { }
     public class InsertDefinedNamesBarSubItem : BarSubItem { }
-    public class PaperKindBarListItem : BarListItem { }
+    public class PaperKindBarListItem : BarLinkContainerItem { }
 }

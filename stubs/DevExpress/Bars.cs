@@ -45,9 +45,6 @@ namespace DevExpress.Xpf.Bars
 
     public class BarSubItem : BarLinkContainerItem { }
 
-    /// <summary>An item that shows a list of choices.</summary>
-    public class BarListItem : BarLinkContainerItem { }
-
     public class BarSplitButtonItem : BarButtonItem
     {
         static readonly DependencyProperty PopupControlProperty = DependencyProperty.Register("PopupControl", typeof(object), typeof(BarSplitButtonItem));

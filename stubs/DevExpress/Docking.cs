@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using System.Collections.Specialized;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Markup;
@@ -53,18 +52,25 @@ namespace DevExpress.Xpf.Docking
             Content = panel;
             Items.CollectionChanged += (s, e) =>
             {
-                if (e.OldItems != null) foreach (BaseLayoutItem i in e.OldItems) { panel.Children.Remove(i); i.Group = null; }
-                if (e.NewItems != null) foreach (BaseLayoutItem i in e.NewItems) { panel.Children.Add(i); i.Group = this; }
-                if (e.Action == NotifyCollectionChangedAction.Reset) panel.Children.Clear();
+                if (e.OldItems != null) foreach (BaseLayoutItem i in e.OldItems) { Hide(i); i.Group = null; }
+                if (e.NewItems != null) foreach (BaseLayoutItem i in e.NewItems) { Show(i); i.Group = this; }
             };
         }
+
+        internal virtual void Show(BaseLayoutItem item) { panel.Children.Add(item); }
+        internal virtual void Hide(BaseLayoutItem item) { panel.Children.Remove(item); }
     }
 
-    /// <summary>The documents' group: one of them is the selected one.</summary>
+    /// <summary>
+    /// The documents' group: a tab a panel, headed by its caption and, where the panel may be closed, a close button;
+    /// a click on a tab's header activates its panel. One of them is the selected one.
+    /// </summary>
     public class DocumentGroup : LayoutGroup
     {
         static readonly DependencyProperty MDIStyleProperty = DependencyProperty.Register("MDIStyle", typeof(MDIStyle), typeof(DocumentGroup));
         public MDIStyle MDIStyle { get { return (MDIStyle)GetValue(MDIStyleProperty); } set { SetValue(MDIStyleProperty, value); } }
+
+        readonly TabControl tabs = new TabControl();
 
         BaseLayoutItem selected;
         internal BaseLayoutItem SelectedItem
@@ -75,8 +81,37 @@ namespace DevExpress.Xpf.Docking
                 if (value == selected) return;
                 var old = selected;
                 selected = value;
+                tabs.SelectedItem = value == null ? null : value.Parent;
                 SelectedItemChanged?.Invoke(this, new SelectedItemChangedEventArgs(value, old));
             }
+        }
+
+        internal override void Show(BaseLayoutItem item)
+        {
+            var caption = new TextBlock();
+            caption.SetBinding(TextBlock.TextProperty, new System.Windows.Data.Binding("Caption") { Source = item });
+            var header = new StackPanel { Orientation = Orientation.Horizontal, Children = { caption } };
+            header.MouseLeftButtonDown += (s, e) => Controller(item)?.Activate(item);
+            if (item.AllowClose && item.ShowCloseButton)
+            {
+                var close = new Button { Content = "x", Margin = new Thickness(6, 0, 0, 0), Padding = new Thickness(3, 0, 3, 0) };
+                close.Click += (s, e) => Controller(item)?.Close(item);
+                header.Children.Add(close);
+            }
+            tabs.Items.Add(new TabItem { Header = header, Content = item });
+        }
+
+        internal override void Hide(BaseLayoutItem item)
+        {
+            var tab = (TabItem)item.Parent;
+            tabs.Items.Remove(tab);
+            tab.Content = null;
+        }
+
+        static DockController Controller(DependencyObject d)
+        {
+            while (d != null && !(d is DockLayoutManager)) d = LogicalTreeHelper.GetParent(d);
+            return d == null ? null : ((DockLayoutManager)d).DockController;
         }
         public int SelectedTabIndex { get { return Items.IndexOf(selected); } set { SelectedItem = value >= 0 && value < Items.Count ? Items[value] : null; } }
 
@@ -84,6 +119,7 @@ namespace DevExpress.Xpf.Docking
 
         public DocumentGroup()
         {
+            Content = tabs;
             Items.CollectionChanged += (s, e) =>
             {
                 if (selected != null && !Items.Contains(selected)) SelectedItem = Items.Count > 0 ? Items[Items.Count - 1] : null;

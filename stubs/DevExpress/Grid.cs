@@ -1,11 +1,13 @@
 // Stand-in for DevExpress WPF 17.2 (DevExpress.Xpf.Grid and .Grid.LookUp), written from this project's callers.
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Globalization;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Markup;
 using System.Windows.Media;
@@ -118,6 +120,40 @@ namespace DevExpress.Xpf.Grid
         }
 
         protected override DependencyObject GetContainerForItemOverride() { return new RowContainer(); }
+
+        public DataControlBase()
+        {
+            var text = new FrameworkElementFactory(typeof(TextBlock));
+            text.SetBinding(TextBlock.TextProperty, new Binding { Converter = new RowText(this) });
+            ItemTemplate = new DataTemplate { VisualTree = text };
+        }
+
+        /// <summary>A row shows the text of its visible columns' cells, side by side; with no columns, of its plain properties.</summary>
+        class RowText : IValueConverter
+        {
+            readonly DataControlBase grid;
+            public RowText(DataControlBase grid) { this.grid = grid; }
+
+            static bool Plain(Type t) { return t == typeof(string) || t.IsPrimitive || t == typeof(decimal) || t == typeof(DateTime); }
+
+            public object Convert(object row, Type targetType, object parameter, CultureInfo culture)
+            {
+                if (row == null || Plain(row.GetType())) return row;
+                var properties = TypeDescriptor.GetProperties(row);
+                var cells = new List<string>();
+                if (grid.Columns.Count > 0)
+                {
+                    foreach (var c in grid.Columns) if (c.Visible) cells.Add(System.Convert.ToString(properties[c.FieldName]?.GetValue(row), culture));
+                }
+                else
+                {
+                    foreach (PropertyDescriptor p in properties) if (Plain(p.PropertyType)) cells.Add(System.Convert.ToString(p.GetValue(row), culture));
+                }
+                return string.Join("   ", cells);
+            }
+
+            public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) { throw new NotSupportedException(); }
+        }
 
         /// <summary>A table view's cell menu actions are the control's context menu.</summary>
         protected override void OnInitialized(EventArgs e)
