@@ -442,6 +442,19 @@ namespace ComWin2016.Tests
             });
         }
 
+        /// <summary>
+        /// I passi di Magazzino.CopiaArchiviDiBase dall'archivio generale.
+        /// </summary>
+        private static Magazzino CopiaArchiviDiBase(Lavoro lav, GestioneDatabase generale)
+        {
+            Magazzino mgz = lav.PtrMagazzino;
+            mgz.PtrAllocaDBSQLite.GetPtrConnessioneSQLiteNetCSharp(0).VerifyOpen();
+            foreach (string passo in new[] { "CopiaArchivioUnitaMisura", "CopiaArchivioValute", "CopiaTabelleArrotondamento", "CopiaCambio", "CopiaTestataPiedeStampe" })
+                Privato(mgz, passo, generale.PtrAllocaDB);
+            mgz.PtrAllocaDBSQLite.GetPtrConnessioneSQLiteNetCSharp(0).VerifyClose();
+            return mgz;
+        }
+
         [Fact]
         public void NuovoLavoro_CopiaArchiviDiBaseEDatiDelLavoro()
         {
@@ -450,12 +463,7 @@ namespace ComWin2016.Tests
                 GestioneDatabase generale = ArchivioBaseCompilato();
                 Lavoro lav = LavoroTests.NuovoLavoro();
 
-                // i passi di Magazzino.CopiaArchiviDiBase dall'archivio generale
-                Magazzino mgz = lav.PtrMagazzino;
-                mgz.PtrAllocaDBSQLite.GetPtrConnessioneSQLiteNetCSharp(0).VerifyOpen();
-                foreach (string passo in new[] { "CopiaArchivioUnitaMisura", "CopiaArchivioValute", "CopiaTabelleArrotondamento", "CopiaCambio", "CopiaTestataPiedeStampe" })
-                    Privato(mgz, passo, generale.PtrAllocaDB);
-                mgz.PtrAllocaDBSQLite.GetPtrConnessioneSQLiteNetCSharp(0).VerifyClose();
+                Magazzino mgz = CopiaArchiviDiBase(lav, generale);
                 // e le firme, come Lavoro.CopiaFirmeStampe
                 lav.PtrFileFirmeStampe.QueryDefault();
                 lav.PtrFileFirmeStampe.GeneraTabella();
@@ -501,11 +509,7 @@ namespace ComWin2016.Tests
 
             // i passi di Lavoro.CopiaArchiviDiBase (AllocaDataBaseArchiviDiBaseGenerali legge MainWindow, qui assente):
             // ogni copia legge la sua tabella dall'archivio generale, che nessuna crea
-            Magazzino mgz = lav.PtrMagazzino;
-            mgz.PtrAllocaDBSQLite.GetPtrConnessioneSQLiteNetCSharp(0).VerifyOpen();
-            foreach (string passo in new[] { "CopiaArchivioUnitaMisura", "CopiaArchivioValute", "CopiaTabelleArrotondamento", "CopiaCambio", "CopiaTestataPiedeStampe" })
-                Privato(mgz, passo, generale.PtrAllocaDB);
-            mgz.PtrAllocaDBSQLite.GetPtrConnessioneSQLiteNetCSharp(0).VerifyClose();
+            Magazzino mgz = CopiaArchiviDiBase(lav, generale);
             // ripartizioni e categorie da "ARCHIVI DI BASE GENERALI", poi le firme
             lav.VerifyOpen(0);
             lav.PtrFileRipartizioni.CopiaArchivio(generale.PtrAllocaDB);
