@@ -102,7 +102,7 @@ namespace DevExpress.Xpf.Bars
                 if (item is BarLinkContainerItem) panel.Children.Add(new Menu { Items = { MenuItemOf(item, manager) } });
                 else
                 {
-                    var button = new Button { Content = item.Content };
+                    var button = new Button { Content = item.Content ?? item.Name };
                     button.Click += (s, e) => item.PerformClick();
                     panel.Children.Add(button);
                 }
@@ -120,7 +120,7 @@ namespace DevExpress.Xpf.Bars
 
         static MenuItem MenuItemOf(BarItem item, BarManager manager)
         {
-            var menuItem = new MenuItem { Header = item.Content };
+            var menuItem = new MenuItem { Header = item.Content ?? item.Name };
             var container = item as BarLinkContainerItem;
             if (container == null) menuItem.Click += (s, e) => item.PerformClick();
             else foreach (object o in container.Items) menuItem.Items.Add(MenuItemOf(Item(o, manager), manager));
@@ -198,8 +198,8 @@ namespace DevExpress.Xpf.Ribbon
             foreach (var page in Categories.SelectMany(c => c.Pages))
             {
                 var groups = new StackPanel { Orientation = Orientation.Horizontal };
-                foreach (var group in page.Groups) groups.Children.Add(new GroupBox { Header = group.Caption, Content = BarItemView.Panel(group.Items, manager) });
-                Items.Add(new TabItem { Header = page.Caption, Content = groups });
+                foreach (var group in page.Groups) groups.Children.Add(new GroupBox { Header = group.Caption ?? group.Name, Content = BarItemView.Panel(group.Items, manager) });
+                Items.Add(new TabItem { Header = page.Caption ?? page.Name, Content = groups });
             }
             ShowFirstPage();
         }
