@@ -90,15 +90,14 @@ namespace DevExpress.Xpf.Docking
         {
             var caption = new TextBlock();
             caption.SetBinding(TextBlock.TextProperty, new System.Windows.Data.Binding("Caption") { Source = item });
-            var header = new StackPanel { Orientation = Orientation.Horizontal, Children = { caption } };
-            header.MouseLeftButtonDown += (s, e) => Controller(item)?.Activate(item);
-            if (item.AllowClose && item.ShowCloseButton)
-            {
-                var close = new Button { Content = "x", Margin = new Thickness(6, 0, 0, 0), Padding = new Thickness(3, 0, 3, 0) };
-                close.Click += (s, e) => Controller(item)?.Close(item);
-                header.Children.Add(close);
-            }
-            tabs.Items.Add(new TabItem { Header = header, Content = item });
+            var close = new Button { Content = "x", Margin = new Thickness(6, 0, 0, 0), Padding = new Thickness(3, 0, 3, 0) };
+            close.Click += (s, e) => Controller(item)?.Close(item);
+            // The XAML may set AllowClose and ShowCloseButton after adding the panel: they are read when the header shows.
+            close.Loaded += (s, e) => close.Visibility = item.AllowClose && item.ShowCloseButton ? Visibility.Visible : Visibility.Collapsed;
+            var header = new StackPanel { Orientation = Orientation.Horizontal, Children = { caption, close } };
+            var tab = new TabItem { Header = header, Content = item };
+            tab.PreviewMouseLeftButtonDown += (s, e) => Controller(item)?.Activate(item);
+            tabs.Items.Add(tab);
         }
 
         internal override void Hide(BaseLayoutItem item)
