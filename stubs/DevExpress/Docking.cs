@@ -36,15 +36,16 @@ namespace DevExpress.Xpf.Docking
     public class LayoutPanel : BaseLayoutItem { }
     public class DocumentPanel : LayoutPanel { }
 
-    /// <summary>A group lays its items side by side, or one under the other.</summary>
+    /// <summary>A group lays its items side by side, or one under the other; the last one fills the room left.</summary>
     [ContentProperty("Items")]
     public class LayoutGroup : BaseLayoutItem
     {
         static readonly DependencyProperty OrientationProperty = DependencyProperty.Register("Orientation", typeof(Orientation), typeof(LayoutGroup),
-            new PropertyMetadata(Orientation.Horizontal, (d, e) => ((LayoutGroup)d).panel.Orientation = (Orientation)e.NewValue));
+            new PropertyMetadata(Orientation.Horizontal, (d, e) => { foreach (UIElement i in ((LayoutGroup)d).panel.Children) ((LayoutGroup)d).Dock(i); }));
         public Orientation Orientation { get { return (Orientation)GetValue(OrientationProperty); } set { SetValue(OrientationProperty, value); } }
 
-        readonly StackPanel panel = new StackPanel { Orientation = Orientation.Horizontal };
+        readonly DockPanel panel = new DockPanel();
+        void Dock(UIElement item) { DockPanel.SetDock(item, Orientation == Orientation.Horizontal ? System.Windows.Controls.Dock.Left : System.Windows.Controls.Dock.Top); }
         public ObservableCollection<BaseLayoutItem> Items { get; } = new ObservableCollection<BaseLayoutItem>();
 
         public LayoutGroup()
@@ -57,7 +58,7 @@ namespace DevExpress.Xpf.Docking
             };
         }
 
-        internal virtual void Show(BaseLayoutItem item) { panel.Children.Add(item); }
+        internal virtual void Show(BaseLayoutItem item) { Dock(item); panel.Children.Add(item); }
         internal virtual void Hide(BaseLayoutItem item) { panel.Children.Remove(item); }
     }
 
