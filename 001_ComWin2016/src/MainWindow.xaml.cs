@@ -953,6 +953,8 @@ namespace ComWin2016
                             _vectGestioneLavori[i].DisposeDati();
                             _vectGestioneLavori[i] = null;
                             _vectGestioneLavori.RemoveAt(i);
+                            // nessun lavoro selezionato finché non si attiva di nuovo una finestra
+                            _idLavoroSelezionato = -1;
                         }
 
                         // forziamo la liberazione della memoria
@@ -987,6 +989,7 @@ namespace ComWin2016
                                 _vectGestioneLavori[i].DisposeDati();
                                 _vectGestioneLavori[i] = null;
                                 _vectGestioneLavori.RemoveAt(i);
+                                _idLavoroSelezionato = -1;
                             }
 
                             // forziamo la liberazione della memoria

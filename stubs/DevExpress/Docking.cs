@@ -18,17 +18,17 @@ namespace DevExpress.Xpf.Docking
         static readonly DependencyProperty CaptionProperty = DependencyProperty.Register("Caption", typeof(object), typeof(BaseLayoutItem));
         static readonly DependencyProperty AllowCloseProperty = DependencyProperty.Register("AllowClose", typeof(bool), typeof(BaseLayoutItem), new PropertyMetadata(true));
         static readonly DependencyProperty ShowCloseButtonProperty = DependencyProperty.Register("ShowCloseButton", typeof(bool), typeof(BaseLayoutItem), new PropertyMetadata(true));
-        static readonly DependencyProperty ItemWidthProperty = DependencyProperty.Register("ItemWidth", typeof(GridLength), typeof(BaseLayoutItem), new PropertyMetadata(new GridLength(1, GridUnitType.Star)));
+        static readonly DependencyProperty ItemWidthProperty = DependencyProperty.Register("ItemWidth", typeof(GridLength), typeof(BaseLayoutItem));
         public object Caption { get { return GetValue(CaptionProperty); } set { SetValue(CaptionProperty, value); } }
         public bool AllowClose { get { return (bool)GetValue(AllowCloseProperty); } set { SetValue(AllowCloseProperty, value); } }
         public bool ShowCloseButton { get { return (bool)GetValue(ShowCloseButtonProperty); } set { SetValue(ShowCloseButtonProperty, value); } }
         public GridLength ItemWidth { get { return (GridLength)GetValue(ItemWidthProperty); } set { SetValue(ItemWidthProperty, value); } }
         public string ActualCaption { get { return Caption == null ? null : Caption.ToString(); } }
-        public bool AllowContextMenu { get; set; } = true;
+        public bool AllowContextMenu { get; set; }
         public ClosingBehavior ClosingBehavior { get; set; }
-        public bool ShowBorder { get; set; } = true;
-        public bool ShowMaximizeButton { get; set; } = true;
-        public bool ShowMinimizeButton { get; set; } = true;
+        public bool ShowBorder { get; set; }
+        public bool ShowMaximizeButton { get; set; }
+        public bool ShowMinimizeButton { get; set; }
         /// <summary>The group that holds the item.</summary>
         internal LayoutGroup Group { get; set; }
     }
@@ -64,7 +64,7 @@ namespace DevExpress.Xpf.Docking
 
     /// <summary>
     /// The documents' group: a tab a panel, headed by its caption and, where the panel may be closed, a close button;
-    /// a click on a tab's header activates its panel. One of them is the selected one.
+    /// a click on a tab's header, or a tab chosen from the keyboard, activates its panel. One of them is the selected one.
     /// </summary>
     public class DocumentGroup : LayoutGroup
     {
@@ -72,6 +72,8 @@ namespace DevExpress.Xpf.Docking
         public MDIStyle MDIStyle { get { return (MDIStyle)GetValue(MDIStyleProperty); } set { SetValue(MDIStyleProperty, value); } }
 
         readonly TabControl tabs = new TabControl();
+        /// <summary>Set while the group itself adds, removes or selects a tab: only the user's choice activates a panel.</summary>
+        bool byGroup;
 
         BaseLayoutItem selected;
         internal BaseLayoutItem SelectedItem
@@ -82,7 +84,9 @@ namespace DevExpress.Xpf.Docking
                 if (value == selected) return;
                 var old = selected;
                 selected = value;
+                byGroup = true;
                 tabs.SelectedItem = value == null ? null : value.Parent;
+                byGroup = false;
                 SelectedItemChanged?.Invoke(this, new SelectedItemChangedEventArgs(value, old));
             }
         }
@@ -98,13 +102,17 @@ namespace DevExpress.Xpf.Docking
             var header = new StackPanel { Orientation = Orientation.Horizontal, Children = { caption, close } };
             var tab = new TabItem { Header = header, Content = item };
             tab.PreviewMouseLeftButtonDown += (s, e) => Controller(item)?.Activate(item);
+            byGroup = true;
             tabs.Items.Add(tab);
+            byGroup = false;
         }
 
         internal override void Hide(BaseLayoutItem item)
         {
             var tab = (TabItem)item.Parent;
+            byGroup = true;
             tabs.Items.Remove(tab);
+            byGroup = false;
             tab.Content = null;
         }
 
@@ -120,6 +128,11 @@ namespace DevExpress.Xpf.Docking
         public DocumentGroup()
         {
             Content = tabs;
+            tabs.SelectionChanged += (s, e) =>
+            {
+                var tab = tabs.SelectedItem as TabItem;
+                if (!byGroup && e.OriginalSource == tabs && tab != null && tab.Content != selected) Controller(this)?.Activate((BaseLayoutItem)tab.Content);
+            };
             Items.CollectionChanged += (s, e) =>
             {
                 if (selected != null && !Items.Contains(selected)) SelectedItem = Items.Count > 0 ? Items[Items.Count - 1] : null;
@@ -159,11 +172,14 @@ namespace DevExpress.Xpf.Docking
             Container.RaiseMDIItemActivated(item);
         }
 
+        /// <summary>Removes the panel and raises DockItemClosed; then the panel that its document group shows, if any, is activated.</summary>
         public bool Close(BaseLayoutItem item)
         {
             if (item == null || item.Group == null) return false;
+            var group = item.Group as DocumentGroup;
             item.Group.Items.Remove(item);
             Container.RaiseDockItemClosed(item);
+            if (group != null && group.SelectedItem != null) Activate(group.SelectedItem);
             return true;
         }
     }

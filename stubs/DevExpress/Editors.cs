@@ -5,6 +5,7 @@ using System.Collections.ObjectModel;
 using System.Globalization;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Markup;
 
@@ -24,7 +25,7 @@ namespace DevExpress.Xpf.Editors
     /// <summary>Text editors: a TextBox with a mask, the Spin event and EditValue, the value that Text shows.</summary>
     public class TextEditBase : TextBox
     {
-        public static readonly DependencyProperty EditValueProperty = DependencyProperty.Register("EditValue", typeof(object), typeof(TextEditBase),
+        static readonly DependencyProperty EditValueProperty = DependencyProperty.Register("EditValue", typeof(object), typeof(TextEditBase),
             new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, (d, e) => ((TextEditBase)d).EditValueChanged(e.NewValue)));
         public object EditValue { get { return GetValue(EditValueProperty); } set { SetValue(EditValueProperty, value); } }
 
@@ -100,7 +101,7 @@ namespace DevExpress.Xpf.Editors
 
     public class ButtonEdit : TextEdit
     {
-        static readonly DependencyProperty AllowDefaultButtonProperty = DependencyProperty.Register("AllowDefaultButton", typeof(bool), typeof(ButtonEdit), new PropertyMetadata(true));
+        static readonly DependencyProperty AllowDefaultButtonProperty = DependencyProperty.Register("AllowDefaultButton", typeof(bool), typeof(ButtonEdit));
         public bool AllowDefaultButton { get { return (bool)GetValue(AllowDefaultButtonProperty); } set { SetValue(AllowDefaultButtonProperty, value); } }
         public ButtonInfoCollection Buttons { get; } = new ButtonInfoCollection();
 
@@ -111,10 +112,13 @@ namespace DevExpress.Xpf.Editors
             "<DockPanel><StackPanel Name='PART_Buttons' DockPanel.Dock='Right' Orientation='Horizontal'/><ScrollViewer Name='PART_ContentHost'/></DockPanel>" +
             "</Border></ControlTemplate>");
 
+        /// <summary>Whether the editor shows buttons beside its text.</summary>
+        internal virtual bool HasButtons { get { return Buttons.Count > 0; } }
+
         protected override void OnInitialized(EventArgs e)
         {
             base.OnInitialized(e);
-            if (Buttons.Count > 0) Template = withButtons;
+            if (HasButtons) Template = withButtons;
         }
 
         public override void OnApplyTemplate()
@@ -208,7 +212,7 @@ namespace DevExpress.Xpf.Editors
         static readonly DependencyProperty IsTextEditableProperty = DependencyProperty.Register("IsTextEditable", typeof(bool), typeof(LookUpEditBase),
             new PropertyMetadata(true, (d, e) => ((TextBox)d).IsReadOnly = !(bool)e.NewValue));
         static readonly DependencyProperty AutoCompleteProperty = DependencyProperty.Register("AutoComplete", typeof(bool), typeof(LookUpEditBase));
-        static readonly DependencyProperty IsPopupAutoWidthProperty = DependencyProperty.Register("IsPopupAutoWidth", typeof(bool), typeof(LookUpEditBase), new PropertyMetadata(true));
+        static readonly DependencyProperty IsPopupAutoWidthProperty = DependencyProperty.Register("IsPopupAutoWidth", typeof(bool), typeof(LookUpEditBase));
         public object ItemsSource { get { return GetValue(ItemsSourceProperty); } set { SetValue(ItemsSourceProperty, value); } }
         public int SelectedIndex { get { return (int)GetValue(SelectedIndexProperty); } set { SetValue(SelectedIndexProperty, value); } }
         public string DisplayMember { get { return (string)GetValue(DisplayMemberProperty); } set { SetValue(DisplayMemberProperty, value); } }
@@ -247,6 +251,43 @@ namespace DevExpress.Xpf.Editors
         }
 
         string GetDisplayText(object item) { return Convert.ToString(Member(item, DisplayMember), CultureInfo.CurrentCulture); }
+
+        internal override bool HasButtons { get { return true; } }
+
+        /// <summary>Beside the text, after the editor's buttons, a button that opens the drop-down of the items.</summary>
+        public override void OnApplyTemplate()
+        {
+            base.OnApplyTemplate();
+            var panel = GetTemplateChild("PART_Buttons") as Panel;
+            if (panel == null) return;
+            var button = new Button { Content = "\u25BE", Focusable = false };
+            button.Click += (s, a) => OpenList();
+            panel.Children.Add(button);
+        }
+
+        /// <summary>
+        /// The drop-down: a line for each item, showing its DisplayMember; choosing one selects it and closes the list.
+        /// Nothing in it takes the focus, so the editor keeps it.
+        /// </summary>
+        void OpenList()
+        {
+            var rows = new StackPanel();
+            var popup = new Popup { PlacementTarget = this, Placement = PlacementMode.Bottom, StaysOpen = false, MinWidth = ActualWidth, MaxHeight = 300 };
+            var l = List();
+            for (int i = 0; i < l.Count; i++)
+            {
+                int index = i;
+                var row = new Button { Content = GetDisplayText(l[i]), Focusable = false, HorizontalContentAlignment = HorizontalAlignment.Left };
+                row.Click += (s, a) => { popup.IsOpen = false; SelectedIndex = index; };
+                rows.Children.Add(row);
+            }
+            popup.Child = new Border
+            {
+                Background = SystemColors.WindowBrush, BorderBrush = SystemColors.ActiveBorderBrush, BorderThickness = new Thickness(1),
+                Child = new ScrollViewer { Content = rows, VerticalScrollBarVisibility = ScrollBarVisibility.Auto }
+            };
+            popup.IsOpen = true;
+        }
 
         /// <summary>Reads the items again and shows the EditValue's item.</summary>
         public void RefreshData() { Text = ShowValue(EditValue); }
@@ -312,7 +353,7 @@ namespace DevExpress.Xpf.Editors.Settings
 
     public class SpinEditSettings : TextEditSettings
     {
-        static readonly DependencyProperty IsFloatValueProperty = DependencyProperty.Register("IsFloatValue", typeof(bool), typeof(SpinEditSettings), new PropertyMetadata(true));
+        static readonly DependencyProperty IsFloatValueProperty = DependencyProperty.Register("IsFloatValue", typeof(bool), typeof(SpinEditSettings));
         static readonly DependencyProperty MinValueProperty = DependencyProperty.Register("MinValue", typeof(decimal?), typeof(SpinEditSettings));
         public bool IsFloatValue { get { return (bool)GetValue(IsFloatValueProperty); } set { SetValue(IsFloatValueProperty, value); } }
         public decimal? MinValue { get { return (decimal?)GetValue(MinValueProperty); } set { SetValue(MinValueProperty, value); } }

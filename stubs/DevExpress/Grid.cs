@@ -3,11 +3,12 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Globalization;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Markup;
 using System.Windows.Media;
@@ -16,6 +17,7 @@ using DevExpress.Xpf.Bars;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Editors;
 using DevExpress.Xpf.Editors.Settings;
+using WindowsGrid = System.Windows.Controls.Grid;
 
 namespace DevExpress.Data
 {
@@ -28,14 +30,15 @@ namespace DevExpress.Xpf.Grid
     public enum GridViewNavigationStyle { Row }
     public enum FixedStyle { None, Left }
 
-    /// <summary>A column: the field of the rows it shows.</summary>
+    /// <summary>A column: the field of the rows it shows. A change of its field, header or visibility builds its grid's rows again.</summary>
     public class ColumnBase : FrameworkContentElement
     {
-        static readonly DependencyProperty FieldNameProperty = DependencyProperty.Register("FieldName", typeof(string), typeof(ColumnBase));
-        static readonly DependencyProperty HeaderProperty = DependencyProperty.Register("Header", typeof(object), typeof(ColumnBase));
+        static void RebuildRows(DependencyObject d, DependencyPropertyChangedEventArgs e) { ((ColumnBase)d).Owner?.RebuildRows(); }
+        static readonly DependencyProperty FieldNameProperty = DependencyProperty.Register("FieldName", typeof(string), typeof(ColumnBase), new PropertyMetadata(RebuildRows));
+        static readonly DependencyProperty HeaderProperty = DependencyProperty.Register("Header", typeof(object), typeof(ColumnBase), new PropertyMetadata(RebuildRows));
         static readonly DependencyProperty ReadOnlyProperty = DependencyProperty.Register("ReadOnly", typeof(bool), typeof(ColumnBase));
-        static readonly DependencyProperty VisibleProperty = DependencyProperty.Register("Visible", typeof(bool), typeof(ColumnBase), new PropertyMetadata(true));
-        static readonly DependencyProperty WidthProperty = DependencyProperty.Register("Width", typeof(double), typeof(ColumnBase), new PropertyMetadata(double.NaN));
+        static readonly DependencyProperty VisibleProperty = DependencyProperty.Register("Visible", typeof(bool), typeof(ColumnBase), new PropertyMetadata(true, RebuildRows));
+        static readonly DependencyProperty WidthProperty = DependencyProperty.Register("Width", typeof(double), typeof(ColumnBase));
         static readonly DependencyProperty EditSettingsProperty = DependencyProperty.Register("EditSettings", typeof(TextEditSettings), typeof(ColumnBase));
         public string FieldName { get { return (string)GetValue(FieldNameProperty); } set { SetValue(FieldNameProperty, value); } }
         public object Header { get { return GetValue(HeaderProperty); } set { SetValue(HeaderProperty, value); } }
@@ -45,6 +48,8 @@ namespace DevExpress.Xpf.Grid
         public TextEditSettings EditSettings { get { return (TextEditSettings)GetValue(EditSettingsProperty); } set { SetValue(EditSettingsProperty, value); } }
         public bool FixedWidth { get; set; }
         public FixedStyle Fixed { get; set; }
+        /// <summary>The grid whose Columns hold the column.</summary>
+        internal DataControlBase Owner { get; set; }
     }
 
     public class GridColumn : ColumnBase { }
@@ -75,15 +80,16 @@ namespace DevExpress.Xpf.Grid
     }
 
     /// <summary>
-    /// Grid and tree list: a list box of the rows of ItemsSource. A row handle is the row's index in the list;
-    /// a cell is the row's property (or DataRowView column) named by the field.
+    /// Grid and tree list: a list box of the rows of ItemsSource, under the headers of the visible columns. A row handle
+    /// is the row's index in the list; a cell is the row's property (or DataRowView column) named by the field.
     /// </summary>
     [ContentProperty("Columns")]
     public class DataControlBase : ListBox
     {
         public const int InvalidRowHandle = int.MinValue;
-        public const int NewItemRowHandle = -2147483647;
-        public const int AutoFilterRowHandle = -999997;
+        /// <summary>Handles that the stand-in never gives: it has no new-item row and no filter row.</summary>
+        public const int NewItemRowHandle = -2;
+        public const int AutoFilterRowHandle = -3;
 
         static readonly DependencyProperty AutoGenerateColumnsProperty = DependencyProperty.Register("AutoGenerateColumns", typeof(object), typeof(DataControlBase));
         static readonly DependencyProperty ShowLoadingPanelProperty = DependencyProperty.Register("ShowLoadingPanel", typeof(bool), typeof(DataControlBase));
@@ -121,38 +127,268 @@ namespace DevExpress.Xpf.Grid
 
         protected override DependencyObject GetContainerForItemOverride() { return new RowContainer(); }
 
-        public DataControlBase()
+        /// <summary>A row's content is its cells.</summary>
+        protected override void PrepareContainerForItemOverride(DependencyObject element, object item)
         {
-            var text = new FrameworkElementFactory(typeof(TextBlock));
-            text.SetBinding(TextBlock.TextProperty, new Binding { Converter = new RowText(this) });
-            ItemTemplate = new DataTemplate { VisualTree = text };
+            base.PrepareContainerForItemOverride(element, item);
+            ((ListBoxItem)element).Content = new RowCells(this, item);
         }
 
-        /// <summary>A row shows the text of its visible columns' cells, side by side; with no columns, of its plain properties.</summary>
-        class RowText : IValueConverter
+        /// <summary>The headers of the cells' columns above the rows, which scroll under them.</summary>
+        static readonly ControlTemplate withHeaders = (ControlTemplate)XamlReader.Parse(
+            "<ControlTemplate xmlns='http://schemas.microsoft.com/winfx/2006/xaml/presentation' TargetType='ListBox'>" +
+            "<Border BorderBrush='{TemplateBinding BorderBrush}' BorderThickness='{TemplateBinding BorderThickness}' Background='{TemplateBinding Background}'>" +
+            "<DockPanel><Grid Name='PART_Headers' DockPanel.Dock='Top' Margin='3,0,0,0'/>" +
+            "<ScrollViewer Focusable='False' CanContentScroll='True' HorizontalScrollBarVisibility='Auto' VerticalScrollBarVisibility='Auto'><ItemsPresenter/></ScrollViewer>" +
+            "</DockPanel></Border></ControlTemplate>");
+
+        WindowsGrid headers;
+
+        public DataControlBase()
         {
-            readonly DataControlBase grid;
-            public RowText(DataControlBase grid) { this.grid = grid; }
-
-            static bool Plain(Type t) { return t == typeof(string) || t.IsPrimitive || t == typeof(decimal) || t == typeof(DateTime); }
-
-            public object Convert(object row, Type targetType, object parameter, CultureInfo culture)
+            Template = withHeaders;
+            WindowsGrid.SetIsSharedSizeScope(this, true);
+            KeyboardNavigation.SetTabNavigation(this, KeyboardNavigationMode.Continue);
+            Columns.CollectionChanged += (s, e) =>
             {
-                if (row == null || Plain(row.GetType())) return row;
-                var properties = TypeDescriptor.GetProperties(row);
-                var cells = new List<string>();
-                if (grid.Columns.Count > 0)
-                {
-                    foreach (var c in grid.Columns) if (c.Visible) cells.Add(System.Convert.ToString(properties[c.FieldName]?.GetValue(row), culture));
-                }
-                else
-                {
-                    foreach (PropertyDescriptor p in properties) if (Plain(p.PropertyType)) cells.Add(System.Convert.ToString(p.GetValue(row), culture));
-                }
-                return string.Join("   ", cells);
+                if (e.OldItems != null) foreach (ColumnBase c in e.OldItems) c.Owner = null;
+                if (e.NewItems != null) foreach (ColumnBase c in e.NewItems) c.Owner = this;
+                RebuildRows();
+            };
+        }
+
+        public override void OnApplyTemplate()
+        {
+            base.OnApplyTemplate();
+            headers = GetTemplateChild("PART_Headers") as WindowsGrid;
+            FillHeaders();
+        }
+
+        static bool Plain(Type t)
+        {
+            t = Nullable.GetUnderlyingType(t) ?? t;
+            return t == typeof(string) || t.IsPrimitive || t == typeof(decimal) || t == typeof(DateTime);
+        }
+
+        /// <summary>With no columns declared, a column for each plain property of the rows, found from the first row.</summary>
+        List<ColumnBase> autoColumns;
+
+        /// <summary>The columns whose cells a row shows: the visible ones, or those of the rows' plain properties.</summary>
+        internal List<ColumnBase> CellColumns()
+        {
+            if (Columns.Count > 0) return Columns.Where(c => c.Visible).Cast<ColumnBase>().ToList();
+            if (autoColumns == null && Items.Count > 0 && Items[0] != null && !Plain(Items[0].GetType()))
+            {
+                autoColumns = new List<ColumnBase>();
+                foreach (PropertyDescriptor p in TypeDescriptor.GetProperties(Items[0]))
+                    if (Plain(p.PropertyType)) autoColumns.Add(new GridColumn { FieldName = p.Name, Header = p.Name });
+            }
+            return autoColumns ?? new List<ColumnBase>();
+        }
+
+        /// <summary>The cells' columns side by side in the columns of a grid, whose widths all the rows and the headers share.</summary>
+        static void AddCell(WindowsGrid row, int column, UIElement cell)
+        {
+            row.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto, SharedSizeGroup = "c" + column });
+            WindowsGrid.SetColumn(cell, column);
+            row.Children.Add(cell);
+        }
+
+        void FillHeaders()
+        {
+            if (headers == null) return;
+            headers.Children.Clear();
+            headers.ColumnDefinitions.Clear();
+            var columns = CellColumns();
+            for (int i = 0; i < columns.Count; i++)
+                AddCell(headers, i, new TextBlock { Text = Convert.ToString(columns[i].Header ?? columns[i].FieldName, CultureInfo.CurrentCulture), FontWeight = FontWeights.Bold, Margin = new Thickness(4, 2, 4, 2) });
+        }
+
+        /// <summary>The rows the list shows, as the source had them when it last said that they changed.</summary>
+        int shownRows;
+
+        protected override void OnItemsChanged(NotifyCollectionChangedEventArgs e)
+        {
+            base.OnItemsChanged(e);
+            if (e.Action == NotifyCollectionChangedAction.Reset) autoColumns = null;
+            shownRows = Items.Count;
+            FillHeaders();
+        }
+
+        bool rebuildPending;
+
+        /// <summary>The columns or their fields changed: the headers and the rows are built again, once the caller's changes are done.</summary>
+        internal void RebuildRows()
+        {
+            if (rebuildPending) return;
+            rebuildPending = true;
+            Dispatcher.BeginInvoke(new Action(() => { rebuildPending = false; Items.Refresh(); }));
+        }
+
+        /// <summary>The cells of a row, one for each of the grid's cell columns; a plain row (a text, a number) is its own text.</summary>
+        class RowCells : WindowsGrid
+        {
+            internal RowCells(DataControlBase grid, object row)
+            {
+                if (row == null || Plain(row.GetType())) { Children.Add(new TextBlock { Text = Convert.ToString(row, CultureInfo.CurrentCulture) }); return; }
+                var columns = grid.CellColumns();
+                for (int i = 0; i < columns.Count; i++) AddCell(this, i, new Cell(grid, row, columns[i]));
             }
 
-            public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) { throw new NotSupportedException(); }
+            internal void Update() { foreach (var cell in Children.OfType<Cell>()) cell.Show(); }
+        }
+
+        /// <summary>
+        /// A cell: the text of its row's field, or a check box for a bool field. Where the view's AllowEditing and the column's
+        /// ReadOnly allow it, a click or the keyboard focus turns it into an editor of the field (a text box, or, for a column
+        /// with items, a list of them that also takes a typed text), whose value is written to the row when it loses the focus
+        /// (Enter gives the focus back to the row).
+        /// </summary>
+        internal class Cell : ContentControl
+        {
+            readonly DataControlBase grid;
+            readonly object row;
+            internal readonly ColumnBase Column;
+            Control editor;
+
+            internal Cell(DataControlBase grid, object row, ColumnBase column)
+            {
+                this.grid = grid;
+                this.row = row;
+                Column = column;
+                Focusable = Editable;
+                Show();
+            }
+
+            PropertyDescriptor Field { get { return FieldOf(row, Column.FieldName); } }
+
+            bool Editable
+            {
+                get { var f = Field; return f != null && !f.IsReadOnly && !Column.ReadOnly && (grid.view == null || grid.view.AllowEditing); }
+            }
+
+            /// <summary>Shows the field's value, unless the cell is being edited.</summary>
+            internal void Show()
+            {
+                if (editor != null) return;
+                object value = ValueOf(row, Column.FieldName);
+                var field = Field;
+                if (field != null && (Nullable.GetUnderlyingType(field.PropertyType) ?? field.PropertyType) == typeof(bool))
+                {
+                    var check = new CheckBox { IsChecked = value as bool?, IsEnabled = Editable, Margin = new Thickness(4, 1, 4, 1) };
+                    check.Click += (s, e) => grid.WriteCell(row, Column, check.IsChecked == true);
+                    Content = check;
+                }
+                else Content = new TextBlock { Text = DisplayText(value), Margin = new Thickness(4, 1, 4, 1) };
+            }
+
+            /// <summary>A click without Ctrl or Shift (which select rows) edits the cell.</summary>
+            protected override void OnMouseLeftButtonUp(MouseButtonEventArgs e)
+            {
+                base.OnMouseLeftButtonUp(e);
+                if (Keyboard.Modifiers == ModifierKeys.None) Edit();
+            }
+
+            protected override void OnGotKeyboardFocus(KeyboardFocusChangedEventArgs e)
+            {
+                base.OnGotKeyboardFocus(e);
+                if (e.NewFocus == this) Edit();
+            }
+
+            void Edit()
+            {
+                if (editor != null || !Editable || Content is CheckBox) return;
+                var container = ItemsControl.ContainerFromElement(grid, this) as ListBoxItem;
+                if (container != null && !container.IsSelected) grid.SelectedItem = row;
+                object value = ValueOf(row, Column.FieldName);
+                string text = DisplayText(value);
+                var settings = Column.EditSettings as LookUpEditSettingsBase;
+                Control e;
+                if (settings != null)
+                {
+                    var list = new ComboBox
+                    {
+                        IsEditable = true, ItemsSource = ItemsSourceHelper.Rows(settings.ItemsSource) ?? settings.Items,
+                        DisplayMemberPath = settings.DisplayMember, SelectedValuePath = settings.ValueMember
+                    };
+                    list.SelectedValue = value;
+                    if (list.SelectedItem == null) list.Text = text;
+                    e = list;
+                }
+                else e = new TextBox { Text = text };
+                e.IsKeyboardFocusWithinChanged += (s, a) => { if (!(bool)a.NewValue) EndEdit(); };
+                e.PreviewKeyDown += (s, a) =>
+                {
+                    var open = e as ComboBox;
+                    if (a.Key == Key.Enter && (open == null || !open.IsDropDownOpen) && container != null) container.Focus();
+                };
+                e.Loaded += (s, a) => e.Focus();
+                editor = e;
+                Content = e;
+            }
+
+            void EndEdit()
+            {
+                var e = editor;
+                if (e == null) return;
+                editor = null;
+                var list = e as ComboBox;
+                object value = list == null ? ((TextBox)e).Text
+                    : list.SelectedItem == null ? list.Text
+                    : string.IsNullOrEmpty(list.SelectedValuePath) ? list.SelectedItem : list.SelectedValue;
+                grid.WriteCell(row, Column, value);
+                Show();
+            }
+        }
+
+        /// <summary>A row's field: a DataRowView's column, found by name without regard to case as a DataRow finds it, or the item's property.</summary>
+        static PropertyDescriptor FieldOf(object row, string fieldName)
+        {
+            return row == null || string.IsNullOrEmpty(fieldName) ? null : TypeDescriptor.GetProperties(row).Find(fieldName, true);
+        }
+
+        /// <summary>A value as a cell shows it: a date as a short date.</summary>
+        static string DisplayText(object value)
+        {
+            return value is DateTime ? ((DateTime)value).ToShortDateString() : Convert.ToString(value, CultureInfo.CurrentCulture);
+        }
+
+        static object ValueOf(object row, string fieldName)
+        {
+            var field = FieldOf(row, fieldName);
+            object value = field == null ? null : field.GetValue(row);
+            return value is DBNull ? null : value;
+        }
+
+        /// <summary>
+        /// Writes the value typed or chosen in a cell to the row's field, made into the field's type; a text that is no value
+        /// of that type (an empty one for a number) is dropped. A value that differs from the field's raises the view's
+        /// CellValueChanged.
+        /// </summary>
+        internal void WriteCell(object row, ColumnBase column, object value)
+        {
+            var field = FieldOf(row, column.FieldName);
+            var type = Nullable.GetUnderlyingType(field.PropertyType) ?? field.PropertyType;
+            try
+            {
+                if (value != null && type != typeof(object) && !type.IsInstanceOfType(value)) value = Convert.ChangeType(value, type, CultureInfo.CurrentCulture);
+            }
+            catch (FormatException) { return; }
+            catch (InvalidCastException) { return; }
+            catch (OverflowException) { return; }
+            if (Equals(ValueOf(row, column.FieldName), value)) return;
+            field.SetValue(row, value ?? (row is System.Data.DataRowView ? DBNull.Value : null));
+            var tree = view as TreeListView;
+            if (tree != null) tree.RaiseCellValueChanged(row, column.FieldName);
+        }
+
+        /// <summary>The view, outside the visual tree, hears of the keyboard focus entering or leaving the rows once the cell
+        /// that lost it has written its value.</summary>
+        protected override void OnIsKeyboardFocusWithinChanged(DependencyPropertyChangedEventArgs e)
+        {
+            base.OnIsKeyboardFocusWithinChanged(e);
+            bool focused = (bool)e.NewValue;
+            if (view != null) Dispatcher.BeginInvoke(new Action(() => view.RaiseIsKeyboardFocusedChanged(focused)));
         }
 
         /// <summary>A table view's cell menu actions are the control's context menu.</summary>
@@ -170,32 +406,43 @@ namespace DevExpress.Xpf.Grid
 
         public object GetRow(int rowHandle) { return rowHandle >= 0 && rowHandle < Items.Count ? Items[rowHandle] : null; }
 
-        public object GetCellValue(int rowHandle, string fieldName)
-        {
-            object row = GetRow(rowHandle);
-            if (row == null) return null;
-            var drv = row as System.Data.DataRowView;
-            if (drv != null) return drv[fieldName] == DBNull.Value ? null : drv[fieldName];
-            var p = TypeDescriptor.GetProperties(row)[fieldName];
-            return p == null ? null : p.GetValue(row);
-        }
+        public object GetCellValue(int rowHandle, string fieldName) { return ValueOf(GetRow(rowHandle), fieldName); }
 
         public void SetCellValue(int rowHandle, string fieldName, object value)
         {
             object row = GetRow(rowHandle);
-            var drv = row as System.Data.DataRowView;
-            if (drv != null) drv[fieldName] = value ?? DBNull.Value;
-            else if (row != null) TypeDescriptor.GetProperties(row)[fieldName]?.SetValue(row, value);
+            var field = FieldOf(row, fieldName);
+            if (field != null) field.SetValue(row, value ?? (row is System.Data.DataRowView ? DBNull.Value : null));
             RefreshRow(rowHandle);
         }
 
         public string GetCellDisplayText(int rowHandle, string fieldName)
         {
-            return Convert.ToString(GetCellValue(rowHandle, fieldName), CultureInfo.CurrentCulture);
+            return DisplayText(GetCellValue(rowHandle, fieldName));
         }
 
-        public void RefreshData() { Items.Refresh(); }
-        public void RefreshRow(int rowHandle) { Items.Refresh(); }
+        /// <summary>
+        /// Shows the rows again: built anew when the source holds other rows than those shown, otherwise each row's cells
+        /// read their fields again, and a cell being edited keeps its editor.
+        /// </summary>
+        public void RefreshData()
+        {
+            bool same = Items.Count == shownRows;
+            for (int i = 0; same && i < Items.Count; i++)
+            {
+                var container = ItemContainerGenerator.ContainerFromIndex(i);
+                same = container == null || Equals(ItemContainerGenerator.ItemFromContainer(container), Items[i]);
+            }
+            if (!same) Items.Refresh();
+            else for (int i = 0; i < Items.Count; i++) RefreshRow(i);
+        }
+
+        public void RefreshRow(int rowHandle)
+        {
+            var container = ItemContainerGenerator.ContainerFromIndex(rowHandle) as ContentControl;
+            var cells = container == null ? null : container.Content as RowCells;
+            if (cells != null) cells.Update();
+        }
 
         /// <summary>No groups are drawn: the rows keep the order of the source, which the callers' queries sort by the
         /// grouped field; the flag that the callers pass changes nothing.</summary>
@@ -228,7 +475,7 @@ namespace DevExpress.Xpf.Grid
         public string Property { get; }
     }
 
-    /// <summary>Where a point of the grid falls: its row.</summary>
+    /// <summary>Where a point of the grid falls: its row and the column of its cell.</summary>
     public class GridViewHitInfoBase
     {
         internal GridViewHitInfoBase(int rowHandle, ColumnBase column) { RowHandle = rowHandle; Column = column; }
@@ -256,10 +503,19 @@ namespace DevExpress.Xpf.Grid
 
         internal DataControlBase DataControl { get; set; }
 
-        /// <summary>The row under an element of the grid.</summary>
+        /// <summary>The row and the cell's column under an element of the grid (no column on a header or outside the cells).</summary>
         public GridViewHitInfoBase CalcHitInfo(DependencyObject d)
         {
-            return new GridViewHitInfoBase(RowHandleOf(d), null);
+            var cell = d;
+            while (cell != null && !(cell is DataControlBase.Cell)) cell = cell is Visual ? VisualTreeHelper.GetParent(cell) : LogicalTreeHelper.GetParent(cell);
+            return new GridViewHitInfoBase(RowHandleOf(d), cell == null ? null : ((DataControlBase.Cell)cell).Column);
+        }
+
+        /// <summary>Raised when the keyboard focus enters or leaves the grid's rows: the view itself never holds it.</summary>
+        public new event DependencyPropertyChangedEventHandler IsKeyboardFocusedChanged;
+        internal void RaiseIsKeyboardFocusedChanged(bool focused)
+        {
+            IsKeyboardFocusedChanged?.Invoke(this, new DependencyPropertyChangedEventArgs(IsKeyboardFocusedProperty, !focused, focused));
         }
 
         int RowHandleOf(DependencyObject d)
@@ -285,7 +541,7 @@ namespace DevExpress.Xpf.Grid
 
     public class GridViewBase : DataViewBase
     {
-        static readonly DependencyProperty ShowGroupPanelProperty = DependencyProperty.Register("ShowGroupPanel", typeof(bool), typeof(GridViewBase), new PropertyMetadata(true));
+        static readonly DependencyProperty ShowGroupPanelProperty = DependencyProperty.Register("ShowGroupPanel", typeof(bool), typeof(GridViewBase));
         public bool ShowGroupPanel { get { return (bool)GetValue(ShowGroupPanelProperty); } set { SetValue(ShowGroupPanelProperty, value); } }
     }
 
@@ -321,8 +577,8 @@ namespace DevExpress.Xpf.Grid
 
     public class TreeListView : DataViewBase
     {
-        static readonly DependencyProperty ShowHorizontalLinesProperty = DependencyProperty.Register("ShowHorizontalLines", typeof(bool), typeof(TreeListView), new PropertyMetadata(true));
-        static readonly DependencyProperty ShowVerticalLinesProperty = DependencyProperty.Register("ShowVerticalLines", typeof(bool), typeof(TreeListView), new PropertyMetadata(true));
+        static readonly DependencyProperty ShowHorizontalLinesProperty = DependencyProperty.Register("ShowHorizontalLines", typeof(bool), typeof(TreeListView));
+        static readonly DependencyProperty ShowVerticalLinesProperty = DependencyProperty.Register("ShowVerticalLines", typeof(bool), typeof(TreeListView));
         public bool ShowHorizontalLines { get { return (bool)GetValue(ShowHorizontalLinesProperty); } set { SetValue(ShowHorizontalLinesProperty, value); } }
         public bool ShowVerticalLines { get { return (bool)GetValue(ShowVerticalLinesProperty); } set { SetValue(ShowVerticalLinesProperty, value); } }
 
@@ -347,8 +603,12 @@ namespace DevExpress.Xpf.Grid
         /// <summary>Every node is shown, so there is nothing to expand.</summary>
         public void ExpandAllNodes() { }
 
-        /// <summary>The stand-in's rows are not edited, so nothing raises it.</summary>
-        public event TreeList.TreeListCellValueChangedEventHandler CellValueChanged { add { } remove { } }
+        /// <summary>Raised after a value typed or chosen in a cell is written to the row.</summary>
+        public event TreeList.TreeListCellValueChangedEventHandler CellValueChanged;
+        internal void RaiseCellValueChanged(object row, string fieldName)
+        {
+            CellValueChanged?.Invoke(this, new TreeList.TreeListCellValueChangedEventArgs(new CellValue(row, fieldName)));
+        }
     }
 }
 
@@ -368,7 +628,7 @@ namespace DevExpress.Xpf.Grid.LookUp
 {
     public class LookUpEdit : LookUpEditBase
     {
-        static readonly DependencyProperty AutoPopulateColumnsProperty = DependencyProperty.Register("AutoPopulateColumns", typeof(bool), typeof(LookUpEdit), new PropertyMetadata(true));
+        static readonly DependencyProperty AutoPopulateColumnsProperty = DependencyProperty.Register("AutoPopulateColumns", typeof(bool), typeof(LookUpEdit));
         public bool AutoPopulateColumns { get { return (bool)GetValue(AutoPopulateColumnsProperty); } set { SetValue(AutoPopulateColumnsProperty, value); } }
     }
 

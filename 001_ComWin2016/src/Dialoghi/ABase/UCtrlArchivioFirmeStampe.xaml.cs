@@ -197,29 +197,29 @@ namespace ComWin2016.Dialoghi.ABase
             // user stays in the field, with the other fields blank.
             dati.Codice = cod;
             //-------------------------
-            // With no code nothing is read: twelve blank entries give nine and three blank rows.
+            // A code not stored yet has no variables: twelve blank entries give its nine and three blank rows.
             if (dati2.NomeVariabile.Count == 0)
-                dati2.AssegnaDatiNullivettore();
             {
-                // Indexes 0..8 of the stored lists fill the normal-variables grid, numbered 1..9.
-                // The stored lists must hold at least twelve entries, since indexes up to 11 are
-                // read.
-                for (Int32 i = 0; i <= 8; ++i)
-                {
-                    _vect1.Add(new RigoNomiVariabili());
-                    _vect1[_vect1.Count - 1].Progressivo = i + 1;
-                    _vect1[_vect1.Count - 1].NomeVariabile = dati2.NomeVariabile[i];
-                    _vect1[_vect1.Count - 1].DescrizioneVariabile = dati2.DescrizioneVariabile[i];
-                }
-                // Indexes 9..11 fill the formula-variables grid, renumbered 1..3 (i - 8: 9 gives
-                // 1, 11 gives 3).
-                for (Int32 i = 9; i <= 11; ++i)
-                {
-                    _vect2.Add(new RigoNomiVariabili());
-                    _vect2[_vect2.Count - 1].Progressivo = i - 8;
-                    _vect2[_vect2.Count - 1].NomeVariabile = dati2.NomeVariabile[i];
-                    _vect2[_vect2.Count - 1].DescrizioneVariabile = dati2.DescrizioneVariabile[i];
-                }
+                dati2.AssegnaDatiNullivettore();
+            }
+            // Indexes 0..8 of the stored lists fill the normal-variables grid, numbered 1..9.
+            // The stored lists must hold at least twelve entries, since indexes up to 11 are
+            // read.
+            for (Int32 i = 0; i <= 8; ++i)
+            {
+                _vect1.Add(new RigoNomiVariabili());
+                _vect1[_vect1.Count - 1].Progressivo = i + 1;
+                _vect1[_vect1.Count - 1].NomeVariabile = dati2.NomeVariabile[i];
+                _vect1[_vect1.Count - 1].DescrizioneVariabile = dati2.DescrizioneVariabile[i];
+            }
+            // Indexes 9..11 fill the formula-variables grid, renumbered 1..3 (i - 8: 9 gives
+            // 1, 11 gives 3).
+            for (Int32 i = 9; i <= 11; ++i)
+            {
+                _vect2.Add(new RigoNomiVariabili());
+                _vect2[_vect2.Count - 1].Progressivo = i - 8;
+                _vect2[_vect2.Count - 1].NomeVariabile = dati2.NomeVariabile[i];
+                _vect2[_vect2.Count - 1].DescrizioneVariabile = dati2.DescrizioneVariabile[i];
             }
             //-------------------------------------------
             txtCodice.Text = dati.Codice;
