@@ -241,8 +241,8 @@ namespace DevExpress.Xpf.Grid
         /// <summary>
         /// A cell: the text of its row's field, or a check box for a bool field. Where the view's AllowEditing and the column's
         /// ReadOnly allow it, a click or the keyboard focus turns it into an editor of the field (a text box, or, for a column
-        /// with items, a list of them that also takes a typed text), whose value is written to the row when it loses the focus
-        /// (Enter gives the focus back to the row).
+        /// with items, a list of them that also takes a typed text); when it loses the focus (Enter gives the focus back to the
+        /// row) a text changed since it took the focus is written to the row.
         /// </summary>
         internal class Cell : ContentControl
         {
@@ -250,6 +250,8 @@ namespace DevExpress.Xpf.Grid
             readonly object row;
             internal readonly ColumnBase Column;
             Control editor;
+            /// <summary>The editor's text when it took the focus.</summary>
+            string shownText;
 
             internal Cell(DataControlBase grid, object row, ColumnBase column)
             {
@@ -279,7 +281,7 @@ namespace DevExpress.Xpf.Grid
                     check.Click += (s, e) => grid.WriteCell(row, Column, check.IsChecked == true);
                     Content = check;
                 }
-                else Content = new TextBlock { Text = DisplayText(value), Margin = new Thickness(4, 1, 4, 1) };
+                else Content = new TextBlock { Text = DisplayText(value), Padding = new Thickness(4, 1, 4, 1), Background = Brushes.Transparent };
             }
 
             /// <summary>A click without Ctrl or Shift (which select rows) edits the cell.</summary>
@@ -320,23 +322,28 @@ namespace DevExpress.Xpf.Grid
                 e.PreviewKeyDown += (s, a) =>
                 {
                     var open = e as ComboBox;
-                    if (a.Key == Key.Enter && (open == null || !open.IsDropDownOpen) && container != null) container.Focus();
+                    if (a.Key == Key.Enter && (open == null || !open.IsDropDownOpen) && container != null) { container.Focus(); a.Handled = true; }
                 };
-                e.Loaded += (s, a) => e.Focus();
+                e.Loaded += (s, a) => { shownText = TextOf(e); e.Focus(); };
                 editor = e;
                 Content = e;
+                // Shift+Tab from the editor leaves the cell, not back to it.
+                IsTabStop = false;
             }
+
+            static string TextOf(Control e) { var list = e as ComboBox; return list != null ? list.Text : ((TextBox)e).Text; }
 
             void EndEdit()
             {
                 var e = editor;
                 if (e == null) return;
                 editor = null;
+                IsTabStop = true;
                 var list = e as ComboBox;
-                object value = list == null ? ((TextBox)e).Text
-                    : list.SelectedItem == null ? list.Text
-                    : string.IsNullOrEmpty(list.SelectedValuePath) ? list.SelectedItem : list.SelectedValue;
-                grid.WriteCell(row, Column, value);
+                if (TextOf(e) != shownText)
+                    grid.WriteCell(row, Column, list == null ? ((TextBox)e).Text
+                        : list.SelectedItem == null ? list.Text
+                        : string.IsNullOrEmpty(list.SelectedValuePath) ? list.SelectedItem : list.SelectedValue);
                 Show();
             }
         }
@@ -382,13 +389,24 @@ namespace DevExpress.Xpf.Grid
             if (tree != null) tree.RaiseCellValueChanged(row, column.FieldName);
         }
 
-        /// <summary>The view, outside the visual tree, hears of the keyboard focus entering or leaving the rows once the cell
-        /// that lost it has written its value.</summary>
+        /// <summary>Whether the view last heard that the focus is in the grid.</summary>
+        bool viewFocused;
+
+        /// <summary>
+        /// The view, outside the visual tree, hears of the keyboard focus entering or leaving the rows once the cell that lost
+        /// it has written its value; the grid's own context menu counts as the grid.
+        /// </summary>
         protected override void OnIsKeyboardFocusWithinChanged(DependencyPropertyChangedEventArgs e)
         {
             base.OnIsKeyboardFocusWithinChanged(e);
-            bool focused = (bool)e.NewValue;
-            if (view != null) Dispatcher.BeginInvoke(new Action(() => view.RaiseIsKeyboardFocusedChanged(focused)));
+            if (view == null) return;
+            Dispatcher.BeginInvoke(new Action(() =>
+            {
+                bool focused = IsKeyboardFocusWithin || (ContextMenu != null && ContextMenu.IsOpen);
+                if (focused == viewFocused) return;
+                viewFocused = focused;
+                view.RaiseIsKeyboardFocusedChanged(focused);
+            }));
         }
 
         /// <summary>A table view's cell menu actions are the control's context menu.</summary>
@@ -422,8 +440,8 @@ namespace DevExpress.Xpf.Grid
         }
 
         /// <summary>
-        /// Shows the rows again: built anew when the source holds other rows than those shown, otherwise each row's cells
-        /// read their fields again, and a cell being edited keeps its editor.
+        /// Shows the rows again: built anew when the source holds other rows than those shown (the focus, if it was in a
+        /// row, stays in the grid), otherwise each row's cells read their fields again, and a cell being edited keeps its editor.
         /// </summary>
         public void RefreshData()
         {
@@ -433,7 +451,12 @@ namespace DevExpress.Xpf.Grid
                 var container = ItemContainerGenerator.ContainerFromIndex(i);
                 same = container == null || Equals(ItemContainerGenerator.ItemFromContainer(container), Items[i]);
             }
-            if (!same) Items.Refresh();
+            if (!same)
+            {
+                bool focused = IsKeyboardFocusWithin;
+                Items.Refresh();
+                if (focused) Focus();
+            }
             else for (int i = 0; i < Items.Count; i++) RefreshRow(i);
         }
 
