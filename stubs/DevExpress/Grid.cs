@@ -249,6 +249,8 @@ namespace DevExpress.Xpf.Grid
             readonly DataControlBase grid;
             readonly object row;
             internal readonly ColumnBase Column;
+            /// <summary>The row's field that the cell shows: the column's FieldName doesn't change while the cell lives.</summary>
+            readonly PropertyDescriptor rowField;
             Control editor;
             /// <summary>The editor's text when it took the focus.</summary>
             string shownText;
@@ -258,27 +260,25 @@ namespace DevExpress.Xpf.Grid
                 this.grid = grid;
                 this.row = row;
                 Column = column;
+                rowField = FieldOf(row, column.FieldName);
                 Focusable = Editable;
                 Show();
             }
 
-            PropertyDescriptor Field { get { return FieldOf(row, Column.FieldName); } }
-
             bool Editable
             {
-                get { var f = Field; return f != null && !f.IsReadOnly && !Column.ReadOnly && (grid.view == null || grid.view.AllowEditing); }
+                get { return rowField != null && !rowField.IsReadOnly && !Column.ReadOnly && (grid.view == null || grid.view.AllowEditing); }
             }
 
-            /// <summary>Shows the field's value, unless the cell is being edited.</summary>
+            /// <summary>Shows the rowField's value, unless the cell is being edited.</summary>
             internal void Show()
             {
                 if (editor != null) return;
-                object value = ValueOf(row, Column.FieldName);
-                var field = Field;
-                if (field != null && (Nullable.GetUnderlyingType(field.PropertyType) ?? field.PropertyType) == typeof(bool))
+                object value = ValueOf(rowField, row);
+                if (rowField != null && (Nullable.GetUnderlyingType(rowField.PropertyType) ?? rowField.PropertyType) == typeof(bool))
                 {
                     var check = new CheckBox { IsChecked = value as bool?, IsEnabled = Editable, Margin = new Thickness(4, 1, 4, 1) };
-                    check.Click += (s, e) => grid.WriteCell(row, Column, check.IsChecked == true);
+                    check.Click += (s, e) => grid.WriteCell(row, rowField, Column.FieldName, check.IsChecked == true);
                     Content = check;
                 }
                 else Content = new TextBlock { Text = DisplayText(value), Padding = new Thickness(4, 1, 4, 1), Background = Brushes.Transparent };
@@ -302,7 +302,7 @@ namespace DevExpress.Xpf.Grid
                 if (editor != null || !Editable || Content is CheckBox) return;
                 var container = ItemsControl.ContainerFromElement(grid, this) as ListBoxItem;
                 if (container != null && !container.IsSelected) grid.SelectedItem = row;
-                object value = ValueOf(row, Column.FieldName);
+                object value = ValueOf(rowField, row);
                 string text = DisplayText(value);
                 var settings = Column.EditSettings as LookUpEditSettingsBase;
                 Control e;
@@ -341,7 +341,7 @@ namespace DevExpress.Xpf.Grid
                 IsTabStop = true;
                 var list = e as ComboBox;
                 if (TextOf(e) != shownText)
-                    grid.WriteCell(row, Column, list == null ? ((TextBox)e).Text
+                    grid.WriteCell(row, rowField, Column.FieldName, list == null ? ((TextBox)e).Text
                         : list.SelectedItem == null ? list.Text
                         : string.IsNullOrEmpty(list.SelectedValuePath) ? list.SelectedItem : list.SelectedValue);
                 Show();
@@ -360,11 +360,16 @@ namespace DevExpress.Xpf.Grid
             return value is DateTime ? ((DateTime)value).ToShortDateString() : Convert.ToString(value, CultureInfo.CurrentCulture);
         }
 
-        static object ValueOf(object row, string fieldName)
+        static object ValueOf(PropertyDescriptor field, object row)
         {
-            var field = FieldOf(row, fieldName);
             object value = field == null ? null : field.GetValue(row);
             return value is DBNull ? null : value;
+        }
+
+        /// <summary>Sets a row's field; null is a DataRowView's DBNull.</summary>
+        static void SetField(PropertyDescriptor field, object row, object value)
+        {
+            field.SetValue(row, value ?? (row is System.Data.DataRowView ? DBNull.Value : null));
         }
 
         /// <summary>
@@ -372,9 +377,8 @@ namespace DevExpress.Xpf.Grid
         /// of that type (an empty one for a number) is dropped. A value that differs from the field's raises the view's
         /// CellValueChanged.
         /// </summary>
-        internal void WriteCell(object row, ColumnBase column, object value)
+        internal void WriteCell(object row, PropertyDescriptor field, string fieldName, object value)
         {
-            var field = FieldOf(row, column.FieldName);
             var type = Nullable.GetUnderlyingType(field.PropertyType) ?? field.PropertyType;
             try
             {
@@ -383,10 +387,10 @@ namespace DevExpress.Xpf.Grid
             catch (FormatException) { return; }
             catch (InvalidCastException) { return; }
             catch (OverflowException) { return; }
-            if (Equals(ValueOf(row, column.FieldName), value)) return;
-            field.SetValue(row, value ?? (row is System.Data.DataRowView ? DBNull.Value : null));
+            if (Equals(ValueOf(field, row), value)) return;
+            SetField(field, row, value);
             var tree = view as TreeListView;
-            if (tree != null) tree.RaiseCellValueChanged(row, column.FieldName);
+            if (tree != null) tree.RaiseCellValueChanged(row, fieldName);
         }
 
         /// <summary>Whether the view last heard that the focus is in the grid.</summary>
@@ -424,13 +428,13 @@ namespace DevExpress.Xpf.Grid
 
         public object GetRow(int rowHandle) { return rowHandle >= 0 && rowHandle < Items.Count ? Items[rowHandle] : null; }
 
-        public object GetCellValue(int rowHandle, string fieldName) { return ValueOf(GetRow(rowHandle), fieldName); }
+        public object GetCellValue(int rowHandle, string fieldName) { object row = GetRow(rowHandle); return ValueOf(FieldOf(row, fieldName), row); }
 
         public void SetCellValue(int rowHandle, string fieldName, object value)
         {
             object row = GetRow(rowHandle);
             var field = FieldOf(row, fieldName);
-            if (field != null) field.SetValue(row, value ?? (row is System.Data.DataRowView ? DBNull.Value : null));
+            if (field != null) SetField(field, row, value);
             RefreshRow(rowHandle);
         }
 
