@@ -270,7 +270,7 @@ namespace DevExpress.Xpf.Grid
                 get { return rowField != null && !rowField.IsReadOnly && !Column.ReadOnly && (grid.view == null || grid.view.AllowEditing); }
             }
 
-            /// <summary>Shows the rowField's value, unless the cell is being edited.</summary>
+            /// <summary>Shows the field's value, unless the cell is being edited.</summary>
             internal void Show()
             {
                 if (editor != null) return;
