@@ -798,6 +798,13 @@ internal class GestioneTabellaAnalisiPrezzi
         while (_vectTabelle[suddSelAp].VectRigheTabella.Count > 0 && j >= 0 && _vectTabelle[suddSelAp].VectRigheTabella.Count > (i - 1))
         {
             i--;
+            if (i < 0)
+            {
+                // Selected row not present in the table: move on to the previous selected row.
+                j--;
+                i = _vectTabelle[suddSelAp].VectRigheTabella.Count;
+                continue;
+            }
             if (j >= 0 && _vectTabelle[suddSelAp].VectRigheTabella.Count > i &&
                 _vectTabelle[suddSelAp].VectRigheTabella[i].IsEquals((FilesAnalisiPrezzi.DatiFileTabelleAp)rowsSelected[j]) == true)
             {
