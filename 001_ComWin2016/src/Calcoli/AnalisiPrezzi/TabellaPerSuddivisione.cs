@@ -92,7 +92,7 @@ namespace ComWin2016.Calcoli.AnalisiPrezzi
                 }
 
                 /// <summary>
-                /// Stable bubble sort of rows by GruppoRiordino. With fewer than three rows the key
+                /// Stable bubble sort of rows by GruppoRiordino. With fewer than two rows the key
                 /// list has at most one entry, so nothing moves.
                 /// </summary>
                 public void RiordinaRigheTabella()
@@ -100,9 +100,9 @@ namespace ComWin2016.Calcoli.AnalisiPrezzi
                         string scambio;
                         DatiRigoTabellaAp elemento = new DatiRigoTabellaAp(this._tipoCalcoloMOpera);
                         List<string> vettStringa = new List<string>();
-                        // Collects the sort keys of every row except the last, so the sort below
-                        // never moves the final row.
-                        for (int a = 0; a < this.VectRigheTabella.Count - 1; a++)
+                        // Collects the sort keys of every row, in the same order as the rows
+                        // they belong to.
+                        for (int a = 0; a < this.VectRigheTabella.Count; a++)
                         {
                                 vettStringa.Add("");
                                 scambio = this.VectRigheTabella[a].GruppoRiordino;
