@@ -172,7 +172,7 @@ namespace ComWin2016.Calcoli.Conversioni.CollegioCostrBS
                 }
                 // Removes the trailing "*" added after the last factor, or the trailing ":" when
                 // no factor was appended.
-                tStringa = tStringa.Substring(0, tStringa.Length - 1);
+                if (tStringa.Length > 0) tStringa = tStringa.Substring(0, tStringa.Length - 1);
                 _vectRegistrazioni[tNumRegistrazione - 1].VettoreMisure[tIndice].CdeRTF = tStringa;
                 // The total is recomputed after every measurement line, so once the last line of a
                 // registration is processed, QtaTotale holds the sum over all of its lines.
@@ -194,7 +194,11 @@ namespace ComWin2016.Calcoli.Conversioni.CollegioCostrBS
         {
             MessaggioElaborazione("Generazione del nuovo lavoro");
             PtrLavoro = new Lavoro {DatiPathLavoro = PtrDatiCreazioneNuovoLavoro};
-            if (!PtrLavoro.CreaNuovoLavoro(false)) return;
+            if (!PtrLavoro.CreaNuovoLavoro(false))
+            {
+                PtrLavoro = null;
+                return;
+            }
             MessaggioElaborazione("Inizializzazione dei dati generali del lavoro");
             PtrLavoro.InizializzaDatiGenElencoPrezzi();
             PtrLavoro.InizializzaDatiGeneraliLavoro();
@@ -325,6 +329,7 @@ namespace ComWin2016.Calcoli.Conversioni.CollegioCostrBS
             if (!LeggiFileCMP()) return false;
             ElaboraVettoreRigheCmp();
             GeneraNuovoLavoro();
+            if (PtrLavoro == null) return false;
             MemorizzaRegistrazioni();
             MemorizzaUnitaMisura();
             DisposeDati();

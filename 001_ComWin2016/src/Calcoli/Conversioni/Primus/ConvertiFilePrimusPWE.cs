@@ -216,17 +216,19 @@ namespace ComWin2016.Calcoli.Conversioni.Primus
 
 
     /// <summary>
-    /// Must run before every Memorizza step, since they all write into the job created here.
+    /// Must run before every Memorizza step, since they all write into the job created here;
+    /// false when the job cannot be created.
     /// </summary>
-    protected void GeneraNuovoLavoro()
+    protected bool GeneraNuovoLavoro()
     {
       MessaggioElaborazione("Generazione del Lavoro Nuovo");
       _gstDialoghiLavoro.DatiPathLavoro = PtrDatiCreazioneNuovoLavoro;
       _gstDialoghiLavoro.IDLavoro = 0;
-      _gstDialoghiLavoro.CreaNuovoLavoro(false);
+      if (!_gstDialoghiLavoro.CreaNuovoLavoro(false)) return false;
       _gstDialoghiLavoro.InizializzaDatiGenElencoPrezzi();
       _gstDialoghiLavoro.InizializzaDatiGeneraliLavoro();
       _gstDialoghiLavoro.CopiaArchiviDiBase();
+      return true;
     }
 
     /// <summary>

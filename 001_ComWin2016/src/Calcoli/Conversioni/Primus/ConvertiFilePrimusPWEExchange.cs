@@ -380,7 +380,11 @@ namespace ComWin2016.Calcoli.Conversioni.Primus
         RicavaMisure();
 
         // attivo il gestore dei dialoghi per creare il nuovo lavoro
-        GeneraNuovoLavoro();
+        if (!GeneraNuovoLavoro())
+        {
+          msg = "Il lavoro è già esistente !";
+          return false;
+        }
 
         // dati generali
         MemorizzaDatiGenerali();

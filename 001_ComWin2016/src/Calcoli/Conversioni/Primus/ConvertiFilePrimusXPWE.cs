@@ -356,7 +356,11 @@ namespace ComWin2016.Calcoli.Conversioni.Primus
                 {
                     // The new job is created before anything is stored, and the storing steps run
                     // in a fixed order.
-                    GeneraNuovoLavoro();
+                    if (!GeneraNuovoLavoro())
+                    {
+                        msg = "Il lavoro è già esistente !";
+                        return false;
+                    }
                     MemorizzaDatiGenerali();
                     MemorizzaRipartizioni();
                     MemorizzaUnitaMisura();
