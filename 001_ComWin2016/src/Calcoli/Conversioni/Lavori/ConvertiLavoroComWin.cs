@@ -497,14 +497,14 @@ namespace ComWin2016.Calcoli.Conversioni.Lavori
                     return;
                 XDocument XMLFileSonori = XDocument.Load(nomeFile);
                 XElement root = XMLFileSonori.Element(XName.Get("Records"));
-                // Rows are sorted by the text of ClsLunga, Sudd1 and NProgr, so the comparison is
-                // by string, not by number. The grouping loop below only needs rows of the same
+                // Rows are sorted by the text of ClsLunga and Sudd1, and by the numeric value of
+                // NProgr. The grouping loop below only needs rows of the same
                 // class and Sudd1 to sit next to each other, and NProgr sets the order in which
                 // their text pieces are joined.
                 var Q = from s in XMLFileSonori.Element("Records").Elements("Rec")
                         orderby (string)s.Attribute("ClsLunga"),
                                 (string)s.Attribute("Sudd1"),
-                                (string)s.Attribute("NProgr")
+                                Convert.ToInt32((string)s.Attribute("NProgr"))
                         select s;
                 FilesElencoPrezzi.FileDt5Des fileEP = !analisiPrezzi ? PtrLavoro.PtrMagazzino.PtrFileDt5Des : PtrLavoro.PtrMagazzino.PtrFileDt5DesAP;
                 FilesElencoPrezzi.DatiFileDt5Des datiEP = new FilesElencoPrezzi.DatiFileDt5Des();
