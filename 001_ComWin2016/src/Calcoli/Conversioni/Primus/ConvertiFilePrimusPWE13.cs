@@ -181,13 +181,14 @@ namespace ComWin2016.Calcoli.Conversioni.Primus
           MemorizzaRegistrazioni();
 
 
-          // DisposeDati only runs on success; after an exception the message is returned but the
-          // method still returns true.
+          // DisposeDati only runs on success; after an exception the message is returned and the
+          // method returns false.
           DisposeDati();
         }
         catch ( Exception ex )
         {
           msg = ex.Message;
+          return false;
         }
       }
       else
