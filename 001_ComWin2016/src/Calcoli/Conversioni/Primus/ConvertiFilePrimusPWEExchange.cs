@@ -124,8 +124,9 @@ namespace ComWin2016.Calcoli.Conversioni.Primus
 
         string[] _appo;
 
-        // Level-1 partitions sit three lines below the object, and level 2 one line further; each
-        // entry gets a three-digit code such as 001, 002. VettoreRipa3 is never filled here.
+        // Level-1 partitions sit three lines below the object (@g), level 2 one line further (@h)
+        // and level 3 two lines after that (@j, as EsportaLavoroToPrimusPwe writes them); each
+        // entry gets a three-digit code such as 001, 002.
         _appo = VettoreRighePWE[i + 3].Substring(2).Split(new char[] { '|' });
         for (int k = 0; k < _appo.Length; k++)
         {
@@ -139,6 +140,17 @@ namespace ComWin2016.Calcoli.Conversioni.Primus
         for (int k = 0; k < _appo.Length; k++)
         {
           VettoreRipa2.Add(new PrimusDatiGenerali
+          {
+            Citta = (k + 1).ToString("D3"),
+            Committente = _appo[k]
+          }
+          );
+        }
+
+        _appo = VettoreRighePWE[i + 6].Substring(2).Split(new char[] { '|' });
+        for (int k = 0; k < _appo.Length; k++)
+        {
+          VettoreRipa3.Add(new PrimusDatiGenerali
           {
             Citta = (k + 1).ToString("D3"),
             Committente = _appo[k]
