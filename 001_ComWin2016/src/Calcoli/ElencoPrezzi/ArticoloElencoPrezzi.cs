@@ -219,13 +219,13 @@ namespace ComWin2016.Calcoli.ElencoPrezzi
             while (ptrD.VectSQLiteDataReader[0].Read())
             {
                 ptrD.LeggiRecord(rowD, 0);
-                // Descriptions are matched by Suddivisione1 as a list index; rows beyond the
-                // loaded count are skipped, which also drops the other sub-items when nSudd
-                // filters the list.
-                if (rowD.Suddivisione1 < vect.Count)
+                // Descriptions are matched by Suddivisione1 as a list index, the sub-item chosen
+                // by nSudd going to slot 1; rows beyond the loaded count are skipped.
+                int idxD = (nSudd != 0 && rowD.Suddivisione1 != 0) ? 1 : rowD.Suddivisione1;
+                if (idxD < vect.Count)
                 {
-                    vect[rowD.Suddivisione1].DescrizioneQRY = rowD.DescrizioneQRY;
-                    vect[rowD.Suddivisione1].DescrizioneRTF = rowD.DescrizioneRTF;
+                    vect[idxD].DescrizioneQRY = rowD.DescrizioneQRY;
+                    vect[idxD].DescrizioneRTF = rowD.DescrizioneRTF;
                 }
             }
             ptrD.DisposeQuery(0, true, true, true, true);
