@@ -387,9 +387,9 @@ namespace ComWin2016.Calcoli.Esportazioni.Acca
                     classe = reg.ClasseArticolo;
                     suddivisione = reg.SuddivisioneArticolo;
                     progressivo++;
-                    // The key adds the subdivision even when ElencoPrezzi keyed the item by class
-                    // alone, so such records get item number 0.
-                    key = classe + suddivisione;
+                    // The key adds the subdivision only when it has a description, as ElencoPrezzi
+                    // does when it keys the item.
+                    key = classe + (string.IsNullOrEmpty(reg.DescrizioneSuddivisioneArticolo) ? "" : suddivisione);
                     txt = "@V";
                     txt += classe;
                     txt += suddivisione;
@@ -448,7 +448,7 @@ namespace ComWin2016.Calcoli.Esportazioni.Acca
         public bool Esporta()
         {
             // The old file is deleted first; StreamWriter would overwrite it anyway. The text is
-            // written with StreamWriter's default UTF-8 encoding even though the header says ANSI.
+            // written with the system ANSI encoding, as the header says.
             if(System.IO.File.Exists(NomeFilePwe))
             {
                 System.IO.File.Delete(NomeFilePwe);
@@ -458,7 +458,7 @@ namespace ComWin2016.Calcoli.Esportazioni.Acca
             Testata();
             ElencoPrezzi();
             Registrazioni();
-            using (StreamWriter sw = new StreamWriter(NomeFilePwe))
+            using (StreamWriter sw = new StreamWriter(NomeFilePwe, false, System.Text.Encoding.Default))
             {
                 foreach (string v in _vectRigheOutPut)
                 {
