@@ -237,10 +237,10 @@ namespace ComWin2016.Calcoli.FilesAnalisiPrezzi
             string sRes, sComando;
 
             sRes="";
-            // Orders by class only, so among rows sharing the first class, which Suddivisione1 is
-            // returned is not fixed.
+            // Orders by class, then by the text key, so among rows sharing the first class the
+            // lowest Suddivisione1 in the key's string order is returned.
             sComando="Select ClasseArticolo,Suddivisione1 from "+this.NomeTabella;
-            sComando+=" Order by ClasseArticolo Asc Limit 1";
+            sComando+=" Order by ClasseArticolo Asc, (ClasseArticolo || '..' || Suddivisione1) Asc Limit 1";
 
              PtrConnessioneSQLiteNet4CSharp.VerifyOpen();
             rTransazione=PtrConnessioneSQLiteNet4CSharp.StartTransazione();
@@ -285,7 +285,7 @@ namespace ComWin2016.Calcoli.FilesAnalisiPrezzi
             sComando="Select ClasseArticolo,Suddivisione1 from "+this.NomeTabella;
             // Same as PrimaTabella but descending, giving the last class for the end of the print
             // range.
-            sComando+=" Order by ClasseArticolo Desc Limit 1";
+            sComando+=" Order by ClasseArticolo Desc, (ClasseArticolo || '..' || Suddivisione1) Desc Limit 1";
 
              PtrConnessioneSQLiteNet4CSharp.VerifyOpen();
             rTransazione=PtrConnessioneSQLiteNet4CSharp.StartTransazione();
