@@ -147,7 +147,7 @@ namespace ComWin2016.Calcoli.FilesComWin
         {
            TipoLibro = ptr.TipoLibro; 
            NumeroRegistrazione = ptr.NumeroRegistrazione;
-           // ProgressivoSingolaMisura is not copied and keeps the value this instance already had.
+           ProgressivoSingolaMisura = ptr.ProgressivoSingolaMisura;
            Progressivo = ptr.Progressivo;
            CdeRTF = ptr.CdeRTF;
            Qta = ptr.Qta;
