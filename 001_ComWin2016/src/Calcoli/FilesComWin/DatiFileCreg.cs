@@ -316,10 +316,9 @@ namespace ComWin2016.Calcoli.FilesComWin
             MaggiorazioneOperai = ptr.MaggiorazioneOperai;
             MaggiorazioneFatture = ptr.MaggiorazioneFatture;
             ChiaveAccesso = ptr.ChiaveAccesso;
-            // An empty source date is not copied, so the destination keeps whatever date it
-            // already held.
-            if (!ptr._dtMisura.IsEmpty()) _dtMisura.Set(ptr._dtMisura); 
-            if (!ptr._dtRegistro.IsEmpty()) _dtRegistro.Set(ptr._dtRegistro); 
+            // An empty source date is not copied; the destination date is zeroed instead.
+            if (!ptr._dtMisura.IsEmpty()) _dtMisura.Set(ptr._dtMisura); else _dtMisura.MakeZero();
+            if (!ptr._dtRegistro.IsEmpty()) _dtRegistro.Set(ptr._dtRegistro); else _dtRegistro.MakeZero();
         }
         
     }
