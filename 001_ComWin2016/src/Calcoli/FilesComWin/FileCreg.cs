@@ -1242,18 +1242,12 @@ namespace ComWin2016.Calcoli.FilesComWin
                 }
                 if ( !String.IsNullOrEmpty(dtQryReg.CodiceRipartiz2) )
                 {
-                    if ( !String.IsNullOrEmpty(dtQryReg.CodiceRipartiz1) )
-                    {
-                        qry +=" And ";
-                    }
+                    qry +=" And ";
                     qry +=" Ripartizione2='"+VerificaStringa(dtQryReg.CodiceRipartiz2)+"'";
                 }
                 if ( !String.IsNullOrEmpty(dtQryReg.CodiceRipartiz3) )
                 {
-                    if ( !String.IsNullOrEmpty(dtQryReg.CodiceRipartiz1) || !String.IsNullOrEmpty(dtQryReg.CodiceRipartiz2) )
-                    {
-                        qry +=" And ";
-                    }
+                    qry +=" And ";
                     qry +=" Ripartizione3='"+VerificaStringa(dtQryReg.CodiceRipartiz3)+"'";
                 }
                 qry+=")";
@@ -2025,11 +2019,12 @@ namespace ComWin2016.Calcoli.FilesComWin
             i = 0;
             nock = 0;
 
-            // The tracked keys start from the first row, so the first row counts as an unchanged
-            // group and remains a root, since nock is still 0 only when... its subdivision is 0.
+            // The tracked keys start from the first row, so the first row heads the first group
+            // and remains a root.
             if ( String.IsNullOrEmpty(last1)==true && rQuery.Rows.Count!=0 )
             {
                 last1 = rQuery.Rows[0]["CLASSEBREVE"].ToString();
+                nock = 1;
             }
             if ( String.IsNullOrEmpty(last2) == true && rQuery.Rows.Count != 0)
             {
@@ -2053,7 +2048,7 @@ namespace ComWin2016.Calcoli.FilesComWin
                 // the row that opened the current group.
                 if ( String.Compare(last1, row["CLASSEBREVE"].ToString() ) == 0 )
                 {
-                    if (Convert.ToInt32(row["SUDDIVISIONE1"]) != 0)
+                    if (Convert.ToInt32(row["SUDDIVISIONE1"]) != 0 && nock != i)
                     {
                         row["ParentID"] = nock;
                     }
