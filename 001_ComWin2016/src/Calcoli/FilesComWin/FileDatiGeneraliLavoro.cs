@@ -69,7 +69,7 @@ namespace ComWin2016.Calcoli.FilesComWin
         /// </summary>
         private void Seek(string chiave)
         {
-            Query = "Select * From DatiGene Where Dati_DgCod='";
+            Query = "Select * From " + NomeTabella + " Where Dati_DgCod='";
             Query += chiave;
             Query += "'";
         }
