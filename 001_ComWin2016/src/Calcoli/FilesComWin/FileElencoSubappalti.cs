@@ -153,9 +153,10 @@ namespace ComWin2016.Calcoli.FilesComWin
                 LeggiRecord(_vect[_vect.Count-1], SQLTr);
                 }
 
-            // Unlike the other listings, nothing here calls DisposeQuery after closing, so the
-            // transaction, command and reader stay in their vectors.
+            // As in the other listings, DisposeQuery is called after closing, so the
+            // transaction, command and reader do not stay in their vectors.
             PtrConnessioneSQLiteNet4CSharp.VerifyClose();
+            DisposeQuery(SQLTr);
 
             } // ElencoDati
 
