@@ -222,6 +222,7 @@ namespace ComWin2016.Calcoli.ElencoPrezzi
         /// </summary>
         public ElementoArticoloEP(ElementoArticoloEP a)
         {
+            TipoCalcoloMOpera = a.TipoCalcoloMOpera;
             Init();
             Alloca(a.TipoCalcoloMOpera);
             Assign(a);

@@ -139,6 +139,7 @@ namespace ComWin2016.Calcoli.FilesElencoPrezzi
         {
             // Alloca builds the price list for the source's type, and Assign then replaces its
             // entries.
+            TipoCalcoloMOpera = s.TipoCalcoloMOpera;
             Init();
             Alloca( s.TipoCalcoloMOpera );
 
