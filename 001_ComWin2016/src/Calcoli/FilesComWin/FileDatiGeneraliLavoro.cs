@@ -21,6 +21,7 @@ namespace ComWin2016.Calcoli.FilesComWin
     class FileDatiGeneraliLavoro : TalveRel.Connect.TsSQLSQLiteNet4CSharp
     {
         // utilizza il SQLite.Net versione 40 per Net 46
+        private static readonly NumberFormatInfo _formatoImporti = new NumberFormatInfo { NumberDecimalSeparator = ",", NumberGroupSeparator = "." };
 
         #region COSTRUTTORE DISTRUTTORE
 
@@ -177,7 +178,7 @@ namespace ComWin2016.Calcoli.FilesComWin
         /// <summary>
         /// Splits a '|'-separated record into up to four numbers, in order. Missing fields stay 0,
         /// and fields after the fourth are ignored. For "10,5|3|0|2" the result is v1=10.5, v2=3,
-        /// v3=0, v4=2, provided the current culture uses ',' as its decimal separator.
+        /// v3=0, v4=2, whatever the current culture.
         /// </summary>
         private void DividiStringa(string s,
                                     ref double v1,
@@ -194,22 +195,22 @@ namespace ComWin2016.Calcoli.FilesComWin
                 ++nCont;
                 if (nCont == 1)
                 {
-                    v1 = Convert.ToDouble(s3);
+                    v1 = Convert.ToDouble(s3, _formatoImporti);
                     continue;
                 }
                 if (nCont == 2)
                 {
-                    v2 = Convert.ToDouble(s3);
+                    v2 = Convert.ToDouble(s3, _formatoImporti);
                     continue;
                 }
                 if (nCont == 3)
                 {
-                    v3 = Convert.ToDouble(s3);
+                    v3 = Convert.ToDouble(s3, _formatoImporti);
                     continue;
                 }
                 if (nCont == 4)
                 {
-                    v4 = Convert.ToDouble(s3);
+                    v4 = Convert.ToDouble(s3, _formatoImporti);
                     continue;
                 }
             }
@@ -366,13 +367,13 @@ namespace ComWin2016.Calcoli.FilesComWin
         }
 
         /// <summary>
-        /// The point is replaced with a comma, so the result depends on the current culture reading
-        /// ',' as the decimal separator.
+        /// The point is replaced with a comma, which is read as the decimal separator whatever the
+        /// current culture.
         /// </summary>
         private double ReturnValoreDouble(string v)
         {
             if (string.IsNullOrEmpty(v)) return 0;
-            return Convert.ToDouble(v.Replace('.', ','));
+            return Convert.ToDouble(v.Replace('.', ','), _formatoImporti);
         }
         #endregion
 
@@ -1651,10 +1652,10 @@ namespace ComWin2016.Calcoli.FilesComWin
             // without reading their records.
             if (!string.IsNullOrEmpty(descr))
             {
-                impoAtto = Convert.ToDouble(this.GetSingoloRecord(270 + nProg).Replace('.', ','));
-                impoSt = Convert.ToDouble(this.GetSingoloRecord(280 + nProg).Replace('.', ','));
-                impoSicuOri = Convert.ToDouble(this.GetSingoloRecord(600 + nProg).Replace('.', ','));
-                impoSicuModi = Convert.ToDouble(this.GetSingoloRecord(610 + nProg).Replace('.', ','));
+                impoAtto = Convert.ToDouble(this.GetSingoloRecord(270 + nProg).Replace('.', ','), _formatoImporti);
+                impoSt = Convert.ToDouble(this.GetSingoloRecord(280 + nProg).Replace('.', ','), _formatoImporti);
+                impoSicuOri = Convert.ToDouble(this.GetSingoloRecord(600 + nProg).Replace('.', ','), _formatoImporti);
+                impoSicuModi = Convert.ToDouble(this.GetSingoloRecord(610 + nProg).Replace('.', ','), _formatoImporti);
             }
             else
             {
@@ -3372,22 +3373,22 @@ namespace ComWin2016.Calcoli.FilesComWin
                     ++nCont;
                     if (nCont == 1)
                     {
-                        lordo = Convert.ToDouble(tmp);
+                        lordo = Convert.ToDouble(tmp, _formatoImporti);
                         continue;
                     }
                     if (nCont == 2)
                     {
-                        netto = Convert.ToDouble(tmp);
+                        netto = Convert.ToDouble(tmp, _formatoImporti);
                         continue;
                     }
                     if (nCont == 3)
                     {
-                        sicu = Convert.ToDouble(tmp);
+                        sicu = Convert.ToDouble(tmp, _formatoImporti);
                         continue;
                     }
                     if (nCont == 4)
                     {
-                        mOpera = Convert.ToDouble(tmp);
+                        mOpera = Convert.ToDouble(tmp, _formatoImporti);
                         continue;
                     }
 

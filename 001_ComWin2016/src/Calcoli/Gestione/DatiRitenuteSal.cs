@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using ElreDex.Arrotondamenti;
 using ElreDex.Stringhe;
 
@@ -13,6 +14,7 @@ namespace ComWin2016.Calcoli.Gestione
     private double _antSuiLavorix100;
     private double _iForfetarioAnticipazione;
     private double _iPolizzaFidejussoria;
+    private static readonly NumberFormatInfo _formatoImporti = new NumberFormatInfo { NumberDecimalSeparator = ",", NumberGroupSeparator = "." };
     public int NumeroProgressivo { get { return _nProg; } set { _nProg = value; } }
     public double TrattenutaLeggex100 { get { return _trLeggex100; } set { _trLeggex100 = value; } }
     public double TrattenutaInfortuniox100 { get { return _trInfortuniox100; } set { _trInfortuniox100 = value; } }
@@ -59,22 +61,21 @@ namespace ComWin2016.Calcoli.Gestione
       if (!String.IsNullOrEmpty(str1))
       {
         String valore = str1;
-        // Dots become commas before parsing, so parsing relies on a culture that uses a comma as
-        // the decimal separator.
-        TrattenutaLeggex100 = Convert.ToDouble(valore.Substring(0, 10).Replace('.', ','));
+        // Dots become commas before parsing, and a comma is always the decimal separator.
+        TrattenutaLeggex100 = Convert.ToDouble(valore.Substring(0, 10).Replace('.', ','), _formatoImporti);
         if (valore.Length > 11)
-          TrattenutaInfortuniox100 = Convert.ToDouble(valore.Substring(10, 10).Replace('.', ','));
+          TrattenutaInfortuniox100 = Convert.ToDouble(valore.Substring(10, 10).Replace('.', ','), _formatoImporti);
         if (valore.Length > 21)
-          TrattenutaCauzionex100 = Convert.ToDouble(valore.Substring(20, 10).Replace('.', ','));
+          TrattenutaCauzionex100 = Convert.ToDouble(valore.Substring(20, 10).Replace('.', ','), _formatoImporti);
         if (valore.Length > 31)
-          AnticipazioneSuiLavorix100 = Convert.ToDouble(valore.Substring(30, 12).Replace('.', ','));
+          AnticipazioneSuiLavorix100 = Convert.ToDouble(valore.Substring(30, 12).Replace('.', ','), _formatoImporti);
         if (valore.Length > 43)
-          ImportoForfetarioAnticipazione = Convert.ToDouble(valore.Substring(42, 16).Replace('.', ','));
+          ImportoForfetarioAnticipazione = Convert.ToDouble(valore.Substring(42, 16).Replace('.', ','), _formatoImporti);
       }
       if (!String.IsNullOrEmpty(str2))
       {
         String valore = str2;
-        ImportoPolizzaFidejussoria = Convert.ToDouble(valore.Trim().Replace('.', ','));
+        ImportoPolizzaFidejussoria = Convert.ToDouble(valore.Trim().Replace('.', ','), _formatoImporti);
       }
     }
     /// <summary>

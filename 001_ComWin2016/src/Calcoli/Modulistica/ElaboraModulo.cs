@@ -1,6 +1,7 @@
 namespace ComWin2016.Calcoli.Modulistica
 {
     using System;
+    using System.Globalization;
     using System.Collections.Generic;
     using System.ComponentModel;
     using System.Data;
@@ -36,6 +37,7 @@ namespace ComWin2016.Calcoli.Modulistica
         private const int TIPO_DATA_IN_LETTERE = 4;
         private const int TIPO_NUMERO_IN_LETTERE = 5;
         private const int TIPO_MACRO = 6;
+        protected static readonly NumberFormatInfo _formatoImporti = new NumberFormatInfo { NumberDecimalSeparator = ",", NumberGroupSeparator = "." };
 
         private Lavoro _ptrLavoro;
         private string _nFileSource;
@@ -672,7 +674,7 @@ namespace ComWin2016.Calcoli.Modulistica
                 PtrLavoro.PtrFileDatiGeneraliLavoro.GetSingoloRecord(datiMacro.Record, ref str);
                 if (!String.IsNullOrEmpty(str))
                 {
-                    vNum = Convert.ToDouble(str.Replace('.', ','));
+                    vNum = Convert.ToDouble(str.Replace('.', ','), _formatoImporti);
                 }
                 else
                 {
@@ -773,7 +775,7 @@ namespace ComWin2016.Calcoli.Modulistica
             PtrLavoro.PtrFileDatiGeneraliLavoro.GetSingoloRecord(datiMacro.Record, ref str);
             if (!String.IsNullOrEmpty(str))
             {
-                vNum = Convert.ToDouble(str.Replace('.', ','));
+                vNum = Convert.ToDouble(str.Replace('.', ','), _formatoImporti);
             }
             else
             {
@@ -801,7 +803,7 @@ namespace ComWin2016.Calcoli.Modulistica
                 PtrLavoro.PtrFileDatiGeneraliLavoro.GetSingoloRecord(datiMacro.Record, ref str);
                 if (!String.IsNullOrEmpty(str))
                 {
-                    vNum = Convert.ToDouble(str.Replace('.', ','));
+                    vNum = Convert.ToDouble(str.Replace('.', ','), _formatoImporti);
                 }
                 else
                 {

@@ -733,7 +733,7 @@ namespace ComWin2016.Calcoli.Modulistica
 
             // === GESTIONE del BUFFER MIGLIORIA
             PtrLavoro.PtrFileDatiGeneraliLavoro.GetSingoloRecord(258, ref bufCaratteri);
-            miglioria = Convert.ToDouble(bufCaratteri.Replace('.', ','));
+            miglioria = Convert.ToDouble(bufCaratteri.Replace('.', ','), _formatoImporti);
             // === Fine BUFFER MIGLIORIA
 
             nPeriz = PtrLavoro.PtrFileDatiGeneraliLavoro.GetNumeroTotalePerizie();
@@ -1908,8 +1908,8 @@ namespace ComWin2016.Calcoli.Modulistica
             ElreDex.Arrotondamenti.ValoreArrotondato valPeriziaArrotondato = new ElreDex.Arrotondamenti.ValoreArrotondato();
 
             PtrLavoro.PtrFileDatiGeneraliLavoro.GetSingoloRecord(258, ref buf);
-            // The percentage is parsed with '.' turned into ',' to match a comma-decimal culture.
-            miglioria = Convert.ToDouble(buf.Replace('.', ','));
+            // The percentage is parsed with '.' turned into ',', a comma being the decimal separator.
+            miglioria = Convert.ToDouble(buf.Replace('.', ','), _formatoImporti);
 
             Lavoro lpda1;
 
@@ -3047,7 +3047,7 @@ namespace ComWin2016.Calcoli.Modulistica
 
             // il contenuto del record 258 è la miglioria
             bufDati.GetSingoloRecord(258, ref buffLav);
-            miglioria = Convert.ToDouble(buffLav.Replace('.', ','));
+            miglioria = Convert.ToDouble(buffLav.Replace('.', ','), _formatoImporti);
 
             bufDati.GetTotaliLibriListe(401, ref bufImporto_1, ref bufImporto_2, ref bufImporto_3, ref bufImporto_4);
 

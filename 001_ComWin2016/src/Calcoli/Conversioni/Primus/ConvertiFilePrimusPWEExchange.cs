@@ -82,7 +82,7 @@ namespace ComWin2016.Calcoli.Conversioni.Primus
       {
         string[] _vSepr = new string[] { "||" };
         // Only the first price before "||" is used.
-        _prz = Convert.ToDouble(_appo.Split(_vSepr, StringSplitOptions.None)[0].Replace('.', ','));
+        _prz = Convert.ToDouble(_appo.Split(_vSepr, StringSplitOptions.None)[0].Replace('.', ','), _formatoImporti);
       }
       return _prz;
     }
@@ -245,7 +245,7 @@ namespace ComWin2016.Calcoli.Conversioni.Primus
               }
               _vPrz[0] = _vPrz[0].Replace('.', ',');
               VettoreArticoli[_ind2].Prezzo[1].PrezzoNetto = VettoreArticoli[_ind2].Prezzo[1].PrezzoTotale =
-                Convert.ToDouble(_vPrz[0]);
+                Convert.ToDouble(_vPrz[0], _formatoImporti);
               break;
             }
           }
@@ -325,7 +325,7 @@ namespace ComWin2016.Calcoli.Conversioni.Primus
           }
 
           VettoreRegistrazioni[_ind2].DatiGenerali.QuantitaCalcolata = Convert.ToDouble(VettoreRighePWE[i + 7].Substring(2)
-                                                                       .Replace('.', ','));
+                                                                       .Replace('.', ','), _formatoImporti);
 
           // analisi delle cespiti
           for (j = i + 9; j < _fine; j++)
@@ -348,7 +348,7 @@ namespace ComWin2016.Calcoli.Conversioni.Primus
             if (_vCde[_vCde.Length - 1].Length != 0)
             {
               VettoreRegistrazioni[_ind2].VettoreMisure[_appoggio].Qta = Convert.ToDouble(_vCde[_vCde.Length - 1]
-                           .Replace('.', ','));
+                           .Replace('.', ','), _formatoImporti);
             }
             _conta++;
           }
