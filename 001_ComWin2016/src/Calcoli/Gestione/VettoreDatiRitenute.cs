@@ -88,7 +88,7 @@ namespace ComWin2016.Calcoli.Gestione
                 }
             }
             //assalta dati di zero
-            if(_vect.Count<2)
+            if(_vect.Count<(base0 ? 1 : 2))
             {
                 for ( _i = 1; _i <= nTotSal; _i++ )
                 {
