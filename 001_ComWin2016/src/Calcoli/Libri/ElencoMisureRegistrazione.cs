@@ -111,10 +111,10 @@ namespace ComWin2016.Calcoli.Libri
             PtrLavoro.PtrFileCdes.Delete(wm);
 
             // Attachments are keyed on mis.Progressivo, which the first loop only reassigned for
-            // non-empty rows, so they are saved after the rows.
+            // non-empty rows, so they are saved after the rows and only for those rows.
             foreach (var mis in VettoreMisure)
             {
-                if (mis!=null && mis.PresenzaAllegati)
+                if (mis!=null && mis.PresenzaAllegati && !string.IsNullOrEmpty(mis.CdeRTF))
                 {
                     // Attachment numbers restart from 1 for each row, and the extra attachments of
                     // that row are then deleted the same way.
@@ -161,7 +161,7 @@ namespace ComWin2016.Calcoli.Libri
             int nLastProg = VettoreMisure.Count;
 
             int j = rowsSelected.Count - 1;
-            while (VettoreMisure.Count > 0 && j >= 0 && VettoreMisure.Count > nLastProg - 1)
+            while (VettoreMisure.Count > 0 && j >= 0 && nLastProg > 0 && VettoreMisure.Count > nLastProg - 1)
             {
                 nLastProg--;
                 if (VettoreMisure.Count > nLastProg && VettoreMisure[nLastProg].IsEquals((DatiFileCdes)rowsSelected[j]))
