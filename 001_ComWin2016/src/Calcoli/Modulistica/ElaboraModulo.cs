@@ -1783,7 +1783,7 @@ namespace ComWin2016.Calcoli.Modulistica
         protected void ElencoSospensioniRipreseLavoriPeriziaAttuale(int nProgModulo)
         {
             TsCsDate dt = DataPerizia(nProgModulo);
-            StampaElencoSubappalti(dt);
+            ElencoSospensioniRipreseLavoriDalAl(dt);
         }
 
         /// <summary>
@@ -2246,7 +2246,7 @@ namespace ComWin2016.Calcoli.Modulistica
             {
                 // con decimali
                 s = PtrTsLetnri.Converti(Math.Floor(nImpo), false);
-                numIntero = (int)((nImpo - Math.Floor(nImpo)) * 100);
+                numIntero = (int)Math.Floor(Math.Round((nImpo - Math.Floor(nImpo)) * 100, 6));
                 if (numIntero > 9)
                 {
                     n = numIntero.ToString();
@@ -3366,8 +3366,9 @@ namespace ComWin2016.Calcoli.Modulistica
 
                 ScriviTesto(stringa);
                 NuovaRiga();
-                vect.DisposeDati();
             }
+
+            vect.DisposeDati();
         }
 
 
@@ -3550,17 +3551,17 @@ namespace ComWin2016.Calcoli.Modulistica
 
             if (cCalcoli.TotaleManoOperaAMisura != 0)
             {
-                dSom.AddImportoLavori("Mano d'Opera per Lavori a Misura", cCalcoli.TotaleManoOperaAMisura);
+                dSom.AddImportoManoOpera("Mano d'Opera per Lavori a Misura", cCalcoli.TotaleManoOperaAMisura);
             }
 
             if (cCalcoli.TotaleManoOperaACorpo != 0)
             {
-                dSom.AddImportoLavori("Mano d'Opera per Lavori a Corpo", cCalcoli.TotaleManoOperaACorpo);
+                dSom.AddImportoManoOpera("Mano d'Opera per Lavori a Corpo", cCalcoli.TotaleManoOperaACorpo);
             }
 
             if (cCalcoli.TotaleManoOperaInEconomia != 0)
             {
-                dSom.AddImportoLavori("Mano d'Opera per Lavori in Economia", cCalcoli.TotaleManoOperaInEconomia);
+                dSom.AddImportoManoOpera("Mano d'Opera per Lavori in Economia", cCalcoli.TotaleManoOperaInEconomia);
             }
 
             dSom.TotaleManoOpera();
@@ -3707,12 +3708,14 @@ namespace ComWin2016.Calcoli.Modulistica
 
                 perizia.DisposeDati();
                 perizia = null;
-                vect.DisposeDati();
             }
+
+            vect.DisposeDati();
         }
 
         /// <summary>
-        /// Prints a heading and table for every variant, each from the tables of suffix i+1.
+        /// Prints a heading and table for every variant, each from the tables of suffix i+1, and
+        /// the last variant from the current tables.
         /// Without variants two blanks are printed.
         /// </summary>
         protected void StampaElencoQuadriEconomiciPerizie()
@@ -3743,7 +3746,7 @@ namespace ComWin2016.Calcoli.Modulistica
                     }
                     else
                     {
-                        perizia = new Lavoro("_" + EstensioneNomeTabella.EXT_PERIZIA + (i + 1).ToString("D2"));
+                        perizia = new Lavoro();
                     }
 
                     perizia.DatiPathLavoro = PtrLavoro.DatiPathLavoro;
@@ -5090,7 +5093,7 @@ namespace ComWin2016.Calcoli.Modulistica
             {
                 // Exceptions are shown in a message box instead of being passed to the caller.
                 System.Windows.Forms.MessageBox.Show(ex.Message, "Elabora Modulo", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Information);
-                return true;
+                return false;
             }
 
             return val;
