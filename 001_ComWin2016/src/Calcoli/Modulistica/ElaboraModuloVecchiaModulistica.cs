@@ -1972,7 +1972,7 @@ namespace ComWin2016.Calcoli.Modulistica
 
 
             // The first variant is compared with the original project. Later ones are compared
-            // with the previous variant, whose date is read from the same row.
+            // with the previous variant, whose date is read from the row before.
             if (NumeroProgressivoModulo == 1)
                 {
                 bufTesto = "Importo lordo del Progetto Originario          ";
@@ -1980,7 +1980,7 @@ namespace ComWin2016.Calcoli.Modulistica
                 }
             else
                 {
-                PtrLavoro.PtrFileDatiGeneraliLavoro.GetRigoImportoDatiPerizie(NumeroProgressivoModulo, ref bufDescrizione, ref importoRigo1, ref importoRigo2, ref sicurezzaPrecedente, ref sicurezzaPerizia);
+                PtrLavoro.PtrFileDatiGeneraliLavoro.GetRigoImportoDatiPerizie(NumeroProgressivoModulo - 1, ref bufDescrizione, ref importoRigo1, ref importoRigo2, ref importoRigo1, ref importoRigo2);
 
                 if (bufDescrizione.Length > 17)
                     {
