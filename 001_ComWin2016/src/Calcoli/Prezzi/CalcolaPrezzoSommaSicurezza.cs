@@ -25,6 +25,8 @@ namespace ComWin2016.Calcoli.Prezzi
             // Starting value. It is overwritten below when any split string is non-empty.
             PrezzoTotale = (decimal)itemPrz.PrezzoTotale;
 
+            przNetto = PrezzoTotale;
+
             //*********************************
             //  ripartizioni in forma decimale
             //*********************************
