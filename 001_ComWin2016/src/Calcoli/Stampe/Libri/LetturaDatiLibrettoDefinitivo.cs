@@ -275,7 +275,10 @@ namespace ComWin2016.Calcoli.Stampe.Libri
                                 AggiungiParametri(_ptrLav.PtrFileCreg.VectDataAdapter[0].SelectCommand, vClasseArticolo, nNumLibro, vData, ripa1, ripa2, ripa3);
                                 _ptrLav.PtrFileCreg.VectDataAdapter[0].Fill(vDTable);
                                 //
-                                vDTable.Rows[0]["NumeroPagina"] = nPagine;
+                                if (vDTable.Rows.Count > 0)
+                                {
+                                    vDTable.Rows[0]["NumeroPagina"] = nPagine;
+                                }
                                 //
                                 _ptrLav.PtrFileCreg.VectDataAdapter[0].UpdateCommand = new System.Data.SQLite.SQLiteCommand(vSql2, _ptrLav.PtrFileCreg.PtrConnessioneSQLiteNet4CSharp.PtrConnessione);
                                 // The page is bound as a fixed value rather than read from the
