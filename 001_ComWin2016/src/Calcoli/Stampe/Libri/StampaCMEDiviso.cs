@@ -100,7 +100,7 @@ namespace ComWin2016.Calcoli.Stampe.Libri
 
         /// <summary>
         /// Decides whether an item belongs to the current section. Section 1 needs a non-zero total
-        /// labour price, section 2 a non-zero hours-only price and section 3 a non-zero euro-only
+        /// labour price, section 2 a non-zero hours-only price and section 3 a non-zero safety
         /// price. With any other section value every item passes.
         /// </summary>
         private bool VoceComputoCorretta(DataRow row)
@@ -181,8 +181,8 @@ namespace ComWin2016.Calcoli.Stampe.Libri
             var konta0 = 0;
             foreach (DataRow row in recordDaStampare.Rows)
             {
-            if (VoceComputoCorretta(row) == false) continue;
                 ii++;
+            if (VoceComputoCorretta(row) == false) continue;
                 Gruppo++;
                 if (PtrLavoro.UtilizzoRipartizioni == true)
                 {
@@ -221,9 +221,12 @@ namespace ComWin2016.Calcoli.Stampe.Libri
                 flagManoOpera = false;
                 StampaArticoloEp(ContatoreProgressivo, row, out codiceArticoloCmp);
                 StampaMisureVoce(row, codiceArticoloCmp, ContatoreProgressivo);
-                // The lookahead uses ii + 1, which counts only filtered items, while
-                // recordDaStampare is indexed over all its rows.
-                StampaTotaliVoce(row, VerificaProssimaRegistrazione(OldCodiceRipartizione1, OldCodiceRipartizione2, OldCodiceRipartizione3, ii + 1, recordDaStampare));
+                // The lookahead counts all rows, as recordDaStampare is indexed over all its
+                // rows, and looks at the next row that this section prints.
+                var prossima = ii + 1;
+                while (prossima < recordDaStampare.Rows.Count && VoceComputoCorretta(recordDaStampare.Rows[prossima]) == false)
+                    prossima++;
+                StampaTotaliVoce(row, VerificaProssimaRegistrazione(OldCodiceRipartizione1, OldCodiceRipartizione2, OldCodiceRipartizione3, prossima, recordDaStampare));
             }
 
             // Marks the last row written as the closing row of the section.
