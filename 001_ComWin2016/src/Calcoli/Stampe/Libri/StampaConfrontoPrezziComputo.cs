@@ -141,7 +141,7 @@ namespace ComWin2016.Calcoli.Stampe.Libri
             {
                 // Scanning from both ends; equal amounts stop both scans and get swapped, which
                 // keeps the split balanced with duplicates.
-                while (i < d && _vect[i].QtaComputo < pivot)
+                while (i <= d && _vect[i].QtaComputo < pivot)
                     i++;
                 while (_vect[j].QtaComputo > pivot && j > 0)
                     j--;
