@@ -631,9 +631,13 @@ namespace ComWin2016.Calcoli.Stampe.Libri
             {
                 imp.Arrotonda(prezzoUnitario * (decimal)VectRecordsStampa[pos].RigoTotale.QtaTotale / 2.0M);
                 VectRecordsStampa[pos].RigoTotale.PrezzoInLettere = "1/2 *";
+                qta = qta / 2;
             }
             else if(OpzioniStampa.TipoLibroStampa == ComWin2016.Calcoli.Gestione.TipoLibro.OPERECORPO)
+            {
                 imp.Arrotonda(prezzoUnitario * (decimal)(VectRecordsStampa[pos].RigoTotale.QtaTotale / 100));
+                qta = qta / 100;
+            }
             else
                 imp.Arrotonda(prezzoUnitario * (decimal)VectRecordsStampa[pos].RigoTotale.QtaTotale);
 
