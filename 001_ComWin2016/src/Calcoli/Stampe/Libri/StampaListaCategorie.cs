@@ -252,11 +252,11 @@ namespace ComWin2016.Calcoli.Stampe.Libri
                 // The first print row is created up front; later rows are added only from the
                 // second record on, so the first record fills it.
                 base.VectRecordsStampa.Add(new ComWin2016.Calcoli.Stampe.Virtuale.RigaStampaStimulSoft());
-                if (base.PtrLavoro.UtilizzoRipartizioni)
+                if (base.PtrLavoro.UtilizzoRipartizioni && (recordDaStampare.Rows.Count > 0))
                 {
                     this.Gruppo++;
-                    // Breakdown headers are printed from the first record, so the table needs at
-                    // least one row.
+                    // Breakdown headers are printed from the first record, when the second pass
+                    // has left one.
                     this.OldCodiceRipartizione1 = base.StampaRipartizione(1, recordDaStampare.Rows[0], null);
                     this.Gruppo++;
                     this.OldCodiceRipartizione2 = base.StampaRipartizione(2, recordDaStampare.Rows[0], null);
