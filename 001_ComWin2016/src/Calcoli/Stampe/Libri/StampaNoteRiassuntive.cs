@@ -307,8 +307,8 @@ namespace ComWin2016.Calcoli.Stampe.Libri
             // Calcolo il LIVELLO LORDO e NETTO
             if (_livEffettivoRipartiz == -1)
             {
-                // The level is fixed by the first entry that has an active, non-empty code, and it
-                // then holds for the whole print. Example: if the first entry has levels 1 and 2
+                // The level is fixed by the first entry, falling back to 1 when it has no active,
+                // non-empty code, and it then holds for the whole print. Example: if the first entry has levels 1 and 2
                 // filled and level 3 active but empty, the level becomes 2.
                 if (!string.IsNullOrEmpty(row["Ripartizione3"].ToString()) &&
                     OpzioniStampa.RipartizioneAttiva3 == true)
@@ -322,6 +322,10 @@ namespace ComWin2016.Calcoli.Stampe.Libri
                 }
                 else if (!string.IsNullOrEmpty(row["Ripartizione1"].ToString()) &&
                     OpzioniStampa.RipartizioneAttiva1 == true)
+                {
+                    _livEffettivoRipartiz = 1;
+                }
+                else
                 {
                     _livEffettivoRipartiz = 1;
                 }
@@ -366,8 +370,8 @@ namespace ComWin2016.Calcoli.Stampe.Libri
             _vect[j].CodiceRipartizione[2] = (OpzioniStampa.RipartizioneAttiva2 ? row["Ripartizione2"].ToString() : "");
             _vect[j].CodiceRipartizione[3] = (OpzioniStampa.RipartizioneAttiva3 ? row["Ripartizione3"].ToString() : "");
             // The amounts go into the slot of the effective level only. Lower levels are filled
-            // later by AggiungiSommatorieLivelli. _livEffettivoRipartiz is still -1 if no active
-            // breakdown code was found on any row, and indexing with -1 would throw.
+            // later by AggiungiSommatorieLivelli. _livEffettivoRipartiz is 1 if no active
+            // breakdown code was found on the first row.
             _vect[j].ImportoLordo[_livEffettivoRipartiz] += VectRecordsStampa[index].ImportoParziale;
             _vect[j].ImportoNetto[_livEffettivoRipartiz] += VectRecordsStampa[index].ImportoNetto;
             _vect[j].ImportoManoOpera[_livEffettivoRipartiz] += VectRecordsStampa[index].ImportoManoOpera;
@@ -407,6 +411,7 @@ namespace ComWin2016.Calcoli.Stampe.Libri
                     if (conta == 1 && string.Compare(desR1, regVet.CodiceRipartizione[conta]) != 0)
                     {
                         desR1 = regVet.CodiceRipartizione[conta];
+                        desR2 = "";
                         PtrLavoro.PtrFileRipartizioni.DatiRipartizione(conta, regVet.CodiceRipartizione[conta], dati);
                     }
                     else if (conta == 2 && string.Compare(desR2, regVet.CodiceRipartizione[conta]) != 0)
@@ -439,7 +444,9 @@ namespace ComWin2016.Calcoli.Stampe.Libri
                             FontDescrizioneArticolo.Grassetto, FontDescrizioneArticolo.Corsivo, false, true));
                     }
                     // When no heading row was added, this and the totals below apply to the row
-                    // that was added last.
+                    // that was added last, or to a new one when none was added yet (no code).
+                    if (VectRecordsStampa.Count == 0)
+                        VectRecordsStampa.Add(new ComWin2016.Calcoli.Stampe.Virtuale.RigaStampaStimulSoft());
                     AssegnaDatiDefault(VectRecordsStampa.Count - 1);
 
                     if (conta == _livEffettivoRipartiz)
@@ -514,8 +521,7 @@ namespace ComWin2016.Calcoli.Stampe.Libri
                     }
                 }
             }
-            // This fails if nothing was added to the list, for example when _livEffettivoRipartiz
-            // is below 1.
+            // The first group always adds a row, so the list is not empty here.
             VectRecordsStampa[VectRecordsStampa.Count - 1].FlagRigaChiusura = true;
         }
         public override bool Stampa()
