@@ -252,20 +252,20 @@ namespace ComWin2016.Calcoli.Stampe.Libri
             {
                 if (_vectLavori.Count != 0 && _vectLavori[_vectLavori.Count - 1].ImportoLordo[2] != 0)
                 {
-                    // The absolute difference is always subtracted, even when the category sums
-                    // fall short of ImportoTotale.
-                    correzioneValore = Math.Abs((importoA + importoS) - ImportoTotale);
+                    // The signed difference is subtracted, so the total moves toward ImportoTotale
+                    // whether the category sums exceed it or fall short of it.
+                    correzioneValore = (importoA + importoS) - ImportoTotale;
                     _vectLavori[_vectLavori.Count - 1].ImportoLordo[2] = _vectLavori[_vectLavori.Count - 1].ImportoLordo[2] - correzioneValore;
                 }
                 else if (_vectOpereCorpo.Count != 0 && _vectOpereCorpo[_vectOpereCorpo.Count - 1].ImportoLordo[2] != 0)
                 {
-                    correzioneValore = Math.Abs((importoA + importoS) - ImportoTotale);
+                    correzioneValore = (importoA + importoS) - ImportoTotale;
                     _vectOpereCorpo[_vectOpereCorpo.Count - 1].ImportoLordo[2] = _vectOpereCorpo[_vectOpereCorpo.Count - 1].ImportoLordo[2] - correzioneValore;
 
                 }
                 else if (_vectEconomia.Count != 0 && _vectEconomia[_vectEconomia.Count - 1].ImportoLordo[2] != 0)
                 {
-                    correzioneValore = Math.Abs((importoA + importoS) - ImportoTotale);
+                    correzioneValore = (importoA + importoS) - ImportoTotale;
                     _vectEconomia[_vectEconomia.Count - 1].ImportoLordo[2] = _vectEconomia[_vectEconomia.Count - 1].ImportoLordo[2] - correzioneValore;
                 }
                 // Applied even when no category took the correction; correzioneValore is then
