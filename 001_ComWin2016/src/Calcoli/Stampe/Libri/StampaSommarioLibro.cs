@@ -105,7 +105,7 @@ namespace ComWin2016.Calcoli.Stampe.Libri
 
                         if (fineArticolo)
                         {
-                            if (string.IsNullOrEmpty(siglaSupportoPrecedente))
+                            if (primaVoce == false)
                             {
                                 siglaSupportoPrecedente = row["ClasseBreve"].ToString();
                                 if (Convert.ToInt32(row["Suddivisione1"]) != 0)
@@ -117,19 +117,19 @@ namespace ComWin2016.Calcoli.Stampe.Libri
 
                             if (fineArticolo)
                             {
-                                // The first non-empty value of each allocation level becomes the
-                                // starting key of the current group.
-                                if (string.IsNullOrEmpty(ripartizione1))
+                                // The allocation levels of the first printed registration become
+                                // the starting key of the current group.
+                                if (primaVoce == false)
                                 {
                                     ripartizione1 = rowVoce["Ripartizione1"].ToString();
                                 }
 
-                                if (string.IsNullOrEmpty(ripartizione2))
+                                if (primaVoce == false)
                                 {
                                     ripartizione2 = rowVoce["Ripartizione2"].ToString();
                                 }
 
-                                if (string.IsNullOrEmpty(ripartizione3))
+                                if (primaVoce == false)
                                 {
                                     ripartizione3 = rowVoce["Ripartizione3"].ToString();
                                 }
