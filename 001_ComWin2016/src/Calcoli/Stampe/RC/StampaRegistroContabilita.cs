@@ -273,6 +273,10 @@ namespace ComWin2016.Calcoli.Stampe.RC
 
             foreach (DatiFileCdes p in vetCdeRTF)
             {
+                if (flagInizio)
+                {
+                    VectRecordsStampa.Add(new RigaStampaStimulSoft());
+                }
                 pos = VectRecordsStampa.Count - 1;
 
                 AssegnaDatiDefault(pos);
