@@ -1665,7 +1665,7 @@ namespace ComWin2016.Calcoli.Stampe.RC
 
                 stampaStringa = "Maggiorazione sulla mano d'opera per utili";
 
-                totaleLibro = totLibro[DefinizioneTipoLibro.N_MANOOPERA];
+                totaleLibro = totLibro[DefinizioneTipoLibro.N_MANOOPERA + 1];
                 // The surcharge is taken on the labour-book total and rounded to the currency
                 // decimals. For example, a total of 12000 at 10% gives 1200.
                 dva.Arrotonda(totaleLibro / 100 * percMaggiorazione);
@@ -1731,7 +1731,7 @@ namespace ComWin2016.Calcoli.Stampe.RC
 
                 stampaStringa = "Maggiorazione sulle anticipazioni";
 
-                totaleLibro = totLibro[DefinizioneTipoLibro.N_LISTAFATTURE];
+                totaleLibro = totLibro[DefinizioneTipoLibro.N_LISTAFATTURE + 1];
                 // The anticipazioni surcharge is the book total times the percentage over 100,
                 // rounded. For example, 4000 at 5% gives 200.
                 dva.Arrotonda(totaleLibro / 100 * percMaggiorazione);
@@ -2433,7 +2433,7 @@ namespace ComWin2016.Calcoli.Stampe.RC
                     _vRecsUltimaPagina[i].Descrizione1 += VettoreSigleValute[Convert.ToInt32(OpzioniStampa.ColonnaPrezziStampa)].SiglaDisplay;
                     _vRecsUltimaPagina[i].Importo2 = ptrPenale.ImportoTotalePenale;
 
-                    _vRecsUltimaPagina[i].Descrizione1 = ".";
+                    _vRecsUltimaPagina[i].Descrizione1 += ".";
 
 
                     _vRecsUltimaPagina.Add(new RigoStampaStimulsoftCopertina());
@@ -3263,9 +3263,13 @@ namespace ComWin2016.Calcoli.Stampe.RC
                             valTotale = regOld.ImportoTotaleVoce.ImportoLordo.ValoreArrotondatoDouble;
                         }
 
-                        _impoNetto = (double)regOld.ImportoTotaleVoce.ImportoLordo.ValoreArrotondatoDecimal -
-                                     (double)regOld.ImportoTotaleVoce.ImportoLordoSicurezza.ValoreArrotondatoDecimal -
-                                     (double)regOld.ImportoTotaleVoce.ImportoLordoManoOpera.ValoreArrotondatoDecimal;
+                        if (!auRibManoOperaScorporata)
+                            _impoNetto = (double)regOld.ImportoTotaleVoce.ImportoLordo.ValoreArrotondatoDecimal -
+                                         (double)regOld.ImportoTotaleVoce.ImportoLordoSicurezza.ValoreArrotondatoDecimal -
+                                         (double)regOld.ImportoTotaleVoce.ImportoLordoManoOpera.ValoreArrotondatoDecimal;
+                        else
+                            _impoNetto = (double)regOld.ImportoTotaleVoce.ImportoLordo.ValoreArrotondatoDecimal -
+                                         (double)regOld.ImportoTotaleVoce.ImportoLordoSicurezza.ValoreArrotondatoDecimal;
                         _impoSicurezza = regOld.ImportoTotaleVoce.ImportoLordoSicurezza.ValoreArrotondatoDouble;
                         _impoManoOpera = regOld.ImportoTotaleVoce.ImportoLordoManoOpera.ValoreArrotondatoDouble;
 
@@ -3343,9 +3347,13 @@ namespace ComWin2016.Calcoli.Stampe.RC
                         valTotale = regOld.ImportoTotaleVoce.ImportoLordo.ValoreArrotondatoDouble;
                     }
 
-                    _impoNetto = (double)regOld.ImportoTotaleVoce.ImportoLordo.ValoreArrotondatoDecimal -
-                                 (double)regOld.ImportoTotaleVoce.ImportoLordoSicurezza.ValoreArrotondatoDecimal -
-                                 (double)regOld.ImportoTotaleVoce.ImportoLordoManoOpera.ValoreArrotondatoDecimal;
+                    if (!auRibManoOperaScorporata)
+                        _impoNetto = (double)regOld.ImportoTotaleVoce.ImportoLordo.ValoreArrotondatoDecimal -
+                                     (double)regOld.ImportoTotaleVoce.ImportoLordoSicurezza.ValoreArrotondatoDecimal -
+                                     (double)regOld.ImportoTotaleVoce.ImportoLordoManoOpera.ValoreArrotondatoDecimal;
+                    else
+                        _impoNetto = (double)regOld.ImportoTotaleVoce.ImportoLordo.ValoreArrotondatoDecimal -
+                                     (double)regOld.ImportoTotaleVoce.ImportoLordoSicurezza.ValoreArrotondatoDecimal;
                     _impoSicurezza = regOld.ImportoTotaleVoce.ImportoLordoSicurezza.ValoreArrotondatoDouble;
                     _impoManoOpera = regOld.ImportoTotaleVoce.ImportoLordoManoOpera.ValoreArrotondatoDouble;
                 }
