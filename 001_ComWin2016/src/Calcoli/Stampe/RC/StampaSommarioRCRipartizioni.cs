@@ -147,7 +147,7 @@ namespace ComWin2016.Calcoli.Stampe.RC
             CreaVettoreSom(numeroSal);
 
             // The previous table is released before a new one is filled by the register query.
-            RecordsStampa.Dispose();
+            RecordsStampa?.Dispose();
             RecordsStampa = new DataTable();
 
             PtrLavoro.PtrFileCreg.ElencoRegistrazioniDaStampareSOMRipartizioni(OpzioniStampa, RecordsStampa);
