@@ -91,7 +91,7 @@ namespace ComWin2016.Calcoli.Utility
                 while (i < _ptrDatiArchFormula2.NomeVariabile.Count)
                 {
                     t1 = _ptrDatiArchFormula2.NomeVariabile[i];
-                    if (!string.IsNullOrEmpty(t1))
+                    if (!string.IsNullOrWhiteSpace(t1))
                     {
                         t1 = t1.Trim();
                         // When a name is replaced, i does not move forward. The next pass finds
