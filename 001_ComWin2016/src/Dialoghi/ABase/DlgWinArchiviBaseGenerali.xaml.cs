@@ -13,7 +13,8 @@ namespace ComWin2016.Dialoghi.ABase
     {
         /// <summary>
         /// Number of the page last opened by LoadPagina, from 1 to 11; btnOK_Click uses it to pick
-        /// which page to save. It stays 0 until a navigation item is clicked.
+        /// which page to save. It stays 0 until a navigation item is clicked, and goes back to 0
+        /// if opening a page fails.
         /// </summary>
         private int _numeroPaginaAttiva;
         private UCtrlArchivioValute _ptrDlgPaginaArchivioValute;
@@ -63,8 +64,8 @@ namespace ComWin2016.Dialoghi.ABase
         {
             try
             {
-                // Set before the page is built, so if the build throws, the active page number
-                // already points at the new page while its reference may still be null.
+                // Set before the page is built; if the build throws, the catch sets it back to 0
+                // so that no page is saved.
                 _numeroPaginaAttiva= pagina;
                 if(pagina == 1)
                 {
@@ -197,6 +198,7 @@ namespace ComWin2016.Dialoghi.ABase
             }
             catch (Exception excp)
             {
+                _numeroPaginaAttiva = 0;
                 MessageBox.Show(excp.Message);
             }
         }

@@ -127,6 +127,7 @@ namespace ComWin2016.Dialoghi.ABaseLavoro {
                 }
             }
             catch (System.Exception Err) {
+                this._numeroPaginaAttiva = 0;
                 System.Windows.MessageBox.Show(Err.Message);
             }
         }
