@@ -118,7 +118,6 @@ namespace ComWin2016.Dialoghi.ABase
 
             _oldCodice = cod;
 
-            _vectSigleImporti.Clear();
             _vectRighiSomme.Clear();
 
             if (!String.IsNullOrEmpty(cod.Trim()))
