@@ -178,6 +178,8 @@ namespace ComWin2016.Dialoghi.ABase
 
                 if (!objDB.ScriviRecordUpDate(vRec, filtroDati)) objDB.ScriviRecordAppend(vRec);
 
+                vRecR.Codice = vRec.Codice;
+
                 for (int i = 0; i <= _vect.Count - 1; i++)
                 {
                     // A row with a zero rounding step counts as empty and is not saved.
