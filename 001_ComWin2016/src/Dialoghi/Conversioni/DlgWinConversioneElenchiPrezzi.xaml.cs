@@ -53,17 +53,23 @@ namespace ComWin2016.Dialoghi.Conversioni
 
         private void btnSelezTAR_Click(object sender, RoutedEventArgs e)
         {
-            txtBoxNomeFileTAR.Text = SelezionaFile("Elenco Prezzi|*.tar", "Selezionare il file del Collegio Costruttori");
+            string nFile = SelezionaFile("Elenco Prezzi|*.tar", "Selezionare il file del Collegio Costruttori");
+            if (nFile != "")
+                txtBoxNomeFileTAR.Text = nFile;
         }
 
         private void btnSelezXLS_Click(object sender, RoutedEventArgs e)
         {
-            txtBoxNomeFileXLS.Text = SelezionaFile("Elenco Prezzi (*.xlsx)|*.xlsx|Elenco Prezzi (*.xls)|*.xls", "Selezionare il file in Excel del Collegio Costruttori");
+            string nFile = SelezionaFile("Elenco Prezzi (*.xlsx)|*.xlsx|Elenco Prezzi (*.xls)|*.xls", "Selezionare il file in Excel del Collegio Costruttori");
+            if (nFile != "")
+                txtBoxNomeFileXLS.Text = nFile;
         }
 
         private void btnSelezXmlMiSIX_Click(object sender, RoutedEventArgs e)
         {
-            txtBoxNomeFileMiSIX.Text = SelezionaFile("Elenco Prezzi|*.xml", "Selezionare il file della Provincia di Milano");
+            string nFile = SelezionaFile("Elenco Prezzi|*.xml", "Selezionare il file della Provincia di Milano");
+            if (nFile != "")
+                txtBoxNomeFileMiSIX.Text = nFile;
         }
 
         /// <summary>
