@@ -96,7 +96,12 @@ namespace ComWin2016.Dialoghi.Libri
         {
             if (this.txtEDQtaDaArrotondare.Text.Trim().Length != 0)
             {
-                this._qtaInput = Convert.ToDouble(this.txtEDQtaDaArrotondare.Text);            
+                double qta;
+                if (!double.TryParse(this.txtEDQtaDaArrotondare.Text, out qta))
+                {
+                    return;
+                }
+                this._qtaInput = qta;
                 if (this._qtaInput != 0)
                 {
                     this.Elabora();
@@ -108,7 +113,12 @@ namespace ComWin2016.Dialoghi.Libri
         {
             if (this.txtEdImpoDaRaggiungere.Text.Trim().Length != 0)
             {
-                this._impoInput = Convert.ToDouble(this.txtEdImpoDaRaggiungere.Text);                 
+                double impo;
+                if (!double.TryParse(this.txtEdImpoDaRaggiungere.Text, out impo))
+                {
+                    return;
+                }
+                this._impoInput = impo;
                 if (this._impoInput != 0)
                 {
                     this.Elabora();
