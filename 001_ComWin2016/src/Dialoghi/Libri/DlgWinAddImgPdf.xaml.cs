@@ -55,7 +55,7 @@ namespace ComWin2016.Dialoghi.Libri
         private void Border_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
             System.Windows.Forms.OpenFileDialog dlg = new System.Windows.Forms.OpenFileDialog();
-            dlg.Filter = "immagine(*.Bmp;*.Jpg;*.Gif;*.Png;*.Wmf)|*.BMP;*.JPG;*.GIF;*.Png;*.Emf";
+            dlg.Filter = "immagine(*.Bmp;*.Jpg;*.Gif;*.Png)|*.BMP;*.JPG;*.GIF;*.Png";
             dlg.Title = "Selezione un'immagine";
             dlg.InitialDirectory = this._ptrLavoro.NomeLavoroCompleto + "\\Allegati";
 

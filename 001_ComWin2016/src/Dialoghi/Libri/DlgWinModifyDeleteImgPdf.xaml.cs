@@ -171,7 +171,7 @@ namespace ComWin2016.Dialoghi.Libri
                 System.Windows.Forms.OpenFileDialog openFileDialog = new System.Windows.Forms.OpenFileDialog();
                 if (_tipoAllegato == 0)
                 {
-                    openFileDialog.Filter = "Immagini(*.Bmp;*.Jpg;*.Gif;*.Png;*.Wmf)|*.BMP;*.JPG;*.GIF;*.Png;*.Emf";
+                    openFileDialog.Filter = "Immagini(*.Bmp;*.Jpg;*.Gif;*.Png)|*.BMP;*.JPG;*.GIF;*.Png";
                     openFileDialog.Title = "Selezione un'immagine";
                 }
                 else
