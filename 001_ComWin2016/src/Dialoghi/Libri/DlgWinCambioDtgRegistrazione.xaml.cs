@@ -108,8 +108,9 @@ namespace ComWin2016.Dialoghi.Libri
         {
             if (_gstDialogoCambioDtgRegistrazione != null)
             {
-                // Convert.ToInt32 throws on empty or non-numeric text.
-                int nLibro = Convert.ToInt32(((SpinEdit)sender).Text);
+                // Empty or non-numeric text is ignored.
+                int nLibro;
+                if (!int.TryParse(((SpinEdit)sender).Text, out nLibro)) return;
                 _gstDialogoCambioDtgRegistrazione.CambioNumeroLibro(nLibro, cmbBoxTipoLibro, lkUpEditElencoDateLibro, dtEdDataMisura);
             }
         }
