@@ -428,6 +428,10 @@ namespace DevExpress.Xpf.Grid
 
         public object GetRow(int rowHandle) { return rowHandle >= 0 && rowHandle < Items.Count ? Items[rowHandle] : null; }
 
+        /// <summary>The stand-in neither sorts nor groups nor filters, so a row's handle is its index in the source, and back.</summary>
+        public int GetListIndexByRowHandle(int rowHandle) { return rowHandle; }
+        public int GetRowHandleByListIndex(int listIndex) { return listIndex; }
+
         public object GetCellValue(int rowHandle, string fieldName) { object row = GetRow(rowHandle); return ValueOf(FieldOf(row, fieldName), row); }
 
         public void SetCellValue(int rowHandle, string fieldName, object value)

@@ -73,7 +73,7 @@ namespace ComWin2016.Dialoghi.Libri
             GridViewHitInfoBase hitInfo = GetHitInfo(e);
             if (hitInfo.Column != null && IsValidGetRowHandle(hitInfo.RowHandle))
             {
-                DisplayAllegato(hitInfo.RowHandle);
+                DisplayAllegato(grdCtrlElencoAllegati.GetListIndexByRowHandle(hitInfo.RowHandle));
             }
         }
 
@@ -134,7 +134,7 @@ namespace ComWin2016.Dialoghi.Libri
             if (_rigaSelezionata >= 0)
             {
                 _ptrRigoCDES.ElencoAllegati[_rigaSelezionata].Descrizione = txtBoxDescrizione.Text;
-                grdCtrlElencoAllegati.RefreshRow(_rigaSelezionata);
+                grdCtrlElencoAllegati.RefreshRow(grdCtrlElencoAllegati.GetRowHandleByListIndex(_rigaSelezionata));
             }
         }
 

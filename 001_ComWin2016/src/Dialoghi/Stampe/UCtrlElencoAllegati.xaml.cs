@@ -95,7 +95,7 @@ namespace ComWin2016.Dialoghi.Stampe
 
             if (hitInfo != null && IsValidGetRowHandle(hitInfo.RowHandle))
             {
-                DisplayAllegato(hitInfo.RowHandle);
+                DisplayAllegato(gridControl.GetListIndexByRowHandle(hitInfo.RowHandle));
             }
         }
         private DevExpress.Xpf.Grid.TableView TableView
@@ -122,12 +122,10 @@ namespace ComWin2016.Dialoghi.Stampe
 
         private void DisplayAllegato(Int32 riga)
         {
-            // Reset first so the Apri button does nothing when the clicked handle is outside the
+            // Reset first so the Apri button does nothing when the clicked row is outside the
             // list.
             _rigaSelezionata = -1;
 
-            // The row handle is used directly as the list index, which holds only while the grid
-            // shows rows in source order, unsorted and unfiltered.
             if (riga >= 0 && riga <= _eAllegati.Count - 1)
             {
                 _rigaSelezionata = riga;
