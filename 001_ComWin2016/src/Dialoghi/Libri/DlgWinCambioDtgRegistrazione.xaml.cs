@@ -116,12 +116,13 @@ namespace ComWin2016.Dialoghi.Libri
         }
 
         /// <summary>
-        /// The lookup text must parse as a date; an unparsable entry makes Convert.ToDateTime
-        /// throw.
+        /// A non-empty lookup text must parse as a date; an unparsable entry makes
+        /// Convert.ToDateTime throw.
         /// </summary>
         private void lkUpEditElencoDateLibro_SelectedIndexChanged(object sender, RoutedEventArgs e)
         {
-            dtEdDataMisura.DateTime = Convert.ToDateTime(lkUpEditElencoDateLibro.Text);
+            if (!string.IsNullOrEmpty(lkUpEditElencoDateLibro.Text))
+                dtEdDataMisura.DateTime = Convert.ToDateTime(lkUpEditElencoDateLibro.Text);
             dtEdDataMisura.Focus();
         }
 

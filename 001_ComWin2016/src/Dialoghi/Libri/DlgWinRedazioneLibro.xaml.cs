@@ -199,12 +199,13 @@ namespace ComWin2016.Dialoghi.Libri
 }
 
         /// <summary>
-        /// The lookup text must parse as a date; the measurement date is set from it before the
-        /// article list is reloaded.
+        /// A non-empty lookup text must parse as a date; the measurement date is set from it before
+        /// the article list is reloaded.
         /// </summary>
         private void lkUpEditElencoDateLibro_SelectedIndexChanged(object sender, RoutedEventArgs e)
         {
-            ((DateEdit)dtEdDataMisura).DateTime = Convert.ToDateTime(((LookUpEditBase)lkUpEditElencoDateLibro).Text);
+            if (!string.IsNullOrEmpty(((LookUpEditBase)lkUpEditElencoDateLibro).Text))
+                ((DateEdit)dtEdDataMisura).DateTime = Convert.ToDateTime(((LookUpEditBase)lkUpEditElencoDateLibro).Text);
             ((DateEdit)dtEdDataMisura).Focus();
             AggiornaElencoArticoliDaMisurare();
         }
@@ -213,8 +214,8 @@ namespace ComWin2016.Dialoghi.Libri
         {
             if (PtrGestioneDialogoRedazLibro != null)
             {
-                // The text must convert to an int here; an empty text throws.
-                int numLibro = Convert.ToInt32(((SpinEdit)sender).Text);
+                // An empty text is read as 0; any other text must convert to an int.
+                int numLibro = string.IsNullOrEmpty(((SpinEdit)sender).Text) ? 0 : Convert.ToInt32(((SpinEdit)sender).Text);
                 PtrGestioneDialogoRedazLibro.CambioNumeroLibro(numLibro, cmbBoxTipoLibro, lkUpEditElencoDateLibro, ((DateEdit)dtEdDataMisura));
                 AggiornaElencoArticoliDaMisurare();
             }
