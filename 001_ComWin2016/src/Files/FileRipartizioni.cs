@@ -55,13 +55,13 @@ namespace ComWin2016.Files
                 // Columns are read by position 0..6, matching the CREATE order; adding or moving a
                 // column means changing LeggiRecord and both INSERT methods together.
                 DatiFileRipartizioni dati = (DatiFileRipartizioni)ptrStruct;
-                dati.LivelloRipartizione= GetInt32(0, 0);
-                dati.Codice= GetStringa(0, 1);
-                dati.DescrizioneRTF= GetStringa(0, 2);
-                dati.DescrizioneQUERY = GetStringa(0, 3);
-                dati.PercSicurezza = GetDouble(0, 4);
-                dati.PercManoOpera = GetDouble(0, 5);
-                dati.ACorpo= GetInt32(0, 6);
+                dati.LivelloRipartizione= GetInt32(pos, 0);
+                dati.Codice= GetStringa(pos, 1);
+                dati.DescrizioneRTF= GetStringa(pos, 2);
+                dati.DescrizioneQUERY = GetStringa(pos, 3);
+                dati.PercSicurezza = GetDouble(pos, 4);
+                dati.PercManoOpera = GetDouble(pos, 5);
+                dati.ACorpo= GetInt32(pos, 6);
             }
             /// <summary>
             /// ScriviRecordAppend

@@ -40,8 +40,8 @@ namespace ComWin2016.Files
             {
                 // Column positions 0 and 1 must match the CREATE order, code then description.
                 DatiFileSommeDisposizione dati = (DatiFileSommeDisposizione)ptrStruct;
-                dati.Codice= GetStringa(0, 0);
-                dati.Descrizione= GetStringa(0, 1);
+                dati.Codice= GetStringa(pos, 0);
+                dati.Descrizione= GetStringa(pos, 1);
             }
             /// <summary>
             /// ScriviRecordAppend

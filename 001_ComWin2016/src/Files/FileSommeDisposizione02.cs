@@ -91,14 +91,14 @@ namespace ComWin2016.Files
                 // Positions 0..7 follow the CREATE order; changing the layout means changing this
                 // method, LeggiRecordNOTransaction and the INSERT together.
                 DatiFileSommeDisposizione dati = (DatiFileSommeDisposizione)ptrStruct;
-                dati.Codice= GetStringa(0, 0);
-                dati.NProgressivo= GetInt32(0, 1);
-                dati.CodiceCampo= GetStringa(0, 2);
-                dati.Descrizione= GetStringa(0, 3);
-                dati.Formula= GetStringa(0, 4);
-                dati.Importo1= GetDouble(0, 5);
-                dati.Importo2= GetDouble(0, 6);
-                dati.Importo3= GetDouble(0, 7);
+                dati.Codice= GetStringa(pos, 0);
+                dati.NProgressivo= GetInt32(pos, 1);
+                dati.CodiceCampo= GetStringa(pos, 2);
+                dati.Descrizione= GetStringa(pos, 3);
+                dati.Formula= GetStringa(pos, 4);
+                dati.Importo1= GetDouble(pos, 5);
+                dati.Importo2= GetDouble(pos, 6);
+                dati.Importo3= GetDouble(pos, 7);
             }
             /// <summary>
             /// LeggiRecordNOTransaction

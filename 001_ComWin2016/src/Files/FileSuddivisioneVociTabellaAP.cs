@@ -41,10 +41,10 @@ namespace ComWin2016.Files
             public override void LeggiRecord(object ptrStruct,int pos=0)
             {
                 DatiFileSuddivisioneVociTabellaAP dati = (DatiFileSuddivisioneVociTabellaAP)ptrStruct;
-                dati.Codice= GetStringa(0, 0);
-                dati.Descrizione= GetStringa(0, 1);
+                dati.Codice= GetStringa(pos, 0);
+                dati.Descrizione= GetStringa(pos, 1);
                 // The flag is stored as an Integer and read back as a bool through GetBool32.
-                dati.SoggettoAuRibAsta= GetBool32(0, 2);
+                dati.SoggettoAuRibAsta= GetBool32(pos, 2);
             }
             public override bool ScriviRecordAppend(object ptrStruct)
             {

@@ -30,8 +30,8 @@ namespace ComWin2016.Files.ABase
             DatiFileArrotonda01 d = (DatiFileArrotonda01)ptrStruct;
             // Reads columns by position, so it depends on the table order CODIARROT then
             // DESCRARROT that Select * returns.
-            d.Codice = GetStringa(0,0);
-            d.Descrizione = GetStringa(0,1);
+            d.Codice = GetStringa(pos,0);
+            d.Descrizione = GetStringa(pos,1);
         }
         public override bool ScriviRecordAppend(Object ptrStruct)
         {

@@ -34,13 +34,13 @@ namespace ComWin2016.Files.ABase
         public override void LeggiRecord(object ptrStruct, int pos = 0)
         {
             DatiFileCambioValute ptr = (DatiFileCambioValute)ptrStruct;
-            ptr.CodiceNazione1 = GetStringa(0, 0);
-            ptr.CodiceNazione2 = GetStringa(0, 1);
-            ptr.Cambio = GetDouble(0, 2);
+            ptr.CodiceNazione1 = GetStringa(pos, 0);
+            ptr.CodiceNazione2 = GetStringa(pos, 1);
+            ptr.Cambio = GetDouble(pos, 2);
             ptr.DataAggiornamento.MakeZero();
             if (!VectSQLiteDataReader[pos].IsDBNull(3))
             {
-                ptr.DataAggiornamento.Set(GetDateTimeString(0, 3));
+                ptr.DataAggiornamento.Set(GetDateTimeString(pos, 3));
             }
         }
         /// <summary>

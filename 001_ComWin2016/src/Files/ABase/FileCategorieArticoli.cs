@@ -31,9 +31,9 @@ namespace ComWin2016.Files.ABase
         public override void LeggiRecord(object ptrStruct, int pos = 0)
         {
             DatiFileCategorieArticoli ptr = (DatiFileCategorieArticoli)ptrStruct;
-            ptr.Codice = GetStringa(0, 0);
-            ptr.Descrizione = GetStringa(0, 1);
-            ptr.CodiceElementoAP = GetStringa(0, 2);
+            ptr.Codice = GetStringa(pos, 0);
+            ptr.Descrizione = GetStringa(pos, 1);
+            ptr.CodiceElementoAP = GetStringa(pos, 2);
         }
         /// <summary>
         /// Reads from a filled DataRow by column name instead of by reader position.
@@ -125,7 +125,7 @@ namespace ComWin2016.Files.ABase
             {
                 ptr.Add(new DatiFileCategorieArticoli());
                 // A new struct is added for every row, so the list entries are independent.
-                LeggiRecord(ptr[ptr.Count - 1], 0);
+                LeggiRecord(ptr[ptr.Count - 1], pos);
             }
             PtrConnessioneSQLiteNet4CSharp.VerifyClose();
             DisposeQuery(pos);

@@ -38,12 +38,12 @@ namespace ComWin2016.Files.ABase
         public override void LeggiRecord(object ptrStruct, int pos = 0)
         {
             DatiFileFormulePrecalcolate01 ptr = (DatiFileFormulePrecalcolate01)ptrStruct;
-            ptr.Codice = GetStringa(0, 0);
-            ptr.Descrizione = GetStringa(0, 1);
-            ptr.FormulaPrecalcolata1 = GetStringa(0, 2);
-            ptr.FormulaPrecalcolata2 = GetStringa(0, 3);
-            ptr.FormulaPrecalcolata3 = GetStringa(0, 4);
-            ptr.Formula = GetStringa(0, 5);
+            ptr.Codice = GetStringa(pos, 0);
+            ptr.Descrizione = GetStringa(pos, 1);
+            ptr.FormulaPrecalcolata1 = GetStringa(pos, 2);
+            ptr.FormulaPrecalcolata2 = GetStringa(pos, 3);
+            ptr.FormulaPrecalcolata3 = GetStringa(pos, 4);
+            ptr.Formula = GetStringa(pos, 5);
         }
 
         /// <summary>

@@ -38,9 +38,9 @@ namespace ComWin2016.Files.ABase
             ptr.MakeZero();
             while (VectSQLiteDataReader[pos].Read())
             {
-                ptr.Codice = GetStringa(0, 0);
-                ptr.NomeVariabile.Add(GetStringa(0, 1));
-                ptr.DescrizioneVariabile.Add(GetStringa(0, 2));
+                ptr.Codice = GetStringa(pos, 0);
+                ptr.NomeVariabile.Add(GetStringa(pos, 1));
+                ptr.DescrizioneVariabile.Add(GetStringa(pos, 2));
             }
             // Pads both lists with empty strings up to 12 entries, so slots 0..11 can always be
             // indexed. For example, 3 rows read gives 9 blank entries added. Lists longer than 12

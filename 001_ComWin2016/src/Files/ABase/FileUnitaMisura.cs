@@ -45,8 +45,8 @@ namespace ComWin2016.Files.ABase
             // Column 0 is DESCRUM and column 1 is ARROT, following the field order declared in
             // Init.
             DatiFileUnitaMisura SorDatiFileUnitaMisura = (DatiFileUnitaMisura)ptrStruct;
-            SorDatiFileUnitaMisura.Codice = GetStringa(0, 0);
-            SorDatiFileUnitaMisura.Arrotondamento = GetInt32(0, 1);
+            SorDatiFileUnitaMisura.Codice = GetStringa(pos, 0);
+            SorDatiFileUnitaMisura.Arrotondamento = GetInt32(pos, 1);
         }
 
         public override bool ScriviRecordAppend(object ptrStruct)

@@ -47,10 +47,10 @@ namespace ComWin2016.Files.ABase
         public override void LeggiRecord(object ptrStruct, int pos = 0)
         {
             DatiFileValute sorDatiFileValute = (DatiFileValute)ptrStruct;
-            sorDatiFileValute.Codice = GetStringa(0, 0);
-            sorDatiFileValute.Nazione = GetStringa(0, 1);
-            sorDatiFileValute.SiglaDisplay = GetStringa(0, 2);
-            sorDatiFileValute.Decimali = GetInt32(0, 3);
+            sorDatiFileValute.Codice = GetStringa(pos, 0);
+            sorDatiFileValute.Nazione = GetStringa(pos, 1);
+            sorDatiFileValute.SiglaDisplay = GetStringa(pos, 2);
+            sorDatiFileValute.Decimali = GetInt32(pos, 3);
         }
 
         public override bool ScriviRecordAppend(object ptrStruct)
