@@ -396,6 +396,8 @@ namespace ComWin2016.GestoreDialoghi.Contabilizza
             _nSalAttualeRicalcolo++;
             if (_nSalAttualeRicalcolo > _nTotaleSalRicalcolo)
             {
+                _ptrDlgPageRicalcoloSal.btnConfermaCalcoloSal.IsEnabled = false;
+                _ptrDlgPageRicalcoloSal.btnSaltaCalcoloSal.IsEnabled = false;
                 DXMessageBox.Show("Non vi sono altri S.A.L. da ricalcolare !", "Avviso", System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Information);
             }
             else
