@@ -145,10 +145,10 @@ namespace ComWin2016.GestoreDialoghi.DtgLavoro
             FileDatiGeneraliLavoro _datiGenLav = PtrLavoroAttuale.PtrFileDatiGeneraliLavoro;
 
             _datiGenLav.SetDescrizioneSpeseGeneraliAp(ptrDlgPageDtgAnalisiPrezzi.txtEditDescrSpeseGenerali.Text);
-            _datiGenLav.SetPercentualeSpeseGeneraliAp(Convert.ToDouble(ptrDlgPageDtgAnalisiPrezzi.txtPercMaggSpeseGen.Text.Replace('.', ',')));
+            _datiGenLav.SetPercentualeSpeseGeneraliAp(Convert.ToDouble(ptrDlgPageDtgAnalisiPrezzi.txtPercMaggSpeseGen.Text.Replace(".", System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator)));
 
             _datiGenLav.SetDescrizioneUtiliImpresaAp(ptrDlgPageDtgAnalisiPrezzi.txtEdirDescrUtiliImpresa.Text);
-            _datiGenLav.SetPercentualeUtiliImpresaAp(Convert.ToDouble(ptrDlgPageDtgAnalisiPrezzi.txtPercMaggUtiliImpresa.Text.Replace('.', ',')));
+            _datiGenLav.SetPercentualeUtiliImpresaAp(Convert.ToDouble(ptrDlgPageDtgAnalisiPrezzi.txtPercMaggUtiliImpresa.Text.Replace(".", System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator)));
 
             // GetDati fills the same 1-based list built in FileToForm, so FileToForm must run
             // first or vectArrot[i] is out of range.
@@ -196,7 +196,7 @@ namespace ComWin2016.GestoreDialoghi.DtgLavoro
         }
         /// <summary>
         /// Dates go through AssegnaDataDXDateEdit and numbers through ToString with the current
-        /// culture, which FormToFile reads back after the dot-to-comma swap.
+        /// culture, which FormToFile reads back after turning dots into its decimal separator.
         /// </summary>
         public void FileToForm()
         {
@@ -269,14 +269,15 @@ namespace ComWin2016.GestoreDialoghi.DtgLavoro
             _datiGenLav.SetIngCapo(ptrDlgPageDtgDatiContratto.txtEdIngCapo.Text);
             _datiGenLav.SetResponsabileProcedimento(ptrDlgPageDtgDatiContratto.txtEdRespProc.Text);
 
-            // Same dot-to-comma swap as the other numeric fields; an empty field throws here,
-            // after the text and date fields above have already been written.
-            _datiGenLav.SetTrLeggeSal(Convert.ToDouble(ptrDlgPageDtgDatiContratto.txtEdPercTrattLegge.Text.Replace('.', ',')));
-            _datiGenLav.SetTrInfortunioSal(Convert.ToDouble(ptrDlgPageDtgDatiContratto.txtEdPercTrattInfo.Text.Replace('.', ',')));
-            _datiGenLav.SetTrCauzioneSal(Convert.ToDouble(ptrDlgPageDtgDatiContratto.txtEdPercTrattCauz.Text.Replace('.', ',')));
-            _datiGenLav.SetPercIvaSal(Convert.ToDouble(ptrDlgPageDtgDatiContratto.txtEdPercIva.Text.Replace('.', ',')));
-            _datiGenLav.SetPercAnticipazione(Convert.ToDouble(ptrDlgPageDtgDatiContratto.txtEdPercAnticipa.Text.Replace('.', ',')));
-            _datiGenLav.SetImpoAnticipazione(Convert.ToDouble(ptrDlgPageDtgDatiContratto.txtEdImpoAnticipa.Text.Replace('.', ',')));
+            // As in the other numeric fields, dots become the current decimal separator; an empty
+            // field throws here, after the text and date fields above have already been written.
+            string sepDec = System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
+            _datiGenLav.SetTrLeggeSal(Convert.ToDouble(ptrDlgPageDtgDatiContratto.txtEdPercTrattLegge.Text.Replace(".", sepDec)));
+            _datiGenLav.SetTrInfortunioSal(Convert.ToDouble(ptrDlgPageDtgDatiContratto.txtEdPercTrattInfo.Text.Replace(".", sepDec)));
+            _datiGenLav.SetTrCauzioneSal(Convert.ToDouble(ptrDlgPageDtgDatiContratto.txtEdPercTrattCauz.Text.Replace(".", sepDec)));
+            _datiGenLav.SetPercIvaSal(Convert.ToDouble(ptrDlgPageDtgDatiContratto.txtEdPercIva.Text.Replace(".", sepDec)));
+            _datiGenLav.SetPercAnticipazione(Convert.ToDouble(ptrDlgPageDtgDatiContratto.txtEdPercAnticipa.Text.Replace(".", sepDec)));
+            _datiGenLav.SetImpoAnticipazione(Convert.ToDouble(ptrDlgPageDtgDatiContratto.txtEdImpoAnticipa.Text.Replace(".", sepDec)));
             
             //modifica del 13/11/2013
             _dataCsharp.Set(UtilityDialoghiVari.GetData(ptrDlgPageDtgDatiContratto.dtEdDataAnticipa));
@@ -285,7 +286,7 @@ namespace ComWin2016.GestoreDialoghi.DtgLavoro
             _datiGenLav.SetAnticipazioneNumeroAttoAmministrativo(ptrDlgPageDtgDatiContratto.txtEdAnticipaNAttoAmm.Text);
             //modifica del 02/07/2013           
             _datiGenLav.SetNumeroArticoloCauzione(ptrDlgPageDtgDatiContratto.txtEdArtContrApp.Text);
-            _datiGenLav.SetImportoCauzione(Convert.ToDouble(ptrDlgPageDtgDatiContratto.txtImpoCauz.Text.Replace('.', ',')), 0);
+            _datiGenLav.SetImportoCauzione(Convert.ToDouble(ptrDlgPageDtgDatiContratto.txtImpoCauz.Text.Replace(".", sepDec)), 0);
             //Modifica del 05/03/2010
             _datiGenLav.SetTipoNumeroDataCauzione(ptrDlgPageDtgDatiContratto.txtEdTipoCauz.Text, 0);
             _datiGenLav.SetNomeDittaStipulaPolizzaCauzione(ptrDlgPageDtgDatiContratto.txtEdStipulaCauz.Text, 0);
@@ -294,12 +295,12 @@ namespace ComWin2016.GestoreDialoghi.DtgLavoro
             // Retention records are seeded only when at least one retention, advance or bond value
             // on this page is non-zero; if all six are zero, nothing is created and existing
             // records are left alone.
-            if (Convert.ToDouble(ptrDlgPageDtgDatiContratto.txtEdPercTrattLegge.Text.Replace('.', ',')) != 0.0 ||
-            Convert.ToDouble(ptrDlgPageDtgDatiContratto.txtEdPercTrattInfo.Text.Replace('.', ',')) != 0.0 ||
-            Convert.ToDouble(ptrDlgPageDtgDatiContratto.txtEdPercTrattCauz.Text.Replace('.', ',')) != 0.0 ||
-            Convert.ToDouble(ptrDlgPageDtgDatiContratto.txtEdPercAnticipa.Text.Replace('.', ',')) != 0.0 ||
-            Convert.ToDouble(ptrDlgPageDtgDatiContratto.txtEdImpoAnticipa.Text.Replace('.', ',')) != 0.0 ||
-            Convert.ToDouble(ptrDlgPageDtgDatiContratto.txtImpoCauz.Text.Replace('.', ',')) != 0.0)
+            if (Convert.ToDouble(ptrDlgPageDtgDatiContratto.txtEdPercTrattLegge.Text.Replace(".", sepDec)) != 0.0 ||
+            Convert.ToDouble(ptrDlgPageDtgDatiContratto.txtEdPercTrattInfo.Text.Replace(".", sepDec)) != 0.0 ||
+            Convert.ToDouble(ptrDlgPageDtgDatiContratto.txtEdPercTrattCauz.Text.Replace(".", sepDec)) != 0.0 ||
+            Convert.ToDouble(ptrDlgPageDtgDatiContratto.txtEdPercAnticipa.Text.Replace(".", sepDec)) != 0.0 ||
+            Convert.ToDouble(ptrDlgPageDtgDatiContratto.txtEdImpoAnticipa.Text.Replace(".", sepDec)) != 0.0 ||
+            Convert.ToDouble(ptrDlgPageDtgDatiContratto.txtImpoCauz.Text.Replace(".", sepDec)) != 0.0)
             {
                 VettoreDatiRitenute _vectRitenute = new VettoreDatiRitenute();
                 _vectRitenute.PtrLavoro = _ptrLavoroAttuale;
@@ -317,12 +318,12 @@ namespace ComWin2016.GestoreDialoghi.DtgLavoro
                         // is parsed again here, so an unparsable field throws before anything is
                         // stored.
                         _vectRitenute.VettoreRitenute.Add(new DatiRitenuteSal() {NumeroProgressivo = k,
-                            TrattenutaLeggex100 = Convert.ToDouble(ptrDlgPageDtgDatiContratto.txtEdPercTrattLegge.Text.Replace('.', ',')),
-                            TrattenutaInfortuniox100 = Convert.ToDouble(ptrDlgPageDtgDatiContratto.txtEdPercTrattInfo.Text.Replace('.', ',')),
-                            TrattenutaCauzionex100 = Convert.ToDouble(ptrDlgPageDtgDatiContratto.txtEdPercTrattCauz.Text.Replace('.', ',')),
-                            AnticipazioneSuiLavorix100 = Convert.ToDouble(ptrDlgPageDtgDatiContratto.txtEdPercAnticipa.Text.Replace('.', ',')),
-                            ImportoForfetarioAnticipazione = Convert.ToDouble(ptrDlgPageDtgDatiContratto.txtEdImpoAnticipa.Text.Replace('.', ',')), 
-                            ImportoPolizzaFidejussoria = Convert.ToDouble(ptrDlgPageDtgDatiContratto.txtImpoCauz.Text.Replace('.', ',')) });     
+                            TrattenutaLeggex100 = Convert.ToDouble(ptrDlgPageDtgDatiContratto.txtEdPercTrattLegge.Text.Replace(".", sepDec)),
+                            TrattenutaInfortuniox100 = Convert.ToDouble(ptrDlgPageDtgDatiContratto.txtEdPercTrattInfo.Text.Replace(".", sepDec)),
+                            TrattenutaCauzionex100 = Convert.ToDouble(ptrDlgPageDtgDatiContratto.txtEdPercTrattCauz.Text.Replace(".", sepDec)),
+                            AnticipazioneSuiLavorix100 = Convert.ToDouble(ptrDlgPageDtgDatiContratto.txtEdPercAnticipa.Text.Replace(".", sepDec)),
+                            ImportoForfetarioAnticipazione = Convert.ToDouble(ptrDlgPageDtgDatiContratto.txtEdImpoAnticipa.Text.Replace(".", sepDec)), 
+                            ImportoPolizzaFidejussoria = Convert.ToDouble(ptrDlgPageDtgDatiContratto.txtImpoCauz.Text.Replace(".", sepDec)) });     
                     }
 
                     // Storing runs under a progress dialog because one record is written for each

@@ -140,10 +140,10 @@ namespace ComWin2016.GestoreDialoghi.DtgLavoro
             ptrFileDati.SetArtNuoviPrezzi(ptrDlgPageDtgJalreRengetto.txtEdArtNuoviPrezzi.Text);
             ptrFileDati.SetGiorniContoFinale(Convert.ToInt32(ptrDlgPageDtgJalreRengetto.txtEdGgContoFinale.Text));
             ptrFileDati.SetGiorniCollaudo(Convert.ToInt32(ptrDlgPageDtgJalreRengetto.txtEdGgCollaudo.Text));
-            // Dots are turned into commas so that either separator is accepted when the current
-            // culture uses a comma for decimals.
-            ptrFileDati.SetImportoPenale(Convert.ToDouble(ptrDlgPageDtgJalreRengetto.txtEdImpoRitardo.Text.Replace('.', ',')));
-            ptrFileDati.SetPercentualePenale(Convert.ToDouble(ptrDlgPageDtgJalreRengetto.txtEdPercRitardo.Text.Replace('.',',')));
+            // Dots are turned into the current decimal separator, so that either separator is
+            // accepted when the current culture uses a comma for decimals.
+            ptrFileDati.SetImportoPenale(Convert.ToDouble(ptrDlgPageDtgJalreRengetto.txtEdImpoRitardo.Text.Replace(".", System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator)));
+            ptrFileDati.SetPercentualePenale(Convert.ToDouble(ptrDlgPageDtgJalreRengetto.txtEdPercRitardo.Text.Replace(".", System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator)));
             ptrFileDati.SetApprovazioneProgettoNumero(ptrDlgPageDtgJalreRengetto.txtEdDeliberaApprProgetto.Text);
             ptrDate.Set(UtilityDialoghiVari.GetData(ptrDlgPageDtgJalreRengetto.dtEdDataApprovProg));
             ptrFileDati.SetApprovazioneProgettoData(ptrDate);

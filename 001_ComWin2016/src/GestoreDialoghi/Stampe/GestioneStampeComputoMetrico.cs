@@ -424,10 +424,9 @@ namespace ComWin2016.GestoreDialoghi.Stampe
         {
             bool ret = false;
             AssegnaDatiComuni();
-            // The dot is changed to a comma before conversion, so the parse assumes a culture with
-            // a comma decimal separator. For example, "2.5" becomes "2,5" and gives 2.5 only under
-            // such a culture.
-            opz.PercentualeVariazionePrezzi = Convert.ToDouble(_ptrDlgOpzStStimaCmpMetricoEstimativo.txtEditPercVarPrz.Text.Replace('.', ','));
+            // The dot is changed to the current decimal separator before conversion, so "2.5"
+            // gives 2.5 whatever the culture.
+            opz.PercentualeVariazionePrezzi = Convert.ToDouble(_ptrDlgOpzStStimaCmpMetricoEstimativo.txtEditPercVarPrz.Text.Replace(".", System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator));
             opz.PtrTabellaArrotondamentoPrezzi = PtrLavoro.GetTabellaArrotondamentoPrezzi(PtrDlgOpzioniStampeVirtual.lstBoxEditNPrzStampa.SelectedIndex + 1);
             opz.StampaManoOperaSoloPercentuale = _ptrDlgOpzStStimaCmpMetricoEstimativo.rdBtnSolaPercIncidenza.IsChecked.Value;
             opz.StampaManoOperaPercentualeEImporto = _ptrDlgOpzStStimaCmpMetricoEstimativo.rdBtnPercIncidPrzUnitari.IsChecked.Value;
@@ -572,7 +571,7 @@ namespace ComWin2016.GestoreDialoghi.Stampe
         public void AvviaStampaListaDelleCategorieLavoro()
         {
             AssegnaDatiComuni();
-            opz.PercentualeVariazionePrezzi = Convert.ToDouble(_ptrDlgOpzioniStampaCategoriaLavoro.txtEditPercVarPrz.Text.Replace('.', ','));
+            opz.PercentualeVariazionePrezzi = Convert.ToDouble(_ptrDlgOpzioniStampaCategoriaLavoro.txtEditPercVarPrz.Text.Replace(".", System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator));
             opz.PtrTabellaArrotondamentoPrezzi = PtrLavoro.GetTabellaArrotondamentoPrezzi(PtrDlgOpzioniStampeVirtual.lstBoxEditNPrzStampa.SelectedIndex + 1);
             opz.StampaSecondoDpr544 = _ptrDlgOpzioniStampaCategoriaLavoro.chkBoxStampaDpr544.IsChecked.Value;
             opz.StampaPrezziSicurezza = _ptrDlgOpzioniStampaCategoriaLavoro.chkBoxStampaOneriSicurezza.IsChecked.Value;
@@ -635,7 +634,7 @@ namespace ComWin2016.GestoreDialoghi.Stampe
         public void AvviaStampaNoteRiassuntive()
         {
             AssegnaDatiComuni();
-            opz.PercentualeVariazionePrezzi = Convert.ToDouble(_ptrDlgOpzioniStampaNoteRiassuntive.txtEditPercVarPrz.Text.Replace('.', ','));
+            opz.PercentualeVariazionePrezzi = Convert.ToDouble(_ptrDlgOpzioniStampaNoteRiassuntive.txtEditPercVarPrz.Text.Replace(".", System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator));
             opz.PtrTabellaArrotondamentoPrezzi = PtrLavoro.GetTabellaArrotondamentoPrezzi(PtrDlgOpzioniStampeVirtual.lstBoxEditNPrzStampa.SelectedIndex + 1);
             opz.RaggruppaSuLivello = RaggruppaRipartizioniSuLivello;
             opz.SaltoPaginaCambioRipartizione = 0;
@@ -691,7 +690,7 @@ namespace ComWin2016.GestoreDialoghi.Stampe
         public void AvviaStampaConfronti()
         {
             AssegnaDatiComuni();
-            opz.PercentualeVariazionePrezzi = Convert.ToDouble(_ptrDlgOpzioniStampaConfrontiSommario.txtEditPercVarPrz.Text.Replace('.', ','));
+            opz.PercentualeVariazionePrezzi = Convert.ToDouble(_ptrDlgOpzioniStampaConfrontiSommario.txtEditPercVarPrz.Text.Replace(".", System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator));
             opz.PtrTabellaArrotondamentoPrezzi = PtrLavoro.GetTabellaArrotondamentoPrezzi(PtrDlgOpzioniStampeVirtual.lstBoxEditNPrzStampa.SelectedIndex + 1);
 
             // selezione is 0 when no radio button is checked. Then st stays null in the worker and
