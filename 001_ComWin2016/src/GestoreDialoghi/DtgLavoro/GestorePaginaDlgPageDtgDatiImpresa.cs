@@ -111,14 +111,14 @@ namespace ComWin2016.GestoreDialoghi.DtgLavoro
             // Convert.ToInt32 throws FormatException on empty or non-integer text, so the worker
             // count must be a whole number.
             ptrFileDati.SetNOperai(Convert.ToInt32(ptrDlgPageDtgDatiImpresa.txtEdNOperai.Text));
-            // Dots are turned into commas before parsing, so "12.5" and "12,5" are both read as
+            // Dots are turned into the current decimal separator before parsing, so "12.5" and "12,5" are both read as
             // twelve and a half when the current culture uses a comma as its decimal separator.
             // Under a dot-decimal culture the result depends on how that culture treats the comma.
-            ptrFileDati.SetPercIncidenzaOpera(Convert.ToDouble(ptrDlgPageDtgDatiImpresa.txtEdPercIncid.Text.Replace('.',',')));
-            ptrFileDati.SetImpoSpeseOpera(Convert.ToDouble(ptrDlgPageDtgDatiImpresa.txtImpoSpese.Text.Replace('.', ',')));
-            ptrFileDati.SetImportoProgetto(Convert.ToDouble(ptrDlgPageDtgDatiImpresa.txtEdImpoProgestto.Text.Replace('.', ',')));
-            ptrFileDati.SetMaggUtiliImpresa(Convert.ToDouble(ptrDlgPageDtgDatiImpresa.txtEdUtiliImpre.Text.Replace('.', ',')));
-            ptrFileDati.SetMaggFatture(Convert.ToDouble(ptrDlgPageDtgDatiImpresa.txtPercFatture.Text.Replace('.', ',')));
+            ptrFileDati.SetPercIncidenzaOpera(Convert.ToDouble(SeparatoreDecimale(ptrDlgPageDtgDatiImpresa.txtEdPercIncid.Text)));
+            ptrFileDati.SetImpoSpeseOpera(Convert.ToDouble(SeparatoreDecimale(ptrDlgPageDtgDatiImpresa.txtImpoSpese.Text)));
+            ptrFileDati.SetImportoProgetto(Convert.ToDouble(SeparatoreDecimale(ptrDlgPageDtgDatiImpresa.txtEdImpoProgestto.Text)));
+            ptrFileDati.SetMaggUtiliImpresa(Convert.ToDouble(SeparatoreDecimale(ptrDlgPageDtgDatiImpresa.txtEdUtiliImpre.Text)));
+            ptrFileDati.SetMaggFatture(Convert.ToDouble(SeparatoreDecimale(ptrDlgPageDtgDatiImpresa.txtPercFatture.Text)));
 
             ptrFileDati.SetNumeroDoumentoDurcIniziale(ptrDlgPageDtgDatiImpresa.txtNDurc.Text);
             ptrDate.Set(UtilityDialoghiVari.GetData(ptrDlgPageDtgDatiImpresa.dtEdDataDurc));
@@ -135,6 +135,10 @@ namespace ComWin2016.GestoreDialoghi.DtgLavoro
         {
             _ptrLavoroAttuale         = null;
             ptrDlgPageDtgDatiImpresa  = null;
+        }
+        private static string SeparatoreDecimale(string testo)
+        {
+            return testo.Replace(".", System.Globalization.NumberFormatInfo.CurrentInfo.NumberDecimalSeparator);
         }
     }
 }
