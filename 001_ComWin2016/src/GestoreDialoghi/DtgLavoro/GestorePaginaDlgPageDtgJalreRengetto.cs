@@ -130,6 +130,7 @@ namespace ComWin2016.GestoreDialoghi.DtgLavoro
             ptrFileDati.SetValidazioneProgettoDataAtto(ptrDate);
             ptrFileDati.SetArtContoFinale(ptrDlgPageDtgJalreRengetto.txtEdArtContoFinale.Text);
             ptrFileDati.SetArtCertifPagamento(ptrDlgPageDtgJalreRengetto.txtEdArtCertPagam.Text);
+            string sArtNuoviPrezziPrec = ptrFileDati.GetArtNuoviPrezzi();
             ptrFileDati.SetArtNuoviPrezzi(ptrDlgPageDtgJalreRengetto.txtEdNewPrz.Text);
             ptrFileDati.SetArtProgrammaEsecutivo(ptrDlgPageDtgJalreRengetto.txtEdArtPrgEsec.Text);
             ptrFileDati.SetArtSubappalto(ptrDlgPageDtgJalreRengetto.txtEdArtSubappalto.Text);
@@ -137,7 +138,8 @@ namespace ComWin2016.GestoreDialoghi.DtgLavoro
             ptrFileDati.SetArtTermineLavori(ptrDlgPageDtgJalreRengetto.txtEdArtTermineLavori.Text);
             ptrFileDati.SetArtProgrammaLavori(ptrDlgPageDtgJalreRengetto.txtEdArtProgrammaLavori.Text);
             ptrFileDati.SetArtAccertamentoFineLavori(ptrDlgPageDtgJalreRengetto.txtEdArtAccertaFineLavori.Text);
-            ptrFileDati.SetArtNuoviPrezzi(ptrDlgPageDtgJalreRengetto.txtEdArtNuoviPrezzi.Text);
+            if (ptrDlgPageDtgJalreRengetto.txtEdArtNuoviPrezzi.Text != sArtNuoviPrezziPrec)
+                ptrFileDati.SetArtNuoviPrezzi(ptrDlgPageDtgJalreRengetto.txtEdArtNuoviPrezzi.Text);
             ptrFileDati.SetGiorniContoFinale(Convert.ToInt32(ptrDlgPageDtgJalreRengetto.txtEdGgContoFinale.Text));
             ptrFileDati.SetGiorniCollaudo(Convert.ToInt32(ptrDlgPageDtgJalreRengetto.txtEdGgCollaudo.Text));
             // Dots are turned into the current decimal separator, so that either separator is
