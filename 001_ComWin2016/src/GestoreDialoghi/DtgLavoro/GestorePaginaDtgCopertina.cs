@@ -105,6 +105,8 @@ namespace ComWin2016.GestoreDialoghi.DtgLavoro
 						ptrFileDatiGeneraliLavoro.SetNomeOpera2(nomeOpera.Substring(0, 64));
 					else if (contaLinee == 3)
 						ptrFileDatiGeneraliLavoro.SetNomeOpera3(nomeOpera.Substring(0, 64));
+					else if (contaLinee == 4)
+						ptrFileDatiGeneraliLavoro.SetNomeOpera4(nomeOpera.Substring(0, 64));
 					nomeOpera = nomeOpera.Substring(64);
 				}
 				else

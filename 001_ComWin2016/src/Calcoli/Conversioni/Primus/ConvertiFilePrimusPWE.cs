@@ -270,6 +270,10 @@ namespace ComWin2016.Calcoli.Conversioni.Primus
           {
             _dtg.SetNomeOpera3(obj.Substring(0, 64));
           }
+          else if (i == 4)
+          {
+            _dtg.SetNomeOpera4(obj.Substring(0, 64));
+          }
           obj = obj.Substring(64);
         }
         else
