@@ -262,8 +262,8 @@ namespace ComWin2016.GestoreDialoghi.Elaborazioni
 			else
 			{
 				nPeriz		= ( int ) _ptrDlgWinGestionePerizia.spnEDEliminaNPerizia.Value ;
-				// Single deletion lowers the cached total by one, whichever number was picked.
-				nuovoTotalePerizie = _nTotalePerizie - 1 ;
+				// Single deletion sets the cached total to the picked number minus one.
+				nuovoTotalePerizie = nPeriz - 1 ;
 				d1			= "Desiderate continuare con l'eliminazione della perizia n. " + nPeriz.ToString() + " ?"  ;
 				d2			= "Eliminazione della perizia n. " + nPeriz.ToString() + " terminata !" ;
 			}
@@ -286,7 +286,7 @@ namespace ComWin2016.GestoreDialoghi.Elaborazioni
                 }, ProgressDialogSettings.WithSubLabel );
 			
 				// Displayed total after a single delete is the deleted number minus one, e.g.
-				// deleting number 2 of 3 shows 1; this can differ from the cached total set above.
+				// deleting number 2 of 3 shows 1; this matches the cached total set above.
 				InitTextBlockNumeroTotalePerizie( ( nPeriz == 100 ) ? 0 : nPeriz - 1 ) ;
 				EnabledBottoni();
 
