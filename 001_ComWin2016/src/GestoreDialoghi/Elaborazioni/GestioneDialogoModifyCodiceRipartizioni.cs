@@ -423,7 +423,8 @@ namespace ComWin2016.GestoreDialoghi.Elaborazioni
                     DataRow[] ptrR = Records.Select(query);
                     // Assumes the entry is still in Records; an empty Select result throws here.
                     ptrR[0]["NumeroLibro"] = rigo.NumeroLibro;
-                    ptrR[0]["DataMisura"] = rigo.DataMisuraDateTime;
+                    if (rigo.DataMisura.ToDateTime != rigo.DataMisuraDateTime)
+                        ptrR[0]["DataMisura"] = rigo.DataMisuraDateTime;
                     PtrLavoro.PtrFileCreg.ScriviRecordUpDate(ptrR[0], query);
                 }
             }
