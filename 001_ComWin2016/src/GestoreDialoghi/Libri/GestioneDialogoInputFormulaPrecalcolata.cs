@@ -130,6 +130,7 @@ namespace ComWin2016.GestoreDialoghi.Libri
             }
             else
             {
+                flagNOFormula = true;
                 DXMessageBox.Show("La formula precalcolata richiesta non è presente !", "Avviso",
                     MessageBoxButton.OK, MessageBoxImage.Exclamation);
             }
@@ -137,6 +138,8 @@ namespace ComWin2016.GestoreDialoghi.Libri
             // cleared rather than those of the previous formula.
             _ptrDlgWinInputFPrecalc.grdCtrlDatiFormula.ItemsSource = _vectValori;
             _ptrDlgWinInputFPrecalc.grdCtrlDatiFormula.RefreshData();
+
+            database.DisposeDati();
 
 
         }
