@@ -592,8 +592,11 @@ namespace ComWin2016.GestoreDialoghi.Modulistica
 
             if (rigo == 0)
             {
-                sNum = _vectEModuliLavoro.Count.ToString("D3");
-                _nProgressivoModulo = _vectEModuliLavoro.Count;
+                var nProssimo = _vectEModuliLavoro.Count;
+                while (_vectEModuliLavoro.Any(n => n.StartsWith(_nomeModuloAttualeSelezionato + "-" + nProssimo.ToString("D3") + "-", StringComparison.OrdinalIgnoreCase)))
+                    nProssimo++;
+                sNum = nProssimo.ToString("D3");
+                _nProgressivoModulo = nProssimo;
             }
             else
             {
@@ -611,8 +614,8 @@ namespace ComWin2016.GestoreDialoghi.Modulistica
                 }
             }
 
-            // The prefix box takes the selected template's prefix, not arr[0] from the file name.
-            PtrDlgPageMenuModuli(oldModuli).txtEdPrefissoModulo.Text = _nomeModuloAttualeSelezionato;
+            // The prefix box takes the prefix parsed from the file name, or the template's prefix for row 0.
+            PtrDlgPageMenuModuli(oldModuli).txtEdPrefissoModulo.Text = testo;
             PtrDlgPageMenuModuli(oldModuli).txtEdNProgressivoModulo.Text = sNum;
             PtrDlgPageMenuModuli(oldModuli).txtEdNomeFinaleModulo.Text = sNomeFinale;
         }
