@@ -106,6 +106,7 @@ namespace ComWin2016.GestoreDialoghi.Somme
 
             //elaborazione vettore totali per ogni elenco
             //  transazione di 15 righe per ogni elenco
+            _vectImpoIniziali.Clear();
             for (int i = 0; i <= calcolo.VectElencoImporti.Count * 15 + 1; i++)
             {
                 _vectImpoIniziali.Add(new Calcoli.Appoggio.RigoImportiTotaliSomme());
@@ -552,7 +553,7 @@ namespace ComWin2016.GestoreDialoghi.Somme
                     // term per pass. References joined by other operators keep their old number.
                     for (k = num; k < _vectInputRighi.Count; k++)
                     {
-                        for (i = num + 1; i < _vectInputRighi.Count; i++)
+                        for (i = num + 2; i <= _vectInputRighi.Count + 1; i++)
                         {
                             if (!string.IsNullOrEmpty(_vectInputRighi[k].Formula))
                             {

@@ -73,6 +73,7 @@ namespace ComWin2016.GestoreDialoghi.Somme
             // This pre-allocates NumeroRigheVettori * 15 + 2 entries so that the indexed writes
             // through j below never run past the end. The very last slot is tagged "LA"
             // separately.
+            VectImpoIniziali.Clear();
             for (n = 0; n <= _grpImporti.NumeroRigheVettori * 15 + 1; n++)
             {
                 VectImpoIniziali.Add(new RigoImportiTotaliSomme());
