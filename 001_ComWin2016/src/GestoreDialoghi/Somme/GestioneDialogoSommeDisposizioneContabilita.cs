@@ -95,9 +95,12 @@ namespace ComWin2016.GestoreDialoghi.Somme
                 j++;
                 VectImpoIniziali[j].Codice = _grpImporti.VectRighiManoOperaLordo[i].Codice;
                 VectImpoIniziali[j].Importo = _grpImporti.VectRighiManoOperaLordo[i].Importo;
-                // As with imTBG, imMn adds in row 3 too, so "MN" gets double the labour amount.
-                // For example, 160 from rows 0 to 2 plus 160 in row 3 gives 320.
-                imMn += _grpImporti.VectRighiManoOperaLordo[i].Importo;
+                // Unlike imTBG, imMn skips row 3, which already holds the subtotal, so "MN" gets
+                // the labour amount of rows 0 to 2 only.
+                if (i < _grpImporti.VectRighiManoOperaLordo.Count - 1)
+                {
+                    imMn += _grpImporti.VectRighiManoOperaLordo[i].Importo;
+                }
             }
 
             j++;
