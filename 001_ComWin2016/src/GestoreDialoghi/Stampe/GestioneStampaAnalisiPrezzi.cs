@@ -193,11 +193,11 @@ namespace ComWin2016.GestoreDialoghi.Stampe
                 // Matches the picker's text against the CONCATENATION column; index 3 of the match
                 // is the class description (DESCRIZIONEQRY).
                 var query = _appoTable.AsEnumerable().Where(myRow => myRow.Field<string>("Concatenation") == ptrLook.Text);
-                if (query != null)
+                if (query != null && query.Any())
                 {
                     var viewQuery = query.AsDataView();
-                    // viewQuery[0] assumes at least one row matches; text typed into the picker
-                    // that is in no row makes this throw.
+                    // viewQuery[0] is read only when at least one row matches; text typed into the
+                    // picker that is in no row leaves the description empty.
                     ptrTxtBlock.Text = viewQuery[0][3].ToString();
                 }
             }
