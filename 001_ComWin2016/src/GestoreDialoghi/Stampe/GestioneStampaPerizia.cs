@@ -136,10 +136,7 @@ namespace ComWin2016.GestoreDialoghi.Stampe
                 }
             }
 
-            if (_ptrDlgOpzioniStampaPerizia.chkBoxStTabOri.IsChecked.Value)
-            {
-                opz.StampaUltimoSal = true;
-            }
+            opz.StampaUltimoSal = _ptrDlgOpzioniStampaPerizia.chkBoxStTabOri.IsChecked.Value;
             
             // The last estimate number is passed as the statement number.
             opz.NumeroSal = _nTotalePerizie;
@@ -183,7 +180,7 @@ namespace ComWin2016.GestoreDialoghi.Stampe
                 // The list is indexed by the estimate number itself, so index _nTotalePerizie is
                 // read; with a count equal to the total that index is one past the end unless
                 // index 0 is also stored.
-                if (_vImpGenPer.DatiPerizia.Count >= _nTotalePerizie)
+                if (_vImpGenPer.DatiPerizia.Count > _nTotalePerizie)
                 {
                     TsCsDate _tsCsDate = new TsCsDate();
 
