@@ -282,10 +282,7 @@ namespace ComWin2016.GestoreDialoghi.Utility
             /// Setto il nome della tabella
             /// 
             _fileSQLite.NomeTabella = _nomeTabella;
-            ///
-            /// Eseguo la cancellazione di tutti i record della tabella interessata.
-            /// 
-            _fileSQLite.Delete("");
+            SQLiteTransaction tr = null;
 
             try
             {
@@ -293,6 +290,13 @@ namespace ComWin2016.GestoreDialoghi.Utility
                /// Gestione delle impostazioni del lavoro.
                /// 
                _ptrLavoro.VerifyOpen(0);
+               tr = _ptrLavoro.PtrAllocaDB.GetPtrConnessioneSQLiteNetCSharp(0).PtrConnessione.BeginTransaction();
+               ///
+               /// Eseguo la cancellazione di tutti i record della tabella interessata.
+               /// 
+               SQLiteCommand sqDel = new SQLiteCommand("Delete from " + _nomeTabella, _ptrLavoro.PtrAllocaDB.GetPtrConnessioneSQLiteNetCSharp(0).PtrConnessione);
+               sqDel.ExecuteNonQuery();
+               sqDel.Dispose();
 
                foreach (DataRow row in _dTableRecord.Rows)
                {
@@ -330,13 +334,13 @@ namespace ComWin2016.GestoreDialoghi.Utility
                      }
                      conta++;
                   }
-                  // Rows are inserted one command at a time, and no transaction is opened in this
-                  // method.
+                  // Rows are inserted one command at a time inside the transaction opened above.
                   sq.ExecuteNonQuery();
                   sq.Dispose();
                   sq = null;
                }
 
+               tr.Commit();
                ///
                /// Lettura file chiusura.
                /// 
@@ -344,6 +348,7 @@ namespace ComWin2016.GestoreDialoghi.Utility
             }
             catch (Exception ee)
             {
+               if (tr != null && tr.Connection != null) tr.Rollback();
                // An error is reported and then the loop stops, but the completion message below is
                // still shown.
                DevExpress.Xpf.Core.DXMessageBox.Show(ee.Message, "Errore", MessageBoxButton.OK, MessageBoxImage.Error);
