@@ -426,7 +426,13 @@ namespace ComWin2016.GestoreDialoghi.Stampe
             AssegnaDatiComuni();
             // The dot is changed to the current decimal separator before conversion, so "2.5"
             // gives 2.5 whatever the culture.
-            opz.PercentualeVariazionePrezzi = Convert.ToDouble(_ptrDlgOpzStStimaCmpMetricoEstimativo.txtEditPercVarPrz.Text.Replace(".", System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator));
+            double percVarPrz;
+            if (!double.TryParse(_ptrDlgOpzStStimaCmpMetricoEstimativo.txtEditPercVarPrz.Text.Replace(".", System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator), out percVarPrz))
+            {
+                DXMessageBox.Show("Percentuale di variazione prezzi non valida !", "Avviso", MessageBoxButton.OK, MessageBoxImage.Error);
+                return;
+            }
+            opz.PercentualeVariazionePrezzi = percVarPrz;
             opz.PtrTabellaArrotondamentoPrezzi = PtrLavoro.GetTabellaArrotondamentoPrezzi(PtrDlgOpzioniStampeVirtual.lstBoxEditNPrzStampa.SelectedIndex + 1);
             opz.StampaManoOperaSoloPercentuale = _ptrDlgOpzStStimaCmpMetricoEstimativo.rdBtnSolaPercIncidenza.IsChecked.Value;
             opz.StampaManoOperaPercentualeEImporto = _ptrDlgOpzStStimaCmpMetricoEstimativo.rdBtnPercIncidPrzUnitari.IsChecked.Value;
@@ -571,7 +577,13 @@ namespace ComWin2016.GestoreDialoghi.Stampe
         public void AvviaStampaListaDelleCategorieLavoro()
         {
             AssegnaDatiComuni();
-            opz.PercentualeVariazionePrezzi = Convert.ToDouble(_ptrDlgOpzioniStampaCategoriaLavoro.txtEditPercVarPrz.Text.Replace(".", System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator));
+            double percVarPrz;
+            if (!double.TryParse(_ptrDlgOpzioniStampaCategoriaLavoro.txtEditPercVarPrz.Text.Replace(".", System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator), out percVarPrz))
+            {
+                DXMessageBox.Show("Percentuale di variazione prezzi non valida !", "Avviso", MessageBoxButton.OK, MessageBoxImage.Error);
+                return;
+            }
+            opz.PercentualeVariazionePrezzi = percVarPrz;
             opz.PtrTabellaArrotondamentoPrezzi = PtrLavoro.GetTabellaArrotondamentoPrezzi(PtrDlgOpzioniStampeVirtual.lstBoxEditNPrzStampa.SelectedIndex + 1);
             opz.StampaSecondoDpr544 = _ptrDlgOpzioniStampaCategoriaLavoro.chkBoxStampaDpr544.IsChecked.Value;
             opz.StampaPrezziSicurezza = _ptrDlgOpzioniStampaCategoriaLavoro.chkBoxStampaOneriSicurezza.IsChecked.Value;
@@ -634,7 +646,13 @@ namespace ComWin2016.GestoreDialoghi.Stampe
         public void AvviaStampaNoteRiassuntive()
         {
             AssegnaDatiComuni();
-            opz.PercentualeVariazionePrezzi = Convert.ToDouble(_ptrDlgOpzioniStampaNoteRiassuntive.txtEditPercVarPrz.Text.Replace(".", System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator));
+            double percVarPrz;
+            if (!double.TryParse(_ptrDlgOpzioniStampaNoteRiassuntive.txtEditPercVarPrz.Text.Replace(".", System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator), out percVarPrz))
+            {
+                DXMessageBox.Show("Percentuale di variazione prezzi non valida !", "Avviso", MessageBoxButton.OK, MessageBoxImage.Error);
+                return;
+            }
+            opz.PercentualeVariazionePrezzi = percVarPrz;
             opz.PtrTabellaArrotondamentoPrezzi = PtrLavoro.GetTabellaArrotondamentoPrezzi(PtrDlgOpzioniStampeVirtual.lstBoxEditNPrzStampa.SelectedIndex + 1);
             opz.RaggruppaSuLivello = RaggruppaRipartizioniSuLivello;
             opz.SaltoPaginaCambioRipartizione = 0;
@@ -690,7 +708,13 @@ namespace ComWin2016.GestoreDialoghi.Stampe
         public void AvviaStampaConfronti()
         {
             AssegnaDatiComuni();
-            opz.PercentualeVariazionePrezzi = Convert.ToDouble(_ptrDlgOpzioniStampaConfrontiSommario.txtEditPercVarPrz.Text.Replace(".", System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator));
+            double percVarPrz;
+            if (!double.TryParse(_ptrDlgOpzioniStampaConfrontiSommario.txtEditPercVarPrz.Text.Replace(".", System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator), out percVarPrz))
+            {
+                DXMessageBox.Show("Percentuale di variazione prezzi non valida !", "Avviso", MessageBoxButton.OK, MessageBoxImage.Error);
+                return;
+            }
+            opz.PercentualeVariazionePrezzi = percVarPrz;
             opz.PtrTabellaArrotondamentoPrezzi = PtrLavoro.GetTabellaArrotondamentoPrezzi(PtrDlgOpzioniStampeVirtual.lstBoxEditNPrzStampa.SelectedIndex + 1);
 
             // selezione is 0 when no radio button is checked. Then st stays null in the worker and

@@ -143,8 +143,14 @@ namespace ComWin2016.GestoreDialoghi.Utility
 
             AssegnaDatiComuni();
 
-            // Throws FormatException if the price-variation field is not a number.
-            opz.PercentualeVariazionePrezzi = Convert.ToDouble(_gstDlgWinEsportaDatiLavoro.txtEditPercVarPrz.Text);
+            // If the price-variation field is not a number, the user is told and nothing is exported.
+            double percVarPrz;
+            if (!double.TryParse(_gstDlgWinEsportaDatiLavoro.txtEditPercVarPrz.Text, out percVarPrz))
+            {
+                DevExpress.Xpf.Core.DXMessageBox.Show("Percentuale di variazione prezzi non valida !", "Avviso", MessageBoxButton.OK, MessageBoxImage.Error);
+                return;
+            }
+            opz.PercentualeVariazionePrezzi = percVarPrz;
             opz.PtrTabellaArrotondamentoPrezzi = _ptrLavoro.GetTabellaArrotondamentoPrezzi(_ptrDlgOpzioniStampeVirtual.lstBoxEditNPrzStampa.SelectedIndex + 1);
 
             opz.StampaManoOperaSoloPercentuale = _gstDlgWinEsportaDatiLavoro.rdBtnSolaPercIncidenza.IsChecked.Value;
