@@ -56,7 +56,7 @@ namespace ComWin2016.GestoriInput.DtgLavoro
             ColonnaAttiva = 1;
             RigaIniziale = 1;
             // Slot 0 of the list is a null placeholder.
-            int nRighe = (ptrDati.Count < NumeroRighePvt ? NumeroRighePvt : ptrDati.Count - 1);
+            int nRighe = (ptrDati.Count - 1 < NumeroRighePvt ? NumeroRighePvt : ptrDati.Count - 1);
             if (BufferCol != null)
                 BufferCol.RedimBuffer(nRighe, 3);
             else
