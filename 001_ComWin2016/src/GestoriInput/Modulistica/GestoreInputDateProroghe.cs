@@ -63,7 +63,7 @@ namespace ComWin2016.GestoriInput.Modulistica
 
             // The list keeps an unused element at index 0, so the real rows number Count - 1. For
             // example, Count 10 gives 9 rows; below 6, a minimum of 6 rows is used.
-            nrighe = ptrDateSospRipr.Count < NumeroRighePvt ? NumeroRighePvt : ptrDateSospRipr.Count - 1;
+            nrighe = ptrDateSospRipr.Count - 1 < NumeroRighePvt ? NumeroRighePvt : ptrDateSospRipr.Count - 1;
 
             if (BufferCol != null) BufferCol.RedimBuffer(nrighe, NumeroColonnePvt);
             else BufferCol = new PvtStructVirtual(nrighe, NumeroColonnePvt);
