@@ -60,7 +60,7 @@ namespace ComWin2016.GestoriInput.Modulistica
 
             // Index 0 of the list is unused, so there are Count - 1 real rows, with at least 6
             // shown.
-            nrighe = ptrDateSospRipr.Count < NumeroRighePvt ? NumeroRighePvt : ptrDateSospRipr.Count - 1;
+            nrighe = ptrDateSospRipr.Count - 1 < NumeroRighePvt ? NumeroRighePvt : ptrDateSospRipr.Count - 1;
 
             if (BufferCol != null) BufferCol.RedimBuffer(nrighe, NumeroColonnePvt);
             else BufferCol = new PvtStructVirtual(nrighe, NumeroColonnePvt);
