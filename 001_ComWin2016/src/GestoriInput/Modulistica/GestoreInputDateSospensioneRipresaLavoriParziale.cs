@@ -58,7 +58,7 @@ namespace ComWin2016.GestoriInput.Modulistica
             RigaIniziale = 1;
             // The list's slot 0 is unused, so Count - 1 is the number of real rows. The grid never
             // shrinks below NumeroRighePvt rows.
-            int nRighe = (ptrDati.Count < NumeroRighePvt ? NumeroRighePvt : ptrDati.Count - 1);
+            int nRighe = (ptrDati.Count - 1 < NumeroRighePvt ? NumeroRighePvt : ptrDati.Count - 1);
             if (BufferCol != null)
                 BufferCol.RedimBuffer(nRighe, NumeroColonnePvt);
             else
