@@ -45,9 +45,12 @@ namespace ElreDex.Arrotondamenti
         /// </summary>
         protected override void Arrotonda()
         {
-            this.ValoreOriginario /= _quanto;
+            var originario = this.ValoreOriginario;
+            this.ValoreOriginario = originario / _quanto;
 
             base.Arrotonda();
+
+            this.ValoreOriginario = originario;
 
             this.ValoreArrotondatoDecimal *= _quanto;
         }
