@@ -464,7 +464,9 @@ namespace ElreDex.Date
         {
             DateTime Dt = new DateTime(_dataAttuale.Anno, _dataAttuale.Mese, _dataAttuale.Giorno);
             DateTime Valore = new DateTime(valore.Anno, valore.Mese, valore.Giorno);
-            Dt.Subtract(Valore);
+            Dt = Dt.AddDays(-valore.Giorno);
+            Dt = Dt.AddMonths(-valore.Mese);
+            Dt = Dt.AddYears(-valore.Anno);
             _dataAttuale._giorno = Dt.Day;
             _dataAttuale._mese = Dt.Month;
             _dataAttuale._anno = Dt.Year;
