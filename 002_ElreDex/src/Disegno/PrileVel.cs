@@ -434,16 +434,16 @@ namespace ElreDex.Disegno
             double miaLunghezza, miaAltezza;
             miaStringaGrafica.GetLarghezzaAltezzaStringa(testo, nFont, hFont, out miaLunghezza, out miaAltezza);
             double lungh = miaLunghezza, altezzaCalcolata = miaAltezza;
-            // Width takes the second value returned by GetLarghezzaAltezzaStringa, raised to lSeg
-            // when lSeg is positive and larger, and Height takes the first. Values 80 and 20 with
-            // lSeg 30 give a box 30 wide and 80 high.
-            if ((lSeg > 0) && (altezzaCalcolata < lSeg)) altezzaCalcolata = lSeg;
+            // Width takes the first value returned by GetLarghezzaAltezzaStringa, raised to lSeg
+            // when lSeg is positive and larger, and Height takes the second. Values 80 and 20 with
+            // lSeg 100 give a box 100 wide and 20 high.
+            if ((lSeg > 0) && (lungh < lSeg)) lungh = lSeg;
             Border border = new Border();
-            border.Width = altezzaCalcolata;
-            border.Height = lungh;
+            border.Width = lungh;
+            border.Height = altezzaCalcolata;
             Canvas.SetLeft(border, x);
             // With sopra the box sits above y, its bottom edge on y.
-            if (sopra) Canvas.SetTop(border, y - lungh);
+            if (sopra) Canvas.SetTop(border, y - altezzaCalcolata);
             else Canvas.SetTop(border, y);
             TextBlock testoBlocco = new TextBlock();
             testoBlocco.Text = testo;
