@@ -124,7 +124,7 @@ namespace ComWin2016.AggiornamentoPrg
                         _fpCaricamento.Close();
                         _fpCaricamento = null;
 
-                        return true;
+                        return !_ts.ErroreProcesso;
                     }                       
 
                 }

@@ -16,7 +16,7 @@ namespace ElreDex.Ftp
     private System.Windows.Controls.ProgressBar _ptrProgrB;
     private System.Windows.Controls.TextBlock _ptrTextBlkProgrB;
 
-    private bool _flagDisplayMsg, _endProcess;
+    private bool _flagDisplayMsg, _endProcess, _erroreProcess;
 
     // property
     public string DirectoryRootHTTP { set { _dirRootHTTP = value; } get { return _dirRootHTTP; } }
@@ -27,6 +27,7 @@ namespace ElreDex.Ftp
     public ProgressBar PTRProgressBar { set { _ptrProgrB = value; } get { return _ptrProgrB; } }
     public TextBlock PTRTextBlockProgressBar { set { _ptrTextBlkProgrB = value; } get { return _ptrTextBlkProgrB; } }
     public bool EndProcesso { set { _endProcess = value; } get { return _endProcess; } }
+    public bool ErroreProcesso { set { _erroreProcess = value; } get { return _erroreProcess; } }
 
     public System.Net.WebClient PTRClientFP;
 
@@ -91,7 +92,7 @@ namespace ElreDex.Ftp
       {
         foreach (string s in vFT)
         {
-          string[] arr = s.Split(' ');
+          string[] arr = s.Split(new char[] { ' ' }, 9, StringSplitOptions.RemoveEmptyEntries);
           if (arr[0].Substring(0, 2) == "-r")
             _vect.Add(arr[arr.Length - 1].Trim());
         }
@@ -110,7 +111,7 @@ namespace ElreDex.Ftp
       {
         foreach (string s in vFT)
         {
-          string[] arr = s.Split(' ');
+          string[] arr = s.Split(new char[] { ' ' }, 9, StringSplitOptions.RemoveEmptyEntries);
           if (arr[0].Substring(0, 2) == "dr")
             if ((string.Compare(arr[arr.Length - 1].Trim(), ".") != 0) && (string.Compare(arr[arr.Length - 1].Trim(), "..") != 0))
               _vect.Add(arr[arr.Length - 1].Trim());
@@ -234,7 +235,9 @@ namespace ElreDex.Ftp
 
     private void client_UploadFileCompleted(object sender, UploadFileCompletedEventArgs e)
     {
-      if (_flagDisplayMsg)
+      if (e.Error != null)
+        MessageBox.Show(e.Error.Message, "Errore", MessageBoxButton.OK, MessageBoxImage.Warning);
+      else if (_flagDisplayMsg)
         MessageBox.Show("Up Load Completato", "Avviso");
       if (PTRProgressBar != null)
         PTRProgressBar.Value = 0;
@@ -260,8 +263,11 @@ namespace ElreDex.Ftp
     private void client_DownloadProgressChanged(object sender, DownloadProgressChangedEventArgs e)
     {
       EndProcesso = false;
-      PTRProgressBar.Maximum = e.TotalBytesToReceive / 100;
-      PTRProgressBar.Value = e.BytesReceived / 100;
+      if (PTRProgressBar != null)
+      {
+        PTRProgressBar.Maximum = e.TotalBytesToReceive / 100;
+        PTRProgressBar.Value = e.BytesReceived / 100;
+      }
       if (PTRTextBlockProgressBar != null)
       {
         double bt = e.BytesReceived, bT = e.TotalBytesToReceive;
@@ -271,11 +277,15 @@ namespace ElreDex.Ftp
 
     void client_DownloadFileCompleted(object sender, AsyncCompletedEventArgs e)
     {
-      if (_flagDisplayMsg)
+      if (e.Error != null)
+        MessageBox.Show(e.Error.Message, "Errore", MessageBoxButton.OK, MessageBoxImage.Warning);
+      else if (_flagDisplayMsg)
         MessageBox.Show("Download Completato");
-      PTRProgressBar.Value = 0;
+      if (PTRProgressBar != null)
+        PTRProgressBar.Value = 0;
       if (PTRTextBlockProgressBar != null)
         PTRTextBlockProgressBar.Text = "";
+      ErroreProcesso = e.Error != null;
       EndProcesso = true;
     }
 
