@@ -127,10 +127,10 @@ namespace ElreDex.NumeriLettere
 
             if (!string.IsNullOrEmpty(s4.Trim()))
             {
-                // MILLE alone is used only when 1 thousand has no billions or millions before it;
-                // otherwise "1" in this block gives UNOMILA.
-                if (Convert.ToInt32(s1[2].Trim()) == 1 && string.IsNullOrEmpty(s2) && string.IsNullOrEmpty(s3))
-                    s6 = "MILLE";
+                // A block of exactly one gives MILLE rather than UNOMILA, with or without billions
+                // or millions before it.
+                if (Convert.ToInt32(s1[2].Trim()) == 1)
+                    s6 += "MILLE";
                 else
                     s6 = s6 + s4 + "MILA";
             }
