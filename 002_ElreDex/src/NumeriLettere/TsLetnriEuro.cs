@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace ElreDex.NumeriLettere
 {
@@ -41,12 +42,12 @@ namespace ElreDex.NumeriLettere
                 stringadec = stringadec.Substring(vc + 1);
                 // For values below one the whole value is the fractional part, so the integer part
                 // becomes zero.
-                if (valore >= 1)
+                if (Math.Abs(valore) >= 1)
                 {
-                    // A leading zero in the decimals is kept by rebuilding "0,dd"; the comma form
-                    // assumes a comma-decimal culture.
+                    // A leading zero in the decimals is kept by rebuilding "0.dd", read with the
+                    // invariant culture.
                     if (stringadec.Length > 1 && string.Compare(stringadec.Substring(0, 1), "0") == 0)
-                        c = Convert.ToDecimal("0," + stringadec);
+                        c = Convert.ToDecimal("0." + stringadec, CultureInfo.InvariantCulture);
                     else
                     {
                         c = Convert.ToDecimal(stringadec);
@@ -85,14 +86,14 @@ namespace ElreDex.NumeriLettere
                     }
                 }
                 else
-                    c = Convert.ToDecimal(valore);
+                    c = Convert.ToDecimal(Math.Abs(valore));
             }
             else
                 stringadec = "";
             // Subtracting the fraction leaves the integer part to be spelled, e.g. 12.45 minus
             // 0.45 gives 12.
             if (c != 0)
-                d = valore - Convert.ToDouble(c);
+                d = Math.Abs(valore) - Convert.ToDouble(c);
             else
                 d = valore;
 
