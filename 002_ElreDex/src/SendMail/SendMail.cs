@@ -83,15 +83,17 @@ namespace ElreDex.SendMail
             string corpo, List<string> allegati = null)
         {
 
+            SmtpClient wClient = null;
+            MailMessage wMessage = null;
             try
             {
                 // Smtp, UserName, Password, from and to all go through NumToString.Trasforma with
                 // TestoK, so they must be stored in that form. Subject and body are used as given.
-                SmtpClient wClient = new SmtpClient(NumToString.Trasforma(Smtp, TestoK, true), NumeroPorta);
+                wClient = new SmtpClient(NumToString.Trasforma(Smtp, TestoK, true), NumeroPorta);
                 wClient.EnableSsl = Ssl;
                 wClient.Credentials = new NetworkCredential(NumToString.Trasforma(UserName, TestoK, true),
                                                               NumToString.Trasforma(Password, TestoK, true));
-                MailMessage wMessage =
+                wMessage =
                     new MailMessage(NumToString.Trasforma(from, TestoK, true), NumToString.Trasforma(to, TestoK, true));
 
                 wMessage.Subject = oggetto;
@@ -113,6 +115,11 @@ namespace ElreDex.SendMail
             {
                 MessageBox.Show(ex.Message, "Errore Invio Email", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return false;
+            }
+            finally
+            {
+                if (wMessage != null) wMessage.Dispose();
+                if (wClient != null) wClient.Dispose();
             }
 
             return true;
