@@ -207,6 +207,8 @@ namespace Microsoft.Office.Interop.Excel
             get => _foglio.Cella(_r1, _c1).Valore;
             set { foreach (Cella c in Celle()) c.Valore = value; }
         }
+        /// <summary>The stand-in keeps each value as written, so Value reads what Value2 reads.</summary>
+        public object Value => Value2;
         public object HorizontalAlignment { get => Legge(nameof(HorizontalAlignment)); set => Imposta(nameof(HorizontalAlignment), value); }
         public object VerticalAlignment { get => Legge(nameof(VerticalAlignment)); set => Imposta(nameof(VerticalAlignment), value); }
         public object WrapText { get => Legge(nameof(WrapText)); set => Imposta(nameof(WrapText), value); }

@@ -174,7 +174,14 @@ namespace BrareVik.GestioneExcel
         {
             if (xlWorkBook != null)
             {
-                xlWorksheet = xlWorkBook.Sheets[nome];
+                try
+                {
+                    xlWorksheet = xlWorkBook.Sheets[nome];
+                }
+                catch (System.Runtime.InteropServices.COMException)
+                {
+                    return false;
+                }
                 if (xlWorksheet != null)
                 {
                     xlWorksheet.Activate();
@@ -189,7 +196,14 @@ namespace BrareVik.GestioneExcel
             if (xlWorkBook != null)
             {
                 // The index is 1-based and is looked up in the application's active workbook.
-                xlWorksheet = excelApp.Worksheets[numero];
+                try
+                {
+                    xlWorksheet = excelApp.Worksheets[numero];
+                }
+                catch (System.Runtime.InteropServices.COMException)
+                {
+                    return false;
+                }
                 if (xlWorksheet != null)
                 {
                     xlWorksheet.Activate();
@@ -224,7 +238,9 @@ namespace BrareVik.GestioneExcel
         public object SelezionaCella(string nomeCella, out int tipo)
         {
             dynamic valoreCella;
-            valoreCella = xlWorksheet.Range[nomeCella].Value2;
+            valoreCella = xlWorksheet.Range[nomeCella].Value;
+            if (!(valoreCella is DateTime))
+                valoreCella = xlWorksheet.Range[nomeCella].Value2;
             // Stays -1 for an empty cell (null) and for a value of any other type, such as a
             // boolean.
             tipo = -1;
