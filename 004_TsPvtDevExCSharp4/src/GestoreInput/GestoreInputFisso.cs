@@ -283,7 +283,7 @@ namespace TsPvtDevExCSharp4.GestoreInput
                else
                {
                   ColonnaAttiva++;
-                  // Recursion skips disabled fields; if every field is disabled, it never ends.
+                  // Recursion skips disabled fields; it stops after the wrap if every field is disabled.
                   KeyCtrlFrecciaDx();
                }
             }
@@ -298,7 +298,18 @@ namespace TsPvtDevExCSharp4.GestoreInput
                else
                {
                   ColonnaAttiva = 1;
-                  KeyCtrlFrecciaDx();
+                  bool abilitato = false;
+                  for (int IC = 2; IC < BufferCol.MatriceDati[1].Count; IC++)
+                  {
+                     if (MatricePvt[1][IC].GetEnable())
+                     {
+                        abilitato = true;
+                     }
+                  }
+                  if (abilitato)
+                  {
+                     KeyCtrlFrecciaDx();
+                  }
                }
             }
          }
