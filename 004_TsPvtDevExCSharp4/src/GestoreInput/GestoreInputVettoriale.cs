@@ -234,7 +234,7 @@ namespace TsPvtDevExCSharp4.GestoreInput
         {
 
             int l = 0;
-            for (l = 0; l < VectColonnaProgressivo.Count; l++)
+            for (l = 1; l < VectColonnaProgressivo.Count; l++)
             {
                 PtrCanvas.Children.Remove(VectColonnaProgressivo[l]);
                 VectColonnaProgressivo[l].Child = null;
@@ -340,7 +340,7 @@ namespace TsPvtDevExCSharp4.GestoreInput
 
                     // During a wrap from the last column, a disabled cell on the new row makes
                     // focus continue to the right.
-                    if (ColonnaAttiva > 1
+                    if (ColonnaAttiva > 0
                         && MatricePvt.Count - 1 >= RigaAttiva - RigaIniziale + 1
                         && MatricePvt[1].Count - 1 >= ColonnaAttiva
                         && (RigaAttiva - RigaIniziale + 1) <= NumeroRighePvt
