@@ -444,7 +444,7 @@ namespace TsPvtDevExCSharp4.GestoreInput
             // NumeroRighePvt instead.
             if ( rgFinale == 0 )
                 {
-                rgFinale = RigaFinale + NumeroRighePvt - 1;
+                rgFinale = RigaIniziale + NumeroRighePvt - 1;
                 }
 
             return rgFinale;
