@@ -83,7 +83,7 @@ namespace TsPvtDevExCSharp4.Pvt
             {
                // The range check is active only when min or max is non-zero; with both at 0, any
                // value passes.
-               Int32 valtmp = Convert.ToInt32(TextEditor.Text.Replace('.', ','));
+               Int32 valtmp = GetTextInt();
                // The bounds are inclusive, and the double limits are converted to Int32 before
                // comparing.
                if (valtmp < Convert.ToInt32(ValoreNumericoMinimo) || valtmp > Convert.ToInt32(ValoreNumericoMassimo))
