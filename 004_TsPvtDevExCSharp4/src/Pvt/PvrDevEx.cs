@@ -78,7 +78,7 @@ namespace TsPvtDevExCSharp4.Pvt
          double Valore;
          if (!string.IsNullOrEmpty(TextEditor.Text))
          {
-            Valore = Convert.ToDouble(TextEditor.Text.Replace('.', ','));
+            Valore = Convert.ToDouble(TextEditor.Text);
          }
          else
          {
@@ -97,7 +97,7 @@ namespace TsPvtDevExCSharp4.Pvt
             // controllo obbligatorio ?
             if (ValoreNumericoMinimo != 0 || ValoreNumericoMassimo != 0)
             {
-               double valtmp = Convert.ToDouble(TextEditor.Text.Replace('.', ','));
+               double valtmp = GetTextDouble();
                // Inclusive range; it is skipped when both limits are 0.
                if (!(valtmp >= ValoreNumericoMinimo && valtmp <= ValoreNumericoMassimo))
                {
