@@ -39,9 +39,8 @@ namespace TsPvtDevExCSharp4.Pvt
       private void SettaDatiDefault()
       {
          TextEditor.MaskType = MaskType.RegEx;
-         // The character range S-N is reversed, so the mask's behaviour depends on how the
-         // DevExpress regex engine handles it.
-         TextEditor.Mask = @"[S-N]";
+         // The character class accepts only S or N.
+         TextEditor.Mask = @"[SN]";
          TextEditor.MaskUseAsDisplayFormat = true;
       }
       /// <summary>
