@@ -90,7 +90,7 @@ namespace TalveRel.Connect
             //in nDatabase ci và il nome del db con estensione se diverso dalla scritta DatiCantieri.db
             if (Directory.Exists(pthPcWindows))
                 pthPcWindows += "\\";
-            else if (!Directory.Exists(pthPcWindows.Substring(0, pthPcWindows.Length - 1)))
+            else
             {
                 //estrapolo le directory e le faccio creare se non esistono
                 String[] sstr = pthPcWindows.Split('\\');
@@ -106,6 +106,8 @@ namespace TalveRel.Connect
                         Directory.CreateDirectory(pthAppoggio);
                     }
                 }
+                if (!pthPcWindows.EndsWith("\\"))
+                    pthPcWindows += "\\";
             }
             // With no name given the file is DatiCantieri.db; CreateFile overwrites an existing
             // file of that name with an empty database.
