@@ -255,18 +255,24 @@ namespace TalveRel.Connect
             this.PtrConnessioneSQLiteNet4CSharp.VerifyOpen();
             SQLiteTransaction trans = this.PtrConnessioneSQLiteNet4CSharp.StartTransazione();
             SQLiteCommand cmd = new SQLiteCommand(qry, PtrConnessioneSQLiteNet4CSharp.PtrConnessione, trans);
-            // ExecuteNonQuery throws on bad SQL, and then neither commit, VerifyClose nor disposal
-            // runs.
-            if (cmd.ExecuteNonQuery() != 0)
-                id = true;
-            // Commit happens whatever the affected-row count, so a statement touching zero rows
-            // still commits and returns false; a DDL statement such as CREATE TABLE returns false
-            // too.
-            trans.Commit();
-            this.PtrConnessioneSQLiteNet4CSharp.VerifyClose();
-            cmd.Dispose();
-            trans.Dispose();
-            trans = null;
+            try
+            {
+                // ExecuteNonQuery throws on bad SQL; the commit is then skipped, while disposal
+                // and VerifyClose still run.
+                if (cmd.ExecuteNonQuery() != 0)
+                    id = true;
+                // Commit happens whatever the affected-row count, so a statement touching zero rows
+                // still commits and returns false; a DDL statement such as CREATE TABLE returns false
+                // too.
+                trans.Commit();
+            }
+            finally
+            {
+                cmd.Dispose();
+                trans.Dispose();
+                trans = null;
+                this.PtrConnessioneSQLiteNet4CSharp.VerifyClose();
+            }
             return id;
         }
         /////////////////////////////////////////////////////////////////////////

@@ -172,18 +172,23 @@ namespace BrareVik.Access
 
             System.Data.OleDb.OleDbCommand cmd = new System.Data.OleDb.OleDbCommand(qry, PtrConnessioneAccessCSharp.ConnessioneOldDb,transaction);
 
-            // True only when the affected-row count is nonzero.
-            if (cmd.ExecuteNonQuery() != 0) ret = true;
+            try
+            {
+                // True only when the affected-row count is nonzero.
+                if (cmd.ExecuteNonQuery() != 0) ret = true;
 
-            transaction.Commit();
-
-            if (chiudiConnessione) {
-                PtrConnessioneAccessCSharp.ConnessioneOldDb.Close();
+                transaction.Commit();
             }
+            finally
+            {
+                if (chiudiConnessione) {
+                    PtrConnessioneAccessCSharp.ConnessioneOldDb.Close();
+                }
 
-            cmd.Dispose();
-            transaction.Dispose();
-            transaction = null;
+                cmd.Dispose();
+                transaction.Dispose();
+                transaction = null;
+            }
 
             return ret;
         }
