@@ -271,10 +271,9 @@ namespace TsTabellaExcelNet46x86.Dialoghi
         }
         public double GetDouble(object v)
         {
-            // The dot is replaced with a comma before parsing with the current culture. For
-            // example, "12.5" becomes "12,5", which reads as 12.5 only where the culture uses a
-            // comma as the decimal separator.
-            return (double.Parse(v.ToString().Replace('.', ',')));
+            // The comma is replaced with a dot before parsing with the invariant culture. For
+            // example, both "12,5" and "12.5" read as 12.5 whatever the current culture is.
+            return (double.Parse(v.ToString().Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture));
         }
         #endregion
 
