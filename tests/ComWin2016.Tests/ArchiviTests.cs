@@ -133,6 +133,18 @@ namespace ComWin2016.Tests
                 Assert.Equal("$", valute[1].SiglaDisplay);
                 Assert.Equal(2, valute[1].Decimali);
 
+                // con un'altra lettura ancora aperta sullo stesso archivio, l'elenco legge dal proprio lettore
+                FileValute fv = new FileValute { PtrConnessioneSQLiteNet4CSharp = gdb.PtrAllocaDB.GetPtrConnessioneSQLiteNetCSharp(0) };
+                fv.PtrConnessioneSQLiteNet4CSharp.VerifyOpen();
+                fv.AddTransazione(fv.PtrConnessioneSQLiteNet4CSharp.StartTransazione());
+                fv.AddCommand(0, "Select * from ArchivioValute where codval='USD'");
+                fv.AddSQLiteDataReader(0);
+                fv.VectSQLiteDataReader[0].Read();
+                fv.ElencoValute(valute);
+                fv.DisposeDati();
+                fv.PtrConnessioneSQLiteNet4CSharp.Close();
+                Assert.Equal(new[] { "CFA", "USD" }, valute.ConvertAll(v => v.Codice));
+
                 // cambi: i codici tornano dalle voci "codice - nazione", una riga con una sola valuta si scarta
                 List<DatiFileCambioValute> cambi = new List<DatiFileCambioValute>
                 {

@@ -89,7 +89,10 @@ namespace ComWin2016.Tests
             {
                 Assert.Equal("ventiuno", new TsLetnri().Converti(21, false));
                 Assert.Equal("MILLEDUECENTOTRENTAQUATTRO", new TsLetnri().Converti(1234, true));
+                Assert.Equal("unmilionemilleuno", new TsLetnri().Converti(1001001, false));
                 Assert.Equal("centoventitre/45", new TsLetnriEuro().Converti(123.45, false));
+                // A negative amount (a deduction in the price list) is spelled as its absolute value.
+                Assert.Equal("centoventitre/45", new TsLetnriEuro().Converti(-123.45, false));
             });
         }
 

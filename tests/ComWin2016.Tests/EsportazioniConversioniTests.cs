@@ -205,6 +205,19 @@ namespace ComWin2016.Tests
         }
 
         [Fact]
+        public void ConversioneCollegioCMP_MisuraSenzaDescrizioneELavoroGiaEsistente_RestituisceFalso()
+        {
+            string cmp = NomeFile(".cmp");
+            // The heading of registration 1, then one of its measures with no description and no factor.
+            File.WriteAllText(cmp, ";;1;1;A.01;10;;m2;Muro" + new string(';', 13) + "0\r\n;;1;2;;0;;;;0" + new string(';', 12) + "0\r\n");
+            DatiCreazioneNuovoLavoro dati = new DatiCreazioneNuovoLavoro { PathLavoro = Path.GetDirectoryName(cmp) + "/", NomeLavoro = Path.GetFileNameWithoutExtension(cmp), CopiaRipartizioniDa = "", CopiaCategorieDa = "" };
+            Directory.CreateDirectory(dati.PathLavoro + dati.NomeLavoro);
+            ConvertiCollegioCostruttoriBsCMP cnv = new ConvertiCollegioCostruttoriBsCMP { NomeFileSorgente = cmp, PtrDatiCreazioneNuovoLavoro = dati };
+            Assert.False(cnv.Converti());
+            Assert.Empty(Directory.GetFiles(dati.PathLavoro + dati.NomeLavoro));
+        }
+
+        [Fact]
         public void ConversioneEpMilanoSIX_FileSenzaArticoliOIlleggibile_NonCreaLavoro()
         {
             foreach (string xml in new[] { "<Listino><Capitolo Codice=\"A\"/></Listino>", "<Listino><Articolo Codice=" })

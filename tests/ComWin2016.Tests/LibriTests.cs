@@ -149,6 +149,14 @@ namespace ComWin2016.Tests
                 Assert.Equal(192.5, libro.GetImportoTotaleLordoLibro(), 6);
                 lav.PtrFileDatiGeneraliLavoro.LeggiImportiLibri(0, out lordo, out netto, out sicu, out mOpera);
                 Assert.Equal(192.5, lordo, 6);
+
+                // a row emptied of its formula is dropped with its attachment, which doesn't pass to the row taking its number
+                libro.CaricaRegistrazione(chiave);
+                libro.PtrRegistrazione.PtrElencoMisureRegistrazione.VettoreMisure[0].CdeRTF = "";
+                libro.PtrRegistrazione.PtrElencoMisureRegistrazione.VettoreMisure[0].ElencoAllegati.Add(new DatiAllegatoRegistrazione { Descrizione = "Foto" });
+                libro.SalvaRegistrazione(art);
+                Assert.True(libro.CaricaRegistrazione(chiave));
+                Assert.Equal(new[] { 0 }, libro.PtrRegistrazione.PtrElencoMisureRegistrazione.VettoreMisure.ConvertAll(m => m.NumeroTotaleAllegati));
             });
         }
     

@@ -113,8 +113,16 @@ namespace ComWin2016.Tests
             {
                 Lavoro lav = NuovoLavoro();
                 Registra(lav, 0, null, "A.01", 2, 3);
+                lav.PtrFileDatiGeneraliLavoro.RegistraDatiSal(1, "SAL prima", "", "");
                 Esegui(new PeriziaVariante(), lav, 1);
                 Assert.Equal(1, lav.PtrFileDatiGeneraliLavoro.GetNumeroTotalePerizie());
+                // The copy's coded records (here SAL 1) are read from its own table, not from the job's.
+                lav.PtrFileDatiGeneraliLavoro.RegistraDatiSal(1, "SAL dopo", "", "");
+                Lavoro copia = new Lavoro("_Periz01") { DatiPathLavoro = lav.DatiPathLavoro };
+                copia.AllocaLavoro(false);
+                string s1 = "", s2 = "", s3 = "";
+                copia.PtrFileDatiGeneraliLavoro.GetDatiSal(1, ref s1, ref s2, ref s3);
+                Assert.Equal("SAL prima", s1);
                 Assert.Equal(new[] { "A.01 5" }, Righe(lav, "Select ClasseBreve, QtaCalcolata From Creg_Periz01"));
                 Assert.Equal(new[] { "1 2", "2 3" }, Righe(lav, "Select NProgrMisura, Qta From Cdes_Periz01"));
                 Assert.Equal(50, ImportoComputo(lav, "_Periz01"));

@@ -91,8 +91,9 @@ namespace ComWin2016.Tests
         /// <summary>
         /// Two articles, a computo of A.01 (2+3) and A.02 (4), and a libretto registration of A.01 (1,5);
         /// with ripartizioni the job uses one level, the computo in 01 and one more A.01 (2) in 02.
+        /// A.01 has the given safety price.
         /// </summary>
-        static Lavoro LavoroConDati(bool ripartizioni = false)
+        static Lavoro LavoroConDati(bool ripartizioni = false, double sicurezzaA01 = 0)
         {
             Lavoro lav = NuovoLavoro(2);
             if (ripartizioni)
@@ -104,7 +105,7 @@ namespace ComWin2016.Tests
                     lav.PtrFileRipartizioni.ScriviRecordAppend(new DatiFileRipartizioni { LivelloRipartizione = 1, Codice = r[0], DescrizioneQUERY = r[1], DescrizioneRTF = r[1] });
             }
             string ripa = ripartizioni ? "01" : "";
-            Articolo(lav, "A.01", "Scavo", "m3", 10.0);
+            Articolo(lav, "A.01", "Scavo", "m3", 10.0, false, sicurezzaA01);
             Articolo(lav, "A.02", "Muratura", "m2", 25.5);
             Registrazione(lav, 0, "A.01", ripa, 2, 3);
             Registrazione(lav, 0, "A.02", ripa, 4);
@@ -177,6 +178,13 @@ namespace ComWin2016.Tests
                 // the total closes the last item only (no ripartizioni: one group)
                 Assert.Equal(new[] { 0.0, 152 }, t.Select(r => r.ImportoTotale));
             }
+
+            // the safety section prints the safety price of A.01 only; each ripartizione closes its own total
+            lav = LavoroConDati(true, 2);
+            List<RigaStampaStimulSoft> v = Stampa(lav, Opzioni(lav), new StampaCMEDiviso()).VectRecordsStampa;
+            RigoTotaliStimulSoft[] s = v.Where(r => r.TitoloStampa == "Prova - SICUREZZA" && r.ClasseArticolo == "A.01").Select(r => r.RigoTotale).ToArray();
+            Assert.Equal(new[] { 2.0, 2 }, s.Select(r => r.Prezzo));
+            Assert.Equal(new[] { 10.0, 4 }, s.Select(r => r.ImportoTotale));
         }
 
         [Fact]
@@ -226,6 +234,13 @@ namespace ComWin2016.Tests
             Assert.Equal(new[] { 152.0, 20 }, pl.Where(x => x.Prezzo != 0).Select(x => x.Prezzo));
             Assert.Equal(new[] { "Piano terra", "Primo piano" }, pl.Where(x => x.Prezzo != 0).Select(x => x.DescrizioneRipartizione2RTF));
             Assert.Equal(172, pl.Last().ImportoTotale);
+
+            // a job without ripartizioni: one row with the whole amount
+            lav = LavoroConDati();
+            opz = Opzioni(lav);
+            opz.SaltoPaginaCambioRipartizione = 0;
+            RigoTotaliStimulSoft tot = Stampa<StampaNoteRiassuntive>(lav, opz).VectRecordsStampa.Single().RigoTotale;
+            Assert.Equal(new[] { 152.0, 100 }, new[] { tot.ImportoLordoRipartizione1, tot.PercentualeIncidenzaRipartizione1 });
         }
 
         [Fact]
@@ -359,6 +374,16 @@ namespace ComWin2016.Tests
             opz.NumeroSal = 3;
             RigaStampaStimulSoft ve = Stampa<StampaVociElementariUtilizzateAP>(lav, opz).VectRecordsStampa.Single();
             Assert.Equal(new object[] { "M.01", "h", 30.0 }, new object[] { ve.ClasseArticolo, ve.RigoTotale.UnitaMisura, ve.RigoTotale.Prezzo });
+
+            // una suddivisione con la sua tabella: l'intervallo dalla prima all'ultima tabella le prende tutte e due
+            art.AddSuddivisione(0);
+            art.DatiSuddivisione[1].TabellaAP.Add(new DatiFileTabelleAp(lav.TipoCalcoloManoOperaScorporata)
+            { ClasseArticolo = art.ClasseLunga, Suddivisione1 = 1, ClasseVoceElementare = "M.01", VoceElementare = true, Quantita = 2 });
+            art.Salva();
+            opz.ClasseArticoloIniziale.Assign(lav.PtrMagazzino.PtrFileTabelleAP.PrimaTabella());
+            opz.ClasseArticoloFinale.Assign(lav.PtrMagazzino.PtrFileTabelleAP.UltimaTabella());
+            opz.NumeroSal = 1;
+            Assert.Equal(new[] { 15.0, 60.0 }, Stampa<StampaTabelleAP>(lav, opz).VectRecordsStampa.Select(r => r.RigoTotale.ImportoTotale));
         }
         #endregion
 

@@ -26,6 +26,9 @@ namespace ComWin2016.Tests
             tab.GeneraTabella();
             Assert.True(tab.EsistenzaTabella());
             Assert.True(tab.EseguiSQL("INSERT INTO ARTICOLI VALUES ('" + tab.VerificaStringa("A'1") + "', " + tab.FloatToStringa(12.5) + ")"));
+            // A statement that fails still releases the connection that EseguiSQL opened.
+            Assert.Throws<SQLiteException>(() => tab.EseguiSQL("INSERT INTO MANCANTE VALUES (1)"));
+            Assert.Equal(System.Data.ConnectionState.Closed, tab.PtrConnessioneSQLiteNet4CSharp.PtrConnessione.State);
 
             db.Open(0);
             SQLiteTransaction trans = db.StartTransazione(0);
