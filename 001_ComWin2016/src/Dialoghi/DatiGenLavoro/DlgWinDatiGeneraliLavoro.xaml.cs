@@ -25,7 +25,7 @@ namespace ComWin2016.Dialoghi.DatiGenLavoro
         private DlgPageDtgImpostazioniLavoro ptrDlgPageDtgImpostazioniLavoro;
         private DlgPageDtgCopertina ptrDlgPageDtgCopertina;
         private DlgPageDtgImportiLavoro ptrDlgPageDtgImportiLavoro;
-        private DlgPageDtgJalreRengetto ptrDlgPageDtgJalreRengetto;
+        private DlgPageDtgDatiProgetto ptrDlgPageDtgDatiProgetto;
         private DlgPageDtgDatiContratto ptrDlgPageDtgDatiContratto;
         private DlgPageDtgDatiImpresa ptrDlgPageDtgDatiImpresa;
         private DlgPageDtgElencoPrezzi ptrDlgPageDtgElencoPrezzi;
@@ -88,7 +88,7 @@ namespace ComWin2016.Dialoghi.DatiGenLavoro
             this.frameImpostazioniLavoro.Child = this.ptrDlgPageDtgImpostazioniLavoro = new DlgPageDtgImpostazioniLavoro(PtrLavoroAttuale);
             this.frameCopertina.Child = this.ptrDlgPageDtgCopertina = new DlgPageDtgCopertina(PtrLavoroAttuale);
             this.frameImportiLavoro.Child = this.ptrDlgPageDtgImportiLavoro = new DlgPageDtgImportiLavoro(PtrLavoroAttuale);
-            this.frameProgetto.Child = this.ptrDlgPageDtgJalreRengetto = new DlgPageDtgJalreRengetto(PtrLavoroAttuale);
+            this.frameProgetto.Child = this.ptrDlgPageDtgDatiProgetto = new DlgPageDtgDatiProgetto(PtrLavoroAttuale);
             // Only the contract page receives the dialog itself, so it can call back into it, for
             // example through AggiornaPosizioneImportiManoOpera.
             this.frameContratto.Child = this.ptrDlgPageDtgDatiContratto = new DlgPageDtgDatiContratto(this, PtrLavoroAttuale);
@@ -137,7 +137,7 @@ namespace ComWin2016.Dialoghi.DatiGenLavoro
             ptrDlgPageDtgImpostazioniLavoro.FileToForm();
             ptrDlgPageDtgCopertina.FileToForm();
             ptrDlgPageDtgImportiLavoro.FileToForm();
-            ptrDlgPageDtgJalreRengetto.FileToForm();
+            ptrDlgPageDtgDatiProgetto.FileToForm();
             ptrDlgPageDtgDatiContratto.FileToForm();
             ptrDlgPageDtgDatiImpresa.FileToForm();
             ptrDlgPageDtgElencoPrezzi.FileToForm();
@@ -177,7 +177,7 @@ namespace ComWin2016.Dialoghi.DatiGenLavoro
                         break;
                     case 4:
                         if (this.vistaSelezionata[4])
-                            ptrDlgPageDtgJalreRengetto.FormToFile();
+                            ptrDlgPageDtgDatiProgetto.FormToFile();
                         break;
                     case 5:
                         if (this.vistaSelezionata[5])
@@ -328,7 +328,7 @@ namespace ComWin2016.Dialoghi.DatiGenLavoro
             this.ptrDlgPageDtgImpostazioniLavoro.DisposeDati();
             this.ptrDlgPageDtgCopertina.DisposeDati();
             this.ptrDlgPageDtgImportiLavoro.DisposeDati();
-            this.ptrDlgPageDtgJalreRengetto.DisposeDati();
+            this.ptrDlgPageDtgDatiProgetto.DisposeDati();
             this.ptrDlgPageDtgDatiContratto.DisposeDati();
             this.ptrDlgPageDtgDatiImpresa.DisposeDati();
             this.ptrDlgPageDtgElencoPrezzi.DisposeDati();
@@ -356,7 +356,7 @@ namespace ComWin2016.Dialoghi.DatiGenLavoro
             this.ptrDlgPageDtgImpostazioniLavoro = null;
             this.ptrDlgPageDtgCopertina = null;
             this.ptrDlgPageDtgImportiLavoro = null;
-            this.ptrDlgPageDtgJalreRengetto = null;
+            this.ptrDlgPageDtgDatiProgetto = null;
             this.ptrDlgPageDtgDatiContratto = null;
             this.ptrDlgPageDtgDatiImpresa = null;
             this.ptrDlgPageDtgElencoPrezzi = null;

@@ -5,46 +5,46 @@ using System.Windows.Controls;
 namespace ComWin2016.Dialoghi.DatiGenLavoro
 {
     /// <summary>
-    /// Logica di interazione per DlgPageDtgJalreRengetto.xaml
+    /// Logica di interazione per DlgPageDtgDatiProgetto.xaml
     /// </summary>
-    public partial class DlgPageDtgJalreRengetto : UserControl
+    public partial class DlgPageDtgDatiProgetto : UserControl
     {
         /// <summary>
         /// The page only hosts the controls; loading, saving and date calculation are delegated to
         /// this manager, which holds the job record.
         /// </summary>
-        GestorePaginaDlgPageDtgJalreRengetto ptrGestorePaginaDlgPageDtgJalreRengetto;
+        GestorePaginaDlgPageDtgDatiProgetto ptrGestorePaginaDlgPageDtgDatiProgetto;
         //...........................................
-        public DlgPageDtgJalreRengetto(Lavoro ptr)
+        public DlgPageDtgDatiProgetto(Lavoro ptr)
         {
             // Required to initialize variables
             InitializeComponent();
-            ptrGestorePaginaDlgPageDtgJalreRengetto = new GestorePaginaDlgPageDtgJalreRengetto(this, ptr);
+            ptrGestorePaginaDlgPageDtgDatiProgetto = new GestorePaginaDlgPageDtgDatiProgetto(this, ptr);
         }
         //----------------------------------
         private void dtEdDataConsLav_LostFocus(object sender, System.Windows.RoutedEventArgs e)
         {
             // Shared by the delivery-date editor and the duration field, so changing either one
             // recomputes the completion date.
-            ptrGestorePaginaDlgPageDtgJalreRengetto.CalcolaDataFineLavori();
+            ptrGestorePaginaDlgPageDtgDatiProgetto.CalcolaDataFineLavori();
         }
         //---------------------------------------
         public void FileToForm()
         {
-            ptrGestorePaginaDlgPageDtgJalreRengetto.FileToForm();
+            ptrGestorePaginaDlgPageDtgDatiProgetto.FileToForm();
         }
         //---------------------------------------
         public void FormToFile()
         {
-            ptrGestorePaginaDlgPageDtgJalreRengetto.FormToFile();
+            ptrGestorePaginaDlgPageDtgDatiProgetto.FormToFile();
         }
         //--------------------------------
         public void DisposeDati()
         {
             // After this call the manager is null, so FileToForm, FormToFile or the LostFocus
             // handler must not run again on this page.
-            ptrGestorePaginaDlgPageDtgJalreRengetto.DisposeDati();
-            ptrGestorePaginaDlgPageDtgJalreRengetto = null;
+            ptrGestorePaginaDlgPageDtgDatiProgetto.DisposeDati();
+            ptrGestorePaginaDlgPageDtgDatiProgetto = null;
         }
     }
 }
