@@ -6,7 +6,7 @@ using System.IO;
 
 namespace BrareVik.GestioneWord
 {
-    public class LanvaVia
+    public class tsWord
     {
         private string _nomeFileExcel;
         private object _wordApp;
@@ -22,7 +22,7 @@ namespace BrareVik.GestioneWord
         //**************************************************************************************************************** */
         #region "Metodi Pubblici"
 
-        public LanvaVia()
+        public tsWord()
         {
             Init();
         }
@@ -224,7 +224,7 @@ namespace BrareVik.GestioneWord
             }
             catch (IOException er)
             {
-                System.Windows.Forms.MessageBox.Show(er.Message, "LanvaVia - IsFileOpen", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
+                System.Windows.Forms.MessageBox.Show(er.Message, "TsWord - IsFileOpen", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
                 return true;
             }
             finally
