@@ -11,7 +11,7 @@ namespace ElreDex.StringaGrafica
     {
         /// <summary>
         /// Larghezza e altezza, in unità WPF, del testo nel font nFont di altezza hFont
-        /// (16 se hFont è 0, come in PrileVel).
+        /// (16 se hFont è 0, come in TsDisegno).
         /// </summary>
         public void GetLarghezzaAltezzaStringa(string testo, string nFont, double hFont, out double larghezza, out double altezza)
         {

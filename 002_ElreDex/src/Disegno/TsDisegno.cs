@@ -9,7 +9,7 @@ namespace ElreDex.Disegno
     /// redraw, so adding many shapes in a loop repaints many times; only AddPoligono with _refresh
     /// false skips the redraw.
     /// </summary>
-    public class PrileVel
+    public class TsDisegno
     {
         Canvas _cnv;
         /// <summary>
@@ -27,7 +27,7 @@ namespace ElreDex.Disegno
         /// </summary>
         private Matrix WtoDMatrix;
         private Matrix DtoWMatrix;
-        public PrileVel()
+        public TsDisegno()
         {
             Init();
         }
