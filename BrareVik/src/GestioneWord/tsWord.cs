@@ -6,7 +6,7 @@ using System.IO;
 
 namespace BrareVik.GestioneWord
 {
-    public class tsWord
+    public class TsWord
     {
         private string _nomeFileExcel;
         private object _wordApp;
@@ -22,7 +22,7 @@ namespace BrareVik.GestioneWord
         //**************************************************************************************************************** */
         #region "Metodi Pubblici"
 
-        public tsWord()
+        public TsWord()
         {
             Init();
         }

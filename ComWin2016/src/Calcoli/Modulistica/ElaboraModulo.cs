@@ -46,7 +46,7 @@ namespace ComWin2016.Calcoli.Modulistica
         private bool _dispWord;
         private List<RigoMacro> _vElencoMacro;
         private List<RigoVettoreModulo> _vCampi;
-        private tsWord _tsW;
+        private TsWord _tsW;
         private TsWordProcessorNet46x86.Dialoghi.TsWordProcessor _myWord;
         private NumToString _nToString;
         private TsLetnri _letNri;
@@ -165,7 +165,7 @@ namespace ComWin2016.Calcoli.Modulistica
         /// <summary>
         /// A non-null value sends every write helper to Word automation.
         /// </summary>
-        public tsWord MsWord   // attuale versione di MS-Word
+        public TsWord MsWord   // attuale versione di MS-Word
         {
             get
             {
@@ -384,7 +384,7 @@ namespace ComWin2016.Calcoli.Modulistica
         {
             if (MainWindow.GlobalSettaggi.UtilizzoMsOffice)
             {
-                MsWord = new tsWord();
+                MsWord = new TsWord();
                 MsWord.Alloca();
                 if (DisplayWord)
                 {
