@@ -236,28 +236,27 @@ namespace ComWin2016.Calcoli.Prezzi
         void CalcolaImportoConElencoPrezzi(bool ricavarighi, DataRow row)
         {
             double sImp, sImpSic, sImpDis;
+            decimal przTot = 0.0M;
             decimal przNetto = 0.0M;
             decimal przSicu = 0.0M;
             decimal przManoOpera = 0.0M;
             decimal percManoOpera = 0.0M;
-            decimal percSicurezza = 0.0M;
 
             // The column name is formed from the active price column number, for example
-            // PrezzoTot1. PrezzoUnitarioConSicurezza then overwrites przNetto through ref.
-            przNetto = Convert.ToDecimal(row["PrezzoTot" + this.PtrLavoro.ColonnaPrezziComputoMetrico.ToString()]);
+            // PrezzoTot1. PrezzoUnitarioConSicurezza then overwrites przTot through ref.
+            przTot = Convert.ToDecimal(row["PrezzoTot" + this.PtrLavoro.ColonnaPrezziComputoMetrico.ToString()]);
 
             this._cPrezzoSicurezza.PrezzoUnitarioConSicurezza(row["ClasseLunga"].ToString(), Convert.ToInt32(row["Suddivisione1"]),
                 this.PtrLavoro.ColonnaPrezziComputoMetrico, row["Ripartizione1"].ToString(), row["Ripartizione2"].ToString(), row["Ripartizione3"].ToString(),
-                ref przNetto, ref przSicu, ref przManoOpera, ref percManoOpera, ref percSicurezza, 0);
+                ref przTot, ref przNetto, ref przSicu, ref przManoOpera, ref percManoOpera, 0);
             // Rounding happens per row before summing, so the totals equal the sum of the printed
-            // row amounts. The amount built from przManoOpera is passed as the safety share, and
-            // the one built from percManoOpera is passed as labour.
-            this.arrotonda.Arrotonda(Convert.ToDouble(row["QtaCalcolata"]) * (double)przManoOpera);
+            // row amounts.
+            this.arrotonda.Arrotonda(Convert.ToDouble(row["QtaCalcolata"]) * (double)przSicu);
             sImpSic = this.arrotonda.ValoreArrotondatoDouble;
-            this.arrotonda.Arrotonda(Convert.ToDouble(row["QtaCalcolata"]) * (double)percManoOpera);
+            this.arrotonda.Arrotonda(Convert.ToDouble(row["QtaCalcolata"]) * (double)przManoOpera);
             sImpDis = this.arrotonda.ValoreArrotondatoDouble;
 
-            this.arrotonda.Arrotonda(Convert.ToDouble(row["QtaCalcolata"]) * (double)przNetto);
+            this.arrotonda.Arrotonda(Convert.ToDouble(row["QtaCalcolata"]) * (double)przTot);
             // The safety and labour shares are subtracted from the rounded gross amount, so the
             // three parts add back exactly to it. For example, 100 - 8 - 30 leaves a net amount of
             // 70.
@@ -268,22 +267,22 @@ namespace ComWin2016.Calcoli.Prezzi
         void CalcolaImportoConRipartizioni(bool ricavaRighi, DataRow row)
         {
             double sImp, sImpSic, sImpDis;
-            decimal przNetto = 0.0M, przSicu = 0.0M, przManoOpera = 0.0M, percManoOpera = 0.0M, percSicurezza = 0.0M;
+            decimal przTot = 0.0M, przNetto = 0.0M, przSicu = 0.0M, przManoOpera = 0.0M, percManoOpera = 0.0M;
 
-            przNetto = Convert.ToDecimal(row["PrezzoTot" + this.PtrLavoro.ColonnaPrezziComputoMetrico.ToString()]);
+            przTot = Convert.ToDecimal(row["PrezzoTot" + this.PtrLavoro.ColonnaPrezziComputoMetrico.ToString()]);
             this._cPrezzoSicurezza.PrezzoUnitarioConSicurezza(row["ClasseLunga"].ToString(), Convert.ToInt32(row["Suddivisione1"]),
                 this.PtrLavoro.ColonnaPrezziComputoMetrico, row["Ripartizione1"].ToString(), row["Ripartizione2"].ToString(), row["Ripartizione3"].ToString(),
-                ref przNetto, ref przSicu, ref przManoOpera, ref percManoOpera, ref percSicurezza, 0);
-            this.arrotonda.Arrotonda(Convert.ToDouble(row["QtaCalcolata"]) * (double)przNetto);
+                ref przTot, ref przNetto, ref przSicu, ref przManoOpera, ref percManoOpera, 0);
+            this.arrotonda.Arrotonda(Convert.ToDouble(row["QtaCalcolata"]) * (double)przTot);
             sImp = this.arrotonda.ValoreArrotondatoDouble;
-            this.arrotonda.Arrotonda(Convert.ToDouble(row["QtaCalcolata"]) * (double)percManoOpera);
+            this.arrotonda.Arrotonda(Convert.ToDouble(row["QtaCalcolata"]) * (double)przManoOpera);
             sImpDis = this.arrotonda.ValoreArrotondatoDouble;
             sImp -= sImpDis;
-            // A zero przManoOpera leaves the safety share at zero and the whole gross amount, less
+            // A zero przSicu leaves the safety share at zero and the whole gross amount, less
             // labour, as net.
-            if (przManoOpera != 0.0M)
+            if (przSicu != 0.0M)
             {
-                this.arrotonda.Arrotonda(Convert.ToDouble(row["QtaCalcolata"]) * (double)przManoOpera);
+                this.arrotonda.Arrotonda(Convert.ToDouble(row["QtaCalcolata"]) * (double)przSicu);
                 sImpSic = this.arrotonda.ValoreArrotondatoDouble;
                 sImp -= sImpSic;
             }
