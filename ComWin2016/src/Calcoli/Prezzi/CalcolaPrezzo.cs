@@ -14,10 +14,10 @@ namespace ComWin2016.Calcoli.Prezzi
     /// Holds przTot as received by PrezzoUnitarioConSicurezza. When the class is empty or
     /// TipoSicurezza is neither 0 nor 1, the ref outputs are left untouched.
     /// </summary>
-    private decimal _ptrTot;
+    private decimal _prezzoTotale;
     private ComWin2016.Files.ABase.DatiFileArrotonda02 _ptrTabellaArrotondamento;
     public Gestione.Lavoro PtrLavoro { get => _ptrLav; set => _ptrLav = value; }
-    public decimal PrezzoTotale { get => _ptrTot; set => _ptrTot = value; }
+    public decimal PrezzoTotale { get => _prezzoTotale; set => _prezzoTotale = value; }
     public ComWin2016.Files.ABase.DatiFileArrotonda02 PtrTabellaArrotondamento { get => _ptrTabellaArrotondamento; set => _ptrTabellaArrotondamento = value; }
 
     public CalcolaPrezzo()
