@@ -68,9 +68,9 @@ namespace ComWin2016.Calcoli.Libri
 
                 // PREZZI
                 decimal prLordo = 0;
-                decimal prLordoSic = 0;
-                decimal prLordoMO = 0;
-                decimal prNettoMO = 0;
+                decimal prNetto = 0;
+                decimal prSic = 0;
+                decimal prMO = 0;
                 decimal percMO = 0;
 
                 // Prices are recomputed from the estimate price column at every save, and they
@@ -81,11 +81,11 @@ namespace ComWin2016.Calcoli.Libri
                                                             PtrDatiGenRegistrazione.CodiceRipartizione1,
                                                             PtrDatiGenRegistrazione.CodiceRipartizione2,
                                                             PtrDatiGenRegistrazione.CodiceRipartizione3,
-                                                            ref prLordo, ref prLordoSic, ref prLordoMO, ref prNettoMO, ref percMO,0);
+                                                            ref prLordo, ref prNetto, ref prSic, ref prMO, ref percMO,0);
                 PtrDatiGenRegistrazione.PrezzoVoce = (double)prLordo;
-                PtrDatiGenRegistrazione.PrezzoSicurezza = (double)prLordoMO;
+                PtrDatiGenRegistrazione.PrezzoSicurezza = (double)prSic;
                 PtrDatiGenRegistrazione.PercentualeManoOpera = (double)percMO;
-                PtrDatiGenRegistrazione.PrezzoManoOpera = (double)prNettoMO;
+                PtrDatiGenRegistrazione.PrezzoManoOpera = (double)prMO;
 
                 // Estimate entries never carry an auction percentage or surcharges. Other books
                 // take the current job-wide values at save time.
