@@ -91,10 +91,10 @@ namespace ComWin2016.Calcoli.Libri
             _Lordo.SetNumeroCifreDecimali(PtrLavoro.DecimaliValutaColonnaPrezziComputoMetrico);
 
             decimal PrezzoVoceDiElenco = 0;
-            decimal PercS = 0;
-            decimal PercI = 0;
-            decimal PercO = 0;
-            decimal PercT = 0;
+            decimal PrezzoNetto = 0;
+            decimal PrezzoSicurezza = 0;
+            decimal PrezzoManoOpera = 0;
+            decimal PercManoOpera = 0;
 
             double ImpTotLordo = 0;
             double ImpTotLordoSicurezza = 0;
@@ -162,14 +162,13 @@ namespace ComWin2016.Calcoli.Libri
                                                          row["Ripartizione2"].ToString(),
                                                          row["Ripartizione3"].ToString(),
                                                          ref PrezzoVoceDiElenco,
-                                                         ref PercS, ref PercI, ref PercO,
-                                                         ref PercT,0);
+                                                         ref PrezzoNetto, ref PrezzoSicurezza, ref PrezzoManoOpera,
+                                                         ref PercManoOpera,0);
                     }
 
                     PtrReg.PtrDatiGenRegistrazione.PrezzoVoce        = (double)PrezzoVoceDiElenco;
-                    // The safety and labour shares come from PercI and PercO.
-                    PtrReg.PtrDatiGenRegistrazione.PrezzoSicurezza   = (double)PercI;
-                    PtrReg.PtrDatiGenRegistrazione.PrezzoManoOpera   = (double)PercO;
+                    PtrReg.PtrDatiGenRegistrazione.PrezzoSicurezza   = (double)PrezzoSicurezza;
+                    PtrReg.PtrDatiGenRegistrazione.PrezzoManoOpera   = (double)PrezzoManoOpera;
 
                     PtrReg.CalcolaImportoTotaleRegistrazioneFile();
                     // Sums each entry's already-rounded gross, safety and labour amounts.
