@@ -203,13 +203,13 @@ namespace ComWin2016.Calcoli.Stampe.Libri
         // Stampa la riga dei totali voce
         protected override void StampaTotaliVoce(DataRow row, bool flagTotale)
         {
-            decimal pUnitario, pSicurez, pMano_op, perc_mano, pSicPerc;
+            decimal pNetto, pSicurez, pMano_op, perc_mano, pLordo;
             int index, j;
             ValoreArrotondato imparr=new ValoreArrotondato();
             imparr.SetNumeroCifreDecimali(VettoreSigleValute[OpzioniStampa.ColonnaPrezziStampa].Decimali);
             index = VectRecordsStampa.Count - 1;
             VectRecordsStampa[index].QtaTotale = Convert.ToDouble(row["QtaCalcolata"]);
-            pUnitario = pSicurez = pMano_op = perc_mano = pSicPerc = (decimal)0.0;
+            pNetto = pSicurez = pMano_op = perc_mano = pLordo = (decimal)0.0;
 
             //totali per singola voce
             //prezzi con sicurezza
@@ -226,15 +226,15 @@ namespace ComWin2016.Calcoli.Stampe.Libri
                                                                row["Ripartizione1"].ToString(),
                                                                row["Ripartizione2"].ToString(),
                                                                row["Ripartizione3"].ToString(),
-                                                               ref pSicPerc,
-                                                               ref pUnitario,
+                                                               ref pLordo,
+                                                               ref pNetto,
                                                                ref pSicurez,
                                                                ref pMano_op,
                                                                ref perc_mano,
                                                                OpzioniStampa.PercentualeVariazionePrezzi);
                     break;
                 default:
-                    pSicPerc = (decimal)Convert.ToDouble(row["PrezzoVoce"]);
+                    pLordo = (decimal)Convert.ToDouble(row["PrezzoVoce"]);
                     pSicurez = (decimal)Convert.ToDouble(row["PrzSicurezza"]);
                     pMano_op = (decimal)Convert.ToDouble(row["PrzManoOpera"]);
                     perc_mano = (decimal)Convert.ToDouble(row["PercManoOpera"]);
@@ -243,16 +243,16 @@ namespace ComWin2016.Calcoli.Stampe.Libri
                     switch (PtrLavoro.TipoCalcoloManoOperaScorporata)
                     {
                         case 1:
-                            pUnitario = pSicPerc - pSicurez;
+                            pNetto = pLordo - pSicurez;
                             break;
                         case 2:
-                            pUnitario = pSicPerc - pSicurez - pMano_op;  //Per calcolo su specifiche
+                            pNetto = pLordo - pSicurez - pMano_op;  //Per calcolo su specifiche
                             break;
                     }
                     if (PtrLavoro.TipoCalcoloManoOperaScorporata == 3)
                     {
                         //Sottratto specifiche perch  sottratto tramite Funzione PrezzoUnitarioConSicurezza
-                        pUnitario = pSicPerc - pSicurez - pMano_op;  // per calcolo su specifiche
+                        pNetto = pLordo - pSicurez - pMano_op;  // per calcolo su specifiche
                     }
                     break;
             }
@@ -262,8 +262,8 @@ namespace ComWin2016.Calcoli.Stampe.Libri
             VectRecordsStampa[index].DecimaliValuta = VettoreSigleValute[OpzioniStampa.ColonnaPrezziStampa].Decimali;
 
             //Arrotondamento
-            imparr.Arrotonda(pSicPerc * (decimal)VectRecordsStampa[index].QtaTotale);
-            VectRecordsStampa[index].Prezzo = (double)pSicPerc;
+            imparr.Arrotonda(pLordo * (decimal)VectRecordsStampa[index].QtaTotale);
+            VectRecordsStampa[index].Prezzo = (double)pLordo;
             VectRecordsStampa[index].ImportoParziale = imparr.ValoreArrotondatoDouble;
             ImportoTotale += VectRecordsStampa[index].ImportoParziale;
 
@@ -278,8 +278,8 @@ namespace ComWin2016.Calcoli.Stampe.Libri
                     imparr.Arrotonda(pMano_op * (decimal)VectRecordsStampa[index].QtaTotale);
                     VectRecordsStampa[index].ImportoManoOpera = imparr.ValoreArrotondatoDouble;
                 }
-                VectRecordsStampa[index].PrezzoNetto = (double)pUnitario;
-                imparr.Arrotonda(pUnitario * (decimal)VectRecordsStampa[index].QtaTotale);
+                VectRecordsStampa[index].PrezzoNetto = (double)pNetto;
+                imparr.Arrotonda(pNetto * (decimal)VectRecordsStampa[index].QtaTotale);
                 VectRecordsStampa[index].ImportoNetto = imparr.ValoreArrotondatoDouble;
                 //prezzo sicurezza
                 VectRecordsStampa[index].PrezzoSicurezza = (double)pSicurez;
