@@ -168,12 +168,12 @@ namespace ComWin2016.Calcoli.Stampe.Libri
 
         /// <summary>
         /// Prices one item on the last print line already added and routes its amounts into the
-        /// category lists. The work amount is PsicSog times quantity and the safety amount is
-        /// PsicNoSog times quantity, each rounded separately to the currency decimals.
+        /// category lists. The work amount is Pnetto times quantity and the safety amount is
+        /// Psicurezza times quantity, each rounded separately to the currency decimals.
         /// </summary>
         protected override void StampaTotaliVoce(DataRow row, bool flagTotale)
         {
-            decimal Pnetto, PsicSog, PsicNoSog, PsicNoRib, PsicRib, PrezzoVisualizzato;
+            decimal Plordo, Pnetto, Psicurezza, PmanoOpera, PercManoOpera, PrezzoVisualizzato;
             ValoreArrotondato valoreImporto = new ValoreArrotondato();
             int posizione = VectRecordsStampa.Count - 1;
 
@@ -184,17 +184,17 @@ namespace ComWin2016.Calcoli.Stampe.Libri
             PtrLavoro.PtrFileRipartizioni.DatiRipartizione(1, row["Ripartizione1"].ToString(), ptrRipa);
 
             VectRecordsStampa[posizione].QtaTotale = Convert.ToDouble(row["QtaCalcolata"]);
-            PrezzoVisualizzato = Pnetto = PsicSog = PsicNoSog = PsicNoRib = PsicRib = 0.0M;
+            PrezzoVisualizzato = Plordo = Pnetto = Psicurezza = PmanoOpera = PercManoOpera = 0.0M;
             PtrCalcolaPrezzo.PtrTabellaArrotondamento = OpzioniStampa.PtrTabellaArrotondamentoPrezzi;
             PtrCalcolaPrezzo.PrezzoUnitarioConSicurezza(row["ClasseLunga"].ToString(), Convert.ToInt32(row["Suddivisione1"]), OpzioniStampa.ColonnaPrezziStampa, row["Ripartizione1"].ToString(),
-                                                        row["Ripartizione2"].ToString(), row["Ripartizione3"].ToString(), ref Pnetto, ref PsicSog, ref PsicNoSog, ref PsicNoRib, ref PsicRib, OpzioniStampa.PercentualeVariazionePrezzi);
-            PrezzoVisualizzato = PsicSog + PsicNoSog;
-            VectRecordsStampa[posizione].PrezzoNetto = (double)PsicSog;
-            valoreImporto.Arrotonda(PsicSog * (decimal)VectRecordsStampa[posizione].QtaTotale);
+                                                        row["Ripartizione2"].ToString(), row["Ripartizione3"].ToString(), ref Plordo, ref Pnetto, ref Psicurezza, ref PmanoOpera, ref PercManoOpera, OpzioniStampa.PercentualeVariazionePrezzi);
+            PrezzoVisualizzato = Pnetto + Psicurezza;
+            VectRecordsStampa[posizione].PrezzoNetto = (double)Pnetto;
+            valoreImporto.Arrotonda(Pnetto * (decimal)VectRecordsStampa[posizione].QtaTotale);
             VectRecordsStampa[posizione].ImportoNetto = valoreImporto.ValoreArrotondatoDouble;
 
-            VectRecordsStampa[posizione].PrezzoSicurezza = (double)PsicNoSog;
-            valoreImporto.Arrotonda(PsicNoSog * (decimal)VectRecordsStampa[posizione].QtaTotale);
+            VectRecordsStampa[posizione].PrezzoSicurezza = (double)Psicurezza;
+            valoreImporto.Arrotonda(Psicurezza * (decimal)VectRecordsStampa[posizione].QtaTotale);
             VectRecordsStampa[posizione].ImportoSicurezza = valoreImporto.ValoreArrotondatoDouble;
 
             // The line amount is rounded from the summed unit price, so it can differ by a cent
