@@ -145,7 +145,7 @@ namespace ComWin2016.Calcoli.Stampe.Libri
         protected override void StampaTotaliVoce(DataRow row, bool flagTotale)
         {
             decimal prezzoManoOpera;
-            decimal prezzoAggiuntivo;
+            decimal percManoOpera;
             decimal prezzoNetto;
             decimal prezzoSicurezza;
             decimal prezzo;
@@ -159,9 +159,9 @@ namespace ComWin2016.Calcoli.Stampe.Libri
             base.PtrLavoro.PtrMagazzino.PtrFileDt5Cla.DatiArticolo(codice, indiceSuddivisioneEp, base.OpzioniStampa.ColonnaPrezziStampa, ptrVectDatiMisuraEp, base.PtrLavoro.TipoCalcoloManoOperaScorporata, false);
             int index = base.VectRecordsStampa.Count - 1;
             base.VectRecordsStampa[index].RigoTotale.QtaTotale = Convert.ToDouble(row["QtaCalcolata"]);
-            prezzo = prezzoSicurezza = prezzoNetto = prezzoAggiuntivo = prezzoManoOpera = 0.0m;
+            prezzo = prezzoSicurezza = prezzoNetto = percManoOpera = prezzoManoOpera = 0.0m;
             base.PtrCalcolaPrezzo.PtrTabellaArrotondamento = base.OpzioniStampa.PtrTabellaArrotondamentoPrezzi;
-            base.PtrCalcolaPrezzo.PrezzoUnitarioConSicurezza(row["ClasseLunga"].ToString(), Convert.ToInt32(row["Suddivisione1"]), base.OpzioniStampa.ColonnaPrezziStampa, row["Ripartizione1"].ToString(), row["Ripartizione2"].ToString(), row["Ripartizione3"].ToString(), ref prezzo, ref prezzoNetto, ref prezzoSicurezza, ref prezzoManoOpera, ref prezzoAggiuntivo, base.OpzioniStampa.PercentualeVariazionePrezzi);
+            base.PtrCalcolaPrezzo.PrezzoUnitarioConSicurezza(row["ClasseLunga"].ToString(), Convert.ToInt32(row["Suddivisione1"]), base.OpzioniStampa.ColonnaPrezziStampa, row["Ripartizione1"].ToString(), row["Ripartizione2"].ToString(), row["Ripartizione3"].ToString(), ref prezzo, ref prezzoNetto, ref prezzoSicurezza, ref prezzoManoOpera, ref percManoOpera, base.OpzioniStampa.PercentualeVariazionePrezzi);
             // The gross amount (price with safety times quantity) is rounded once; it is the
             // reference the separately rounded components are reconciled against.
             loArroImporto.Arrotonda(prezzo * ((decimal) base.VectRecordsStampa[index].RigoTotale.QtaTotale));
