@@ -31,7 +31,7 @@ namespace ComWin2016.Calcoli.Stampe.Libri
         {
             string classeBreve;
             int divisione;
-            decimal prezzo, prezzoMO, prezzoMisto, prezzoNMO, prezzoSic;
+            decimal prezzo, prezzoNetto, prezzoMO, percMO, prezzoSic;
             ValoreArrotondato arrValImporto = new ValoreArrotondato();
             arrValImporto.SetNumeroCifreDecimali(VettoreSigleValute[OpzioniStampa.ColonnaPrezziStampa].Decimali);
             List<DatiFileDt5Cla> vectArticoloDt5 = new List<DatiFileDt5Cla>();
@@ -54,11 +54,11 @@ namespace ComWin2016.Calcoli.Stampe.Libri
             {
                 if (OpzioniStampa.CheckPrezzo[i] == true)
                 {
-                    prezzoMO = prezzoSic = prezzoMisto = prezzoNMO = prezzo = 0.0M;
+                    prezzoNetto = prezzoSic = prezzoMO = percMO = prezzo = 0.0M;
                     PtrCalcolaPrezzo.PtrTabellaArrotondamento = OpzioniStampa.PtrTabellaArrotondamentoPrezzi;
                     PtrCalcolaPrezzo.PrezzoUnitarioConSicurezza(row["ClasseLunga"].ToString(), Convert.ToInt32(row["Suddivisione1"]), i,
                         row["Ripartizione1"].ToString(),
-                        row["Ripartizione2"].ToString(), row["Ripartizione3"].ToString(), ref prezzo, ref prezzoMO, ref prezzoSic, ref prezzoMisto, ref prezzoNMO,
+                        row["Ripartizione2"].ToString(), row["Ripartizione3"].ToString(), ref prezzo, ref prezzoNetto, ref prezzoSic, ref prezzoMO, ref percMO,
                         OpzioniStampa.PercentualeVariazionePrezzi);
 
                     // Every amount is rounded with the decimals of the print price column,
