@@ -40,7 +40,7 @@ namespace ComWin2016.Calcoli.Stampe.Libri
             bool flagStampa;
             string umArticolo;
             int numRow = 0;
-            decimal prezzo, prezzoMO, prezzoMis, prezzoNMO, prezzoSic, prezzoMoSic;
+            decimal prezzo, prezzoNetto, prezzoMO, percMO, prezzoSic, prezzoNettoSic;
             ValoreArrotondato imp = new ValoreArrotondato();
             ValoreArrotondato impPrezzo = new ValoreArrotondato();
             ClasseArticolo articolo = new ClasseArticolo();
@@ -73,23 +73,23 @@ namespace ComWin2016.Calcoli.Stampe.Libri
                 if (flagStampa == true && OpzioniStampa.StampaSoloRegSal == true && rowMusRip.QtaContabilitaSal == 0)
                     flagStampa = false;
 
-                // Skipped items still add to the totals, but with labour plus safety price only,
+                // Skipped items still add to the totals, but with net plus safety price only,
                 // not the full unit price used for printed rows.
                 if (flagStampa == false)
                 {
                     //  articolo non stampato: concorre solo ai totali
-                    prezzoMO = prezzoSic = prezzoMis = prezzoNMO = prezzo = 0.0M;
+                    prezzoNetto = prezzoSic = prezzoMO = percMO = prezzo = 0.0M;
                     PtrCalcolaPrezzo.PtrTabellaArrotondamento = OpzioniStampa.PtrTabellaArrotondamentoPrezzi;
                     PtrCalcolaPrezzo.PrezzoUnitarioConSicurezza(rowMusRip.ClasseLunga, rowMusRip.Suddivisione1, OpzioniStampa.ColonnaPrezziStampa, rowMusRip.CodiceRipartizione1, rowMusRip.CodiceRipartizione2, rowMusRip.CodiceRipartizione3,
-                        ref prezzo, ref prezzoMO, ref prezzoSic, ref prezzoMis, ref prezzoNMO, OpzioniStampa.PercentualeVariazionePrezzi);
+                        ref prezzo, ref prezzoNetto, ref prezzoSic, ref prezzoMO, ref percMO, OpzioniStampa.PercentualeVariazionePrezzi);
 
-                    prezzoMoSic = prezzoMO + prezzoSic;
-                    // Example: labour 2.00 and safety 0.50 with estimated quantity 10 add 25.00 to
+                    prezzoNettoSic = prezzoNetto + prezzoSic;
+                    // Example: net 2.00 and safety 0.50 with estimated quantity 10 add 25.00 to
                     // the estimate total and to the net total.
-                    imp.Arrotonda(prezzoMoSic * (decimal)rowMusRip.QtaComputo);
+                    imp.Arrotonda(prezzoNettoSic * (decimal)rowMusRip.QtaComputo);
                     ImportoComputo += imp.ValoreArrotondatoDouble;
                     ImportoTotaleNetto += imp.ValoreArrotondatoDouble;
-                    imp.Arrotonda(prezzoMoSic * (decimal)rowMusRip.QtaContabilita);
+                    imp.Arrotonda(prezzoNettoSic * (decimal)rowMusRip.QtaContabilita);
                     ImportoTotale += imp.ValoreArrotondatoDouble;
                     continue;
                 }
@@ -190,10 +190,10 @@ namespace ComWin2016.Calcoli.Stampe.Libri
                 VectRecordsStampa[numRow].RigoTotale.QtaTotale = rowMusRip.QtaComputo;
                 VectRecordsStampa[numRow].RigoTotale.QtaMisurata = rowMusRip.QtaContabilita;
 
-                prezzoMO = prezzoSic = prezzoMis = prezzoNMO = prezzo = 0.0M;
+                prezzoNetto = prezzoSic = prezzoMO = percMO = prezzo = 0.0M;
                 PtrCalcolaPrezzo.PtrTabellaArrotondamento = OpzioniStampa.PtrTabellaArrotondamentoPrezzi;
                 PtrCalcolaPrezzo.PrezzoUnitarioConSicurezza(rowMusRip.ClasseLunga, rowMusRip.Suddivisione1, OpzioniStampa.ColonnaPrezziStampa, rowMusRip.CodiceRipartizione1, rowMusRip.CodiceRipartizione2, rowMusRip.CodiceRipartizione3, 
-                    ref prezzo, ref prezzoMO, ref prezzoSic, ref prezzoMis, ref prezzoNMO, OpzioniStampa.PercentualeVariazionePrezzi);
+                    ref prezzo, ref prezzoNetto, ref prezzoSic, ref prezzoMO, ref percMO, OpzioniStampa.PercentualeVariazionePrezzi);
 
                 VectRecordsStampa[numRow].RigoTotale.Prezzo = (double)prezzo;
                 imp.Arrotonda(prezzo * (decimal)VectRecordsStampa[numRow].RigoTotale.QtaTotale);
@@ -248,8 +248,8 @@ namespace ComWin2016.Calcoli.Stampe.Libri
             {
                 VectRecordsStampa[numRow].RigoTotale.ImportoSicurezzaRipartizione2 = ImportoComputo - ImportoTotale;
                 VectRecordsStampa[numRow].RigoTotale.ImportoMOperaRipartizione2 = ImportoTotaleNetto;
-                // Printed items' estimate difference less the net total of the skipped items'
-                // labour and safety amounts.
+                // Printed items' estimate difference less the total of the skipped items'
+                // net and safety amounts.
                 VectRecordsStampa[numRow].RigoTotale.PercentualeIncidenzaRipartizione2 = VectRecordsStampa[numRow].RigoTotale.ImportoSicurezzaRipartizione2 - ImportoTotaleNetto;
             }
             else
