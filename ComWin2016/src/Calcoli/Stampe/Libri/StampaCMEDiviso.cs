@@ -99,18 +99,18 @@ namespace ComWin2016.Calcoli.Stampe.Libri
         }
 
         /// <summary>
-        /// Decides whether an item belongs to the current section. Section 1 needs a non-zero total
-        /// labour price, section 2 a non-zero hours-only price and section 3 a non-zero safety
-        /// price. With any other section value every item passes.
+        /// Decides whether an item belongs to the current section. Section 1 needs a non-zero net
+        /// price, section 2 a non-zero labour price and section 3 a non-zero safety price. With
+        /// any other section value every item passes.
         /// </summary>
         private bool VoceComputoCorretta(DataRow row)
         {
             bool corretta;
             decimal prezzo = 0.0M;
-            decimal prezzoManoDoperaTotale = 0.0M;
-            decimal prezzoManoDoperaSoloEuro = 0.0M;
-            decimal prezzoManoDoperaSoloOre = 0.0M;
+            decimal prezzoNetto = 0.0M;
             decimal prezzoSicurezza = 0.0M;
+            decimal prezzoManoDopera = 0.0M;
+            decimal percManoDopera = 0.0M;
 
             // The price is computed again for each row, so the same row is priced here and again
             // in StampaTotaliVoce.
@@ -118,24 +118,24 @@ namespace ComWin2016.Calcoli.Stampe.Libri
             calcolaPrezzo.PrezzoUnitarioConSicurezza (row["ClasseLunga"].ToString(), Convert.ToInt32(row["Suddivisione1"]),
                                                         OpzioniStampa.ColonnaPrezziStampa, row["Ripartizione1"].ToString(),
                                                         row["Ripartizione2"].ToString(), row["Ripartizione3"].ToString(),
-                                                        ref prezzo, ref prezzoManoDoperaTotale, ref prezzoManoDoperaSoloEuro,
-                                                        ref prezzoManoDoperaSoloOre, ref prezzoSicurezza,
+                                                        ref prezzo, ref prezzoNetto, ref prezzoSicurezza,
+                                                        ref prezzoManoDopera, ref percManoDopera,
                                                         OpzioniStampa.PercentualeVariazionePrezzi);
             corretta = true;
 
             if (_faseStampa == 1)
             {
-                if (prezzoManoDoperaTotale == 0.0M)
+                if (prezzoNetto == 0.0M)
                     corretta = false;
             }
             else if (_faseStampa == 2)
             {
-                if (prezzoManoDoperaSoloOre == 0.0M)
+                if (prezzoManoDopera == 0.0M)
                     corretta = false;
             }
             else if (_faseStampa == 3)
             {
-                if (prezzoManoDoperaSoloEuro == 0.0M)
+                if (prezzoSicurezza == 0.0M)
                     corretta = false;
             }
             return corretta;
@@ -241,7 +241,7 @@ namespace ComWin2016.Calcoli.Stampe.Libri
         {
             string stringItem;
             int suppl1;
-            decimal decvalue, prezzoManoDoperaSoloOre, prezzoManoDoperaSoloEuro, prezzoSicurezza, quantitaTmp;
+            decimal prezzoNetto, prezzoSicurezza, prezzoManoDopera, percManoDopera, prezzo;
             var vsae = new ValoreArrotondato();
             var vsaet = new ValoreArrotondato();
             vsae.SetNumeroCifreDecimali(VettoreSigleValute[OpzioniStampa.ColonnaPrezziStampa].Decimali);
@@ -257,35 +257,33 @@ namespace ComWin2016.Calcoli.Stampe.Libri
             var cntRow = VectRecordsStampa.Count - 1;
             VectRecordsStampa[cntRow].RigoTotale.QtaTotale = Convert.ToDouble(row["QtaCalcolata"]);
 
-            prezzoManoDoperaSoloOre = prezzoManoDoperaSoloEuro = decvalue = quantitaTmp = prezzoSicurezza = 
+            prezzoSicurezza = prezzoManoDopera = prezzoNetto = prezzo = percManoDopera = 
             0.0M;
             var calcolaPrezzo = new CalcolaPrezzo { PtrLavoro = PtrLavoro, PtrTabellaArrotondamento = OpzioniStampa.PtrTabellaArrotondamentoPrezzi };
-            // The ref arguments fill these locals in the order given in this call, which is not
-            // the order used in VoceComputoCorretta.
             calcolaPrezzo.PrezzoUnitarioConSicurezza (row["ClasseLunga"].ToString(), Convert.ToInt32(row["Suddivisione1"]),
                                                         OpzioniStampa.ColonnaPrezziStampa, row["Ripartizione1"].ToString(),
                                                         row["Ripartizione2"].ToString(), row["Ripartizione3"].ToString(),
-                                                        ref quantitaTmp, ref decvalue, ref prezzoManoDoperaSoloOre,
-                                                        ref prezzoManoDoperaSoloEuro, ref prezzoSicurezza,
+                                                        ref prezzo, ref prezzoNetto, ref prezzoSicurezza,
+                                                        ref prezzoManoDopera, ref percManoDopera,
                                                         OpzioniStampa.PercentualeVariazionePrezzi);
 
             //Correzione / se manodopera è scorporata, il prezzo del computo non deve comprendere la manodopera
             if (PtrLavoro.TipoCalcoloManoOperaScorporata == 1)
-                decvalue -= prezzoManoDoperaSoloEuro;
+                prezzoNetto -= prezzoManoDopera;
 
             //Calcolo prezzo da stampare
             if (_faseStampa == 1)
             {
                 // Picks which price goes on the row for the current section.
-                quantitaTmp = decvalue;
+                prezzo = prezzoNetto;
             }
             else if (_faseStampa == 2)
             {
-                quantitaTmp = prezzoManoDoperaSoloEuro;
+                prezzo = prezzoManoDopera;
             }
             else if (_faseStampa == 3)
             {
-                quantitaTmp = prezzoManoDoperaSoloOre;
+                prezzo = prezzoSicurezza;
             }
             VectRecordsStampa[cntRow].RigoTotale.DecimaliPrezzo = VectRecordsStampa[cntRow].DecimaliPrezzo = elenco[0].Prezzo[OpzioniStampa.ColonnaPrezziStampa].DecimaliValuta;
             VectRecordsStampa[cntRow].RigoTotale.SiglaValuta = VectRecordsStampa[cntRow].SiglaValuta = VettoreSigleValute[OpzioniStampa.ColonnaPrezziStampa].SiglaDisplay;
@@ -293,8 +291,8 @@ namespace ComWin2016.Calcoli.Stampe.Libri
 
             // The amount is unit price times quantity, rounded to the display currency's decimals.
             // For example 12.345 × 3 with 2 decimals gives 37.04.
-            vsae.Arrotonda(quantitaTmp * (decimal)VectRecordsStampa[cntRow].RigoTotale.QtaTotale);
-            VectRecordsStampa[cntRow].RigoTotale.Prezzo = (double)quantitaTmp;
+            vsae.Arrotonda(prezzo * (decimal)VectRecordsStampa[cntRow].RigoTotale.QtaTotale);
+            VectRecordsStampa[cntRow].RigoTotale.Prezzo = (double)prezzo;
             VectRecordsStampa[cntRow].RigoTotale.ImportoParziale = vsae.ValoreArrotondatoDouble;
             // The rounded amount is added both to the running group total and to the overall
             // estimate total.
