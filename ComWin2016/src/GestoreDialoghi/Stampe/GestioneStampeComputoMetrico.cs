@@ -592,7 +592,7 @@ namespace ComWin2016.GestoreDialoghi.Stampe
             opz.DescrizioneGenerica = _ptrDlgOpzioniStampaCategoriaLavoro.memoEdTestataUPaginaGenerica.Text;
             // Page breaks on partition change are turned off for this print, overriding the job
             // setting read in AssegnaDatiComuni.
-            opz.SaltoPaginaCambioRipartizione = 0;
+            opz.SaltoPaginaCambioRipartizione = TipoSaltoPagina.NESSUNO;
 
             bool ret = false;
             StampaLibriVirtuale st = null;
@@ -655,7 +655,7 @@ namespace ComWin2016.GestoreDialoghi.Stampe
             opz.PercentualeVariazionePrezzi = percVarPrz;
             opz.PtrTabellaArrotondamentoPrezzi = PtrLavoro.GetTabellaArrotondamentoPrezzi(PtrDlgOpzioniStampeVirtual.lstBoxEditNPrzStampa.SelectedIndex + 1);
             opz.RaggruppaSuLivello = RaggruppaRipartizioniSuLivello;
-            opz.SaltoPaginaCambioRipartizione = 0;
+            opz.SaltoPaginaCambioRipartizione = TipoSaltoPagina.NESSUNO;
 
             bool ret = false;
             StampaLibriVirtuale st = null;
@@ -743,7 +743,7 @@ namespace ComWin2016.GestoreDialoghi.Stampe
                 selezione = 3;
                 opz.StampaDettaglioMisure = _ptrDlgOpzioniStampaConfrontiSommario.chkBoxSommarioDettaglioMisure.IsChecked.Value;
             }
-            opz.SaltoPaginaCambioRipartizione = 0;
+            opz.SaltoPaginaCambioRipartizione = TipoSaltoPagina.NESSUNO;
 
             bool ret = false;
             StampaLibriVirtuale st = null;

@@ -124,7 +124,7 @@ namespace ComWin2016.GestoreDialoghi.Utility
                 opz.ClasseArticoloFinale.Assign(_dPgOpzStampaRegistrazioniA.txtEditClasseRegistrazione.Text, 0, 0);
             }
 
-            opz.SaltoPaginaCambioRipartizione = 0;
+            opz.SaltoPaginaCambioRipartizione = TipoSaltoPagina.NESSUNO;
 
             // Quantity-equals-total rows are used only for the bill of quantities, not for the
             // works estimate.

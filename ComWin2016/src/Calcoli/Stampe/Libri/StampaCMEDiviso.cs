@@ -31,7 +31,6 @@ namespace ComWin2016.Calcoli.Stampe.Libri
         --------------------------------------------------------*/
         public override bool Stampa()
         {
-            const int defaultbreakpagina = 0;
             // When breakdowns are in use but not all are active, the entries are merged instead of
             // read straight from the registrations file.
             if (PtrLavoro.UtilizzoRipartizioni == true && !OpzioniStampa.IsTutteRipartizioniAttive(PtrLavoro) == true)
@@ -58,7 +57,7 @@ namespace ComWin2016.Calcoli.Stampe.Libri
             // The base title is kept so that each section sets its own suffix on it, instead of
             // stacking the suffixes of earlier sections.
             var titoloStampa = OpzioniStampa.TitoloStampa;
-            OpzioniStampa.SaltoPaginaCambioRipartizione  = defaultbreakpagina;
+            OpzioniStampa.SaltoPaginaCambioRipartizione  = TipoSaltoPagina.NESSUNO;
             for (int ii = 1; ii <= 3; ii++)
             {
                 // The section number drives both the item filter in VoceComputoCorretta and the
