@@ -242,9 +242,7 @@ namespace ComWin2016.Calcoli.Stampe.Libri
             int suppl1;
             decimal prezzoNetto, prezzoSicurezza, prezzoManoDopera, percManoDopera, prezzo;
             var vsae = new ValoreArrotondato();
-            var vsaet = new ValoreArrotondato();
             vsae.SetNumeroCifreDecimali(VettoreSigleValute[OpzioniStampa.ColonnaPrezziStampa].Decimali);
-            vsaet.SetNumeroCifreDecimali(VettoreSigleValute[OpzioniStampa.ColonnaPrezziStampa].Decimali);
             var elenco = new List<DatiFileDt5Cla>();
 
             stringItem = row["ClasseBreve"].ToString();
