@@ -237,21 +237,21 @@ namespace ComWin2016.Calcoli.Stampe.Perizia
             ripartizione2 = _vectReg[_regAttuale].CodiceRipartizione2 ; 
             ripartizione3 = _vectReg[_regAttuale].CodiceRipartizione3 ; 
 
-            decimal prezzoOriginale, prezzoOriginaleDett, prezzoVariatoDett, prezzoVariato, valoreContrattuale, valoreContrattualeDett, prezzoUltimo, prezzoUltimoDett, prezzoManoOperaVariato, prezzoUltimoVariato;
+            decimal prezzoSicOriginale, prezzoMOOriginale, prezzoSicVariato, prezzoTotVariato, prezzoTotOriginale, prezzoNettoOriginale, percMOOriginale, prezzoNettoVariato, prezzoMOVariato, percMOVariato;
             double quantitaEffettuataOriginaleDett, quantitaEffettuataVariataDett;
             // Shared zero value used to reset every price before the calculators fill them through
             // ref parameters.
             decimal zero = (decimal)0.0000 ; 
 
-            valoreContrattuale = valoreContrattualeDett = prezzoUltimo = prezzoUltimoDett = zero;
-            prezzoOriginaleDett = prezzoVariatoDett = prezzoOriginale = prezzoVariato = zero;
-            prezzoManoOperaVariato = prezzoUltimoVariato = zero;
+            prezzoTotOriginale = prezzoNettoOriginale = percMOOriginale = prezzoNettoVariato = zero;
+            prezzoMOOriginale = prezzoSicVariato = prezzoSicOriginale = prezzoTotVariato = zero;
+            prezzoMOVariato = percMOVariato = zero;
             MessaggioElaborazione("Stampa registrazione con classe : " + _vectReg[_regAttuale].ClasseCorta);
 	        PtrLavoro.PtrMagazzino.PtrFileDt5Cla.DatiArticolo (_vectReg[_regAttuale].ClasseLunga, suddivisione1, OpzioniStampa.ColonnaPrezziStampa, vettoreDati, PtrLavoro.TipoCalcoloManoOperaScorporata, false) ; 
             if (_flagColonnaOriginale)
                 {
 	            quantitaEffettuataOriginaleDett = Convert.ToDouble(_recordOrigine.Rows[0]["QtaCalcolata"]) ; 
-                _cPrzSicurezzaOrigine.PrezzoUnitarioConSicurezza (classe, suddivisione1, OpzioniStampa.ColonnaPrezziStampa, ripartizione1, ripartizione2, ripartizione3, ref valoreContrattuale, ref valoreContrattualeDett, ref prezzoOriginale, ref prezzoOriginaleDett, ref prezzoUltimo, OpzioniStampa.PercentualeVariazionePrezzi ) ;
+                _cPrzSicurezzaOrigine.PrezzoUnitarioConSicurezza (classe, suddivisione1, OpzioniStampa.ColonnaPrezziStampa, ripartizione1, ripartizione2, ripartizione3, ref prezzoTotOriginale, ref prezzoNettoOriginale, ref prezzoSicOriginale, ref prezzoMOOriginale, ref percMOOriginale, OpzioniStampa.PercentualeVariazionePrezzi ) ;
                 }
             else
                 {
@@ -261,13 +261,13 @@ namespace ComWin2016.Calcoli.Stampe.Perizia
             if (_flagColonnaModificato)
                 {
                 quantitaEffettuataVariataDett = Convert.ToDouble(_recordModificato.Rows[0]["QtaCalcolata"]);
-                _cPrzSicurezzaModificato.PrezzoUnitarioConSicurezza(classe, suddivisione1, OpzioniStampa.ColonnaPrezziStampa, ripartizione1, ripartizione2, ripartizione3, ref prezzoVariato, ref prezzoUltimoDett, ref prezzoVariatoDett, ref prezzoManoOperaVariato, ref prezzoUltimoVariato, OpzioniStampa.PercentualeVariazionePrezzi);
+                _cPrzSicurezzaModificato.PrezzoUnitarioConSicurezza(classe, suddivisione1, OpzioniStampa.ColonnaPrezziStampa, ripartizione1, ripartizione2, ripartizione3, ref prezzoTotVariato, ref prezzoNettoVariato, ref prezzoSicVariato, ref prezzoMOVariato, ref percMOVariato, OpzioniStampa.PercentualeVariazionePrezzi);
                 // When a modified record exists, the values used for the original column are
-                // replaced by the modified unit price and its detail price. From here on both
+                // replaced by the modified total and safety prices. From here on both
                 // columns are priced on the modified values, and the difference between them comes
                 // only from the quantities.
-                valoreContrattuale = prezzoVariato;
-                prezzoOriginale = prezzoVariatoDett; 
+                prezzoTotOriginale = prezzoTotVariato;
+                prezzoSicOriginale = prezzoSicVariato; 
                 }
             else
                 {
@@ -276,23 +276,23 @@ namespace ComWin2016.Calcoli.Stampe.Perizia
             dDiscPiu = 0 ; 
             dDiscMeno = 0 ; 
             VectRecordsStampa[numero].RigoTotale.QtaMisurata = quantitaEffettuataOriginaleDett;
-            importoOriginale.Arrotonda(quantitaEffettuataOriginaleDett * (double)valoreContrattuale);
+            importoOriginale.Arrotonda(quantitaEffettuataOriginaleDett * (double)prezzoTotOriginale);
             VectRecordsStampa[numero].RigoTotale.ImportoParziale = importoOriginale.ValoreArrotondatoDouble ; 
-            importoParziale.Arrotonda(quantitaEffettuataOriginaleDett * (double)prezzoOriginale);
+            importoParziale.Arrotonda(quantitaEffettuataOriginaleDett * (double)prezzoSicOriginale);
             // The safety and labour portions are rounded item by item before being summed, so
             // their totals can differ slightly from rounding the summed amounts.
             _importoTotaleSicurezzaOrigine += importoParziale.ValoreArrotondatoDouble;
-            importoParziale.Arrotonda(quantitaEffettuataOriginaleDett * (double)prezzoOriginaleDett);
+            importoParziale.Arrotonda(quantitaEffettuataOriginaleDett * (double)prezzoMOOriginale);
             _importoTotaleManoOperaOrigine += importoParziale.ValoreArrotondatoDouble;
             VectRecordsStampa[numero].RigoTotale.QtaParziale = quantitaEffettuataVariataDett;
             // When the modified price is zero, the printed net price falls back to the contract
             // value.
-            VectRecordsStampa[numero].RigoTotale.PrezzoNetto = prezzoVariato != (decimal) 0.0000 ? (double) prezzoVariato : (double) valoreContrattuale;
-            importoTotale.Arrotonda(quantitaEffettuataVariataDett * (double)prezzoVariato);
+            VectRecordsStampa[numero].RigoTotale.PrezzoNetto = prezzoTotVariato != (decimal) 0.0000 ? (double) prezzoTotVariato : (double) prezzoTotOriginale;
+            importoTotale.Arrotonda(quantitaEffettuataVariataDett * (double)prezzoTotVariato);
             VectRecordsStampa[numero].RigoTotale.ImportoTotale = importoTotale.ValoreArrotondatoDouble ; 
-            importoParziale.Arrotonda(quantitaEffettuataVariataDett * (double)prezzoVariatoDett);
+            importoParziale.Arrotonda(quantitaEffettuataVariataDett * (double)prezzoSicVariato);
             _importoTotaleSicurezzaAttuale += importoParziale.ValoreArrotondatoDouble;
-            importoParziale.Arrotonda(quantitaEffettuataVariataDett * (double)prezzoManoOperaVariato);
+            importoParziale.Arrotonda(quantitaEffettuataVariataDett * (double)prezzoMOVariato);
             _importoTotaleManoOperaAttuale += importoParziale.ValoreArrotondatoDouble;
             // At most one of dDiscPiu and dDiscMeno is non-zero, and both stay 0 when the two
             // amounts are equal. For example, original 100.00 and modified 130.00 give an increase
