@@ -423,11 +423,11 @@ namespace ComWin2016.GestoreDialoghi.Libri
         private void DisplayQtaDiscordanti()
         {
             // Calcolo qta prevista e qta totale misurata in registrazioni di tutti i libri
-            double qtaTotaleLibriContabilita;
-            double qtaTotaleRegistrazioni;
+            double qtaPrevista;
+            double qtaImpiegata;
             // The stored totals come back through the out parameters. The entry on screen, which
             // may be unsaved, is then added on top of them.
-            PtrLavoro.ElencoLibri[_ptrDlgWinRedazioneLibro.cmbBoxTipoLibro.SelectedIndex].ElaboraQuantitaTotaliDiscordanze(_datiQryRegistr, out qtaTotaleLibriContabilita, out qtaTotaleRegistrazioni, true);
+            PtrLavoro.ElencoLibri[_ptrDlgWinRedazioneLibro.cmbBoxTipoLibro.SelectedIndex].ElaboraQuantitaTotaliDiscordanze(_datiQryRegistr, out qtaPrevista, out qtaImpiegata, true);
             // A frozen entry adds nothing.
             var qtaRegistrazioneAttuale = _ptrDlgWinRedazioneLibro.chkBoxCongelaRegistrazione.IsChecked.Value ? 0.0 : PtrLavoro.ElencoLibri[_ptrDlgWinRedazioneLibro.cmbBoxTipoLibro.SelectedIndex].PtrRegistrazione.QuantitaTotale();
             // The current quantity counts as planned in a bill-of-quantities book and as used in
@@ -435,19 +435,19 @@ namespace ComWin2016.GestoreDialoghi.Libri
             // accounts book gives 100 − 95 = 5.
             if (_datiQryRegistr.TipoLibro == DefinizioneTipoLibro.N_COMPUTO)
             {
-                qtaTotaleLibriContabilita += qtaRegistrazioneAttuale;
+                qtaPrevista += qtaRegistrazioneAttuale;
             }
             else
             {
-                qtaTotaleRegistrazioni += qtaRegistrazioneAttuale;
+                qtaImpiegata += qtaRegistrazioneAttuale;
             }
 
-            _ptrDlgWinRedazioneLibro.txtBlockQtaPrevista.Text = qtaTotaleLibriContabilita.ToString("N6");
-            _ptrDlgWinRedazioneLibro.txtBlockQtaImpiegata.Text = qtaTotaleRegistrazioni.ToString("N6");
-            _ptrDlgWinRedazioneLibro.txtBlockQtaDiscordanza.Text = (qtaTotaleLibriContabilita - qtaTotaleRegistrazioni).ToString("N6");
+            _ptrDlgWinRedazioneLibro.txtBlockQtaPrevista.Text = qtaPrevista.ToString("N6");
+            _ptrDlgWinRedazioneLibro.txtBlockQtaImpiegata.Text = qtaImpiegata.ToString("N6");
+            _ptrDlgWinRedazioneLibro.txtBlockQtaDiscordanza.Text = (qtaPrevista - qtaImpiegata).ToString("N6");
             // The sign check is done in decimal so that double rounding noise cannot turn an exact
             // match, such as 0.3 against 0.1 + 0.2, into a negative result.
-            if ((decimal)qtaTotaleLibriContabilita - (decimal)qtaTotaleRegistrazioni < 0.0M)
+            if ((decimal)qtaPrevista - (decimal)qtaImpiegata < 0.0M)
             {
                 _ptrDlgWinRedazioneLibro.brdQtaDiscordanza.Background = (LinearGradientBrush)System.Windows.Application.Current.Resources["ColoreDiscordanzaQtaNegativa"];
                 _ptrDlgWinRedazioneLibro.txtBlockQtaDiscordanza.FontWeight = System.Windows.FontWeights.Bold;
