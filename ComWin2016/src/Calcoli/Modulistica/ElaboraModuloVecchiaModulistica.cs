@@ -1662,7 +1662,7 @@ namespace ComWin2016.Calcoli.Modulistica
             String dataCertificato = "";
             String bufDescrizione;
             String bufDescrizioneTitolo = "";
-            String bufDescrizioneCategoria = "";
+            String bufPercIva = "";
 
             ElreDex.Date.TsCsDate dataPerizia = new ElreDex.Date.TsCsDate();
             bool flagTrovato;
@@ -1757,7 +1757,7 @@ namespace ComWin2016.Calcoli.Modulistica
 
             bufTesto += buf20;
 
-            tavLavoriPerizia.PtrFileDatiGeneraliLavoro.GetTitoloSommeDisposizione(ref bufDescrizioneTitolo, ref bufDescrizioneCategoria);
+            tavLavoriPerizia.PtrFileDatiGeneraliLavoro.GetTitoloSommeDisposizione(ref bufDescrizioneTitolo, ref bufPercIva);
 
             ScriviTesto(bufTesto);
             // == FINE stampa seconda riga ==
@@ -3228,8 +3228,8 @@ namespace ComWin2016.Calcoli.Modulistica
             ComWin2016.Files.ABase.FileSommeDisposizione02 fileSommeDisposizione = lokDB.PtrFileSommeDisposizioneComputo;
 
             string bufDescrizioneTitolo = "";
-            string bufDescrizioneCategoria = "";
-            lokDB.PtrFileDatiGeneraliLavoro.GetTitoloSommeDisposizione(ref bufDescrizioneTitolo, ref bufDescrizioneCategoria);
+            string bufPercIva = "";
+            lokDB.PtrFileDatiGeneraliLavoro.GetTitoloSommeDisposizione(ref bufDescrizioneTitolo, ref bufPercIva);
 
             System.Data.DataTable tableSommeDisposizione = new System.Data.DataTable();
             fileSommeDisposizione.ElencoSomme(tableSommeDisposizione);

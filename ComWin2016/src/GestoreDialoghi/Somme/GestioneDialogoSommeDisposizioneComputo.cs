@@ -477,7 +477,7 @@ namespace ComWin2016.GestoreDialoghi.Somme
         public virtual void FileToForm()
         {
             string xDescrizione = "";
-            string xPfngm = "";
+            string xIva = "";
 
             Files.ABase.FileSommeDisposizione02 xFile = _ptrLavoro.PtrFileSommeDisposizioneComputo;
 
@@ -515,7 +515,7 @@ namespace ComWin2016.GestoreDialoghi.Somme
                 _ptrDlgWInSommeDisposizioneComputo.gridCtrlElencoSomme.TotalSummary.Add(DevExpress.Data.SummaryItemType.Sum, "Importo2").DisplayFormat = "{0:n2}";
                 _ptrDlgWInSommeDisposizioneComputo.gridCtrlElencoSomme.TotalSummary.Add(DevExpress.Data.SummaryItemType.Sum, "Importo3").DisplayFormat = "{0:n2}";
 
-                _ptrLavoro.PtrFileDatiGeneraliLavoro.GetTitoloSommeDisposizione(ref xDescrizione, ref xPfngm);
+                _ptrLavoro.PtrFileDatiGeneraliLavoro.GetTitoloSommeDisposizione(ref xDescrizione, ref xIva);
 
                 _ptrDlgWInSommeDisposizioneComputo.txtDescrSommeDisp.Text = xDescrizione;
             }

@@ -247,7 +247,7 @@ namespace ComWin2016.Calcoli.Stampe.Libri {
     /// </summary>
     private void StampaSomme() {
       string titolo = "";
-      string commento = "";
+      string percIva = "";
 
       FileSommeDisposizione02 nomiFile = PtrLavoro.PtrFileSommeDisposizioneComputo;
       GestioneDialogoSommeDisposizioneComputo gestore = new GestioneDialogoSommeDisposizioneComputo(null, PtrLavoro);
@@ -257,7 +257,7 @@ namespace ComWin2016.Calcoli.Stampe.Libri {
       gestore.RielaboraTotali(true);
       int decConf = VettoreSigleValute[OpzioniStampa.ColonnaPrezziStampa].Decimali;
 
-      PtrLavoro.PtrFileDatiGeneraliLavoro.GetTitoloSommeDisposizione(ref titolo, ref commento);
+      PtrLavoro.PtrFileDatiGeneraliLavoro.GetTitoloSommeDisposizione(ref titolo, ref percIva);
 
       // Two blank rows separate this section from the summary above.
       NuovaRigaStampa();

@@ -543,13 +543,13 @@ namespace ComWin2016.Calcoli.Stampe.Perizia
             recordset = null ; 
 
             _vectStTotNetti.Add(new RigoStampaTotaliPerizia());
-            string titolo1, titolo2 ; 
-            titolo1 = titolo2 = "" ; 
+            string titolo1, percIva ; 
+            titolo1 = percIva = "" ; 
             double d1, d2;
             d1 = d2 =  0;
             if (flagSomme)
                 {
-                _ptrFileDatiGeneraliLavoro.GetTitoloSommeDisposizione (ref titolo1, ref titolo2) ; 
+                _ptrFileDatiGeneraliLavoro.GetTitoloSommeDisposizione (ref titolo1, ref percIva) ; 
                 _vectStTotNetti[_vectStTotNetti.Count - 1].Descrizione1 = "Fondi a disposizione " + titolo1 ; 
                 
                 _vectStTotNetti.Add(new RigoStampaTotaliPerizia());

@@ -1383,9 +1383,9 @@ namespace ComWin2016.Calcoli.Stampe.RC
             if (PtrLavoro.PtrFileSommeDisposizioneRcl.IsExistingSomme())
             {
                 String titolo1="";
-                String titolo2 = "";
+                String percIva = "";
 
-                PtrLavoro.PtrFileDatiGeneraliLavoro.GetTitoloSommeDisposizione(ref titolo1, ref titolo2);
+                PtrLavoro.PtrFileDatiGeneraliLavoro.GetTitoloSommeDisposizione(ref titolo1, ref percIva);
 
 
                 _vRecsCope.Add(new RigoStampaStimulsoftCopertina());
