@@ -1900,9 +1900,9 @@ namespace ComWin2016.Calcoli.Modulistica
             string st = "";
             int i, imax;
             double dImpoContratto = 0,
-                dImpoLavori = 0,
-                dImpoManoOpera = 0,
-                dImpoSicu = 0;
+                dNuovoStanz = 0,
+                dSicuOri = 0,
+                dSicuModi = 0;
 
 
             imax = PtrLavoro.PtrFileDatiGeneraliLavoro.GetNumeroTotalePerizie();
@@ -1911,7 +1911,7 @@ namespace ComWin2016.Calcoli.Modulistica
                 for (i = 1; i <= imax; i++)
                 {
                     PtrLavoro.PtrFileDatiGeneraliLavoro.GetRigoImportoDatiPerizie(i, ref st, ref dImpoContratto,
-                        ref dImpoLavori, ref dImpoManoOpera, ref dImpoSicu);
+                        ref dNuovoStanz, ref dSicuOri, ref dSicuModi);
 
                     s = "- In data ";
                     s += PtrLavoro.PtrFileDatiGeneraliLavoro.GetDataContratto(i).ToStringa;

@@ -1441,18 +1441,18 @@ namespace ComWin2016.Calcoli.Modulistica
         private void InserisciDescrizionePerizia()
             {
             string descPerizia;
-            double lordoPerizia, sicurezzaPerizia, lordoAtto, sicurezzaAtto;
+            double importoAtto, nuovoStanziamento, sicurezzaOriginale, sicurezzaModificata;
 
             descPerizia = "";
-            lordoPerizia = 0;
-            sicurezzaPerizia = 0;
-            lordoAtto = 0;
-            sicurezzaAtto = 0;
+            importoAtto = 0;
+            nuovoStanziamento = 0;
+            sicurezzaOriginale = 0;
+            sicurezzaModificata = 0;
 
             // NumeroProgressivoModulo selects the variant row. An empty description writes
             // nothing.
-            PtrLavoro.PtrFileDatiGeneraliLavoro.GetRigoImportoDatiPerizie(NumeroProgressivoModulo, ref descPerizia, ref lordoPerizia,
-                ref sicurezzaPerizia, ref lordoAtto, ref sicurezzaAtto);
+            PtrLavoro.PtrFileDatiGeneraliLavoro.GetRigoImportoDatiPerizie(NumeroProgressivoModulo, ref descPerizia, ref importoAtto,
+                ref nuovoStanziamento, ref sicurezzaOriginale, ref sicurezzaModificata);
 
             if (!String.IsNullOrEmpty(descPerizia))
                 {
@@ -1479,21 +1479,21 @@ namespace ComWin2016.Calcoli.Modulistica
             string buffer = "";
             string buffImporto;
 
-            double lordoPerizia, sicurezzaPerizia;
-            double lordoAtto, sicurezzaAtto;
+            double importoAtto, nuovoStanziamento;
+            double sicurezzaOriginale, sicurezzaModificata;
             
-            lordoPerizia = 0;
-            sicurezzaPerizia = 0;
-            lordoAtto = 0;
-            sicurezzaAtto = 0;
+            importoAtto = 0;
+            nuovoStanziamento = 0;
+            sicurezzaOriginale = 0;
+            sicurezzaModificata = 0;
 
-            PtrLavoro.PtrFileDatiGeneraliLavoro.GetRigoImportoDatiPerizie(NumeroProgressivoModulo, ref buffer, ref lordoPerizia, ref sicurezzaPerizia, ref lordoAtto, ref sicurezzaAtto);
+            PtrLavoro.PtrFileDatiGeneraliLavoro.GetRigoImportoDatiPerizie(NumeroProgressivoModulo, ref buffer, ref importoAtto, ref nuovoStanziamento, ref sicurezzaOriginale, ref sicurezzaModificata);
 
             // An empty description row means the variant does not exist, and nothing is written.
-            // The amount printed is the gross variant amount, the first value of the row.
+            // The amount printed is the deed amount, the first value of the row.
             if (!String.IsNullOrEmpty(buffer))
             {
-                buffImporto = PtrNumToStringa.Numtrip(lordoPerizia, 19, decimaliValuta, false);
+                buffImporto = PtrNumToStringa.Numtrip(importoAtto, 19, decimaliValuta, false);
 
                 InserisciStringa(buffImporto);
             }
@@ -2707,11 +2707,11 @@ namespace ComWin2016.Calcoli.Modulistica
             string bufLavoro = "";
             int c, d;
 
-            double importoNettoLavoriPerizia, sicurezzaLavoriPerizia;
-            double impLordoLavPreSic = 0;
-            double impLordoLavPreSic_bloc = 0;
+            double importoAtto, nuovoStanziamento;
+            double sicurezzaOriginale = 0;
+            double sicurezzaModificata = 0;
 
-            importoNettoLavoriPerizia = sicurezzaLavoriPerizia = 0;
+            importoAtto = nuovoStanziamento = 0;
 
             // == INDIVIDUA IL NUMERO TOTALE DELLA PERIZIE ==
 
@@ -2722,7 +2722,7 @@ namespace ComWin2016.Calcoli.Modulistica
             // at gaps. Slots below d with no date are skipped in the second pass.
             for (c = 1; c <= DefinizioniGenerali.NUMERO_MAX_PERIZIE; c++)
                 {
-                PtrLavoro.PtrFileDatiGeneraliLavoro.GetRigoImportoDatiPerizie(c, ref bufLavoro, ref importoNettoLavoriPerizia, ref sicurezzaLavoriPerizia, ref impLordoLavPreSic, ref impLordoLavPreSic_bloc);
+                PtrLavoro.PtrFileDatiGeneraliLavoro.GetRigoImportoDatiPerizie(c, ref bufLavoro, ref importoAtto, ref nuovoStanziamento, ref sicurezzaOriginale, ref sicurezzaModificata);
 
                 if (bufLavoro.Length > 17 && !string.IsNullOrEmpty(bufLavoro.Substring(16).Trim()))
                     {
@@ -2732,7 +2732,7 @@ namespace ComWin2016.Calcoli.Modulistica
 
             for (c = 1; c <= d; c++)
                 {
-                PtrLavoro.PtrFileDatiGeneraliLavoro.GetRigoImportoDatiPerizie(c, ref bufLavoro, ref importoNettoLavoriPerizia, ref sicurezzaLavoriPerizia, ref impLordoLavPreSic, ref impLordoLavPreSic_bloc);
+                PtrLavoro.PtrFileDatiGeneraliLavoro.GetRigoImportoDatiPerizie(c, ref bufLavoro, ref importoAtto, ref nuovoStanziamento, ref sicurezzaOriginale, ref sicurezzaModificata);
 
                 if (bufLavoro.Length > 17 && ! string.IsNullOrEmpty(bufLavoro.Substring(16).Trim()))
                     {
