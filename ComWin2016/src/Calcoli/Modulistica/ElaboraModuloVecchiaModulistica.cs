@@ -2806,7 +2806,7 @@ namespace ComWin2016.Calcoli.Modulistica
             string bufTesto;
             string buf;
 
-            double lordoBlocoNotePeriz;
+            double manoOpera;
 
             double totLavorieSicurezzaDelContrattoGenerale;
             double importoLavoriSicurezzaContrattoGenerale;
@@ -2823,13 +2823,13 @@ namespace ComWin2016.Calcoli.Modulistica
             int c;
             int record;
 
-            double a, b, c1;
+            double lordo, netto, magg;
 
             totLavorieSicurezzaDelContrattoGenerale = PtrLavoro.PtrFileDatiGeneraliLavoro.GetTotaleLavoriAggiudicati();
 
             sommatoria = 0;
 
-            a = b = c1 = lordoBlocoNotePeriz = 0.0;
+            lordo = netto = magg = manoOpera = 0.0;
 
             record = 450;
 
@@ -2840,9 +2840,9 @@ namespace ComWin2016.Calcoli.Modulistica
             for (int s = 1; s <= ComWin2016.Calcoli.Gestione.DefinizioneTipoLibro.N_MATERIALIPIEOPERA; s++)
                 {
                 record++;
-                PtrLavoro.PtrFileDatiGeneraliLavoro.GetTotaliLibriListe(record, ref a, ref b, ref c1, ref lordoBlocoNotePeriz);
+                PtrLavoro.PtrFileDatiGeneraliLavoro.GetTotaliLibriListe(record, ref lordo, ref netto, ref magg, ref manoOpera);
 
-                importoLavoriSicurezzaContrattoGenerale = importoLavoriSicurezzaContrattoGenerale + b;
+                importoLavoriSicurezzaContrattoGenerale = importoLavoriSicurezzaContrattoGenerale + netto;
                 }
 
             totPeriziegenerale = 0;
