@@ -195,14 +195,14 @@ namespace ComWin2016.Dialoghi.Stampe
             System.String rip1;
             System.String rip2;
             System.String rip3;
-            System.String classe;
-            System.String suddClasse;
-            System.Int32 suddNume;
+            System.String classeBreve;
+            System.String classeLunga;
+            System.Int32 suddivisione;
             TsCsDate data = new TsCsDate();
 
             // data is filled by the call itself, so it must be created before the call and is not
             // an out parameter.
-            ptrLavoro.PtrFileCreg.DatiPrimaUltimaRegistrazione(prima, tl, nl,out rip1,out rip2,out rip3,data,out classe,out suddClasse,out suddNume);
+            ptrLavoro.PtrFileCreg.DatiPrimaUltimaRegistrazione(prima, tl, nl,out rip1,out rip2,out rip3,data,out classeBreve,out classeLunga,out suddivisione);
 
             // The book number shown is the requested nl, not a value read back from the register.
             spEDNumeroLibro.Text = nl.ToString();
@@ -241,13 +241,13 @@ namespace ComWin2016.Dialoghi.Stampe
 
             // A numeric subdivision is appended after "..", e.g. class "A.01" with subdivision 3
             // shows "A.01..3"; 0 means none and shows only the class.
-            if (suddNume != 0)
+            if (suddivisione != 0)
             {
-                txtEditClasseRegistrazione.Text = classe + ".." + suddNume.ToString();
+                txtEditClasseRegistrazione.Text = classeBreve + ".." + suddivisione.ToString();
             }
             else
             {
-                txtEditClasseRegistrazione.Text = classe;
+                txtEditClasseRegistrazione.Text = classeBreve;
             }
         }
         /// <summary>
