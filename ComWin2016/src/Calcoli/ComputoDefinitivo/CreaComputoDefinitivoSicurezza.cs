@@ -20,10 +20,11 @@ namespace ComWin2016.Calcoli.ComputoDefinitivo
 
         protected override bool IsMisurePresenti()
         {
-            // Book type 4 is passed through to the base check for existing measurements.
-            const int TIPOLIBRO = 4;
+            // Work subdivision type 4 (ACorpo 4, safety) is passed through to the base check for
+            // existing measurements.
+            const int TIPO_SUDDIVISIONE_SICUREZZA = 4;
 
-            return IsMisurePresenti(TIPOLIBRO);
+            return IsMisurePresenti(TIPO_SUDDIVISIONE_SICUREZZA);
         }
 
         protected override void CopiaLavoroIntegrale()
