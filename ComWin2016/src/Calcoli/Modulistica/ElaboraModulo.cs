@@ -3860,13 +3860,13 @@ namespace ComWin2016.Calcoli.Modulistica
             List<FilesComWin.DatiFileDatiVerbaliNewPrezzi> vect = new List<FilesComWin.DatiFileDatiVerbaliNewPrezzi>();
             cFile.ElencoDati(vect);
             i = 0;
-            foreach (FilesComWin.DatiFileDatiVerbaliNewPrezzi came in vect)
+            foreach (FilesComWin.DatiFileDatiVerbaliNewPrezzi verbale in vect)
             {
                 i++;
                 stringa = "In data ";
-                stringa += came.DataVerbale;
+                stringa += verbale.DataVerbale;
                 stringa += " n. ";
-                stringa += came.NumeroRepertorio;
+                stringa += verbale.NumeroRepertorio;
                 stringa += " di repertorio, con il quale sono stati concordati n. ";
                 stringa += (NumeroNewPrezziVerbale(i)).ToString();
                 stringa += " nuovi prezzi.";

@@ -1911,25 +1911,25 @@ namespace ComWin2016.Calcoli.Modulistica
             // The percentage is parsed with '.' turned into ',', a comma being the decimal separator.
             miglioria = Convert.ToDouble(buf.Replace('.', ','), _formatoImporti);
 
-            Lavoro lpda1;
+            Lavoro lavoroPrecedente;
 
-            // lpda1 opens the tables saved for variant NumeroProgressivoModulo, which hold the
+            // lavoroPrecedente opens the tables saved for variant NumeroProgressivoModulo, which hold the
             // state before this variant. PtrLavoro holds the current state. Record 401 gives the
             // gross total in each.
-            lpda1 = new Lavoro("_" + EstensioneNomeTabella.EXT_PERIZIA + NumeroProgressivoModulo.ToString("D2"));
+            lavoroPrecedente = new Lavoro("_" + EstensioneNomeTabella.EXT_PERIZIA + NumeroProgressivoModulo.ToString("D2"));
 
-            lpda1.DatiPathLavoro = PtrLavoro.DatiPathLavoro;
-            lpda1.AllocaLavoro(false);
+            lavoroPrecedente.DatiPathLavoro = PtrLavoro.DatiPathLavoro;
+            lavoroPrecedente.AllocaLavoro(false);
 
-            lpda1.OpenDataBase();
+            lavoroPrecedente.OpenDataBase();
 
             // settiamo il numero di decimali
-            valLordoContrattoArrotondato.SetNumeroCifreDecimali(lpda1.DecimaliValutaColonnaPrezziContabilita);
-            valPeriziaArrotondato.SetNumeroCifreDecimali(lpda1.DecimaliValutaColonnaPrezziContabilita);
+            valLordoContrattoArrotondato.SetNumeroCifreDecimali(lavoroPrecedente.DecimaliValutaColonnaPrezziContabilita);
+            valPeriziaArrotondato.SetNumeroCifreDecimali(lavoroPrecedente.DecimaliValutaColonnaPrezziContabilita);
 
             // Only the first total is kept from each call. The other three are overwritten and not
             // used.
-            lpda1.PtrFileDatiGeneraliLavoro.GetTotaliLibriListe(401, ref importoLordoPrecedente, ref totaleLibro2, ref totaleLibro3, ref totaleLibro4);
+            lavoroPrecedente.PtrFileDatiGeneraliLavoro.GetTotaliLibriListe(401, ref importoLordoPrecedente, ref totaleLibro2, ref totaleLibro3, ref totaleLibro4);
             PtrLavoro.PtrFileDatiGeneraliLavoro.GetTotaliLibriListe(401, ref importoLordoPerizia, ref totaleLibro2, ref totaleLibro3, ref totaleLibro4);
 
             // This reads the safety costs of this variant row as the fourth and fifth values:
@@ -2153,9 +2153,9 @@ namespace ComWin2016.Calcoli.Modulistica
             NuovaRiga();
 
             // === INIZIO resetta memoria  ==
-            lpda1.CloseDataBase();
-            lpda1.DisposeDati();
-            lpda1 = null;
+            lavoroPrecedente.CloseDataBase();
+            lavoroPrecedente.DisposeDati();
+            lavoroPrecedente = null;
             // === FINE resetta memoria  ==
 
 
@@ -2390,33 +2390,33 @@ namespace ComWin2016.Calcoli.Modulistica
             ComWin2016.Calcoli.Appoggio.VettoreSommeDisposizione sommeDisposizione = new ComWin2016.Calcoli.Appoggio.VettoreSommeDisposizione();
 
             // questa istanza serve per potersi posizionare nella tabella puntata dall'estensione con ext_perizia ed il numero corrente
-            ComWin2016.Calcoli.Gestione.Lavoro lpda1;
+            ComWin2016.Calcoli.Gestione.Lavoro lavoroPerizia;
 
             if (PtrLavoro.PtrFileDatiGeneraliLavoro.GetNumeroTotalePerizie() > 0)
                 {
-                lpda1 = new Lavoro("_" + EstensioneNomeTabella.EXT_PERIZIA + NumeroProgressivoModulo.ToString("D2"));
+                lavoroPerizia = new Lavoro("_" + EstensioneNomeTabella.EXT_PERIZIA + NumeroProgressivoModulo.ToString("D2"));
                 }
             else
                 {
-                lpda1 = new Lavoro();
+                lavoroPerizia = new Lavoro();
                 }
 
-            // per lpda1 si intende la tabella corrente, cioè con estensione da PerizioAssunta
-            lpda1.DatiPathLavoro = PtrLavoro.DatiPathLavoro;
-            lpda1.AllocaLavoro(false);
+            // per lavoroPerizia si intende la tabella corrente, cioè con estensione da PerizioAssunta
+            lavoroPerizia.DatiPathLavoro = PtrLavoro.DatiPathLavoro;
+            lavoroPerizia.AllocaLavoro(false);
 
-            lpda1.OpenDataBase();
+            lavoroPerizia.OpenDataBase();
 
 
             // === GESTIONE DELLE SOMME DISPOSIZIONE
-            sommeDisposizione.PtrLavoro = lpda1;
+            sommeDisposizione.PtrLavoro = lavoroPerizia;
             // The funds must be loaded and then recomputed before their total is read. Reading
             // without Ricalcola would give stored rather than computed totals.
             sommeDisposizione.CaricaSommeDaFile();
             sommeDisposizione.Ricalcola();
             // === Fine gestione somme disposizione
 
-            lpda1.PtrFileDatiGeneraliLavoro.GetSingoloRecord(257, ref buf);
+            lavoroPerizia.PtrFileDatiGeneraliLavoro.GetSingoloRecord(257, ref buf);
 
             // The value is parsed with the current culture and no separator replacement.
             importoProgetto = Convert.ToDouble(buf);
@@ -2425,10 +2425,10 @@ namespace ComWin2016.Calcoli.Modulistica
 
 
             ScriviTesto(descrizione);
-            lpda1.CloseDataBase();
-            lpda1.DisposeDati();
+            lavoroPerizia.CloseDataBase();
+            lavoroPerizia.DisposeDati();
 
-            lpda1 = null;
+            lavoroPerizia = null;
             }
 
         /// <summary>
@@ -2736,31 +2736,31 @@ namespace ComWin2016.Calcoli.Modulistica
 
                 if (bufLavoro.Length > 17 && ! string.IsNullOrEmpty(bufLavoro.Substring(16).Trim()))
                     {
-                         Lavoro lpda1;
+                         Lavoro lavoroPerizia;
 
                          // questa istanza serve per potersi posizionare nella tabella puntata dall'estensione con ext_perizia ed il numero corrente
                          if (c != d)
                              {
-                             lpda1 = new Lavoro("_" + EstensioneNomeTabella.EXT_PERIZIA + c.ToString("D2"));
+                             lavoroPerizia = new Lavoro("_" + EstensioneNomeTabella.EXT_PERIZIA + c.ToString("D2"));
                              }
                          else
                              {
-                             lpda1 = new Lavoro();
+                             lavoroPerizia = new Lavoro();
                              }
 
-                         // per lpda1 si intende la tabella corrente, cioè con estensione della Perizia Corrente
-                         lpda1.DatiPathLavoro = PtrLavoro.DatiPathLavoro;
-                         lpda1.AllocaLavoro(false);
+                         // per lavoroPerizia si intende la tabella corrente, cioè con estensione della Perizia Corrente
+                         lavoroPerizia.DatiPathLavoro = PtrLavoro.DatiPathLavoro;
+                         lavoroPerizia.AllocaLavoro(false);
 
-                         lpda1.OpenDataBase();
+                         lavoroPerizia.OpenDataBase();
 
                          // Passing c fixes the variant row to c instead of the total count.
-                         InserisciSommeDisposizionePeriziaAttuale(lpda1, c);
+                         InserisciSommeDisposizionePeriziaAttuale(lavoroPerizia, c);
 
-                         lpda1.CloseDataBase();
-                         lpda1.DisposeDati();
+                         lavoroPerizia.CloseDataBase();
+                         lavoroPerizia.DisposeDati();
 
-                         lpda1 = null;
+                         lavoroPerizia = null;
                     }
                 }
 

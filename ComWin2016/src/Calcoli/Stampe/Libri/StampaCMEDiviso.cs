@@ -177,7 +177,7 @@ namespace ComWin2016.Calcoli.Stampe.Libri
             }
             var ii = -1;
             // Counts printed items. A spacer row is added before every item except the first.
-            var konta0 = 0;
+            var vociStampate = 0;
             foreach (DataRow row in recordDaStampare.Rows)
             {
                 ii++;
@@ -187,7 +187,7 @@ namespace ComWin2016.Calcoli.Stampe.Libri
                 {
                     // Spacer rows are added only after the first item and while the labour flag is
                     // off. The flag is cleared for every item below, so here it is always false.
-                    if (konta0 > 0 && flagManoOpera == false)
+                    if (vociStampate > 0 && flagManoOpera == false)
                         VectRecordsStampa.Add(new RigaStampaStimulSoft());
                     if (OpzioniStampa.RipartizioneAttiva1 == true && String.Compare(OldCodiceRipartizione1, row["Ripartizione1"].ToString()) != 0)
                     {
@@ -212,11 +212,11 @@ namespace ComWin2016.Calcoli.Stampe.Libri
                         OldClasse = "";
                     }
                 }
-                else if (konta0 != 0)
+                else if (vociStampate != 0)
                     VectRecordsStampa.Add(new RigaStampaStimulSoft());
                 MessaggioElaborazione("Stampa registrazione con classe [ " + row["ClasseBreve"].ToString() + " ]");
                 ContatoreProgressivo++;
-                konta0++;
+                vociStampate++;
                 flagManoOpera = false;
                 StampaArticoloEp(ContatoreProgressivo, row, out codiceArticoloCmp);
                 StampaMisureVoce(row, codiceArticoloCmp, ContatoreProgressivo);
