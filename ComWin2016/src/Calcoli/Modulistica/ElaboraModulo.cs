@@ -1320,7 +1320,7 @@ namespace ComWin2016.Calcoli.Modulistica
             }
             else if (nomeFunc == "[CRON_SOSP_RIPR_PROR_VERB_RIPRESA]")
             {
-                StampaElencoCronologiaSospRipreseProgogheLavoriVerbaleRipresa(NumeroProgressivoModulo);
+                StampaElencoCronologiaSospRipreseProrogheLavoriVerbaleRipresa(NumeroProgressivoModulo);
             }
             else if (nomeFunc == "[ELENCO_VERBALI_NEW_PREZZI]")
             {
@@ -3771,7 +3771,7 @@ namespace ComWin2016.Calcoli.Modulistica
         /// listed, and extensions only when dated strictly before its start. Index 0 is never read,
         /// and the extension loops stop at Count - 1.
         /// </summary>
-        protected void StampaElencoCronologiaSospRipreseProgogheLavoriVerbaleRipresa(int prog)
+        protected void StampaElencoCronologiaSospRipreseProrogheLavoriVerbaleRipresa(int prog)
         {
             int i;
             bool flag;
