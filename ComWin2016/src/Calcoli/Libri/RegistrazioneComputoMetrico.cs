@@ -89,7 +89,7 @@ namespace ComWin2016.Calcoli.Libri
 
                 // Estimate entries never carry an auction percentage or surcharges. Other books
                 // take the current job-wide values at save time.
-                if ((int)TipoLibretto != (int)TipoLibro.COMPUTO)
+                if (TipoLibretto != TipoLibro.COMPUTO)
                 {
                     PtrDatiGenRegistrazione.AuRibVoce = PtrLavoro.PtrFileDatiGeneraliLavoro.GetPercAuRibAsta();
                     PtrDatiGenRegistrazione.MaggiorazioneFatture = PtrLavoro.PtrFileDatiGeneraliLavoro.GetMaggFatture();

@@ -169,7 +169,7 @@ namespace ComWin2016.Calcoli.Stampe.Libri
             // From here on the price shown and written in words is the net price, not the gross
             // one.
             prezzo = prezzoNetto;
-            string prezzoInLettere = ((TsLetnri) this.let).Converti((double) prezzo, false);
+            string prezzoInLettere = this.let.Converti((double) prezzo, false);
             base.VectRecordsStampa[index].RigoTotale.PrezzoInLettere = prezzoInLettere;
             loArroImporto.Arrotonda(prezzoNetto * ((decimal) base.VectRecordsStampa[index].RigoTotale.QtaTotale));
             base.VectRecordsStampa[index].RigoTotale.ImportoNetto = loArroImporto.ValoreArrotondatoDouble;
@@ -392,7 +392,7 @@ namespace ComWin2016.Calcoli.Stampe.Libri
                     this.VectRecordsStampaUltimaPagina[this.VectRecordsStampaUltimaPagina.Count - 1].ImportoParziale = base.ImportoComputo;
                     if (!base.OpzioniStampa.StampaSenzaPrezzi)
                     {
-                        testo = ((TsLetnri) this.let).Converti(base.ImportoComputo, false);
+                        testo = this.let.Converti(base.ImportoComputo, false);
                         this.VectRecordsStampaUltimaPagina[this.VectRecordsStampaUltimaPagina.Count - 1].ImportoInLettere = testo;
                     }
                     this.VectRecordsStampaUltimaPagina[this.VectRecordsStampaUltimaPagina.Count - 1].ImportoSicurezza = base.ImportoTotaleSicurezza;
@@ -401,14 +401,14 @@ namespace ComWin2016.Calcoli.Stampe.Libri
                     // the safety text goes in Formula and the labour text in Schema.
                     if (base.ImportoTotaleSicurezza != 0.0)
                     {
-                        testo = ((TsLetnri) this.let).Converti(base.ImportoTotaleSicurezza, false);
+                        testo = this.let.Converti(base.ImportoTotaleSicurezza, false);
                     }
                     this.VectRecordsStampaUltimaPagina[this.VectRecordsStampaUltimaPagina.Count - 1].Formula = testo;
                     this.VectRecordsStampaUltimaPagina[this.VectRecordsStampaUltimaPagina.Count - 1].ImportoManoOpera = base.ImportoTotaleManoOpera;
                     testo = "";
                     if (base.ImportoTotaleManoOpera != 0.0)
                     {
-                        testo = ((TsLetnri) this.let).Converti(base.ImportoTotaleManoOpera, false);
+                        testo = this.let.Converti(base.ImportoTotaleManoOpera, false);
                     }
                     this.VectRecordsStampaUltimaPagina[this.VectRecordsStampaUltimaPagina.Count - 1].Schema = testo;
                 }

@@ -184,7 +184,7 @@ namespace ComWin2016.Calcoli.Stampe.Libri
             // The percentage base is the gross total of the whole metric estimate book,
             // recalculated here. It replaces the amount gathered in ImportoTotale while the rows
             // were printed.
-            libroComputo.CalcolaImportoTotaleLibro((ComWin2016.GestoreDialoghi.Libri.DatiRicercaRegistrazione)datiRicRegis, false);
+            libroComputo.CalcolaImportoTotaleLibro(datiRicRegis, false);
             ImportoTotale = libroComputo.ImportoTotaleLordoSingoloLibro;
             foreach (Appoggio.RigoStampaNoteRiassuntive Val in _vect)
             {
