@@ -209,7 +209,7 @@ namespace ComWin2016.Calcoli.Stampe.Libri
             imparr.SetNumeroCifreDecimali(VettoreSigleValute[OpzioniStampa.ColonnaPrezziStampa].Decimali);
             index = VectRecordsStampa.Count - 1;
             VectRecordsStampa[index].QtaTotale = Convert.ToDouble(row["QtaCalcolata"]);
-            pNetto = pSicurez = pMano_op = perc_mano = pLordo = (decimal)0.0;
+            pNetto = pSicurez = pMano_op = perc_mano = pLordo = 0m;
 
             //totali per singola voce
             //prezzi con sicurezza

@@ -239,13 +239,10 @@ namespace ComWin2016.Calcoli.Stampe.Perizia
 
             decimal prezzoSicOriginale, prezzoMOOriginale, prezzoSicVariato, prezzoTotVariato, prezzoTotOriginale, prezzoNettoOriginale, percMOOriginale, prezzoNettoVariato, prezzoMOVariato, percMOVariato;
             double quantitaEffettuataOriginaleDett, quantitaEffettuataVariataDett;
-            // Shared zero value used to reset every price before the calculators fill them through
-            // ref parameters.
-            decimal zero = (decimal)0.0000 ; 
-
-            prezzoTotOriginale = prezzoNettoOriginale = percMOOriginale = prezzoNettoVariato = zero;
-            prezzoMOOriginale = prezzoSicVariato = prezzoSicOriginale = prezzoTotVariato = zero;
-            prezzoMOVariato = percMOVariato = zero;
+            // Every price is reset before the calculators fill them through ref parameters.
+            prezzoTotOriginale = prezzoNettoOriginale = percMOOriginale = prezzoNettoVariato = 0m;
+            prezzoMOOriginale = prezzoSicVariato = prezzoSicOriginale = prezzoTotVariato = 0m;
+            prezzoMOVariato = percMOVariato = 0m;
             MessaggioElaborazione("Stampa registrazione con classe : " + _vectReg[_regAttuale].ClasseCorta);
 	        PtrLavoro.PtrMagazzino.PtrFileDt5Cla.DatiArticolo (_vectReg[_regAttuale].ClasseLunga, suddivisione1, OpzioniStampa.ColonnaPrezziStampa, vettoreDati, PtrLavoro.TipoCalcoloManoOperaScorporata, false) ; 
             if (_flagColonnaOriginale)
@@ -287,7 +284,7 @@ namespace ComWin2016.Calcoli.Stampe.Perizia
             VectRecordsStampa[numero].RigoTotale.QtaParziale = quantitaEffettuataVariataDett;
             // When the modified price is zero, the printed net price falls back to the contract
             // value.
-            VectRecordsStampa[numero].RigoTotale.PrezzoNetto = prezzoTotVariato != (decimal) 0.0000 ? (double) prezzoTotVariato : (double) prezzoTotOriginale;
+            VectRecordsStampa[numero].RigoTotale.PrezzoNetto = prezzoTotVariato != 0m ? (double) prezzoTotVariato : (double) prezzoTotOriginale;
             importoTotale.Arrotonda(quantitaEffettuataVariataDett * (double)prezzoTotVariato);
             VectRecordsStampa[numero].RigoTotale.ImportoTotale = importoTotale.ValoreArrotondatoDouble ; 
             importoParziale.Arrotonda(quantitaEffettuataVariataDett * (double)prezzoSicVariato);
