@@ -299,7 +299,7 @@ namespace ComWin2016.Calcoli.Stampe.Libri
                 }
 
                 // Book type 0 counts as estimated quantity, every other type as measured quantity.
-                if ((Convert.ToInt32(rowMusRip1["TipoLibro"])) == 0)
+                if (Convert.ToInt32(rowMusRip1["TipoLibro"]) == Gestione.DefinizioneTipoLibro.N_COMPUTO)
                     vectQtaDisc[pos].QtaComputo += Convert.ToDouble(rowMusRip1["QtaCalcolata"]);
                 else
                     vectQtaDisc[pos].QtaContabilita += Convert.ToDouble(rowMusRip1["QtaCalcolata"]);
