@@ -174,7 +174,7 @@ namespace ComWin2016.Calcoli.Appoggio
             // Clears the amounts on every row but keeps the rows themselves, and drops all
             // per-percentage buckets.
             foreach (RigoDatiCalcoloSal t in _vectDisplayCalcoloSal)
-                t.MazkeZeroImporti();
+                t.MakeZeroImporti();
             _vectCalcoloAuRibAsta.Clear();
         }
         //-------------------

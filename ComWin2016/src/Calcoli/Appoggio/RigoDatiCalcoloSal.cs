@@ -50,7 +50,7 @@ namespace ComWin2016.Calcoli.Appoggio
         /// Only the two amounts are cleared. DescrizioneLibro is kept, so the row stays tied to the
         /// same book.
         /// </summary>
-        public void MazkeZeroImporti()
+        public void MakeZeroImporti()
         {
             ImportoLordo        =  0;
             Importo2            =  0;
