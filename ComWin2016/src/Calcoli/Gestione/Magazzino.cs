@@ -398,20 +398,20 @@ namespace ComWin2016.Calcoli.Gestione
         /// </summary>
         internal string GetChiaveAccesso(string clsLunga, int nSudd, bool vElem)
         {
-            DataTable fWhreDB = new DataTable();
+            DataTable tabellaArticolo = new DataTable();
 
             if (!vElem)
-                PtrFileDt5Cla.DatiArticolo(clsLunga, nSudd, fWhreDB, true);
+                PtrFileDt5Cla.DatiArticolo(clsLunga, nSudd, tabellaArticolo, true);
             else
-                PtrFileDt5ClaAP.DatiArticolo(clsLunga, nSudd, fWhreDB, true);
+                PtrFileDt5ClaAP.DatiArticolo(clsLunga, nSudd, tabellaArticolo, true);
 
             string classChiaveAccesso = "";
 
-            if (fWhreDB.Rows.Count != 0)
-                classChiaveAccesso = fWhreDB.Rows[0]["ChiaveAccesso"].ToString().Trim();
+            if (tabellaArticolo.Rows.Count != 0)
+                classChiaveAccesso = tabellaArticolo.Rows[0]["ChiaveAccesso"].ToString().Trim();
 
-            fWhreDB.Dispose();
-            fWhreDB = null;
+            tabellaArticolo.Dispose();
+            tabellaArticolo = null;
 
             return classChiaveAccesso;
         }
