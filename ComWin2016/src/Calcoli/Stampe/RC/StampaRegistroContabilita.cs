@@ -764,9 +764,9 @@ namespace ComWin2016.Calcoli.Stampe.RC
                                     if (tLibroVecchio == DefinizioneTipoLibro.N_MANOOPERA)
                                     {
                                         //==========================
-                                        double impoDoveritorR = 0;
+                                        double impoBase = 0;
                                         var progressivoContatoreTemp = ContatoreProgressivo;
-                                        StampaMaggiorazioneManoOpera(ref progressivoContatoreTemp, calcoloSoloTotali, ref impoDoveritorR, totaleLibro,
+                                        StampaMaggiorazioneManoOpera(ref progressivoContatoreTemp, calcoloSoloTotali, ref impoBase, totaleLibro,
                                             nLibroVecchio);
                                         ContatoreProgressivo = progressivoContatoreTemp;
                                     }
@@ -910,9 +910,9 @@ namespace ComWin2016.Calcoli.Stampe.RC
                 if (tLibroVecchio == DefinizioneTipoLibro.N_MANOOPERA)
                 {
                     //==========================
-                    double impoDoveritorR = 0;
+                    double impoBase = 0;
                     var progressivoContatoreTemp = ContatoreProgressivo;
-                    StampaMaggiorazioneManoOpera(ref progressivoContatoreTemp, calcoloSoloTotali, ref impoDoveritorR, totaleLibro,
+                    StampaMaggiorazioneManoOpera(ref progressivoContatoreTemp, calcoloSoloTotali, ref impoBase, totaleLibro,
                         nLibroVecchio);
                     ContatoreProgressivo = progressivoContatoreTemp;
                 }
