@@ -356,32 +356,32 @@ namespace ComWin2016.Calcoli.Libri
         }
 
         // Only the first matching destination entry receives the copy.
-        DataRow[] rigaResip = vectRegLibro.Select(whereCondition);
-        if (rigaResip.Length > 0)
+        DataRow[] righeDestinazione = vectRegLibro.Select(whereCondition);
+        if (righeDestinazione.Length > 0)
         {
           // A frozen destination entry is not touched; the return value 1 tells the caller at
           // least one entry was skipped.
-          if (Convert.ToInt32(rigaResip[0]["Congelata"]) == 0)
+          if (Convert.ToInt32(righeDestinazione[0]["Congelata"]) == 0)
           {
             // Destination measures are loaded first and the source ones appended after them, then
             // the old destination measures are deleted and the merged list rewritten with
             // progressives from 1 and the summed quantity.
-            PtrLavoro.PtrFileCdes.CaricaMisure(Convert.ToInt32(rigaResip[0]["NRegistrazione"]), _vect_Cdes);
+            PtrLavoro.PtrFileCdes.CaricaMisure(Convert.ToInt32(righeDestinazione[0]["NRegistrazione"]), _vect_Cdes);
             _lavoroSource.PtrFileCdes.CaricaMisure(Convert.ToInt32(computoRow["NRegistrazione"]), _vect_Cdes);
-            PtrLavoro.PtrFileCdes.Delete("NRegistrazione=" + Convert.ToInt32(rigaResip[0]["NRegistrazione"]).ToString());
+            PtrLavoro.PtrFileCdes.Delete("NRegistrazione=" + Convert.ToInt32(righeDestinazione[0]["NRegistrazione"]).ToString());
             i = 0; ;
             double qtaCalcolata = 0;
             foreach (DatiFileCdes it in _vect_Cdes)
             {
               i++;
-              it.NumeroRegistrazione = Convert.ToInt32(rigaResip[0]["NRegistrazione"]);
+              it.NumeroRegistrazione = Convert.ToInt32(righeDestinazione[0]["NRegistrazione"]);
               it.Progressivo = i;
               qtaCalcolata += it.Qta;
               it.TipoLibro = nLibro != -1 ? DefinizioneTipoLibro.N_LIBRETTOMISURE : DefinizioneTipoLibro.N_COMPUTO;
               PtrLavoro.PtrFileCdes.ScriviRecordAppend(it);
             }
-            rigaResip[0]["QtaCalcolata"] = qtaCalcolata;
-            PtrLavoro.PtrFileCreg.ScriviRecordUpDate(rigaResip[0], "NRegistrazione=" + Convert.ToInt32(rigaResip[0]["NRegistrazione"]).ToString()); //update aggiornamento lavoro di destinazione
+            righeDestinazione[0]["QtaCalcolata"] = qtaCalcolata;
+            PtrLavoro.PtrFileCreg.ScriviRecordUpDate(righeDestinazione[0], "NRegistrazione=" + Convert.ToInt32(righeDestinazione[0]["NRegistrazione"]).ToString()); //update aggiornamento lavoro di destinazione
           }
           else
             retValue = 1;
