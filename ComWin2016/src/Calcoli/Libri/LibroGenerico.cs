@@ -568,7 +568,7 @@ namespace ComWin2016.Calcoli.Libri
       datiRicercaLibro.RipartizioneAttiva3 = datiRicercaLibro.RipartizioneAttiva2 = datiRicercaLibro.RipartizioneAttiva1 = true;
       _ptrLav.PtrFileCreg.ElencoRegistrazioniDaStampare(datiRicercaLibro, vectReg, null);
 
-      double importoLordo = 0, irnporatNetto = 0, importoLorodMO = 0, importoLordoMaggiorazione = 0;
+      double importoLordo = 0, importoNetto = 0, importoLordoMO = 0, importoLordoMaggiorazione = 0;
       foreach (DataRow row in vectReg.Rows)
       {
         // Entries measured on or before dataContab are booked; one already booked keeps its
@@ -591,13 +591,13 @@ namespace ComWin2016.Calcoli.Libri
           }
           PtrRegistrazione.CalcolaImportoTotaleRegistrazione();
           importoLordo += PtrRegistrazione.ImportoTotaleVoce.ImportoLordo.ValoreArrotondatoDouble;
-          irnporatNetto += PtrRegistrazione.ImportoTotaleVoce.ImportoNetto.ValoreArrotondatoDouble;
+          importoNetto += PtrRegistrazione.ImportoTotaleVoce.ImportoNetto.ValoreArrotondatoDouble;
           importoLordoMaggiorazione += PtrRegistrazione.ImportoTotaleVoce.ImportoLordoMaggiorazione.ValoreArrotondatoDouble;
-          importoLorodMO += PtrRegistrazione.ImportoTotaleVoce.ImportoLordoManoOpera.ValoreArrotondatoDouble;
+          importoLordoMO += PtrRegistrazione.ImportoTotaleVoce.ImportoLordoManoOpera.ValoreArrotondatoDouble;
         }
       }
-      PtrLavoro.PtrFileDatiGeneraliLavoro.RegistraTotaliLibriListe(451 + UtilityDialoghiVari.TipoLibroToInt(TipoLibretto), importoLordo, irnporatNetto,
-        importoLordoMaggiorazione, importoLorodMO);
+      PtrLavoro.PtrFileDatiGeneraliLavoro.RegistraTotaliLibriListe(451 + UtilityDialoghiVari.TipoLibroToInt(TipoLibretto), importoLordo, importoNetto,
+        importoLordoMaggiorazione, importoLordoMO);
       vectReg.Dispose();
       vectReg = null;
     }
@@ -614,7 +614,7 @@ namespace ComWin2016.Calcoli.Libri
       datiRicercaLibro.RipartizioneAttiva3 = datiRicercaLibro.RipartizioneAttiva2 = datiRicercaLibro.RipartizioneAttiva1 = true;
       _ptrLav.PtrFileCreg.ElencoRegistrazioniDaStampare(datiRicercaLibro, vectReg, null);
 
-      double importoLordo = 0, irnporatNetto = 0, importoLorodMO = 0, importoLordoMaggiorazione = 0;
+      double importoLordo = 0, importoNetto = 0, importoLordoMO = 0, importoLordoMaggiorazione = 0;
       foreach (DataRow row in vectReg.Rows)
       {
         if (!row.IsNull("DataRegistro"))
@@ -648,14 +648,14 @@ namespace ComWin2016.Calcoli.Libri
           {
             PtrRegistrazione.CalcolaImportoTotaleRegistrazione();
             importoLordo += PtrRegistrazione.ImportoTotaleVoce.ImportoLordo.ValoreArrotondatoDouble;
-            irnporatNetto += PtrRegistrazione.ImportoTotaleVoce.ImportoNetto.ValoreArrotondatoDouble;
+            importoNetto += PtrRegistrazione.ImportoTotaleVoce.ImportoNetto.ValoreArrotondatoDouble;
             importoLordoMaggiorazione += PtrRegistrazione.ImportoTotaleVoce.ImportoLordoMaggiorazione.ValoreArrotondatoDouble;
-            importoLorodMO += PtrRegistrazione.ImportoTotaleVoce.ImportoLordoManoOpera.ValoreArrotondatoDouble;
+            importoLordoMO += PtrRegistrazione.ImportoTotaleVoce.ImportoLordoManoOpera.ValoreArrotondatoDouble;
           }
         }
       }
-      PtrLavoro.PtrFileDatiGeneraliLavoro.RegistraTotaliLibriListe(451 + UtilityDialoghiVari.TipoLibroToInt(TipoLibretto), importoLordo, irnporatNetto,
-        importoLordoMaggiorazione, importoLorodMO);
+      PtrLavoro.PtrFileDatiGeneraliLavoro.RegistraTotaliLibriListe(451 + UtilityDialoghiVari.TipoLibroToInt(TipoLibretto), importoLordo, importoNetto,
+        importoLordoMaggiorazione, importoLordoMO);
       vectReg.Dispose();
       vectReg = null;
     }
