@@ -139,7 +139,7 @@ namespace ComWin2016.Calcoli.ComputoDefinitivo
     private void AccorpaFilesRegistrazioni() {
       int fnreg;
       int i, j, nRe, numZerati;
-      bool itri;
+      bool trovateRegistrazioni;
       FileCreg ptrFileCr = this.PtrLavoro.PtrFileCreg;
       FileCdes ptrFileCd = this.PtrLavoro.PtrFileCdes;
       FileDatiGeneraliLavoro ptrGeneraliLav = this.PtrLavoro.PtrFileDatiGeneraliLavoro;
@@ -165,7 +165,7 @@ namespace ComWin2016.Calcoli.ComputoDefinitivo
       nSuddd = 0;
       #endregion
       for (i = 0; i<ElencoRipartizioni.Count; i++) {
-        itri = false;
+        trovateRegistrazioni = false;
         descrRTF = descrQRY = "";
         totPrec = 0;
         // In mode 1 the new item uses the section description. Otherwise it is built from the
@@ -187,7 +187,7 @@ namespace ComWin2016.Calcoli.ComputoDefinitivo
         // breaks the Select expression.
         System.Data.DataRow[] regFind = this.VettoreRegistrazioni.Select(myWh);
         if (regFind.Length>0) {
-          itri = true;
+          trovateRegistrazioni = true;
           bool readOk = false;
           foreach (System.Data.DataRow row in regFind) {
             elPrz.Clear();
@@ -229,7 +229,7 @@ namespace ComWin2016.Calcoli.ComputoDefinitivo
             ptrFileCd.Delete("NRegistrazione=" + fnreg.ToString());
           }
         }
-        if (itri) {
+        if (trovateRegistrazioni) {
           // numZerati gives the new item codes prefix.1, prefix.2 and so on, and nRe continues the
           // job's registration numbering.
           numZerati++;
@@ -368,7 +368,7 @@ namespace ComWin2016.Calcoli.ComputoDefinitivo
     /// </summary>
     protected void AggiungiRipartizione(string r1, string r2, string r3)
     {
-      bool i_Ssm = false;
+      bool giaPresente = false;
       #region "Ordinamento delle righe secondo la ripartizione lavori"
       if (ElencoRipartizioni.Count > 0)
       {
@@ -376,19 +376,19 @@ namespace ComWin2016.Calcoli.ComputoDefinitivo
         {
           if (String.Compare(objRip.CodiceRipartizione[1], r1) == 0 && String.Compare(objRip.CodiceRipartizione[2], r2) == 0 && String.Compare(objRip.CodiceRipartizione[3], r3) == 0)
           {
-            i_Ssm = true;
+            giaPresente = true;
             break;
           }
         }
       }
       #endregion
-      if (i_Ssm == false)
+      if (giaPresente == false)
       {
         ElencoRipartizioni.Add(new RigoStampaNoteRiassuntive());
-        int nju = ElencoRipartizioni.Count - 1;
-        ElencoRipartizioni[nju].CodiceRipartizione[1] = r1;
-        ElencoRipartizioni[nju].CodiceRipartizione[2] = r2;
-        ElencoRipartizioni[nju].CodiceRipartizione[3] = r3;
+        int ultimo = ElencoRipartizioni.Count - 1;
+        ElencoRipartizioni[ultimo].CodiceRipartizione[1] = r1;
+        ElencoRipartizioni[ultimo].CodiceRipartizione[2] = r2;
+        ElencoRipartizioni[ultimo].CodiceRipartizione[3] = r3;
       }
     }
     /// <summary>
