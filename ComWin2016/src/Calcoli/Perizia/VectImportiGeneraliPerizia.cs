@@ -81,20 +81,20 @@ namespace ComWin2016.Calcoli.Perizia
         {
             int i;
             string sDesc = "";
-            Double dAtto = 0, dNuoGenio = 0, dSicOri = 0, dSicPost = 0;
+            Double dAtto = 0, dNuovoStanz = 0, dSicOri = 0, dSicPost = 0;
 
             // Index 0 is skipped: rows are numbered 1..NUMERO_MAX_PERIZIE in the file and in the
             // list, so slot i of the list maps to row i of the file.
             for (i = 1; i <= DefinizioniGenerali.NUMERO_MAX_PERIZIE; i++)
             {
 
-                PtrFileDatiGeneraliLavoro.GetRigoImportoDatiPerizie(i, ref sDesc, ref dAtto, ref dNuoGenio, ref dSicOri, ref dSicPost);
+                PtrFileDatiGeneraliLavoro.GetRigoImportoDatiPerizie(i, ref sDesc, ref dAtto, ref dNuovoStanz, ref dSicOri, ref dSicPost);
                 // An empty description marks an unused row, so its amounts are cleared instead of
                 // loaded; sDesc is reused across iterations, so its value depends on what
                 // GetRigoImportoDatiPerizie writes for each row.
                 if (!String.IsNullOrEmpty(sDesc))
                 {
-                    DatiPerizia[i].AssegnaDatiPerizie(sDesc, dAtto, dNuoGenio, dSicOri, dSicPost);
+                    DatiPerizia[i].AssegnaDatiPerizie(sDesc, dAtto, dNuovoStanz, dSicOri, dSicPost);
                 }
                 else
                 {
