@@ -23,7 +23,7 @@ namespace ComWin2016.Calcoli.Stampe.Virtuale
 
         // dati specifici per i libri
         string _titTotLibro;
-        double _iTotibro;
+        double _iTotLibro;
         string _tLibro;
         string _rifLibro;
         string _f1Libro;
@@ -216,7 +216,7 @@ namespace ComWin2016.Calcoli.Stampe.Virtuale
         public double ImportoCertificato { get => _iCertificato; set => _iCertificato = value; }
         public bool StampaSalProvvisori { get => _stSalProvvisori; set => _stSalProvvisori = value; }
         public string TitoloTotaleLibro { get => _titTotLibro; set => _titTotLibro = value; }
-        public double ImportoTotaleLibro { get => _iTotibro; set => _iTotibro = value; }
+        public double ImportoTotaleLibro { get => _iTotLibro; set => _iTotLibro = value; }
         public bool StampaAnticipazione { get => _stAnticipazione; set => _stAnticipazione = value; }
         public int NumeroCertificato { get => _nCertificato; set => _nCertificato = value; }
         public string RiferimentoLibro { get => _rifLibro; set => _rifLibro = value; }
