@@ -83,7 +83,7 @@ namespace ComWin2016.GestoreDialoghi.DtgLavoro
 			vectStaticIContrLavoro.Add(null);
 			vectStaticIContrLavoro.Add(ptrDlgPageDtgImportiLavoro.borderImpoLavoriAMisura);
 			vectStaticIContrLavoro.Add(ptrDlgPageDtgImportiLavoro.borderImpoLavoriACorpo);
-			vectStaticIContrLavoro.Add(ptrDlgPageDtgImportiLavoro.borderImpoLavoriInEcomonia);
+			vectStaticIContrLavoro.Add(ptrDlgPageDtgImportiLavoro.borderImpoLavoriInEconomia);
 			vectStaticIContrLavoro.Add(ptrDlgPageDtgImportiLavoro.borderImpoTotLordo);
 			
 			// The manager keeps a back reference to this page, set just below, so it can call back
