@@ -96,12 +96,12 @@ namespace ComWin2016.GestoreDialoghi.Modulistica
             vectStFineLavoriProroga.Add(null);
             vectStFineLavoriProroga.Add(_ptrDlgWinDateSospRiprLavori.brdDataFineLavoriProroga);
             vectStFineLavoriProroga.Add(_ptrDlgWinDateSospRiprLavori.brdNGgFineLavoriProroga);
-            inputDataFineLavoriProroga = new GestoreInputDataFineLavoriProroga(_ptrDlgWinDateSospRiprLavori.grpBoxDtFineLavoriProgoga, _ptrDlgWinDateSospRiprLavori.cnvDtFineLavoriProgoga, vectStFineLavoriProroga);
+            inputDataFineLavoriProroga = new GestoreInputDataFineLavoriProroga(_ptrDlgWinDateSospRiprLavori.grpBoxDtFineLavoriProroga, _ptrDlgWinDateSospRiprLavori.cnvDtFineLavoriProroga, vectStFineLavoriProroga);
 
             vectStVerificaProroga = new List<Border>();
             vectStVerificaProroga.Add(null);
             vectStVerificaProroga.Add(_ptrDlgWinDateSospRiprLavori.brdDataVerificaProroga);
-            inputDataVerificaProroga = new GestoreInputDataVerificaProroga(_ptrDlgWinDateSospRiprLavori.grpBoxDtVerificaProgoga, _ptrDlgWinDateSospRiprLavori.cnvDtVerificaProgoga, vectStVerificaProroga);
+            inputDataVerificaProroga = new GestoreInputDataVerificaProroga(_ptrDlgWinDateSospRiprLavori.grpBoxDtVerificaProroga, _ptrDlgWinDateSospRiprLavori.cnvDtVerificaProroga, vectStVerificaProroga);
 
             vectStFineLavori = new List<Border>();
             vectStFineLavori.Add(null);
