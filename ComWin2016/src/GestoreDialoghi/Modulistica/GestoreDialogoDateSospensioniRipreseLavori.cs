@@ -105,7 +105,7 @@ namespace ComWin2016.GestoreDialoghi.Modulistica
 
             vectStFineLavori = new List<Border>();
             vectStFineLavori.Add(null);
-            vectStFineLavori.Add(_ptrDlgWinDateSospRiprLavori.brdDataFineLabori);
+            vectStFineLavori.Add(_ptrDlgWinDateSospRiprLavori.brdDataFineLavori);
             // The end-of-works date uses the same input handler type as the extension check date,
             // since both are a single date field.
             inputDataFineLavori = new GestoreInputDataVerificaProroga(_ptrDlgWinDateSospRiprLavori.grpBoxDtFineLavori, _ptrDlgWinDateSospRiprLavori.cnvDtFineLavori, vectStFineLavori);
