@@ -154,13 +154,13 @@ namespace ComWin2016.Dialoghi.ElencoPrezzi
                 return TableView.CalcHitInfo(e.OriginalSource as DependencyObject);
             return ((CardView)grdCtrlElencoArticoliImporta.View).CalcHitInfo(e.OriginalSource as DependencyObject);
         }
-        bool IsValidGetRowHandle(int rowHanle)
+        bool IsValidGetRowHandle(int rowHandle)
         {
-            if (rowHanle == GridControl.InvalidRowHandle)
+            if (rowHandle == GridControl.InvalidRowHandle)
                 return false;
-            if (rowHanle == GridControl.AutoFilterRowHandle)
+            if (rowHandle == GridControl.AutoFilterRowHandle)
                 return false;
-            if (rowHanle == GridControl.NewItemRowHandle)
+            if (rowHandle == GridControl.NewItemRowHandle)
                 return false;
             return true;
         }

@@ -187,11 +187,11 @@ namespace ComWin2016.Dialoghi.Libri
         /// These three handles are rejected before a row is read; any other value, including other
         /// negative handles, passes as valid.
         /// </summary>
-        private bool IsValidGetRowHandle(int rowHanle)
+        private bool IsValidGetRowHandle(int rowHandle)
         {
-            if (rowHanle == int.MinValue) return false;
-            if (rowHanle == -2147483647) return false;
-            if (rowHanle == -999997) return false;
+            if (rowHandle == int.MinValue) return false;
+            if (rowHandle == -2147483647) return false;
+            if (rowHandle == -999997) return false;
 
             return true;
         }

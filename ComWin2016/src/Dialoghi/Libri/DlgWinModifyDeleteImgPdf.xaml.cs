@@ -88,11 +88,11 @@ namespace ComWin2016.Dialoghi.Libri
             else return ((CardView)grdCtrlElencoAllegati.View).CalcHitInfo(e.OriginalSource as DependencyObject);
         }
 
-        private bool IsValidGetRowHandle(int rowHanle)
+        private bool IsValidGetRowHandle(int rowHandle)
         {
-            if (rowHanle == int.MinValue) return false;
-            if (rowHanle == -2147483647) return false;
-            if (rowHanle == -999997) return false;
+            if (rowHandle == int.MinValue) return false;
+            if (rowHandle == -2147483647) return false;
+            if (rowHandle == -999997) return false;
 
             return true;
         }

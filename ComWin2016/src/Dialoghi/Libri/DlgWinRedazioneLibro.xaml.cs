@@ -263,14 +263,14 @@ namespace ComWin2016.Dialoghi.Libri
         /// A handle is rejected if it is one of three values: int.MinValue, -2147483647 or -999997.
         /// Every other handle, negative ones included, passes.
         /// </summary>
-        private bool IsValidGetRowHandle(int rowHanle) {
-            if (rowHanle == int.MinValue) {
+        private bool IsValidGetRowHandle(int rowHandle) {
+            if (rowHandle == int.MinValue) {
                 return false;
             }
-            if (rowHanle == -2147483647) {
+            if (rowHandle == -2147483647) {
                 return false;
             }
-            if (rowHanle == -999997) {
+            if (rowHandle == -999997) {
                 return false;
             }
             return true;

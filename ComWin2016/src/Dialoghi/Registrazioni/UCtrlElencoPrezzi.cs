@@ -198,10 +198,10 @@ namespace ComWin2016.Dialoghi.Registrazioni {
         /// These three handle values are treated as not pointing to a data row. Clicks on headers
         /// or empty space then select no subdivision.
         /// </summary>
-        private bool IsValidGetRowHandle(int rowHanle) {
-            if (rowHanle == Int32.MinValue) return false;
-            if (rowHanle == -2147483647) return false;
-            if (rowHanle == -999997) return false;
+        private bool IsValidGetRowHandle(int rowHandle) {
+            if (rowHandle == Int32.MinValue) return false;
+            if (rowHandle == -2147483647) return false;
+            if (rowHandle == -999997) return false;
             return true;
         }
 

@@ -166,11 +166,11 @@ namespace ComWin2016.Dialoghi.Stampe
         /// Rejects the special handles that do not point at a data row, so clicks on headers or
         /// empty space select nothing.
         /// </summary>
-        private bool IsValidGetRowHandle(int rowHanle)
+        private bool IsValidGetRowHandle(int rowHandle)
         {
-            if (rowHanle == System.Int32.MinValue) return false;
-            if (rowHanle == -2147483647) return false;
-            if (rowHanle == -999997) return false;
+            if (rowHandle == System.Int32.MinValue) return false;
+            if (rowHandle == -2147483647) return false;
+            if (rowHandle == -999997) return false;
             return true;
         }
 

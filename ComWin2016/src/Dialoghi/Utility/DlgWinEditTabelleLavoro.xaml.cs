@@ -48,11 +48,11 @@ namespace ComWin2016.Dialoghi.Utility
         /// <summary>
         /// Rejects row handles that do not stand for a data row.
         /// </summary>
-        bool IsValidGetRowHandle(int rowHanle)
+        bool IsValidGetRowHandle(int rowHandle)
         {
-            if (rowHanle == int.MinValue) return false;
-            if (rowHanle == -2147483647) return false;
-            if (rowHanle == -999997) return false;
+            if (rowHandle == int.MinValue) return false;
+            if (rowHandle == -2147483647) return false;
+            if (rowHandle == -999997) return false;
             return true;
         }
 
