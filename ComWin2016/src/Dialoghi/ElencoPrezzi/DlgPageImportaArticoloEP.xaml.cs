@@ -98,7 +98,7 @@ namespace ComWin2016.Dialoghi.ElencoPrezzi
             InitializeComponent();
 
             InitValoriDefault();
-            hitIfoItemsControl2.ItemsSource = hitInfoList;
+            hitInfoItemsControl.ItemsSource = hitInfoList;
             NomeLavoroImporta = "";
             PathLavoroImporta = "";
             _utilizzaControlliEP = true;
