@@ -72,7 +72,7 @@ namespace TsPvtDevExCSharp4.Pvt
       }
       public override bool IsValoriCorretti()
       {  /// caso 'P'
-         if (EnabledCeching)
+         if (EnabledChecking)
          {
             ElreDex.Date.TsCsDate Data = new ElreDex.Date.TsCsDate();
             // Parses the raw text without the separator replacement done in GetTextDate.

@@ -76,7 +76,7 @@ namespace TsPvtDevExCSharp4.Pvt
       /// <returns></returns>
       public override bool CheckValue()
       {  /// caso 'C'
-         if (EnabledCeching)
+         if (EnabledChecking)
          {
             // controllo obbligatorio ?
             if (ValoreNumericoMinimo != 0 || ValoreNumericoMassimo != 0)

@@ -39,7 +39,7 @@ namespace TsPvtDevExCSharp4.Pvt
       private int topControllo, leftControllo, numMaxChrControllo, nCifreDecimali;
 
       private GestoreInputVirtual ptrGstInput;
-      private bool enCeching;
+      private bool enChecking;
       /// <summary>
       /// Height starts at 30 in Init and is overwritten only by a non-zero hCtrl or by Set.
       /// </summary>
@@ -64,10 +64,10 @@ namespace TsPvtDevExCSharp4.Pvt
       {
          get { return ptrGstInput; }
       }
-      public bool EnabledCeching
+      public bool EnabledChecking
       {
-         get { return enCeching; }
-         set { enCeching = value; }
+         get { return enChecking; }
+         set { enChecking = value; }
       }
       public int NumeroMaxChrControllo
       {
@@ -125,7 +125,7 @@ namespace TsPvtDevExCSharp4.Pvt
          altezzaControllo = 30;
          NumeroMaxChrControllo = 0;
          ptrGstInput = null;
-         EnabledCeching = true;
+         EnabledChecking = true;
       }
 
 
@@ -396,7 +396,7 @@ namespace TsPvtDevExCSharp4.Pvt
       public virtual bool IsValoriCorretti()
       {
          // Disabling checking skips CheckValue entirely.
-         if (EnabledCeching == false)
+         if (EnabledChecking == false)
          {
             return true;
          }
