@@ -341,7 +341,7 @@ namespace ComWin2016.GestoreDialoghi.Modulistica
             string[] arr;
             string nomeDaVerificare = _ptrLavoro.PtrFileDatiGeneraliLavoro.GetNomeTipoModulo().Trim();
 
-            _ptrDlgWinMenuModuli.cmbBoxMatriceModili.Items.Clear();
+            _ptrDlgWinMenuModuli.cmbBoxMatriceModuli.Items.Clear();
             i = nSecPos = -1;
 
             foreach (var nome in cartelle)
@@ -354,15 +354,15 @@ namespace ComWin2016.GestoreDialoghi.Modulistica
                 if (string.Compare(nomeDaVerificare, arr[arr.Length - 1]) == 0)
                     nSecPos = i;
 
-                _ptrDlgWinMenuModuli.cmbBoxMatriceModili.Items.Add(arr[arr.Length - 1]);
+                _ptrDlgWinMenuModuli.cmbBoxMatriceModuli.Items.Add(arr[arr.Length - 1]);
             }
 
             // Falls back to the first entry when the stored name is not found; with no folders at
             // all the combo is empty and index 0 is set anyway.
-            _ptrDlgWinMenuModuli.cmbBoxMatriceModili.SelectedIndex = 0;
+            _ptrDlgWinMenuModuli.cmbBoxMatriceModuli.SelectedIndex = 0;
 
             if (nSecPos != -1)
-                _ptrDlgWinMenuModuli.cmbBoxMatriceModili.SelectedIndex = nSecPos;
+                _ptrDlgWinMenuModuli.cmbBoxMatriceModuli.SelectedIndex = nSecPos;
         }
 
         private Dialoghi.Modulistica.DlgPageMenuModuli PtrDlgPageMenuModuli(bool old)
@@ -418,7 +418,7 @@ namespace ComWin2016.GestoreDialoghi.Modulistica
         /// </summary>
         private void GeneraModuloVecchiaModulistica(string newFile)
         {
-            var nomeFileModuloMatrice = MainWindow.GlobalSettaggi.PathModulistica + _ptrDlgWinMenuModuli.cmbBoxMatriceModili.Text + "\\VecchiModuli\\";
+            var nomeFileModuloMatrice = MainWindow.GlobalSettaggi.PathModulistica + _ptrDlgWinMenuModuli.cmbBoxMatriceModuli.Text + "\\VecchiModuli\\";
             nomeFileModuloMatrice += _nomeModuloAttualeSelezionatoConExt;
             // The cast throws if the check box is left in the indeterminate state.
             bool displayWord = (bool)PtrDlgPageMenuModuli(true).chkBoxDisplayWord.IsChecked;
@@ -469,7 +469,7 @@ namespace ComWin2016.GestoreDialoghi.Modulistica
         /// </summary>
         private void GeneraModuloNuovaModulistica(string newFile)
         {
-            var nomeFileModuloMatrice = MainWindow.GlobalSettaggi.PathModulistica + _ptrDlgWinMenuModuli.cmbBoxMatriceModili.Text + "\\";
+            var nomeFileModuloMatrice = MainWindow.GlobalSettaggi.PathModulistica + _ptrDlgWinMenuModuli.cmbBoxMatriceModuli.Text + "\\";
             nomeFileModuloMatrice += _nomeModuloAttualeSelezionatoConExt;
 
             if (!File.Exists(nomeFileModuloMatrice))
