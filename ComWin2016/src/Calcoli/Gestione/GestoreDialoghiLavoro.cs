@@ -569,7 +569,7 @@ namespace ComWin2016.Calcoli.Gestione
     /// </summary>
     internal void ApriEditingTabelleLavoro()
     {
-      ComWin2016.Dialoghi.Utility.DlgRIchiestaPassword D= new ComWin2016.Dialoghi.Utility.DlgRIchiestaPassword();
+      ComWin2016.Dialoghi.Utility.DlgRichiestaPassword D= new ComWin2016.Dialoghi.Utility.DlgRichiestaPassword();
       D.ShowDialog();
       if (D.DialogResult.Value)
       {

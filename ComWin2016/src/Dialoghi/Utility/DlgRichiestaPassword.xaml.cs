@@ -4,7 +4,7 @@ using DevExpress.Xpf.Core;
 
 namespace ComWin2016.Dialoghi.Utility
 {
-    public partial class DlgRIchiestaPassword : DXWindow
+    public partial class DlgRichiestaPassword : DXWindow
     {
 
         /// <summary>
@@ -18,7 +18,7 @@ namespace ComWin2016.Dialoghi.Utility
             }
         }
 
-        public DlgRIchiestaPassword()
+        public DlgRichiestaPassword()
         {
             InitializeComponent();
         }
