@@ -177,7 +177,7 @@ namespace ComWin2016.GestoriInput.DtgLavoro
          ///
          /// Effettuo il metodo di aggiornamento dei valori totali.
          /// 
-         ((GestorePaginaDlgPageDtgImportiLavoro)PtrGestorePagina).AggiornaValoriTotali();
+         PtrGestorePagina.AggiornaValoriTotali();
 
          // Always true, since this panel rejects no input.
          return true;
