@@ -89,9 +89,7 @@ namespace BrareVik.GestioneExcel
                 if (System.Runtime.InteropServices.Marshal.IsComObject(xlWorkBook)) System.Runtime.InteropServices.Marshal.ReleaseComObject(xlWorkBook);
                 xlWorkBook = null;
             }
-            // This local copy hides the field. Quit and the release run on it, and then the field
-            // is cleared. Alloca must have run first, otherwise Quit throws on a null reference.
-            Microsoft.Office.Interop.Excel.Application excelApp = (Microsoft.Office.Interop.Excel.Application)this.excelApp;
+            // Alloca must have run first, otherwise Quit throws on a null reference.
             excelApp.Quit();
             if (System.Runtime.InteropServices.Marshal.IsComObject(excelApp)) System.Runtime.InteropServices.Marshal.ReleaseComObject(excelApp);
             this.excelApp = null;
