@@ -34,7 +34,7 @@ namespace ComWin2016.Calcoli.Stampe.ElencoPrezzi {
       string classeSelezionata = "";
       DataTable t;
       DataRow row;
-      Int64 idx;
+      int idx;
       bool intestazione = false;
 
       if (OpzioniStampa.StampaCompleta) {
@@ -77,22 +77,22 @@ namespace ComWin2016.Calcoli.Stampe.ElencoPrezzi {
             VectRecordsStampa.Add(new RigaStampaStimulSoft());
             idx = VectRecordsStampa.Count - 1;
 
-            VectRecordsStampa[(Int32)idx].NumeroPaginaIniziale = OpzioniStampa.NumeroPaginaIniziale;
-            VectRecordsStampa[(Int32)idx].TitoloStampa = OpzioniStampa.TitoloStampa;
-            VectRecordsStampa[(Int32)idx].RagioneSocialeDitta = RagioneSocialeDitta;
-            VectRecordsStampa[(Int32)idx].NomeFileLavoro = OpzioniStampa.NomeFileLavoro;
-            VectRecordsStampa[(Int32)idx].DescrizioneLavoro = DescrizioneLavoro;
-            VectRecordsStampa[(Int32)idx].NumeroProgressivo = VectRecordsStampa.Count;
+            VectRecordsStampa[idx].NumeroPaginaIniziale = OpzioniStampa.NumeroPaginaIniziale;
+            VectRecordsStampa[idx].TitoloStampa = OpzioniStampa.TitoloStampa;
+            VectRecordsStampa[idx].RagioneSocialeDitta = RagioneSocialeDitta;
+            VectRecordsStampa[idx].NomeFileLavoro = OpzioniStampa.NomeFileLavoro;
+            VectRecordsStampa[idx].DescrizioneLavoro = DescrizioneLavoro;
+            VectRecordsStampa[idx].NumeroProgressivo = VectRecordsStampa.Count;
           }
 
           #endregion
           VectRecordsStampa.Add(new RigaStampaStimulSoft());
           idx = VectRecordsStampa.Count - 1;
-          VectRecordsStampa[(Int32)idx].NumeroProgressivo = VectRecordsStampa.Count;
+          VectRecordsStampa[idx].NumeroProgressivo = VectRecordsStampa.Count;
           // The class code is shown on the first printed article and again whenever the class
           // changes.
           if ((!intestazione) || (String.Compare(classeSelezionata, row["ClasseBreve"].ToString()) != 0)) {
-            VectRecordsStampa[(Int32)idx].ClasseArticolo = row["ClasseBreve"].ToString();
+            VectRecordsStampa[idx].ClasseArticolo = row["ClasseBreve"].ToString();
           }
 
           classeSelezionata = row["ClasseBreve"].ToString();
@@ -100,70 +100,70 @@ namespace ComWin2016.Calcoli.Stampe.ElencoPrezzi {
           MessaggioElaborazione("Stampa dell'articolo con classe : " + classeSelezionata);
 
           if (Convert.ToInt32(row["Suddivisione1"]) != 0) {
-            VectRecordsStampa[(Int32)idx].SuddivisioneArticolo = Utility.UtilityDialoghiVari.StringaSuddivisione(Convert.ToInt32(row["Suddivisione1"]), PtrLavoro.SuddivisioniNumeriche);
-            VectRecordsStampa[(Int32)idx].SuddivisioneArticolo += " - ";
+            VectRecordsStampa[idx].SuddivisioneArticolo = Utility.UtilityDialoghiVari.StringaSuddivisione(Convert.ToInt32(row["Suddivisione1"]), PtrLavoro.SuddivisioniNumeriche);
+            VectRecordsStampa[idx].SuddivisioneArticolo += " - ";
           }
 
-          VectRecordsStampa[(Int32)idx].DescrizioneArticoloBreve = "";
+          VectRecordsStampa[idx].DescrizioneArticoloBreve = "";
           if (OpzioniStampa.StampaSoloDescrizioneBreve || OpzioniStampa.StampaDescrizioneBreveCompleta) {
             // The short description applies only to main articles; subdivisions always get the
             // full description below.
             if (Convert.ToInt32(row["Suddivisione1"]) == 0) {
-              VectRecordsStampa[(Int32)idx].DescrizioneArticolo = row["DescrizioneBreve"].ToString();
+              VectRecordsStampa[idx].DescrizioneArticolo = row["DescrizioneBreve"].ToString();
               if (OpzioniStampa.StampaDescrizioneBreveCompleta) {
-                VectRecordsStampa[(Int32)idx].DescrizioneArticolo += "\r\n";
+                VectRecordsStampa[idx].DescrizioneArticolo += "\r\n";
               }
-              VectRecordsStampa[(Int32)idx].DescrizioneArticolo = DescrizioneRTF(VectRecordsStampa[(Int32)idx].DescrizioneArticolo, FontDescrizioneArticolo.NomeFont, FontDescrizioneArticolo.Dimensione, FontDescrizioneArticolo.Grassetto, FontDescrizioneArticolo.Corsivo, true, true);
+              VectRecordsStampa[idx].DescrizioneArticolo = DescrizioneRTF(VectRecordsStampa[idx].DescrizioneArticolo, FontDescrizioneArticolo.NomeFont, FontDescrizioneArticolo.Dimensione, FontDescrizioneArticolo.Grassetto, FontDescrizioneArticolo.Corsivo, true, true);
             }
           }
 
           if (!OpzioniStampa.StampaSoloDescrizioneBreve || Convert.ToInt32(row["Suddivisione1"]) != 0) {
-            VectRecordsStampa[(Int32)idx].DescrizioneArticolo += DescrizioneRTF(DescrizioneArticolo(row["ClasseLunga"].ToString(), Convert.ToInt32(row["Suddivisione1"]), _flagArticoliAP), FontDescrizioneArticolo.NomeFont, FontDescrizioneArticolo.Dimensione, FontDescrizioneArticolo.Grassetto, FontDescrizioneArticolo.Corsivo, true, true);
+            VectRecordsStampa[idx].DescrizioneArticolo += DescrizioneRTF(DescrizioneArticolo(row["ClasseLunga"].ToString(), Convert.ToInt32(row["Suddivisione1"]), _flagArticoliAP), FontDescrizioneArticolo.NomeFont, FontDescrizioneArticolo.Dimensione, FontDescrizioneArticolo.Grassetto, FontDescrizioneArticolo.Corsivo, true, true);
           }
 
           // Rows with unit "INTESTA" are heading rows and get no unit, prices or price in words.
           if (String.Compare(row["Um"].ToString(), "INTESTA") != 0) {
             if (!String.IsNullOrEmpty(row["Um"].ToString())) {
-              VectRecordsStampa[(Int32)idx].UnitaMisura = VettoreSigleValute[OpzioniStampa.ColonnaPrezziStampa].SiglaDisplay + "/" + row["Um"].ToString();
+              VectRecordsStampa[idx].UnitaMisura = VettoreSigleValute[OpzioniStampa.ColonnaPrezziStampa].SiglaDisplay + "/" + row["Um"].ToString();
             }
             // With prices suppressed every amount is set to -1.0000001 instead of a real value.
-            VectRecordsStampa[(Int32)idx].Prezzo = OpzioniStampa.StampaSenzaPrezzi ? -1.0000001 : Convert.ToDouble(row["PrezzoTot" + OpzioniStampa.ColonnaPrezziStampa.ToString()]);
+            VectRecordsStampa[idx].Prezzo = OpzioniStampa.StampaSenzaPrezzi ? -1.0000001 : Convert.ToDouble(row["PrezzoTot" + OpzioniStampa.ColonnaPrezziStampa.ToString()]);
 
             // Price fields are read from the columns whose names end in the selected price column
             // number, for example PrezzoTot2 for column 2.
-            VectRecordsStampa[(Int32)idx].DecimaliPrezzo = Convert.ToInt32(row["DecimaliPrezzo" + OpzioniStampa.ColonnaPrezziStampa.ToString()]);
-            VectRecordsStampa[(Int32)idx].SiglaValuta = VettoreSigleValute[OpzioniStampa.ColonnaPrezziStampa].SiglaDisplay;
-            VectRecordsStampa[(Int32)idx].PrezzoNetto = OpzioniStampa.StampaSenzaPrezzi ? -1.0000001 : Convert.ToDouble(row["PrezzoNetto" + OpzioniStampa.ColonnaPrezziStampa.ToString()]);
+            VectRecordsStampa[idx].DecimaliPrezzo = Convert.ToInt32(row["DecimaliPrezzo" + OpzioniStampa.ColonnaPrezziStampa.ToString()]);
+            VectRecordsStampa[idx].SiglaValuta = VettoreSigleValute[OpzioniStampa.ColonnaPrezziStampa].SiglaDisplay;
+            VectRecordsStampa[idx].PrezzoNetto = OpzioniStampa.StampaSenzaPrezzi ? -1.0000001 : Convert.ToDouble(row["PrezzoNetto" + OpzioniStampa.ColonnaPrezziStampa.ToString()]);
 
-            VectRecordsStampa[(Int32)idx].PrezzoSicurezza = OpzioniStampa.StampaSenzaPrezzi ? -1.0000001 : Convert.ToDouble(row["PrezzoSicurezza" + OpzioniStampa.ColonnaPrezziStampa.ToString()]);
-            VectRecordsStampa[(Int32)idx].PercentualeManoOpera = OpzioniStampa.StampaSenzaPrezzi ? -1.0000001 : Convert.ToDouble(row["PercManoOpera" + OpzioniStampa.ColonnaPrezziStampa.ToString()]);
-            VectRecordsStampa[(Int32)idx].PrezzoManoOpera = OpzioniStampa.StampaSenzaPrezzi ? -1.0000001 : Convert.ToDouble(row["PrezzoManoOpera" + OpzioniStampa.ColonnaPrezziStampa.ToString()]);
+            VectRecordsStampa[idx].PrezzoSicurezza = OpzioniStampa.StampaSenzaPrezzi ? -1.0000001 : Convert.ToDouble(row["PrezzoSicurezza" + OpzioniStampa.ColonnaPrezziStampa.ToString()]);
+            VectRecordsStampa[idx].PercentualeManoOpera = OpzioniStampa.StampaSenzaPrezzi ? -1.0000001 : Convert.ToDouble(row["PercManoOpera" + OpzioniStampa.ColonnaPrezziStampa.ToString()]);
+            VectRecordsStampa[idx].PrezzoManoOpera = OpzioniStampa.StampaSenzaPrezzi ? -1.0000001 : Convert.ToDouble(row["PrezzoManoOpera" + OpzioniStampa.ColonnaPrezziStampa.ToString()]);
 
             if (OpzioniStampa.StampaPrezziInLettere) {
-              VectRecordsStampa[(Int32)idx].Stampa = true;
+              VectRecordsStampa[idx].Stampa = true;
               // The words conversion uses the euro converter whatever the selected currency
               // symbol; when prices are suppressed a dotted line is left to be filled in by hand.
               if (!OpzioniStampa.StampaSenzaPrezzi) {
                 TsLetnri convertitore = new TsLetnriEuro();
-                string lettere = convertitore.Converti(VectRecordsStampa[(Int32)idx].Prezzo, false);
-                VectRecordsStampa[(Int32)idx].PrezzoInLettere = "(diconsi " + VectRecordsStampa[(Int32)idx].SiglaValuta
+                string lettere = convertitore.Converti(VectRecordsStampa[idx].Prezzo, false);
+                VectRecordsStampa[idx].PrezzoInLettere = "(diconsi " + VectRecordsStampa[idx].SiglaValuta
                   + " " + lettere + ")";
               } else {
-                VectRecordsStampa[(Int32)idx].PrezzoInLettere = "(diconsi " + VectRecordsStampa[(Int32)idx].SiglaValuta
+                VectRecordsStampa[idx].PrezzoInLettere = "(diconsi " + VectRecordsStampa[idx].SiglaValuta
                   + "........................................................................................................................)";
               }
             }
           }
 
-          VectRecordsStampa[(Int32)idx].NumeroPaginaIniziale = OpzioniStampa.NumeroPaginaIniziale;
-          VectRecordsStampa[(Int32)idx].TitoloStampa = OpzioniStampa.TitoloStampa;
-          VectRecordsStampa[(Int32)idx].RagioneSocialeDitta = RagioneSocialeDitta;
-          VectRecordsStampa[(Int32)idx].NomeFileLavoro = OpzioniStampa.NomeFileLavoro;
-          VectRecordsStampa[(Int32)idx].DescrizioneLavoro = DescrizioneLavoro;
+          VectRecordsStampa[idx].NumeroPaginaIniziale = OpzioniStampa.NumeroPaginaIniziale;
+          VectRecordsStampa[idx].TitoloStampa = OpzioniStampa.TitoloStampa;
+          VectRecordsStampa[idx].RagioneSocialeDitta = RagioneSocialeDitta;
+          VectRecordsStampa[idx].NomeFileLavoro = OpzioniStampa.NomeFileLavoro;
+          VectRecordsStampa[idx].DescrizioneLavoro = DescrizioneLavoro;
 
           // The user heading is attached only to the first printed article.
           if (!String.IsNullOrEmpty(OpzioniStampa.Intestazione) && !intestazione) {
-            VectRecordsStampa[(Int32)idx].Intestazione = OpzioniStampa.Intestazione;
+            VectRecordsStampa[idx].Intestazione = OpzioniStampa.Intestazione;
           }
           intestazione = true;
         }
