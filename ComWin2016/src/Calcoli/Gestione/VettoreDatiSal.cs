@@ -127,8 +127,7 @@ namespace ComWin2016.Calcoli.Gestione
             if ( string.IsNullOrEmpty( _lstrData ) == false )
             {
                 _vectDSal[ 1 ].AssegnaDatiSal( _lstrData, _lstrImporto,_lstrEmis );
-                _date = _vectDSal[ 1 ].DataCertificato;
-                return _date;
+                return _vectDSal[ 1 ].DataCertificato;
             }
             return _date;
         }
@@ -147,8 +146,7 @@ namespace ComWin2016.Calcoli.Gestione
             if ( string.IsNullOrEmpty( _lstrData ) == false )
             {
                 _vectDSal[ 1 ].AssegnaDatiSal( _lstrData, _lstrImporto,_lstrEmis );
-                _importo = _vectDSal[ 1 ].ImportoCertificato;
-                return _importo;
+                return _vectDSal[ 1 ].ImportoCertificato;
             }
             return _importo;
         }
@@ -169,8 +167,7 @@ namespace ComWin2016.Calcoli.Gestione
             if ( string.IsNullOrEmpty( _lstrData ) == false )
             {
                 _vectDSal[ 1 ].AssegnaDatiSal( _lstrData, _lstrImporto,_lstrEmis );
-                _date = _vectDSal[ 1 ].DataSal;
-                return _date;
+                return _vectDSal[ 1 ].DataSal;
             }
             return _date;
         }
@@ -191,8 +188,7 @@ namespace ComWin2016.Calcoli.Gestione
             if ( string.IsNullOrEmpty( _lstrData ) == false )
             {
                 _vectDSal[ 1 ].AssegnaDatiSal( _lstrData, _lstrImporto,_lstrEmis );
-                _date = _vectDSal[ 1 ].DataEmissioneSal;
-                return _date;
+                return _vectDSal[ 1 ].DataEmissioneSal;
             }
             return _date;
         }
@@ -216,8 +212,7 @@ namespace ComWin2016.Calcoli.Gestione
             if ( string.IsNullOrEmpty( _lstrData ) == false )
             {
                 _vectDSal[ 1 ].AssegnaDatiSal( _lstrData, _lstrImporto ,_lstrEmis );
-                _importo = _vectDSal[ 1 ].ImportoNettoSal;
-                return _importo;
+                return _vectDSal[ 1 ].ImportoNettoSal;
             }
             return _importo;
         }
@@ -239,8 +234,7 @@ namespace ComWin2016.Calcoli.Gestione
             if ( string.IsNullOrEmpty( _lstrData ) == false )
             {
                 _vectDSal[ 1 ].AssegnaDatiSal( _lstrData, _lstrImporto,_lstrEmis );
-                _importo = _vectDSal[ 1 ].ImportoLordoSal;
-                return _importo;
+                return _vectDSal[ 1 ].ImportoLordoSal;
             }
             return _importo;
         }
@@ -281,8 +275,7 @@ namespace ComWin2016.Calcoli.Gestione
                     ValoreArrotondato _valore = new ValoreArrotondato();
                     _valore.SetNumeroCifreDecimali(2);
                     _valore.Arrotonda( ( _imponibile ) / 100 * _perIva );
-                    _imponibile = _valore.ValoreArrotondatoDouble;
-                    return _imponibile;
+                    return _valore.ValoreArrotondatoDouble;
                 }
             }
             return _imponibile;
