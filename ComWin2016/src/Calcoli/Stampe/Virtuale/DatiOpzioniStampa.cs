@@ -253,7 +253,7 @@ namespace ComWin2016.Calcoli.Stampe.Virtuale
             FlagNoDescrizioniRTF = false;
             RigaUgualeQtaTotale = false;
             NoStampaVociQtaZero = false;
-            TipoStampaAllegati = 0;
+            TipoStampaAllegati = TipoStampaAllegatiMisure.NESSUNO;
             PtrTabellaArrotondamentoPrezzi = null;
             StampaPerEsportazione = false;
             }
