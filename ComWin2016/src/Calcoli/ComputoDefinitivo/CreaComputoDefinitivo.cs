@@ -253,7 +253,7 @@ namespace ComWin2016.Calcoli.ComputoDefinitivo
           datiCReg.CodiceRipartizione2 = regFind[0]["Ripartizione2"].ToString();
           datiCReg.CodiceRipartizione3 = regFind[0]["Ripartizione3"].ToString();
           ptrFileCr.ScriviRecordAppend(datiCReg);
-          datiCDes.TipoLibro = 0;
+          datiCDes.TipoLibro = DefinizioneTipoLibro.N_COMPUTO;
           datiCDes.NumeroRegistrazione = nRe;
           datiCDes.Progressivo = 1;
           datiCDes.CdeRTF = "1";

@@ -244,7 +244,7 @@ namespace ComWin2016.Calcoli.FilesComWin
             
             // The date filter is applied only to book types other than 0. Items of type 0 are
             // matched without regard to date.
-            if (!dtQryReg.Data.IsEmpty() && dtQryReg.TipoLibro != 0)
+            if (!dtQryReg.Data.IsEmpty() && dtQryReg.TipoLibro != DefinizioneTipoLibro.N_COMPUTO)
             {
                 qry += " And DataMisura='" + dtQryReg.Data.ToStringaAmericanaTrattino + "'";
             }
@@ -294,7 +294,7 @@ namespace ComWin2016.Calcoli.FilesComWin
                 qry += " And Ripartizione3='" + VerificaStringa(dtQryReg.CodiceRipartiz3) + "'";
             }
 
-            if (!dtQryReg.Data.IsEmpty() && dtQryReg.TipoLibro != 0)
+            if (!dtQryReg.Data.IsEmpty() && dtQryReg.TipoLibro != DefinizioneTipoLibro.N_COMPUTO)
             {
                 qry += " And DataMisura='" + dtQryReg.Data.ToStringaAmericanaTrattino + "'";
             }
@@ -1077,7 +1077,7 @@ namespace ComWin2016.Calcoli.FilesComWin
             string qry = "TipoLibro="+ptr.TipoLibro;
             qry +=" And ClasseLunga='"+VerificaStringa(ptr.ClasseLunga)+"'";
             qry +=" And Suddivisione1="+ptr.Suddivisione1;
-            if ( ptr.TipoLibro != 0 )
+            if ( ptr.TipoLibro != DefinizioneTipoLibro.N_COMPUTO )
             {
                 qry +=" And DataMisura='"+ptr.DataMisura.ToStringaAmericanaTrattino+"'";
                 qry +=" And NumeroLibro="+ptr.NumeroLibro;
@@ -1106,7 +1106,7 @@ namespace ComWin2016.Calcoli.FilesComWin
             string qry = "TipoLibro=" + ptr.TipoLibro;
             qry += " And ClasseLunga='" + VerificaStringa(ptr.Classe.ClasseLunga) + "'";
             qry += " And Suddivisione1=" + ptr.Suddivisione;
-            if (ptr.TipoLibro != 0)
+            if (ptr.TipoLibro != DefinizioneTipoLibro.N_COMPUTO)
             {
                 qry += " And DataMisura='" + ptr.Data.ToStringaAmericanaTrattino + "'";
                 qry += " And NumeroLibro=" + ptr.NumeroLibro;

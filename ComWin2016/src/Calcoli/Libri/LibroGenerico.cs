@@ -126,7 +126,7 @@ namespace ComWin2016.Calcoli.Libri
       foreach (DataRow row in vectReg.Rows)
       {
         // TipoLibro 0 counts as estimate quantity; every other book counts as accounting quantity.
-        if (Convert.ToInt32(row["TipoLibro"]) == 0)
+        if (Convert.ToInt32(row["TipoLibro"]) == DefinizioneTipoLibro.N_COMPUTO)
           qtaComputo += Convert.ToDouble(row["QtaCalcolata"]);
         else
           qtaContab += Convert.ToDouble(row["QtaCalcolata"]);
