@@ -8,8 +8,7 @@ namespace ComWin2016.Calcoli.Gestione
     internal class DefinizioneTipoLibro
     {
         /// <summary>
-        /// The numeric codes are constants but N_NESSUNLIBRO, a static field; NomeLibro matches
-        /// literal values 0 to 9 and does not read these fields.
+        /// The numeric codes are constants but N_NESSUNLIBRO, a static field.
         /// </summary>
         public static int N_NESSUNLIBRO = -1;
         public const int N_COMPUTO = 0;
@@ -47,25 +46,25 @@ namespace ComWin2016.Calcoli.Gestione
             // Any code outside 0 to 9, including N_NESSUNLIBRO (-1), gives D_NESSUNLIBRO.
             switch ( tipo )
             {
-                case 0:
+                case N_COMPUTO:
                     return D_COMPUTO;
-                case 1:
+                case N_LIBRETTOMISURE:
                     return D_LIBRETTOMISURE;
-                case 2:
+                case N_MANOOPERA:
                     return D_MANOOPERA;
-                case 3:
+                case N_MEZZIOPERA:
                     return D_MEZZIOPERA;
-                case 4:
+                case N_MATERIALI:
                     return D_MATERIALI;
-                case 5:
+                case N_LISTADEIFERRI:
                     return D_LISTADEIFERRI;
-                case 6:
+                case N_LISTAFATTURE:
                     return D_LISTAFATTURE;
-                case 7:
+                case N_MATERIALIPIEOPERA:
                     return D_MATERIALIPIEOPERA;
-                case 8:
+                case N_RISERVEIMPRESA:
                     return D_RISERVEIMPRESA;
-                case 9:
+                case N_OPERECORPO:
                     return D_OPERECORPO;
                 default:
                     return D_NESSUNLIBRO;
