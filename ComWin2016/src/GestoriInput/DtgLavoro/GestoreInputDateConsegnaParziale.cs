@@ -37,9 +37,7 @@ namespace ComWin2016.GestoriInput.DtgLavoro
 
             GenerateOrder(true);
 
-            // The loop bound 6 matches NumeroRighePvt set above, so the two must be changed
-            // together.
-            for (int i = 1; i <= 6; i++)
+            for (int i = 1; i <= NumeroRighePvt; i++)
             {
                 MatricePvt[i][1].TextEditor.IsEnabled = false;
             }
