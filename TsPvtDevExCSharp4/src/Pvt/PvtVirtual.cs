@@ -15,7 +15,7 @@ using TsPvtDevExCSharp4.GestoreInput;
 namespace TsPvtDevExCSharp4.Pvt
 {
    /// <summary>
-   /// Empty type with no members; nothing in the shown files refers to it.
+   /// Empty type with no members; nothing in the program refers to it.
    /// </summary>
    public class PvtVirtual
    {

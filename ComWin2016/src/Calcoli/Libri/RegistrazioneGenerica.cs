@@ -289,7 +289,7 @@ namespace ComWin2016.Calcoli.Libri
             //Creg
             cmdSql = this.PtrLavoro.PtrFileCreg.StringaQueryEliminaRegistrazione(this.PtrDatiGenRegistrazione);
             // The main record is deleted first, then the measurement rows in Cdes, then the
-            // attachments. Each is a separate call with no shared transaction shown here, so a
+            // attachments. Each is a separate call with no shared transaction, so a
             // failure midway can leave the later parts in place.
             this.PtrLavoro.PtrFileCreg.Delete(cmdSql);
             //Cdes

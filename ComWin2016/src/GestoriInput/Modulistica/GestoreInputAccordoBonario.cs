@@ -17,7 +17,7 @@ namespace ComWin2016.GestoriInput.Modulistica
          : base(ptrGrpBox, ptrCanvas, ptrVectBorder)
         {
             // Moves the first row up by 19 units. The same value is used by every masked grid
-            // shown here.
+            // of the program.
             TopPrimaRiga = -19;
             CreateEdit();
         }

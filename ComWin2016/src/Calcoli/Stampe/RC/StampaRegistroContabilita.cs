@@ -110,7 +110,7 @@ namespace ComWin2016.Calcoli.Stampe.RC
                 VectRecordsStampa[pos].RigoCertificatoEmesso.DescrizioneCertificato = strTesto;
                 VectRecordsStampa[pos].RigoCertificatoEmesso.ImportoCertificato = stSal.ImportoCertificato;
 
-                // Called again after setting the fields; the shown override does not touch the
+                // Called again after setting the fields; this class's override does not touch the
                 // certificate row fields.
                 AssegnaDatiDefault(pos);
 
@@ -658,7 +658,7 @@ namespace ComWin2016.Calcoli.Stampe.RC
                         // including the totals per book, is skipped for it.
                         if (!OpzioniStampa.StampaSommarioLibro)
                         {
-                            // contaggIndex is always 0 in the shown code, so this branch does not
+                            // contaggIndex is always 0 in the program, so this branch does not
                             // run.
                             if (contaggIndex > 0)
                             {
