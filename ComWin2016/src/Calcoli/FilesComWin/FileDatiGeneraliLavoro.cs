@@ -1,4 +1,5 @@
 using System;
+using TsLibreriaGenericaCSharp.ConversioneValori;
 using System.Data;
 using System.Globalization;
 using System.Linq;
@@ -21,7 +22,6 @@ namespace ComWin2016.Calcoli.FilesComWin
     class FileDatiGeneraliLavoro : TalveRel.Connect.TsSQLSQLiteNet4CSharp
     {
         // utilizza il SQLite.Net versione 40 per Net 46
-        private static readonly NumberFormatInfo _formatoImporti = new NumberFormatInfo { NumberDecimalSeparator = ",", NumberGroupSeparator = "." };
 
         #region COSTRUTTORE DISTRUTTORE
 
@@ -195,22 +195,22 @@ namespace ComWin2016.Calcoli.FilesComWin
                 ++nCont;
                 if (nCont == 1)
                 {
-                    v1 = Convert.ToDouble(s3, _formatoImporti);
+                    v1 = Convert.ToDouble(s3, ConvertiStringheAndNumeri.FormatoVirgola);
                     continue;
                 }
                 if (nCont == 2)
                 {
-                    v2 = Convert.ToDouble(s3, _formatoImporti);
+                    v2 = Convert.ToDouble(s3, ConvertiStringheAndNumeri.FormatoVirgola);
                     continue;
                 }
                 if (nCont == 3)
                 {
-                    v3 = Convert.ToDouble(s3, _formatoImporti);
+                    v3 = Convert.ToDouble(s3, ConvertiStringheAndNumeri.FormatoVirgola);
                     continue;
                 }
                 if (nCont == 4)
                 {
-                    v4 = Convert.ToDouble(s3, _formatoImporti);
+                    v4 = Convert.ToDouble(s3, ConvertiStringheAndNumeri.FormatoVirgola);
                     continue;
                 }
             }
@@ -373,7 +373,7 @@ namespace ComWin2016.Calcoli.FilesComWin
         private double ReturnValoreDouble(string v)
         {
             if (string.IsNullOrEmpty(v)) return 0;
-            return Convert.ToDouble(v.Replace('.', ','), _formatoImporti);
+            return Convert.ToDouble(v.Replace('.', ','), ConvertiStringheAndNumeri.FormatoVirgola);
         }
         #endregion
 
@@ -1652,10 +1652,10 @@ namespace ComWin2016.Calcoli.FilesComWin
             // without reading their records.
             if (!string.IsNullOrEmpty(descr))
             {
-                impoAtto = Convert.ToDouble(this.GetSingoloRecord(270 + nProg).Replace('.', ','), _formatoImporti);
-                impoSt = Convert.ToDouble(this.GetSingoloRecord(280 + nProg).Replace('.', ','), _formatoImporti);
-                impoSicuOri = Convert.ToDouble(this.GetSingoloRecord(600 + nProg).Replace('.', ','), _formatoImporti);
-                impoSicuModi = Convert.ToDouble(this.GetSingoloRecord(610 + nProg).Replace('.', ','), _formatoImporti);
+                impoAtto = Convert.ToDouble(this.GetSingoloRecord(270 + nProg).Replace('.', ','), ConvertiStringheAndNumeri.FormatoVirgola);
+                impoSt = Convert.ToDouble(this.GetSingoloRecord(280 + nProg).Replace('.', ','), ConvertiStringheAndNumeri.FormatoVirgola);
+                impoSicuOri = Convert.ToDouble(this.GetSingoloRecord(600 + nProg).Replace('.', ','), ConvertiStringheAndNumeri.FormatoVirgola);
+                impoSicuModi = Convert.ToDouble(this.GetSingoloRecord(610 + nProg).Replace('.', ','), ConvertiStringheAndNumeri.FormatoVirgola);
             }
             else
             {
@@ -3373,22 +3373,22 @@ namespace ComWin2016.Calcoli.FilesComWin
                     ++nCont;
                     if (nCont == 1)
                     {
-                        lordo = Convert.ToDouble(tmp, _formatoImporti);
+                        lordo = Convert.ToDouble(tmp, ConvertiStringheAndNumeri.FormatoVirgola);
                         continue;
                     }
                     if (nCont == 2)
                     {
-                        netto = Convert.ToDouble(tmp, _formatoImporti);
+                        netto = Convert.ToDouble(tmp, ConvertiStringheAndNumeri.FormatoVirgola);
                         continue;
                     }
                     if (nCont == 3)
                     {
-                        sicu = Convert.ToDouble(tmp, _formatoImporti);
+                        sicu = Convert.ToDouble(tmp, ConvertiStringheAndNumeri.FormatoVirgola);
                         continue;
                     }
                     if (nCont == 4)
                     {
-                        mOpera = Convert.ToDouble(tmp, _formatoImporti);
+                        mOpera = Convert.ToDouble(tmp, ConvertiStringheAndNumeri.FormatoVirgola);
                         continue;
                     }
 

@@ -1,5 +1,5 @@
 using System;
-using System.Globalization;
+using TsLibreriaGenericaCSharp.ConversioneValori;
 using ElreDex.Arrotondamenti;
 using ElreDex.Stringhe;
 
@@ -14,7 +14,6 @@ namespace ComWin2016.Calcoli.Gestione
     private double _antSuiLavorix100;
     private double _iForfetarioAnticipazione;
     private double _iPolizzaFidejussoria;
-    private static readonly NumberFormatInfo _formatoImporti = new NumberFormatInfo { NumberDecimalSeparator = ",", NumberGroupSeparator = "." };
     public int NumeroProgressivo { get { return _nProg; } set { _nProg = value; } }
     public double TrattenutaLeggex100 { get { return _trLeggex100; } set { _trLeggex100 = value; } }
     public double TrattenutaInfortuniox100 { get { return _trInfortuniox100; } set { _trInfortuniox100 = value; } }
@@ -62,20 +61,20 @@ namespace ComWin2016.Calcoli.Gestione
       {
         String valore = str1;
         // Dots become commas before parsing, and a comma is always the decimal separator.
-        TrattenutaLeggex100 = Convert.ToDouble(valore.Substring(0, 10).Replace('.', ','), _formatoImporti);
+        TrattenutaLeggex100 = Convert.ToDouble(valore.Substring(0, 10).Replace('.', ','), ConvertiStringheAndNumeri.FormatoVirgola);
         if (valore.Length > 11)
-          TrattenutaInfortuniox100 = Convert.ToDouble(valore.Substring(10, 10).Replace('.', ','), _formatoImporti);
+          TrattenutaInfortuniox100 = Convert.ToDouble(valore.Substring(10, 10).Replace('.', ','), ConvertiStringheAndNumeri.FormatoVirgola);
         if (valore.Length > 21)
-          TrattenutaCauzionex100 = Convert.ToDouble(valore.Substring(20, 10).Replace('.', ','), _formatoImporti);
+          TrattenutaCauzionex100 = Convert.ToDouble(valore.Substring(20, 10).Replace('.', ','), ConvertiStringheAndNumeri.FormatoVirgola);
         if (valore.Length > 31)
-          AnticipazioneSuiLavorix100 = Convert.ToDouble(valore.Substring(30, 12).Replace('.', ','), _formatoImporti);
+          AnticipazioneSuiLavorix100 = Convert.ToDouble(valore.Substring(30, 12).Replace('.', ','), ConvertiStringheAndNumeri.FormatoVirgola);
         if (valore.Length > 43)
-          ImportoForfetarioAnticipazione = Convert.ToDouble(valore.Substring(42, 16).Replace('.', ','), _formatoImporti);
+          ImportoForfetarioAnticipazione = Convert.ToDouble(valore.Substring(42, 16).Replace('.', ','), ConvertiStringheAndNumeri.FormatoVirgola);
       }
       if (!String.IsNullOrEmpty(str2))
       {
         String valore = str2;
-        ImportoPolizzaFidejussoria = Convert.ToDouble(valore.Trim().Replace('.', ','), _formatoImporti);
+        ImportoPolizzaFidejussoria = Convert.ToDouble(valore.Trim().Replace('.', ','), ConvertiStringheAndNumeri.FormatoVirgola);
       }
     }
     /// <summary>

@@ -1,5 +1,5 @@
 using System;
-using System.Globalization;
+using TsLibreriaGenericaCSharp.ConversioneValori;
 using ElreDex.Date;
 using ElreDex.Stringhe;
 
@@ -22,7 +22,6 @@ namespace ComWin2016.Calcoli.Gestione
         private Double _importoManoOpera;
         private Double _importoFatture;
         private Double _importoMaterialiPieOpera;
-        private static readonly NumberFormatInfo _formatoImporti=new NumberFormatInfo { NumberDecimalSeparator=",", NumberGroupSeparator="." };
 
         public Int32 NumeroSal { get { return _nSal; } set { _nSal = value; } }
 
@@ -122,13 +121,13 @@ namespace ComWin2016.Calcoli.Gestione
                     DataSal.Set(sA.Substring(0,10));
                     // Amounts are written with a dot and read back after swapping it for a comma,
                     // so parsing follows a comma-decimal culture.
-                    ImportoNettoSal=Convert.ToDouble(sA.Substring(10,15).Replace('.',','),_formatoImporti);
+                    ImportoNettoSal=Convert.ToDouble(sA.Substring(10,15).Replace('.',','),ConvertiStringheAndNumeri.FormatoVirgola);
                     DataCertificato.MakeZero();
                     // A blank certificate date field leaves the date cleared rather than parsing
                     // spaces.
                     if(!string.IsNullOrEmpty(sA.Substring(25,10).Trim()))
                     { DataCertificato.Set(sA.Substring(25,10)); }
-                    ImportoCertificato=Convert.ToDouble(sA.Substring(35,15).Replace('.',','),_formatoImporti);
+                    ImportoCertificato=Convert.ToDouble(sA.Substring(35,15).Replace('.',','),ConvertiStringheAndNumeri.FormatoVirgola);
                     DataEmissioneSal.Set(sA.Substring(50,10));
                     SalProvvisorio=false;
                     // The flag is at offset 60, so the first record must be at least 61 characters
@@ -140,13 +139,13 @@ namespace ComWin2016.Calcoli.Gestione
                 {
                     // The first 15 characters of the second record repeat the net amount and are
                     // not read back.
-                    ImportoManoOpera=Convert.ToDouble(sB.Substring(15,15).Replace('.',','),_formatoImporti);
-                    ImportoFatture=Convert.ToDouble(sB.Substring(30,15).Replace('.',','),_formatoImporti);
-                    ImportoMaterialiPieOpera=Convert.ToDouble(sB.Substring(45,15).Replace('.',','),_formatoImporti);
+                    ImportoManoOpera=Convert.ToDouble(sB.Substring(15,15).Replace('.',','),ConvertiStringheAndNumeri.FormatoVirgola);
+                    ImportoFatture=Convert.ToDouble(sB.Substring(30,15).Replace('.',','),ConvertiStringheAndNumeri.FormatoVirgola);
+                    ImportoMaterialiPieOpera=Convert.ToDouble(sB.Substring(45,15).Replace('.',','),ConvertiStringheAndNumeri.FormatoVirgola);
                 }
 
                 if (!string.IsNullOrEmpty(sC))
-                { ImportoLordoSal=Convert.ToDouble(sC.Substring(0,15).Replace('.',','),_formatoImporti); 
+                { ImportoLordoSal=Convert.ToDouble(sC.Substring(0,15).Replace('.',','),ConvertiStringheAndNumeri.FormatoVirgola); 
                 }
             }
             else

@@ -1,7 +1,7 @@
 namespace ComWin2016.Calcoli.Modulistica
 {
     using System;
-    using System.Globalization;
+    using TsLibreriaGenericaCSharp.ConversioneValori;
     using System.Collections.Generic;
     using System.ComponentModel;
     using System.Data;
@@ -37,7 +37,6 @@ namespace ComWin2016.Calcoli.Modulistica
         private const int TIPO_DATA_IN_LETTERE = 4;
         private const int TIPO_NUMERO_IN_LETTERE = 5;
         private const int TIPO_MACRO = 6;
-        protected static readonly NumberFormatInfo _formatoImporti = new NumberFormatInfo { NumberDecimalSeparator = ",", NumberGroupSeparator = "." };
 
         private Lavoro _ptrLavoro;
         private string _nFileSource;
@@ -674,7 +673,7 @@ namespace ComWin2016.Calcoli.Modulistica
                 PtrLavoro.PtrFileDatiGeneraliLavoro.GetSingoloRecord(datiMacro.Record, ref str);
                 if (!String.IsNullOrEmpty(str))
                 {
-                    vNum = Convert.ToDouble(str.Replace('.', ','), _formatoImporti);
+                    vNum = Convert.ToDouble(str.Replace('.', ','), ConvertiStringheAndNumeri.FormatoVirgola);
                 }
                 else
                 {
@@ -775,7 +774,7 @@ namespace ComWin2016.Calcoli.Modulistica
             PtrLavoro.PtrFileDatiGeneraliLavoro.GetSingoloRecord(datiMacro.Record, ref str);
             if (!String.IsNullOrEmpty(str))
             {
-                vNum = Convert.ToDouble(str.Replace('.', ','), _formatoImporti);
+                vNum = Convert.ToDouble(str.Replace('.', ','), ConvertiStringheAndNumeri.FormatoVirgola);
             }
             else
             {
@@ -803,7 +802,7 @@ namespace ComWin2016.Calcoli.Modulistica
                 PtrLavoro.PtrFileDatiGeneraliLavoro.GetSingoloRecord(datiMacro.Record, ref str);
                 if (!String.IsNullOrEmpty(str))
                 {
-                    vNum = Convert.ToDouble(str.Replace('.', ','), _formatoImporti);
+                    vNum = Convert.ToDouble(str.Replace('.', ','), ConvertiStringheAndNumeri.FormatoVirgola);
                 }
                 else
                 {

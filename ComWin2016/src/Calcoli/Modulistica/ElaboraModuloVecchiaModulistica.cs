@@ -1,4 +1,5 @@
 using System;
+using TsLibreriaGenericaCSharp.ConversioneValori;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -733,7 +734,7 @@ namespace ComWin2016.Calcoli.Modulistica
 
             // === GESTIONE del BUFFER MIGLIORIA
             PtrLavoro.PtrFileDatiGeneraliLavoro.GetSingoloRecord(258, ref bufCaratteri);
-            miglioria = Convert.ToDouble(bufCaratteri.Replace('.', ','), _formatoImporti);
+            miglioria = Convert.ToDouble(bufCaratteri.Replace('.', ','), ConvertiStringheAndNumeri.FormatoVirgola);
             // === Fine BUFFER MIGLIORIA
 
             nPeriz = PtrLavoro.PtrFileDatiGeneraliLavoro.GetNumeroTotalePerizie();
@@ -1909,7 +1910,7 @@ namespace ComWin2016.Calcoli.Modulistica
 
             PtrLavoro.PtrFileDatiGeneraliLavoro.GetSingoloRecord(258, ref buf);
             // The percentage is parsed with '.' turned into ',', a comma being the decimal separator.
-            miglioria = Convert.ToDouble(buf.Replace('.', ','), _formatoImporti);
+            miglioria = Convert.ToDouble(buf.Replace('.', ','), ConvertiStringheAndNumeri.FormatoVirgola);
 
             Lavoro lavoroPrecedente;
 
@@ -3047,7 +3048,7 @@ namespace ComWin2016.Calcoli.Modulistica
 
             // il contenuto del record 258 è la miglioria
             bufDati.GetSingoloRecord(258, ref buffLav);
-            miglioria = Convert.ToDouble(buffLav.Replace('.', ','), _formatoImporti);
+            miglioria = Convert.ToDouble(buffLav.Replace('.', ','), ConvertiStringheAndNumeri.FormatoVirgola);
 
             bufDati.GetTotaliLibriListe(401, ref bufImporto_1, ref bufImporto_2, ref bufImporto_3, ref bufImporto_4);
 

@@ -1,6 +1,6 @@
 using ComWin2016.Calcoli.FilesComWin;
 using System;
-using System.Globalization;
+using TsLibreriaGenericaCSharp.ConversioneValori;
 using ElreDex.Date;
 using ElreDex.Stringhe;
 
@@ -174,7 +174,6 @@ namespace ComWin2016.Calcoli.SospRipreLavori
         TsCsDate dtRipresaLavori;
         int nGiorniSospesi;
         double coeffRiduttivo;
-        private static readonly NumberFormatInfo _formatoImporti = new NumberFormatInfo { NumberDecimalSeparator = ",", NumberGroupSeparator = "." };
 
         public int NumeroProgressivo
         {
@@ -254,7 +253,7 @@ namespace ComWin2016.Calcoli.SospRipreLavori
                         // The length nPos - 1 - 19 equals nPos - 20, so the days are the text
                         // between char 20 and '|'. With '|' at 24, chars 20-23 are read.
                         NumeroGiorniSospesi = Convert.ToInt32(vLineaDaConvertire.Substring(20, nPos - 1 - 19));
-                        CoefficienteRiduttivo = Convert.ToDouble(vLineaDaConvertire.Substring(nPos + 1).Replace('.', ','), _formatoImporti);
+                        CoefficienteRiduttivo = Convert.ToDouble(vLineaDaConvertire.Substring(nPos + 1).Replace('.', ','), ConvertiStringheAndNumeri.FormatoVirgola);
                     }
                     else
                     {

@@ -7,6 +7,12 @@ namespace TsLibreriaGenericaCSharp.ConversioneValori
     /// </summary>
     public class ConvertiStringheAndNumeri
     {
+        /// <summary>
+        /// Formato dei numeri registrati nei dati del lavoro: virgola decimale e punto delle migliaia,
+        /// qualunque sia la cultura corrente
+        /// </summary>
+        public static readonly NumberFormatInfo FormatoVirgola = new NumberFormatInfo { NumberDecimalSeparator = ",", NumberGroupSeparator = "." };
+
         #region Metodi
 
         /// <summary>

@@ -1,5 +1,5 @@
 using System;
-using System.Globalization;
+using TsLibreriaGenericaCSharp.ConversioneValori;
 using System.Collections.Generic;
 using ComWin2016.Calcoli.Conversioni.Comune;
 using ComWin2016.Calcoli.ElencoPrezzi;
@@ -41,7 +41,6 @@ namespace ComWin2016.Calcoli.Conversioni.Primus
     private List<DatiFileDt5Cla> _vectEp;
     private List<PrimusRegistrazione> _vectReg;
     private GestoreDialoghiLavoro _gstDialoghiLavoro;
-    protected static readonly NumberFormatInfo _formatoImporti = new NumberFormatInfo { NumberDecimalSeparator = ",", NumberGroupSeparator = "." };
 
 
     #endregion private

@@ -1,4 +1,5 @@
 using System;
+using TsLibreriaGenericaCSharp.ConversioneValori;
 using ComWin2016.Calcoli.FilesComWin;
 using ComWin2016.Calcoli.FilesElencoPrezzi;
 
@@ -107,7 +108,7 @@ namespace ComWin2016.Calcoli.Conversioni.Primus
               else if (_rigo.Substring(0, 2) == "@P")
               {
                 // Only price slot 1 is filled; net and total both take the same value.
-                VettoreArticoli[_ctrArt].Prezzo[1].PrezzoNetto = VettoreArticoli[_ctrArt].Prezzo[1].PrezzoTotale = Convert.ToDouble(_rigo.Substring(2).Replace('.', ','), _formatoImporti);
+                VettoreArticoli[_ctrArt].Prezzo[1].PrezzoNetto = VettoreArticoli[_ctrArt].Prezzo[1].PrezzoTotale = Convert.ToDouble(_rigo.Substring(2).Replace('.', ','), ConvertiStringheAndNumeri.FormatoVirgola);
 
                 for (int i = 1; i <= Definizioni.DefinizioniGenerali.NUMEROPREZZI; i++)
                 {
@@ -119,7 +120,7 @@ namespace ComWin2016.Calcoli.Conversioni.Primus
               // la quantità calcolata con primus
               else if (_ctrReg != -1 && _rigo.Substring(0, 2) == "@Q")
               {
-                VettoreRegistrazioni[_ctrReg].DatiGenerali.QuantitaCalcolata = Convert.ToDouble(_rigo.Substring(2).Replace('.', ','), _formatoImporti);
+                VettoreRegistrazioni[_ctrReg].DatiGenerali.QuantitaCalcolata = Convert.ToDouble(_rigo.Substring(2).Replace('.', ','), ConvertiStringheAndNumeri.FormatoVirgola);
               }
 
               // le cespiti
@@ -139,7 +140,7 @@ namespace ComWin2016.Calcoli.Conversioni.Primus
                   if (_vectCdes[_vectCdes.Length - 1].Length != 0)
                   {
                     VettoreRegistrazioni[_ctrReg].VettoreMisure[_ctrMis].Qta = Convert.ToDouble(_vectCdes[_vectCdes.Length - 1]
-                      .Replace('.', ','), _formatoImporti);
+                      .Replace('.', ','), ConvertiStringheAndNumeri.FormatoVirgola);
                   }
                 }
               }

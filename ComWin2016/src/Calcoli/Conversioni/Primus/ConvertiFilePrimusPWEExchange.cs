@@ -1,4 +1,5 @@
 using System;
+using TsLibreriaGenericaCSharp.ConversioneValori;
 using ComWin2016.Calcoli.FilesComWin;
 using ComWin2016.Calcoli.FilesElencoPrezzi;
 
@@ -82,7 +83,7 @@ namespace ComWin2016.Calcoli.Conversioni.Primus
       {
         string[] _vSepr = new string[] { "||" };
         // Only the first price before "||" is used.
-        _prz = Convert.ToDouble(_appo.Split(_vSepr, StringSplitOptions.None)[0].Replace('.', ','), _formatoImporti);
+        _prz = Convert.ToDouble(_appo.Split(_vSepr, StringSplitOptions.None)[0].Replace('.', ','), ConvertiStringheAndNumeri.FormatoVirgola);
       }
       return _prz;
     }
@@ -245,7 +246,7 @@ namespace ComWin2016.Calcoli.Conversioni.Primus
               }
               _vPrz[0] = _vPrz[0].Replace('.', ',');
               VettoreArticoli[_ind2].Prezzo[1].PrezzoNetto = VettoreArticoli[_ind2].Prezzo[1].PrezzoTotale =
-                Convert.ToDouble(_vPrz[0], _formatoImporti);
+                Convert.ToDouble(_vPrz[0], ConvertiStringheAndNumeri.FormatoVirgola);
               break;
             }
           }
@@ -325,7 +326,7 @@ namespace ComWin2016.Calcoli.Conversioni.Primus
           }
 
           VettoreRegistrazioni[_ind2].DatiGenerali.QuantitaCalcolata = Convert.ToDouble(VettoreRighePWE[i + 7].Substring(2)
-                                                                       .Replace('.', ','), _formatoImporti);
+                                                                       .Replace('.', ','), ConvertiStringheAndNumeri.FormatoVirgola);
 
           // analisi delle cespiti
           for (j = i + 9; j < _fine; j++)
@@ -348,7 +349,7 @@ namespace ComWin2016.Calcoli.Conversioni.Primus
             if (_vCde[_vCde.Length - 1].Length != 0)
             {
               VettoreRegistrazioni[_ind2].VettoreMisure[_appoggio].Qta = Convert.ToDouble(_vCde[_vCde.Length - 1]
-                           .Replace('.', ','), _formatoImporti);
+                           .Replace('.', ','), ConvertiStringheAndNumeri.FormatoVirgola);
             }
             _conta++;
           }
