@@ -11,6 +11,7 @@ using DevExpress.Xpf.Ribbon;
 using DevExpress.Xpf.Docking;
 using DevExpress.Xpf.Editors;
 using System;
+using TsLibreriaGenericaCSharp.ConversioneValori;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SQLite;
@@ -145,10 +146,10 @@ namespace ComWin2016.GestoreDialoghi.DtgLavoro
             FileDatiGeneraliLavoro _datiGenLav = PtrLavoroAttuale.PtrFileDatiGeneraliLavoro;
 
             _datiGenLav.SetDescrizioneSpeseGeneraliAp(ptrDlgPageDtgAnalisiPrezzi.txtEditDescrSpeseGenerali.Text);
-            _datiGenLav.SetPercentualeSpeseGeneraliAp(Convert.ToDouble(ptrDlgPageDtgAnalisiPrezzi.txtPercMaggSpeseGen.Text.Replace(".", System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator)));
+            _datiGenLav.SetPercentualeSpeseGeneraliAp(Convert.ToDouble(ConvertiStringheAndNumeri.SeparatoreDecimale(ptrDlgPageDtgAnalisiPrezzi.txtPercMaggSpeseGen.Text)));
 
             _datiGenLav.SetDescrizioneUtiliImpresaAp(ptrDlgPageDtgAnalisiPrezzi.txtEdirDescrUtiliImpresa.Text);
-            _datiGenLav.SetPercentualeUtiliImpresaAp(Convert.ToDouble(ptrDlgPageDtgAnalisiPrezzi.txtPercMaggUtiliImpresa.Text.Replace(".", System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator)));
+            _datiGenLav.SetPercentualeUtiliImpresaAp(Convert.ToDouble(ConvertiStringheAndNumeri.SeparatoreDecimale(ptrDlgPageDtgAnalisiPrezzi.txtPercMaggUtiliImpresa.Text)));
 
             // GetDati fills the same 1-based list built in FileToForm, so FileToForm must run
             // first or vectArrot[i] is out of range.
@@ -271,13 +272,12 @@ namespace ComWin2016.GestoreDialoghi.DtgLavoro
 
             // As in the other numeric fields, dots become the current decimal separator; an empty
             // field throws here, after the text and date fields above have already been written.
-            string sepDec = System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
-            _datiGenLav.SetTrLeggeSal(Convert.ToDouble(ptrDlgPageDtgDatiContratto.txtEdPercTrattLegge.Text.Replace(".", sepDec)));
-            _datiGenLav.SetTrInfortunioSal(Convert.ToDouble(ptrDlgPageDtgDatiContratto.txtEdPercTrattInfo.Text.Replace(".", sepDec)));
-            _datiGenLav.SetTrCauzioneSal(Convert.ToDouble(ptrDlgPageDtgDatiContratto.txtEdPercTrattCauz.Text.Replace(".", sepDec)));
-            _datiGenLav.SetPercIvaSal(Convert.ToDouble(ptrDlgPageDtgDatiContratto.txtEdPercIva.Text.Replace(".", sepDec)));
-            _datiGenLav.SetPercAnticipazione(Convert.ToDouble(ptrDlgPageDtgDatiContratto.txtEdPercAnticipa.Text.Replace(".", sepDec)));
-            _datiGenLav.SetImpoAnticipazione(Convert.ToDouble(ptrDlgPageDtgDatiContratto.txtEdImpoAnticipa.Text.Replace(".", sepDec)));
+            _datiGenLav.SetTrLeggeSal(Convert.ToDouble(ConvertiStringheAndNumeri.SeparatoreDecimale(ptrDlgPageDtgDatiContratto.txtEdPercTrattLegge.Text)));
+            _datiGenLav.SetTrInfortunioSal(Convert.ToDouble(ConvertiStringheAndNumeri.SeparatoreDecimale(ptrDlgPageDtgDatiContratto.txtEdPercTrattInfo.Text)));
+            _datiGenLav.SetTrCauzioneSal(Convert.ToDouble(ConvertiStringheAndNumeri.SeparatoreDecimale(ptrDlgPageDtgDatiContratto.txtEdPercTrattCauz.Text)));
+            _datiGenLav.SetPercIvaSal(Convert.ToDouble(ConvertiStringheAndNumeri.SeparatoreDecimale(ptrDlgPageDtgDatiContratto.txtEdPercIva.Text)));
+            _datiGenLav.SetPercAnticipazione(Convert.ToDouble(ConvertiStringheAndNumeri.SeparatoreDecimale(ptrDlgPageDtgDatiContratto.txtEdPercAnticipa.Text)));
+            _datiGenLav.SetImpoAnticipazione(Convert.ToDouble(ConvertiStringheAndNumeri.SeparatoreDecimale(ptrDlgPageDtgDatiContratto.txtEdImpoAnticipa.Text)));
             
             //modifica del 13/11/2013
             _dataCsharp.Set(UtilityDialoghiVari.GetData(ptrDlgPageDtgDatiContratto.dtEdDataAnticipa));
@@ -286,7 +286,7 @@ namespace ComWin2016.GestoreDialoghi.DtgLavoro
             _datiGenLav.SetAnticipazioneNumeroAttoAmministrativo(ptrDlgPageDtgDatiContratto.txtEdAnticipaNAttoAmm.Text);
             //modifica del 02/07/2013           
             _datiGenLav.SetNumeroArticoloCauzione(ptrDlgPageDtgDatiContratto.txtEdArtContrApp.Text);
-            _datiGenLav.SetImportoCauzione(Convert.ToDouble(ptrDlgPageDtgDatiContratto.txtImpoCauz.Text.Replace(".", sepDec)), 0);
+            _datiGenLav.SetImportoCauzione(Convert.ToDouble(ConvertiStringheAndNumeri.SeparatoreDecimale(ptrDlgPageDtgDatiContratto.txtImpoCauz.Text)), 0);
             //Modifica del 05/03/2010
             _datiGenLav.SetTipoNumeroDataCauzione(ptrDlgPageDtgDatiContratto.txtEdTipoCauz.Text, 0);
             _datiGenLav.SetNomeDittaStipulaPolizzaCauzione(ptrDlgPageDtgDatiContratto.txtEdStipulaCauz.Text, 0);
@@ -295,12 +295,12 @@ namespace ComWin2016.GestoreDialoghi.DtgLavoro
             // Retention records are seeded only when at least one retention, advance or bond value
             // on this page is non-zero; if all six are zero, nothing is created and existing
             // records are left alone.
-            if (Convert.ToDouble(ptrDlgPageDtgDatiContratto.txtEdPercTrattLegge.Text.Replace(".", sepDec)) != 0.0 ||
-            Convert.ToDouble(ptrDlgPageDtgDatiContratto.txtEdPercTrattInfo.Text.Replace(".", sepDec)) != 0.0 ||
-            Convert.ToDouble(ptrDlgPageDtgDatiContratto.txtEdPercTrattCauz.Text.Replace(".", sepDec)) != 0.0 ||
-            Convert.ToDouble(ptrDlgPageDtgDatiContratto.txtEdPercAnticipa.Text.Replace(".", sepDec)) != 0.0 ||
-            Convert.ToDouble(ptrDlgPageDtgDatiContratto.txtEdImpoAnticipa.Text.Replace(".", sepDec)) != 0.0 ||
-            Convert.ToDouble(ptrDlgPageDtgDatiContratto.txtImpoCauz.Text.Replace(".", sepDec)) != 0.0)
+            if (Convert.ToDouble(ConvertiStringheAndNumeri.SeparatoreDecimale(ptrDlgPageDtgDatiContratto.txtEdPercTrattLegge.Text)) != 0.0 ||
+            Convert.ToDouble(ConvertiStringheAndNumeri.SeparatoreDecimale(ptrDlgPageDtgDatiContratto.txtEdPercTrattInfo.Text)) != 0.0 ||
+            Convert.ToDouble(ConvertiStringheAndNumeri.SeparatoreDecimale(ptrDlgPageDtgDatiContratto.txtEdPercTrattCauz.Text)) != 0.0 ||
+            Convert.ToDouble(ConvertiStringheAndNumeri.SeparatoreDecimale(ptrDlgPageDtgDatiContratto.txtEdPercAnticipa.Text)) != 0.0 ||
+            Convert.ToDouble(ConvertiStringheAndNumeri.SeparatoreDecimale(ptrDlgPageDtgDatiContratto.txtEdImpoAnticipa.Text)) != 0.0 ||
+            Convert.ToDouble(ConvertiStringheAndNumeri.SeparatoreDecimale(ptrDlgPageDtgDatiContratto.txtImpoCauz.Text)) != 0.0)
             {
                 VettoreDatiRitenute _vectRitenute = new VettoreDatiRitenute();
                 _vectRitenute.PtrLavoro = _ptrLavoroAttuale;
@@ -318,12 +318,12 @@ namespace ComWin2016.GestoreDialoghi.DtgLavoro
                         // is parsed again here, so an unparsable field throws before anything is
                         // stored.
                         _vectRitenute.VettoreRitenute.Add(new DatiRitenuteSal() {NumeroProgressivo = k,
-                            TrattenutaLeggex100 = Convert.ToDouble(ptrDlgPageDtgDatiContratto.txtEdPercTrattLegge.Text.Replace(".", sepDec)),
-                            TrattenutaInfortuniox100 = Convert.ToDouble(ptrDlgPageDtgDatiContratto.txtEdPercTrattInfo.Text.Replace(".", sepDec)),
-                            TrattenutaCauzionex100 = Convert.ToDouble(ptrDlgPageDtgDatiContratto.txtEdPercTrattCauz.Text.Replace(".", sepDec)),
-                            AnticipazioneSuiLavorix100 = Convert.ToDouble(ptrDlgPageDtgDatiContratto.txtEdPercAnticipa.Text.Replace(".", sepDec)),
-                            ImportoForfetarioAnticipazione = Convert.ToDouble(ptrDlgPageDtgDatiContratto.txtEdImpoAnticipa.Text.Replace(".", sepDec)), 
-                            ImportoPolizzaFidejussoria = Convert.ToDouble(ptrDlgPageDtgDatiContratto.txtImpoCauz.Text.Replace(".", sepDec)) });     
+                            TrattenutaLeggex100 = Convert.ToDouble(ConvertiStringheAndNumeri.SeparatoreDecimale(ptrDlgPageDtgDatiContratto.txtEdPercTrattLegge.Text)),
+                            TrattenutaInfortuniox100 = Convert.ToDouble(ConvertiStringheAndNumeri.SeparatoreDecimale(ptrDlgPageDtgDatiContratto.txtEdPercTrattInfo.Text)),
+                            TrattenutaCauzionex100 = Convert.ToDouble(ConvertiStringheAndNumeri.SeparatoreDecimale(ptrDlgPageDtgDatiContratto.txtEdPercTrattCauz.Text)),
+                            AnticipazioneSuiLavorix100 = Convert.ToDouble(ConvertiStringheAndNumeri.SeparatoreDecimale(ptrDlgPageDtgDatiContratto.txtEdPercAnticipa.Text)),
+                            ImportoForfetarioAnticipazione = Convert.ToDouble(ConvertiStringheAndNumeri.SeparatoreDecimale(ptrDlgPageDtgDatiContratto.txtEdImpoAnticipa.Text)), 
+                            ImportoPolizzaFidejussoria = Convert.ToDouble(ConvertiStringheAndNumeri.SeparatoreDecimale(ptrDlgPageDtgDatiContratto.txtImpoCauz.Text)) });     
                     }
 
                     // Storing runs under a progress dialog because one record is written for each

@@ -3,6 +3,7 @@ using ComWin2016.Calcoli.Gestione;
 using ComWin2016.Calcoli.Utility;
 using ComWin2016.Dialoghi.DatiGenLavoro;
 using System;
+using TsLibreriaGenericaCSharp.ConversioneValori;
 
 namespace ComWin2016.GestoreDialoghi.DtgLavoro
 {
@@ -114,11 +115,11 @@ namespace ComWin2016.GestoreDialoghi.DtgLavoro
             // Dots are turned into the current decimal separator before parsing, so "12.5" and "12,5" are both read as
             // twelve and a half when the current culture uses a comma as its decimal separator.
             // Under a dot-decimal culture the result depends on how that culture treats the comma.
-            ptrFileDati.SetPercIncidenzaOpera(Convert.ToDouble(SeparatoreDecimale(ptrDlgPageDtgDatiImpresa.txtEdPercIncid.Text)));
-            ptrFileDati.SetImpoSpeseOpera(Convert.ToDouble(SeparatoreDecimale(ptrDlgPageDtgDatiImpresa.txtImpoSpese.Text)));
-            ptrFileDati.SetImportoProgetto(Convert.ToDouble(SeparatoreDecimale(ptrDlgPageDtgDatiImpresa.txtEdImpoProgestto.Text)));
-            ptrFileDati.SetMaggUtiliImpresa(Convert.ToDouble(SeparatoreDecimale(ptrDlgPageDtgDatiImpresa.txtEdUtiliImpre.Text)));
-            ptrFileDati.SetMaggFatture(Convert.ToDouble(SeparatoreDecimale(ptrDlgPageDtgDatiImpresa.txtPercFatture.Text)));
+            ptrFileDati.SetPercIncidenzaOpera(Convert.ToDouble(ConvertiStringheAndNumeri.SeparatoreDecimale(ptrDlgPageDtgDatiImpresa.txtEdPercIncid.Text)));
+            ptrFileDati.SetImpoSpeseOpera(Convert.ToDouble(ConvertiStringheAndNumeri.SeparatoreDecimale(ptrDlgPageDtgDatiImpresa.txtImpoSpese.Text)));
+            ptrFileDati.SetImportoProgetto(Convert.ToDouble(ConvertiStringheAndNumeri.SeparatoreDecimale(ptrDlgPageDtgDatiImpresa.txtEdImpoProgestto.Text)));
+            ptrFileDati.SetMaggUtiliImpresa(Convert.ToDouble(ConvertiStringheAndNumeri.SeparatoreDecimale(ptrDlgPageDtgDatiImpresa.txtEdUtiliImpre.Text)));
+            ptrFileDati.SetMaggFatture(Convert.ToDouble(ConvertiStringheAndNumeri.SeparatoreDecimale(ptrDlgPageDtgDatiImpresa.txtPercFatture.Text)));
 
             ptrFileDati.SetNumeroDoumentoDurcIniziale(ptrDlgPageDtgDatiImpresa.txtNDurc.Text);
             ptrDate.Set(UtilityDialoghiVari.GetData(ptrDlgPageDtgDatiImpresa.dtEdDataDurc));
@@ -135,10 +136,6 @@ namespace ComWin2016.GestoreDialoghi.DtgLavoro
         {
             _ptrLavoroAttuale         = null;
             ptrDlgPageDtgDatiImpresa  = null;
-        }
-        private static string SeparatoreDecimale(string testo)
-        {
-            return testo.Replace(".", System.Globalization.NumberFormatInfo.CurrentInfo.NumberDecimalSeparator);
         }
     }
 }

@@ -5,6 +5,7 @@ using ComWin2016.Calcoli.Utility;
 using ComWin2016.Dialoghi.DatiGenLavoro;
 using ComWin2016.GestoriInput.DtgLavoro;
 using System;
+using TsLibreriaGenericaCSharp.ConversioneValori;
 using System.Collections.Generic;
 using System.Windows.Controls;
 
@@ -144,8 +145,8 @@ namespace ComWin2016.GestoreDialoghi.DtgLavoro
             ptrFileDati.SetGiorniCollaudo(Convert.ToInt32(ptrDlgPageDtgDatiProgetto.txtEdGgCollaudo.Text));
             // Dots are turned into the current decimal separator, so that either separator is
             // accepted when the current culture uses a comma for decimals.
-            ptrFileDati.SetImportoPenale(Convert.ToDouble(ptrDlgPageDtgDatiProgetto.txtEdImpoRitardo.Text.Replace(".", System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator)));
-            ptrFileDati.SetPercentualePenale(Convert.ToDouble(ptrDlgPageDtgDatiProgetto.txtEdPercRitardo.Text.Replace(".", System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator)));
+            ptrFileDati.SetImportoPenale(Convert.ToDouble(ConvertiStringheAndNumeri.SeparatoreDecimale(ptrDlgPageDtgDatiProgetto.txtEdImpoRitardo.Text)));
+            ptrFileDati.SetPercentualePenale(Convert.ToDouble(ConvertiStringheAndNumeri.SeparatoreDecimale(ptrDlgPageDtgDatiProgetto.txtEdPercRitardo.Text)));
             ptrFileDati.SetApprovazioneProgettoNumero(ptrDlgPageDtgDatiProgetto.txtEdDeliberaApprProgetto.Text);
             ptrDate.Set(UtilityDialoghiVari.GetData(ptrDlgPageDtgDatiProgetto.dtEdDataApprovProg));
             ptrFileDati.SetApprovazioneProgettoData(ptrDate);

@@ -37,6 +37,15 @@ namespace TsLibreriaGenericaCSharp.ConversioneValori
             return valore.ToString(CultureInfo.InvariantCulture).Replace('.', ',');
         }
 
+        /// <summary>
+        /// Testo digitato: i punti diventano il separatore decimale della cultura corrente, così "12.5"
+        /// si legge come "12,5" dove la virgola è il decimale
+        /// </summary>
+        public static string SeparatoreDecimale(string testo)
+        {
+            return testo.Replace(".", NumberFormatInfo.CurrentInfo.NumberDecimalSeparator);
+        }
+
         #endregion
     }
 }
