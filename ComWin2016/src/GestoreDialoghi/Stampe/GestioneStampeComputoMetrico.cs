@@ -1,4 +1,5 @@
 using System;
+using TsLibreriaGenericaCSharp.ConversioneValori;
 using System.Windows.Controls;
 using ComWin2016.Calcoli.Gestione;
 using ComWin2016.Dialoghi.Stampe;
@@ -194,6 +195,22 @@ namespace ComWin2016.GestoreDialoghi.Stampe
             // -1 means no grouping. AvviaStampaNoteRiassuntive treats any value below 1 as the
             // plain summary notes print.
             RaggruppaRipartizioniSuLivello = -1;
+        }
+        /// <summary>
+        /// Metodo privato AssegnaPercentualeVariazionePrezzi - Assegna a opz la percentuale di variazione dei prezzi.
+        /// The dot is changed to the current decimal separator, so "2.5" gives 2.5 whatever the
+        /// culture; a text that isn't a number is reported and gives false, and nothing is printed.
+        /// </summary>
+        private bool AssegnaPercentualeVariazionePrezzi(string testo)
+        {
+            double percVarPrz;
+            if (!double.TryParse(ConvertiStringheAndNumeri.SeparatoreDecimale(testo), out percVarPrz))
+            {
+                DXMessageBox.Show("Percentuale di variazione prezzi non valida !", "Avviso", MessageBoxButton.OK, MessageBoxImage.Error);
+                return false;
+            }
+            opz.PercentualeVariazionePrezzi = percVarPrz;
+            return true;
         }
         /// <summary>
         /// Metodo privato AssegnaDatiComuni - Richiamo i dati presenti nel dialogo spesso utilizzati.
@@ -424,15 +441,7 @@ namespace ComWin2016.GestoreDialoghi.Stampe
         {
             bool ret = false;
             AssegnaDatiComuni();
-            // The dot is changed to the current decimal separator before conversion, so "2.5"
-            // gives 2.5 whatever the culture.
-            double percVarPrz;
-            if (!double.TryParse(_ptrDlgOpzStStimaCmpMetricoEstimativo.txtEditPercVarPrz.Text.Replace(".", System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator), out percVarPrz))
-            {
-                DXMessageBox.Show("Percentuale di variazione prezzi non valida !", "Avviso", MessageBoxButton.OK, MessageBoxImage.Error);
-                return;
-            }
-            opz.PercentualeVariazionePrezzi = percVarPrz;
+            if (!AssegnaPercentualeVariazionePrezzi(_ptrDlgOpzStStimaCmpMetricoEstimativo.txtEditPercVarPrz.Text)) return;
             opz.PtrTabellaArrotondamentoPrezzi = PtrLavoro.GetTabellaArrotondamentoPrezzi(PtrDlgOpzioniStampeVirtual.lstBoxEditNPrzStampa.SelectedIndex + 1);
             opz.StampaManoOperaSoloPercentuale = _ptrDlgOpzStStimaCmpMetricoEstimativo.rdBtnSolaPercIncidenza.IsChecked.Value;
             opz.StampaManoOperaPercentualeEImporto = _ptrDlgOpzStStimaCmpMetricoEstimativo.rdBtnPercIncidPrzUnitari.IsChecked.Value;
@@ -577,13 +586,7 @@ namespace ComWin2016.GestoreDialoghi.Stampe
         public void AvviaStampaListaDelleCategorieLavoro()
         {
             AssegnaDatiComuni();
-            double percVarPrz;
-            if (!double.TryParse(_ptrDlgOpzioniStampaCategoriaLavoro.txtEditPercVarPrz.Text.Replace(".", System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator), out percVarPrz))
-            {
-                DXMessageBox.Show("Percentuale di variazione prezzi non valida !", "Avviso", MessageBoxButton.OK, MessageBoxImage.Error);
-                return;
-            }
-            opz.PercentualeVariazionePrezzi = percVarPrz;
+            if (!AssegnaPercentualeVariazionePrezzi(_ptrDlgOpzioniStampaCategoriaLavoro.txtEditPercVarPrz.Text)) return;
             opz.PtrTabellaArrotondamentoPrezzi = PtrLavoro.GetTabellaArrotondamentoPrezzi(PtrDlgOpzioniStampeVirtual.lstBoxEditNPrzStampa.SelectedIndex + 1);
             opz.StampaSecondoDpr544 = _ptrDlgOpzioniStampaCategoriaLavoro.chkBoxStampaDpr544.IsChecked.Value;
             opz.StampaPrezziSicurezza = _ptrDlgOpzioniStampaCategoriaLavoro.chkBoxStampaOneriSicurezza.IsChecked.Value;
@@ -646,13 +649,7 @@ namespace ComWin2016.GestoreDialoghi.Stampe
         public void AvviaStampaNoteRiassuntive()
         {
             AssegnaDatiComuni();
-            double percVarPrz;
-            if (!double.TryParse(_ptrDlgOpzioniStampaNoteRiassuntive.txtEditPercVarPrz.Text.Replace(".", System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator), out percVarPrz))
-            {
-                DXMessageBox.Show("Percentuale di variazione prezzi non valida !", "Avviso", MessageBoxButton.OK, MessageBoxImage.Error);
-                return;
-            }
-            opz.PercentualeVariazionePrezzi = percVarPrz;
+            if (!AssegnaPercentualeVariazionePrezzi(_ptrDlgOpzioniStampaNoteRiassuntive.txtEditPercVarPrz.Text)) return;
             opz.PtrTabellaArrotondamentoPrezzi = PtrLavoro.GetTabellaArrotondamentoPrezzi(PtrDlgOpzioniStampeVirtual.lstBoxEditNPrzStampa.SelectedIndex + 1);
             opz.RaggruppaSuLivello = RaggruppaRipartizioniSuLivello;
             opz.SaltoPaginaCambioRipartizione = TipoSaltoPagina.NESSUNO;
@@ -708,13 +705,7 @@ namespace ComWin2016.GestoreDialoghi.Stampe
         public void AvviaStampaConfronti()
         {
             AssegnaDatiComuni();
-            double percVarPrz;
-            if (!double.TryParse(_ptrDlgOpzioniStampaConfrontiSommario.txtEditPercVarPrz.Text.Replace(".", System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator), out percVarPrz))
-            {
-                DXMessageBox.Show("Percentuale di variazione prezzi non valida !", "Avviso", MessageBoxButton.OK, MessageBoxImage.Error);
-                return;
-            }
-            opz.PercentualeVariazionePrezzi = percVarPrz;
+            if (!AssegnaPercentualeVariazionePrezzi(_ptrDlgOpzioniStampaConfrontiSommario.txtEditPercVarPrz.Text)) return;
             opz.PtrTabellaArrotondamentoPrezzi = PtrLavoro.GetTabellaArrotondamentoPrezzi(PtrDlgOpzioniStampeVirtual.lstBoxEditNPrzStampa.SelectedIndex + 1);
 
             // selezione is 0 when no radio button is checked. Then st stays null in the worker and
