@@ -320,11 +320,6 @@ namespace ComWin2016.Calcoli.Stampe.Libri
                 {
                     _livEffettivoRipartiz = 2;
                 }
-                else if (!string.IsNullOrEmpty(row["Ripartizione1"].ToString()) &&
-                    OpzioniStampa.RipartizioneAttiva1 == true)
-                {
-                    _livEffettivoRipartiz = 1;
-                }
                 else
                 {
                     _livEffettivoRipartiz = 1;
