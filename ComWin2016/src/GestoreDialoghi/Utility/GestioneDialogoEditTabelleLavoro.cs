@@ -290,7 +290,7 @@ namespace ComWin2016.GestoreDialoghi.Utility
                /// Gestione delle impostazioni del lavoro.
                /// 
                _ptrLavoro.VerifyOpen(0);
-               tr = _ptrLavoro.PtrAllocaDB.GetPtrConnessioneSQLiteNetCSharp(0).PtrConnessione.BeginTransaction();
+               tr = _ptrLavoro.PtrAllocaDB.StartTransazione(0);
                ///
                /// Eseguo la cancellazione di tutti i record della tabella interessata.
                /// 
