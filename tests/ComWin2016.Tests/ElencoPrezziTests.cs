@@ -155,6 +155,10 @@ namespace ComWin2016.Tests
             var p1 = new PrezzoArticolo(1) { PrezzoTotale = 1000, PrezzoNetto = 1000, PercentualeManoOpera = 25, PrezzoManoOpera = 250, DecimaliValuta = 2 };
             p1.VariazionePercentuale(10, null, false);
             Assert.Equal(new[] { 1100.0, 1100, 275 }, new[] { p1.PrezzoTotale, p1.PrezzoNetto, p1.PrezzoManoOpera });
+            // tipo 3: sicurezza e manodopera date restano, il netto prende il resto del nuovo totale
+            var p3 = new PrezzoArticolo(3) { PrezzoTotale = 130, PrezzoNetto = 100, PrezzoSicurezza = 10, PrezzoManoOpera = 20, DecimaliValuta = 2 };
+            p3.VariazionePercentuale(10, null, false);
+            Assert.Equal(new[] { 143.0, 10, 20, 113 }, new[] { p3.PrezzoTotale, p3.PrezzoSicurezza, p3.PrezzoManoOpera, p3.PrezzoNetto });
         }
 
         [Fact]

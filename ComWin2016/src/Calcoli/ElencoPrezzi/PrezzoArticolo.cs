@@ -301,10 +301,14 @@ namespace ComWin2016.Calcoli.ElencoPrezzi
 
             // Zeroing the amounts, with the net back to the new total, lets the stored percentages
             // recompute them against the new total, since both methods compute only over a zero
-            // amount.
-            PrezzoSicurezza = 0;
-            PrezzoManoOpera = 0;
+            // amount. Type 3 has no percentages: its given amounts stay and the net takes the rest.
+            if (TipoCalcoloMOperaScorporata != 3)
+            {
+                PrezzoSicurezza = 0;
+                PrezzoManoOpera = 0;
+            }
             PrezzoNetto = PrezzoTotale;
+            AggiornaPrezzoNetto();
             ElaboraPrezzoSicurezza();
             ElaboraPrezzoManoOpera();
 
