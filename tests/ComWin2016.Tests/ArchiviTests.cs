@@ -4,6 +4,7 @@ using System.IO;
 using System.Reflection;
 using ComWin2016.Calcoli.Appoggio;
 using ComWin2016.Calcoli.Database;
+using ComWin2016.Calcoli.FilesElencoPrezzi;
 using ComWin2016.Calcoli.Gestione;
 using ComWin2016.Calcoli.Utility;
 using ComWin2016.Files.ABase;
@@ -509,6 +510,17 @@ namespace ComWin2016.Tests
                 lav.CaricaDatiGeneraliLavoro();
                 Assert.Equal("EUR", lav.SiglaValutaColonnaPrezziComputoMetrico);
                 Assert.Equal(3, lav.DecimaliValutaColonnaPrezziComputoMetrico);
+
+                // una colonna senza valuta non sposta le valute delle colonne che la seguono
+                DatiFileNrd nrd = new DatiFileNrd();
+                mgz.PtrFileNrd.DatiGeneraliElencoPrezzi(nrd);
+                nrd.CodiceValuta[1] = "";
+                nrd.CodiceValuta[3] = "USD";
+                mgz.PtrFileNrd.ScriviRecordUpDate(nrd, "Progressivo=1");
+                mgz.PtrFileValute.ScriviRecordAppend(new DatiFileValute { Codice = "USD", SiglaDisplay = "$", Decimali = 0 });
+                mgz.PtrFileNrd.RicavaSiglaDecimaliValuta(3, out int dec, out string sigla);
+                Assert.Equal("$", sigla);
+                Assert.Equal(0, dec);
             });
         }
 

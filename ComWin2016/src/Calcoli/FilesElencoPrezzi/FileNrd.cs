@@ -344,10 +344,10 @@ namespace ComWin2016.Calcoli.FilesElencoPrezzi
             vect.Clear();
             // Placeholder at index 0 so that vect[n] corresponds to price column n.
             vect.Add(null);
-            // Slot 0 of CodiceValuta is also visited; it is added only if MakeZero left it
-            // non-empty. An empty code in the middle is skipped, which shifts later columns down
-            // one position.
-            for (Int32 i = 0; i < nrd.CodiceValuta.Count; i++)
+            // Slot 0 of CodiceValuta stands for the placeholder, so the loop starts at column 1.
+            // A column with an empty code gets an entry with the defaults, so later columns keep
+            // their positions.
+            for (Int32 i = 1; i < nrd.CodiceValuta.Count; i++)
             {
                 string code = nrd.CodiceValuta[i];
                 if (!string.IsNullOrEmpty(code))
@@ -369,6 +369,8 @@ namespace ComWin2016.Calcoli.FilesElencoPrezzi
                     table.Dispose();
                     table = null;
                 }
+                else
+                    vect.Add(new DatiFileValute());
             }
             //
             PtrConnessioneSQLiteNet4CSharp.Close();
