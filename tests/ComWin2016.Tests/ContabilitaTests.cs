@@ -198,6 +198,8 @@ namespace ComWin2016.Tests
                 // The recalculation page takes each SAL's date from the stored SALs, as RicalcolaSal does.
                 VettoreDatiSal sal = new VettoreDatiSal { PtrLavoro = lav };
                 sal.CaricaSalDaFile();
+                // a single value read after the load leaves the loaded SALs as they are
+                Assert.Equal("31/03/2020", sal.GetDataSal(2).ToStringa);
                 Assert.Equal(3, sal.VettoreSal.Count);
                 Assert.Equal("15/03/2020", sal.VettoreSal[1].DataSal.ToStringa);
                 Assert.Equal(447.75, sal.VettoreSal[1].ImportoCertificato, 2);

@@ -110,9 +110,8 @@ namespace ComWin2016.Calcoli.Gestione
 
 
         /// <summary>
-        /// Each single-value getter below calls Append(1), which replaces the whole list with two
-        /// blank entries, so it drops any certificates loaded earlier. It then parses certificate n
-        /// into index 1 as a scratch entry.
+        /// Each single-value getter below parses certificate n into a scratch entry of its own, so
+        /// the list loaded by CaricaSalDaFile stays as it is.
         /// </summary>
         public TsCsDate GetDataCertificatoPagamento(int n)
         {
@@ -120,14 +119,14 @@ namespace ComWin2016.Calcoli.Gestione
             string _lstrData = "";
             string _lstrImporto = "";
             string _lstrEmis = "";
-            Append( 1 );
+            DatiSal _dSal = new DatiSal();
             _ptrLav.PtrFileDatiGeneraliLavoro.GetDatiSal( n, ref _lstrData, ref _lstrImporto,ref _lstrEmis );
             // An empty date string means certificate n is not stored; the getter then returns a
             // default date or 0.
             if ( string.IsNullOrEmpty( _lstrData ) == false )
             {
-                _vectDSal[ 1 ].AssegnaDatiSal( _lstrData, _lstrImporto,_lstrEmis );
-                return _vectDSal[ 1 ].DataCertificato;
+                _dSal.AssegnaDatiSal( _lstrData, _lstrImporto,_lstrEmis );
+                return _dSal.DataCertificato;
             }
             return _date;
         }
@@ -140,13 +139,13 @@ namespace ComWin2016.Calcoli.Gestione
             string _lstrData = "";
             string _lstrImporto = "";
             string _lstrEmis = "";
-            Append( 1 );
+            DatiSal _dSal = new DatiSal();
 
             _ptrLav.PtrFileDatiGeneraliLavoro.GetDatiSal( n, ref _lstrData, ref _lstrImporto,ref _lstrEmis );
             if ( string.IsNullOrEmpty( _lstrData ) == false )
             {
-                _vectDSal[ 1 ].AssegnaDatiSal( _lstrData, _lstrImporto,_lstrEmis );
-                return _vectDSal[ 1 ].ImportoCertificato;
+                _dSal.AssegnaDatiSal( _lstrData, _lstrImporto,_lstrEmis );
+                return _dSal.ImportoCertificato;
             }
             return _importo;
         }
@@ -162,12 +161,12 @@ namespace ComWin2016.Calcoli.Gestione
             string _lstrData = "";
             string _lstrImporto = "";
             string _lstrEmis = "";
-            Append( 1 );
+            DatiSal _dSal = new DatiSal();
             _ptrLav.PtrFileDatiGeneraliLavoro.GetDatiSal( n, ref _lstrData, ref _lstrImporto ,ref _lstrEmis );
             if ( string.IsNullOrEmpty( _lstrData ) == false )
             {
-                _vectDSal[ 1 ].AssegnaDatiSal( _lstrData, _lstrImporto,_lstrEmis );
-                return _vectDSal[ 1 ].DataSal;
+                _dSal.AssegnaDatiSal( _lstrData, _lstrImporto,_lstrEmis );
+                return _dSal.DataSal;
             }
             return _date;
         }
@@ -183,12 +182,12 @@ namespace ComWin2016.Calcoli.Gestione
             string _lstrData = "";
             string _lstrImporto = "";
             string _lstrEmis = "";
-            Append( 1 );
+            DatiSal _dSal = new DatiSal();
             _ptrLav.PtrFileDatiGeneraliLavoro.GetDatiSal( n, ref _lstrData, ref _lstrImporto ,ref _lstrEmis );
             if ( string.IsNullOrEmpty( _lstrData ) == false )
             {
-                _vectDSal[ 1 ].AssegnaDatiSal( _lstrData, _lstrImporto,_lstrEmis );
-                return _vectDSal[ 1 ].DataEmissioneSal;
+                _dSal.AssegnaDatiSal( _lstrData, _lstrImporto,_lstrEmis );
+                return _dSal.DataEmissioneSal;
             }
             return _date;
         }
@@ -206,13 +205,13 @@ namespace ComWin2016.Calcoli.Gestione
             string _lstrData = "";
             string _lstrImporto = "";
             string _lstrEmis = "";
-            Append( 1 );
+            DatiSal _dSal = new DatiSal();
 
             _ptrLav.PtrFileDatiGeneraliLavoro.GetDatiSal( n, ref _lstrData, ref _lstrImporto ,ref _lstrEmis );
             if ( string.IsNullOrEmpty( _lstrData ) == false )
             {
-                _vectDSal[ 1 ].AssegnaDatiSal( _lstrData, _lstrImporto ,_lstrEmis );
-                return _vectDSal[ 1 ].ImportoNettoSal;
+                _dSal.AssegnaDatiSal( _lstrData, _lstrImporto ,_lstrEmis );
+                return _dSal.ImportoNettoSal;
             }
             return _importo;
         }
@@ -228,13 +227,13 @@ namespace ComWin2016.Calcoli.Gestione
             string _lstrData = "";
             string _lstrImporto = "";
             string _lstrEmis = "";
-            Append( 1 );
+            DatiSal _dSal = new DatiSal();
 
             _ptrLav.PtrFileDatiGeneraliLavoro.GetDatiSal( n, ref _lstrData, ref _lstrImporto,ref _lstrEmis );
             if ( string.IsNullOrEmpty( _lstrData ) == false )
             {
-                _vectDSal[ 1 ].AssegnaDatiSal( _lstrData, _lstrImporto,_lstrEmis );
-                return _vectDSal[ 1 ].ImportoLordoSal;
+                _dSal.AssegnaDatiSal( _lstrData, _lstrImporto,_lstrEmis );
+                return _dSal.ImportoLordoSal;
             }
             return _importo;
         }
@@ -255,13 +254,13 @@ namespace ComWin2016.Calcoli.Gestione
             string _lstrImporto = "";
             string _lstrEmis = "";
             //get importo
-            Append( 1 );
+            DatiSal _dSal = new DatiSal();
             _ptrLav.PtrFileDatiGeneraliLavoro.GetDatiSal( n, ref _lstrData, ref _lstrImporto,ref _lstrEmis );
             _imponibile = 0;
             if ( string.IsNullOrEmpty( _lstrData ) == false )
             {
-                _vectDSal[ 1 ].AssegnaDatiSal( _lstrData, _lstrImporto,_lstrEmis );
-                _imponibile = _vectDSal[ 1 ].ImportoCertificato;
+                _dSal.AssegnaDatiSal( _lstrData, _lstrImporto,_lstrEmis );
+                _imponibile = _dSal.ImportoCertificato;
 
                 //get percentuale iva
                 _perIva = _ptrLav.PtrFileDatiGeneraliLavoro.GetPercIvaSal();
