@@ -274,6 +274,12 @@ namespace ComWin2016.Tests
                 // the computo itself is untouched
                 Assert.Equal(2, Conta(lav, "Creg", "TipoLibro=0"));
                 Assert.Equal(3, Conta(lav, "Cdes", "NRegistrazione<=2"));
+
+                // into the computo of another job: new entries whose measures are of the computo
+                Lavoro altro = NuovoLavoro();
+                Assert.Equal(0, new LibroGenerico(altro).CopiaRegistrazioniComputoDaAltroLavoro(new DatiOpzioniStampa { TipoLibroStampa = TipoLibro.COMPUTO }, true, lav.DatiPathLavoro));
+                Assert.Equal(2, Conta(altro, "Creg", "TipoLibro=0"));
+                Assert.Equal(3, Conta(altro, "Cdes", "TipoLibro=0"));
             });
         }
 

@@ -195,8 +195,8 @@ namespace ComWin2016.Calcoli.Libri
         {
           int n1 = Convert.ToInt32(row["NRegistrazione"]);
           PtrLavoro.PtrFileCdes.CaricaMisure(n1, _vect_cdes[n]);
-          PtrLavoro.PtrFileCreg.Delete("NRegistrazione=" + n.ToString());
-          PtrLavoro.PtrFileCdes.Delete("NRegistrazione=" + n.ToString());
+          PtrLavoro.PtrFileCreg.Delete("NRegistrazione=" + n1.ToString());
+          PtrLavoro.PtrFileCdes.Delete("NRegistrazione=" + n1.ToString());
         }
       }
 
@@ -407,7 +407,7 @@ namespace ComWin2016.Calcoli.Libri
             i++;
             it.NumeroRegistrazione = pg;
             it.Progressivo = i;
-            it.TipoLibro = DefinizioneTipoLibro.N_LIBRETTOMISURE;
+            it.TipoLibro = nLibro != -1 ? DefinizioneTipoLibro.N_LIBRETTOMISURE : DefinizioneTipoLibro.N_COMPUTO;
             PtrLavoro.PtrFileCdes.ScriviRecordAppend(it);
           }
           PtrLavoro.PtrFileCreg.ScriviRecordAppend(computoRow);
