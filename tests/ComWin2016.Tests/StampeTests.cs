@@ -278,6 +278,7 @@ namespace ComWin2016.Tests
                 StampaLibroDefinitivo de = Stampa<StampaLibroDefinitivo>(lav, Opzioni(lav, TipoLibro.LIBRETTOMISURE));
                 Assert.Equal(1.5, de.VectRecordsStampa.Single().RigoTotale.QtaTotale);
                 Assert.StartsWith("ROBELE-A.01..0-02/03/2026-1-", de.VectRecordsStampa[0].StringaEsporta);
+                Assert.Equal("Prova n. 1", de.VectRecordsStampa[0].TitoloStampa);
             });
         }
 

@@ -33,6 +33,8 @@ namespace ComWin2016.Calcoli.Stampe.Libri
             {
                 base.VectRecordsStampa[pos].DataMisura = Convert.ToDateTime(row["DataMisura"]);
                 base.VectRecordsStampa[pos].Schema = row["Schema"].ToString();
+                // As in the provisional book, the book number is kept for the print title.
+                this.NumeroLibroAttuale = Convert.ToInt32(row["NumeroLibro"]);
                 // Export key is "ROBELE-<class>..<Suddivisione1>-<date>-<NumeroLibro>" followed by
                 // three breakdown codes, e.g. "ROBELE-A.1..2-03/05/2016-4-01-   -   -". The date
                 // text follows the current culture's short date format.
