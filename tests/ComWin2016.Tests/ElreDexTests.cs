@@ -120,9 +120,9 @@ namespace ComWin2016.Tests
             Assert.True(GenerazioneDirectory.VerificaNomeCorretto("  "));
 
             TsDeleteFiles del = new TsDeleteFiles();
-            Assert.True(del.DeleteFiles(Path.Combine(sorgente, "x"), "db"));
+            Assert.True(del.DeleteFiles(sorgente, "db"));
             Assert.False(File.Exists(Path.Combine(sorgente, "a.db")));
-            Assert.False(del.DeleteFiles(Path.Combine(dir, "manca", "x"), "db"));
+            Assert.False(del.DeleteFiles(Path.Combine(dir, "manca"), "db"));
             del.DeleteFolder(dir);
             Assert.False(Directory.Exists(dir));
         }

@@ -17,9 +17,7 @@ namespace ElreDex.GestioneDirectory
         private bool EliminaFiles(string dir, string ext)
         {
             bool flag = true;
-            // Only the folder part of dir is used, so a path ending in a file name scans its
-            // parent folder.
-            string[] di = Directory.GetFiles(Path.GetDirectoryName(dir) + "\\", "*." + ext);
+            string[] di = Directory.GetFiles(dir, "*." + ext);
             try
             {
                 // Deletion stops at the first failing file; earlier files are already gone and the
@@ -43,8 +41,8 @@ namespace ElreDex.GestioneDirectory
         /// <returns>vero se la directory esiste e la cancellazione e' andata a buon fine</returns>
         public bool DeleteFiles(string dir, string ext)
         {
-            // Returns false without scanning when the folder part of the path does not exist.
-            return (Directory.Exists(Path.GetDirectoryName(dir))) && EliminaFiles(dir, ext);
+            // Returns false without scanning when the folder does not exist.
+            return (Directory.Exists(dir)) && EliminaFiles(dir, ext);
         }
         /// <summary>
         /// Metodo per cancellare una directory e le sottodirectory
