@@ -658,9 +658,7 @@ namespace ComWin2016.Calcoli.Gestione
             OpenDataBase();
 
             var tb = new DataTable();
-            // _ptrFCreg is dereferenced here before the null check made further down, so a caller
-            // must always pass it even when flagAP is true.
-            _ptrFCreg.GetDataAdapterNOTransaction(queryFromCancellazioneArticoliElencoPrezzi, tb);
+            ptrFileDt5Cla.GetDataAdapterNOTransaction(queryFromCancellazioneArticoliElencoPrezzi, tb);
 
             // serve per cancellare le classi che contengono delle suddivisioni e le stampe dei prezzi
             // solo se e' possibile individuare il puntatore a FCreg
