@@ -187,7 +187,8 @@ namespace ComWin2016.Dialoghi.Stampe
 
             // The order of the checks matters. Safety prices with labour prices must be tested
             // before safety alone, or EPSicurezza would be chosen. With no safety, no labour
-            // percentage and no labour prices, the plain template is used.
+            // percentage and no labour prices, the plain template is used; labour prices alone
+            // take the labour template.
             if ((!opz.StampaPrezziSicurezza && !opz.StampaPercentualeManoOpera) && (!dlgOpzStampeVirtuali.chkBoxPrzMOpera.IsChecked.Value))
             {
                 dlgOpzStampeVirtuali.PtrReportStimulSw.Load(GlobalSettaggi.PathReport + "ElencoPrezzi\\EPNormale.mrt");
@@ -204,7 +205,7 @@ namespace ComWin2016.Dialoghi.Stampe
                         dlgOpzStampeVirtuali.PtrReportStimulSw.Load(GlobalSettaggi.PathReport + "ElencoPrezzi\\EPSicurezza.mrt");
                     }
                     else
-                        if (opz.StampaPercentualeManoOpera)
+                        if (opz.StampaPercentualeManoOpera || dlgOpzStampeVirtuali.chkBoxPrzMOpera.IsChecked.Value)
                         {
                             dlgOpzStampeVirtuali.PtrReportStimulSw.Load(GlobalSettaggi.PathReport + "ElencoPrezzi\\EPManoOpera.mrt");
                         }
