@@ -131,7 +131,7 @@ namespace ComWin2016.Dialoghi.Stampe
                 _rigaSelezionata = riga;
 
                 // Any name containing ".PDF" in any case goes to the PDF tab; every other file is
-                // loaded as an image.
+                // loaded as an image, and one that no image decoder reads leaves the image empty.
                 if (_eAllegati[riga].NomeFile.ToUpper().IndexOf(".PDF") != -1)
                 {
                     tabCtrlDisplay.SelectedIndex = 1;
@@ -143,7 +143,14 @@ namespace ComWin2016.Dialoghi.Stampe
                 {
                     tabCtrlDisplay.SelectedIndex = 0;
 
-                    imgLoad.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri(_eAllegati[riga].NomeFileCompleto));
+                    try
+                    {
+                        imgLoad.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri(_eAllegati[riga].NomeFileCompleto));
+                    }
+                    catch (NotSupportedException)
+                    {
+                        imgLoad.Source = null;
+                    }
                 }
             }
 
