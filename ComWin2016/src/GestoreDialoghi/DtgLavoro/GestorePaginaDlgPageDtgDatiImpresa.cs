@@ -109,9 +109,9 @@ namespace ComWin2016.GestoreDialoghi.DtgLavoro
             //*** DATA SCADENZA POLIZZA
             ptrDate.Set(UtilityDialoghiVari.GetData(ptrDlgPageDtgDatiImpresa.dtEdScadPolizza));
             ptrFileDati.SetDataScadPolizza(ptrDate);
-            // Convert.ToInt32 throws FormatException on empty or non-integer text, so the worker
-            // count must be a whole number.
-            ptrFileDati.SetNOperai(Convert.ToInt32(ptrDlgPageDtgDatiImpresa.txtEdNOperai.Text));
+            // Empty or non-integer text stores 0 workers, the count a new job starts with.
+            int.TryParse(ptrDlgPageDtgDatiImpresa.txtEdNOperai.Text, out int nOperai);
+            ptrFileDati.SetNOperai(nOperai);
             // Dots are turned into the current decimal separator before parsing, so "12.5" and "12,5" are both read as
             // twelve and a half when the current culture uses a comma as its decimal separator.
             // Under a dot-decimal culture the result depends on how that culture treats the comma.
